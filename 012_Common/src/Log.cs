@@ -104,6 +104,10 @@ namespace Common
             ///数据库比较同步
             ///</summary>
             DBCompareSynchronise = 100,
+            ///<summary>
+            ///Redis通讯日志
+            ///</summary>
+            Redis = 110,
         }
         #endregion
 
@@ -153,6 +157,9 @@ namespace Common
                         break;
                     case LogType.DBCompareSynchronise:
                         strMailPath += "Readme\\DBCompareSynchronise\\";
+                        break;
+                    default:
+                        strMailPath += "Log\\" + logType + "\\";
                         break;
                 }
                 strMailPath = strMailPath + DateTime.Now.ToString("yyyyMM") + "\\";

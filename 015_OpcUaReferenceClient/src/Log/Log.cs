@@ -110,7 +110,7 @@ namespace Opc.Ua.Reference.Client.Log
 
                 // A new FilesOperation is made for each write; SaveFile creates any missing
                 // folders and appends the text.
-                FilesOperation fo = new FilesOperation();
+                Common.FilesOperation fo = new Common.FilesOperation();
 
                 fo.SaveFile(path, fileName, LogStr, "UTF-8");
             }
@@ -156,7 +156,7 @@ namespace Opc.Ua.Reference.Client.Log
                 //文件名（日）
                 string fileName = LogFileName + "_" + DateTime.Now.ToString("yyyy-MM-dd") + ".log";
 
-                FilesOperation fo = new FilesOperation();
+                Common.FilesOperation fo = new Common.FilesOperation();
 
                 fo.SaveFile(path, fileName, LogStr, "UTF-8");
             }

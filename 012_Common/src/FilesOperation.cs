@@ -8,9 +8,9 @@ using System;
 using System.IO;
 using System.Text;
 
-namespace Opc.Ua.Reference.Client.Log
+namespace Common
 {
-    class FilesOperation
+    public class FilesOperation
     {
         /// <summary>
         /// 同步线程锁
