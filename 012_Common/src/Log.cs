@@ -108,6 +108,70 @@ namespace Common
             ///Redis通讯日志
             ///</summary>
             Redis = 110,
+            // 各模块的日志类型（写入 Log\<类型>\）
+            AlarmInfo = 120,
+            App = 130,
+            Assay = 140,
+            AutoScale = 150,
+            BARCODE = 160,
+            BLL = 170,
+            Class = 180,
+            Cross = 190,
+            DB = 200,
+            DBAccess = 210,
+            DBCommit = 220,
+            DEBUG = 230,
+            DataMaintenance = 240,
+            Database = 250,
+            Debug = 260,
+            DetailLog = 270,
+            ERROR = 280,
+            EXCEPTION = 290,
+            ErrorLog = 300,
+            ErrorPLCDataHandling = 310,
+            Exception = 320,
+            FRM = 330,
+            Form = 340,
+            FormScaleSet = 350,
+            Formula = 360,
+            Host = 370,
+            INFO = 380,
+            MENU = 390,
+            Machine = 400,
+            MainProcess = 410,
+            MixerType = 420,
+            NetRsDevice = 430,
+            OPC = 440,
+            OPCUA = 450,
+            OperateLog = 460,
+            PLCDataHandling = 470,
+            Process = 480,
+            Read = 490,
+            Registration = 500,
+            RubberScaleService = 510,
+            Run = 520,
+            Runtime = 530,
+            SCALE = 540,
+            SCALELOG = 550,
+            ScaleFormulaDownload = 560,
+            ScaleLog = 570,
+            SendFormulaService = 580,
+            SqlApiException = 590,
+            Station = 600,
+            Sys = 610,
+            SysLog = 620,
+            T = 630,
+            TipDialog = 640,
+            UI = 650,
+            UiRecord = 660,
+            UserBehavior = 670,
+            WPF = 680,
+            Warning = 690,
+            Web = 700,
+            Work = 710,
+            WriteFile = 720,
+            jktRMPrintLog = 730,
+            showMsg = 740,
         }
         #endregion
 
@@ -231,6 +295,14 @@ namespace Common
         #endregion
 
         #region 写文本文件
+        /// <summary>
+        /// 写错误日志（错误类型）
+        /// </summary>
+        public void WriteErrorLog(Exception ex)
+        {
+            WriteErrorLog(ex, LogType.Error);
+        }
+
         /// <summary>
         /// 写错误日志
         /// </summary>
