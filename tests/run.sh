@@ -4,4 +4,4 @@ set -e
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 redis-cli -h 127.0.0.1 ping >/dev/null 2>&1 || redis-server --bind 127.0.0.1 --port 6379 --daemonize yes --save "" >/dev/null
-xvfb-run -a dotnet test AutoScale.sln "$@"
+xvfb-run -a dotnet test AutoScale.slnx "$@"
