@@ -1,5 +1,4 @@
 using Common;
-using NetModule.model;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Opc.Ua.Reference.Client;

@@ -170,6 +170,14 @@ namespace Common
         }
 
         /// <summary>
+        /// 转换方式：字节转十六进制字符串（取前 Length 个字节）
+        /// </summary>
+        public string byteToHexString(byte[] bytes, int Length)
+        {
+            return BitConverter.ToString(bytes, 0, Length).Replace("-", "");
+        }
+
+        /// <summary>
         /// 转换方式：ASCII转String
         /// </summary>
         /// <param name="strValue"></param>

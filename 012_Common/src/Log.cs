@@ -172,6 +172,10 @@ namespace Common
             WriteFile = 720,
             jktRMPrintLog = 730,
             showMsg = 740,
+            磅秤检查步骤 = 750,
+            系統監控訊息 = 760,
+            工控机拓展 = 770,
+            区域转换口动作线程 = 780,
         }
         #endregion
 

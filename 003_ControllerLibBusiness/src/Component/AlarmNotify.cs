@@ -1,7 +1,6 @@
 using Common;
 using ControllerLib.Business.Convert;
 using ControllerLib.Business.Model;
-using ControllerDAL.DBHelper.OracleMethod;
 using Opc.Ua.Reference.Client.Device;
 using System;
 using System.Windows;

@@ -16,6 +16,7 @@ namespace ControllerLib.Business.Component
     using RedisService.DeviceItem;
     using System.Windows;
     using System.Linq;
+    using FormulaDetailModel = ControllerLib.Business.Model.FormulaDetailModel;
 
     public class CustomMachine
     {

@@ -6,8 +6,6 @@ using ControllerLib.Business.Scales;
 using ControllerLib.MsgBox;
 using ControllerModel;
 using NetModule.Operation;
-using NetModule.Operation.Common;
-using ControllerModel.Common;
 using Opc.Ua.Reference.Client;
 using Opc.Ua.Reference.Client.Device;
 using Opc.Ua.Reference.Client.Event;
@@ -764,8 +762,8 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                string hexStr = FunctionHelper.GetIns().byteToHexString(data, data.Length);
-                hexStr = FunctionHelper.GetIns().ConvertASCIIToString(hexStr);
+                string hexStr = Common.Function.GetIns().byteToHexString(data, data.Length);
+                hexStr = Common.Function.GetIns().ConvertASCIIToString(hexStr);
                 hexStr = hexStr.Replace("\r", "");
 
                 netBarcode_DataReceived(null, hexStr);

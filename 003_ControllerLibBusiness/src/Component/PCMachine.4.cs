@@ -1,30 +1,17 @@
-using ControllerLib.Business.Device;
-using ControllerLib.Business.Event;
-using ControllerLib.Model;
 using System;
 using System.Linq;
 using Common;
 using CommonControl;
 using Newtonsoft.Json;
 using System.Data;
-using NetModule.Operation.Packages;
 using System.Collections;
 using ControllerLib.Business.Model;
 using Opc.Ua.Reference.Client;
 using Opc.Ua.Reference.Client.Device;
 using ControllerLib.Business.Enum;
 using ControllerLib.Business.Scales;
-using ControllerLib.Business.Scanner;
-using ControllerLib.Business.Addin;
-using Opc.Ua.Reference.Client.Server;
-using NetModule.Operation.Formulas;
-using ControllerLib.Business.Addin.Implements;
-using Opc.Ua.Reference.Client.Communication;
-using Opc.Ua.Reference.Client.Vault;
-using Opc.Ua.Reference.Client.Device.Class;
 using System.Windows;
 using Opc.Ua.Reference.Client.Handshake;
-using Opc.Ua.Reference.Client.Package;
 using Opc.Ua.Reference.Client.Event;
 
 namespace ControllerLib.Business.Component
@@ -104,14 +91,14 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                if (this.MachineAttribute.Lines != null && MachineAttribute.Lines.Count() == 1)
+                if (MachineAttribute.Lines != null && MachineAttribute.Lines.Count() == 1)
                 {
                     if (workOrderModel.LineNo == MachineAttribute.Lines[0])
                     {
                         A_DischargeComplete();
                     }
                 }
-                else if (this.MachineAttribute.Lines != null && MachineAttribute.Lines.Count() > 1)
+                else if (MachineAttribute.Lines != null && MachineAttribute.Lines.Count() > 1)
                 {
                     if (workOrderModel.LineNo == MachineAttribute.Lines[0])
                     {
@@ -143,7 +130,7 @@ namespace ControllerLib.Business.Component
                         arrLog.Add(string.Format("排料完成：{0}，当前批次：{1}，目标批次{2}", workOrderModel.WorkOrderNo, workOrderModel.CurrentBatch, workOrderModel.TargetBatch));
                         Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Formula, "Station");
 
-                        if (this.MachineAttribute.Lines.Count() > 1)
+                        if (MachineAttribute.Lines.Count() > 1)
                         {
                             workOrderModel.Call = false;
                             workOrderModel.WorkOrderProductionEnum = WorkOrderProductionEnum.WaitProduction;
@@ -178,9 +165,9 @@ namespace ControllerLib.Business.Component
                             arrLog.Add(string.Format("工单号{0},下一个批次{1}", workOrderModel.WorkOrderNo, workOrderModel.CurrentBatch));
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Formula, "Station");
 
-                            if (this.MachineAttribute.Lines.Count() > 1)
+                            if (MachineAttribute.Lines.Count() > 1)
                             {
-                                foreach (ScaleFormulaModel scaleFormula in workOrderModel.ScaleFormulaModels.Where(st => st.ScaleType != ScaleTypeEnum.AllPool))
+                                foreach (ScaleFormulaModel scaleFormula in workOrderModel.ScaleFormulaModels.Where(st => st.ScaleType != ScaleTypeEnum.RubberScale))
                                 {
                                     if (scaleFormula.SectionFormulaModels != null)
                                     {
@@ -200,7 +187,7 @@ namespace ControllerLib.Business.Component
                                 if (MachineAttribute.IsContinuousBatch == false)
                                 {
                                     //还原备妥状态
-                                    foreach (ScaleFormulaModel scaleFormula in workOrderModel.ScaleFormulaModels.Where(st => st.ScaleType != ScaleTypeEnum.AllPool))
+                                    foreach (ScaleFormulaModel scaleFormula in workOrderModel.ScaleFormulaModels.Where(st => st.ScaleType != ScaleTypeEnum.RubberScale))
                                     {
                                         if (scaleFormula.SectionFormulaModels != null)
                                         {
@@ -232,7 +219,7 @@ namespace ControllerLib.Business.Component
                             WorkOrderEnd(true, workOrderModel.WorkOrderNo);
                         }
 
-                        if (this.MachineAttribute.Lines.Count() > 1)
+                        if (MachineAttribute.Lines.Count() > 1)
                         {
                             WorkOrderModel WaitProductionWorkOrder = this.listWorkOrders.Where(wc => wc.Call == true).FirstOrDefault();
                             if (WaitProductionWorkOrder != null)

@@ -8,26 +8,10 @@ using Newtonsoft.Json;
 using MQTTnet;
 using Opc.Ua;
 
-using NetRs.Device.Dynamic;
-using NetRs.Device.Dynamic.Dispatch;
-using NetRs.Device.Model.D;
-using NetRs.Device.Model.D.ADAM;
-using NetRs.Device.Model.R;
-using PC.Manual.Scale;
-using PC.Manual.Scale.Instruction;
 
 using Common;
-using MonitorJsonFormat;
-using ControllerLib.OpcDA;
-using ControllerLib.GCS;
-using ControllerLib.Http;
-using ControllerLib.MQTT;
-using ControllerLib.Modbus;
 using ControllerDAL;
 using ControllerModel;
-using ControllerIDAL.Dispatch;
-using ControllerIDAL;
-using NetCommon;
 using ControllerLib.Business.Model;
 using ControllerLib.Business.Scales;
 using ControllerLib.Business.Enum;
@@ -35,36 +19,14 @@ using Opc.Ua.Reference.Client.Device;
 using Opc.Ua.Reference.Client.Event;
 using Opc.Ua.Reference.Client;
 using Opc.Ua.Reference.Client.Handshake;
-using Opc.Ua.Reference.Client.OpcUAHelpler;
 using System.Windows;
+using FormulaDetailModel = ControllerLib.Business.Model.FormulaDetailModel;
 
 #endregion
 namespace ControllerLib.Business.Component
 {
-    public class PCMachine : CustomMachine
+    public partial class PCMachine : CustomMachine
     {
-        public IOpcuaSession MachineSystemSession;
-        Opc.Ua.Reference.Client.Device.Server MachineZJServer;
-        IOpcuaSubscription PCAlarmScalesSubscription;
-
-
-        IOpcuaSession MachineOpcuaSession = null;
-        IOpcuaSubscription OpcuaHandshakeScalesSubscription;
-        IOpcuaSubscription[] OpcuaAlarmScalesSubscription;
-
-        Opc.Ua.Reference.Client.Device.Server MachineOpcServer;
-
-        public IPLCRepuestHandshake PLCRequestHandshakeA_Call;
-        public IPLCRepuestHandshake PLCRequestHandshakeB_Call;
-        public IPCRequestHandshake PCRequestHandshakeRestart;
-        public IPCRequestHandshake PCRequestHandshakeStop;
-        //PC請求控料完成訊號
-        public IPCRequestHandshake PCRequestHandshakeA_DischargeComplete;
-        public IPCRequestHandshake PCRequestHandshakeB_DischargeComplete;
-        public HandshakeValue RunningHandshakeValue;
-        IOpcuaGroup ZJGroupAlarm;
-
-        ConvertHelper<FormulaDetailModel> chFormulaDetailModel = new ConvertHelper<FormulaDetailModel>();
         #region 訂閱Opc伺服器
 
         private void InitHandshakeSubscription()

@@ -12,7 +12,6 @@ using Opc.Ua.Reference.Client;
  
 using Common;
 using ControllerDAL;
-using NetModule.Operation;
 
 using ControllerLib.Business.Function; 
 using ControllerLib.Business.Convert;
@@ -309,7 +308,8 @@ namespace ControllerLib.Business.Component
                                 WorkOrderNo = dr["WorkOrderNo"].ToString(),
                                 FormulaNo = dr["ProductNo"].ToString(),
                                 Batch = dr["TargetBatchNum"] != null ? System.Convert.ToInt32(dr["TargetBatchNum"].ToString()) : 0,
-                                TargetBatch = dr["BatchNum"] != null ? System.Convert.ToInt32(dr["BatchNum"].ToString()) : 0,
+                                TargetBatch = dr["TargetBatchNum"] != null ? System.Convert.ToInt32(dr["TargetBatchNum"].ToString()) : 0,
+                                FinishBatch = dr["BatchNum"] != null ? System.Convert.ToInt32(dr["BatchNum"].ToString()) : 0,
                                 OrderState = dr["OrderState"] != null ? System.Convert.ToInt32(dr["OrderState"].ToString()) : 0,
                                 OrderWeight = dr["OrderWeight"] != null ? (decimal)double.Parse(dr["OrderWeight"].ToString()) : 0,
                                 FinishWeight = dr["FinishWeight"] != null ? (decimal)double.Parse(dr["FinishWeight"].ToString()) : 0,
@@ -657,7 +657,7 @@ namespace ControllerLib.Business.Component
                     srtime.MiddleScaleValue = (decimal)HostScales[i].ScaleProperty.MiddleScaleValue;
                     srtime.TotalMeteringValue = (decimal)HostScales[i].ScaleProperty.TotalMeteringValue;
                     srtime.BlowerState = HostScales[i].ScaleProperty.FanRun;
-                    srtime.DischargeValve = HostScales[i].AlarmStateValue.Value;
+                    srtime.DischargeValve = HostScales[i].ScaleProperty.DischargeValve;
                     string strData = Newtonsoft.Json.JsonConvert.SerializeObject(srtime);
                     icmqttRealTime.Publish(Topic, strData, MQTTnet.Protocol.MqttQualityOfServiceLevel.AtMostOnce);
                 }

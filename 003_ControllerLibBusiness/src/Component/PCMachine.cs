@@ -1,10 +1,6 @@
-using ControllerDAL.Oracle;
 using ControllerLib.Business.Convert;
 using ControllerLib.Business.Enum;
-using ControllerLib.Business.Line;
 using ControllerLib.Business.Model;
-using ControllerLib.Business.OPCUA.OpcClient;
-using ControllerLib.Business.Redis;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,20 +8,14 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Common;
-using ControllerLib.Business.StockBucket;
-using ControllerLib.Business.MQTT.EntityExamples;
 using ControllerLib.Business.Scales;
-using MonitorJsonFormat.ToTouchScreen;
-using ControllerLib.Business.Rule;
 using Opc.Ua.Reference.Client;
 using System.Data;
 
-using MonitorJsonFormat.MQTT;
 using ICMQTT;
 using Opc.Ua.Reference.Client.Device;
 using Opc.Ua.Reference.Client.Handshake;
 using Opc.Ua.Reference.Client.Event;
-using ControllerLib.Business.Scales.OPCUAALMInfo;
 
 namespace ControllerLib.Business.Component
 {

@@ -5,7 +5,6 @@ using ControllerLib.Business.Scales;
 using Common;
 using ControllerModel;
 using MonitorJsonFormat;
-using NetModule.Operation.Formula;
 using Newtonsoft.Json;
 using Opc.Ua.Reference.Client.Device;
 using RedisService.DeviceItem;
@@ -14,10 +13,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using ControllerLib.Business.Helper;
-using CommonControl.NoticeHelp;
 using MQTTnet.Protocol;
 using ICMQTT;
+using FormulaDetailModel = ControllerLib.Business.Model.FormulaDetailModel;
+using WorkOrderModel = ControllerLib.Business.Model.WorkOrderModel;
 
 namespace ControllerLib.Business.Component
 {
@@ -106,7 +105,7 @@ namespace ControllerLib.Business.Component
                             sectionFormulaModel.CurrentBatch = currentScaleModel.CurrentBatch;
                             sectionFormulaModel.SectionProductionEnum = SectionProductionEnum.InMeasurement;
                             //计量下一段料后检查旧料完成批次与当前批次
-                            if (currentWordOrder.ScaleFormulaModels.Count(ft => ft.ScaleType > ScaleTypeEnum.None) > 0)
+                            if (currentWordOrder.ScaleFormulaModels.Count(ft => ft.ScaleType > ScaleTypeEnum.RubberScale) > 0)
                             {
                                 //有胶料、补充胶料料，两种秤（按胶补秤批次） 
                                 if (currentScaleModel.CurrentBatch > currentWordOrder.CurrentBatch)
@@ -116,10 +115,10 @@ namespace ControllerLib.Business.Component
                             }
 
                             //磅秤计量下一段胶料(传数据给机台)
-                            if (this.MachineAttribute.RubberOnlyScan)
+                            if (MachineAttribute.RubberOnlyScan)
                             {
                                 //扫码段胶
-                                if (this.MachineAttribute.ExistRubberScale && this.RubberScaleScan != null)
+                                if (MachineAttribute.ExistRubberScale && this.RubberScaleScan != null)
                                 {
                                     RubberScaleScan.MeasuringSection.SectionProductionEnum = SectionProductionEnum.InMeasurement;
                                     RubberScaleScan.MeasuringSection.FormulaName = currentWordOrder.FormulaName;
@@ -170,10 +169,10 @@ namespace ControllerLib.Business.Component
                                     Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.ScaleLog, ScaleTypeEnum.RubberScale.ToString());
                                 }
                             }
-                            else if (this.MachineAttribute.ManualScaleUse)
+                            else if (MachineAttribute.ManualScaleUse)
                             {
                                 //手动录入条码
-                                if (this.MachineAttribute.ExistRubberScale && this.ManualScale != null)
+                                if (MachineAttribute.ExistRubberScale && this.ManualScale != null)
                                 {
                                     ManualScale.MeasuringSection.SectionProductionEnum = SectionProductionEnum.InMeasurement;
                                     ManualScale.MeasuringSection.FormulaName = currentWordOrder.FormulaName;
@@ -226,7 +225,7 @@ namespace ControllerLib.Business.Component
                             else
                             {
                                 //扫码、称量系统
-                                if (this.MachineAttribute.ExistRubberScale && this.RubberScale != null)
+                                if (MachineAttribute.ExistRubberScale && this.RubberScale != null)
                                 {
                                     RubberScale.MeasuringSection.SectionProductionEnum = SectionProductionEnum.InMeasurement;
                                     RubberScale.MeasuringSection.FormulaName = currentWordOrder.FormulaName;
@@ -260,7 +259,7 @@ namespace ControllerLib.Business.Component
                                     if (RubberScale.MeasuringSection.FormulaDetailModels.Count > 0)
                                     {
                                         RubberScale.MeasuringSection.FormulaDetailModels[0].MeteringEnum = MeteringEnum.Metering;
-                                        RubberScale.FormulaWrite();
+                                        RubberScale.FormulaWrite(1);
                                     }
                                     else
                                     {
@@ -353,10 +352,10 @@ namespace ControllerLib.Business.Component
                 //写入数据库
                 RubberWeighComplete();
                 //称量系统
-                if (this.MachineAttribute.ExistRubberScale && this.RubberScale != null)
+                if (MachineAttribute.ExistRubberScale && this.RubberScale != null)
                 {
                     //1.检查是否有输送机
-                    if (this.MachineAttribute.ExistRubberConveyor)
+                    if (MachineAttribute.ExistRubberConveyor)
                     {
                         arrLog = new ArrayList();
                         arrLog.Add("存在输送机");
@@ -456,13 +455,13 @@ namespace ControllerLib.Business.Component
             try
             {
                 //称量系统
-                if (this.MachineAttribute.ExistRubberScale && this.RubberScale != null)
+                if (MachineAttribute.ExistRubberScale && this.RubberScale != null)
                 {
                     //1.检查是否有输送机
-                    if (this.MachineAttribute.ExistRubberConveyor)
+                    if (MachineAttribute.ExistRubberConveyor)
                     {
                         //将本次投掷到输送机上
-                        RubberScale.StaySection.Add(this.RubberScale.MeasuringSection.DeepCopy());
+                        RubberScale.StaySection.Add(XMLConvert.DeepCopy(this.RubberScale.MeasuringSection));
                         ProcessRubberDischarge();
                     }
                     else
@@ -495,7 +494,7 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                if (this.MachineAttribute.ExistRubberScale && this.RubberScale != null)
+                if (MachineAttribute.ExistRubberScale && this.RubberScale != null)
                 {
                     if (RubberScale.StaySection.Count >= RubberScale.ScaleProperty.RubberSNum)
                     {
@@ -538,7 +537,7 @@ namespace ControllerLib.Business.Component
                     {
                         foreach (ScaleFormulaModel scaleFormulaModel in currentWordOrder.ScaleFormulaModels)
                         {
-                            if (scaleFormulaModel.ScaleType != ScaleTypeEnum.None)
+                            if (scaleFormulaModel.ScaleType != ScaleTypeEnum.RubberScale)
                             {
                                 scaleFormulaModel.MeteringEnd = true;
                             }
@@ -549,10 +548,10 @@ namespace ControllerLib.Business.Component
                             if (currentScaleModel.CurrentBatch >= currentScaleModel.Batch
                                 && currentScaleModel.SectionFormulaModels.Count(ss => ss.SectionProductionEnum == SectionProductionEnum.Complete || ss.SectionProductionEnum == SectionProductionEnum.InMeasurement) == 0)
                             {
-                                if (this.MachineAttribute.ExistRubberScale && this.RubberScale != null)
+                                if (MachineAttribute.ExistRubberScale && this.RubberScale != null)
                                 {
                                     //4.1有输送机检查中间料仓中是否有料，检查输送机是否有料，检查是否叫料
-                                    if (this.MachineAttribute.ExistRubberConveyor)
+                                    if (MachineAttribute.ExistRubberConveyor)
                                     {
                                         if (this.RubberScale.StaySection.Count == 0 && this.RubberScale.MeasuringSection.SectionProductionEnum == SectionProductionEnum.WaitingMeasuring)
                                         {
@@ -576,7 +575,7 @@ namespace ControllerLib.Business.Component
                                     }
                                 }
 
-                                if (this.MachineAttribute.RubberOnlyScan || this.MachineAttribute.ManualScaleUse)
+                                if (MachineAttribute.RubberOnlyScan || MachineAttribute.ManualScaleUse)
                                 {
                                     if (currentScaleModel.CurrentBatch >= currentScaleModel.TargetBatch)
                                     {
@@ -605,7 +604,7 @@ namespace ControllerLib.Business.Component
                         }
                     }
 
-                    if (currentWordOrder != null && currentWordOrder.ScaleFormulaModels != null && currentWordOrder.ScaleFormulaModels.Count(st => st.ScaleType != ScaleTypeEnum.None) > 0)
+                    if (currentWordOrder != null && currentWordOrder.ScaleFormulaModels != null && currentWordOrder.ScaleFormulaModels.Count(st => st.ScaleType != ScaleTypeEnum.RubberScale) > 0)
                     {
                         if (currentWordOrder.CurrentBatch >= currentWordOrder.TargetBatch)
                         {
@@ -650,9 +649,9 @@ namespace ControllerLib.Business.Component
             bool IsDischarge = false;
             try
             {
-                if (this.MachineAttribute.ExistRubberScale && this.RubberScale != null)
+                if (MachineAttribute.ExistRubberScale && this.RubberScale != null)
                 {
-                    if (this.MachineAttribute.ExistRubberConveyor)
+                    if (MachineAttribute.ExistRubberConveyor)
                     {
                         if (this.RubberScale.StaySection.Count >= this.RubberScale.ScaleProperty.RubberSNum)
                         {
@@ -961,7 +960,7 @@ namespace ControllerLib.Business.Component
             {
                 if (icmqttRealTime == null) return;
                 //物料列表
-                string Topic = string.Format("monitor/json/M/{0}/RubberList", this.MachineAttribute.MachineID);
+                string Topic = string.Format("monitor/json/M/{0}/RubberList", MachineAttribute.MachineID);
                 MonitorJsonFormat.RubberModel payload = new MonitorJsonFormat.RubberModel();
                 payload.rubberMaterials = new List<MonitorJsonFormat.RubberMaterial>();
                 List<MonitorJsonFormat.RubberMaterial> rubbers = new List<MonitorJsonFormat.RubberMaterial>();
@@ -1000,7 +999,7 @@ namespace ControllerLib.Business.Component
             try
             {
                 if (icmqttRealTime == null) return;
-                string Topic = string.Format("monitor/json/M/{0}/RubberRealTime", this.MachineAttribute.MachineID);
+                string Topic = string.Format("monitor/json/M/{0}/RubberRealTime", MachineAttribute.MachineID);
                 MonitorJsonFormat.RubberRealTime payload = new MonitorJsonFormat.RubberRealTime();
                 if (this.RubberScale != null)
                 {
@@ -1037,7 +1036,7 @@ namespace ControllerLib.Business.Component
             try
             {
                 if (icmqttRealTime == null) return;
-                string Topic = string.Format("monitor/json/M/{0}/CurrentProductionR", this.MachineAttribute.MachineID);
+                string Topic = string.Format("monitor/json/M/{0}/CurrentProductionR", MachineAttribute.MachineID);
                 MonitorJsonFormat.CurrentProductionR payload = new MonitorJsonFormat.CurrentProductionR();
                 payload.WorkOrderNo = this.RubberScale.MeasuringSection.WorkOrderNo;
                 payload.Batch = this.RubberScale.MeasuringSection.Batch;
@@ -1090,7 +1089,7 @@ namespace ControllerLib.Business.Component
                     arrLog = new ArrayList();
                     arrLog.Add("密炼机入胶小料工艺完成");
                     Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.ScaleLog, ScaleTypeEnum.RubberScale.ToString());
-                    if (this.MachineAttribute.RubberOnlyScan)
+                    if (MachineAttribute.RubberOnlyScan)
                     {
                         if (RubberScaleScan != null)
                         {
@@ -1099,7 +1098,7 @@ namespace ControllerLib.Business.Component
                             RubberScaleScanComplete(true);
                         }
                     }
-                    else if (this.MachineAttribute.ManualScaleUse)
+                    else if (MachineAttribute.ManualScaleUse)
                     {
                         if (ManualScale != null)
                         {
@@ -1154,7 +1153,7 @@ namespace ControllerLib.Business.Component
                 //写入数据库
                 RubberWeighComplete();
                 //称量系统
-                if (this.MachineAttribute.ExistRubberScale && this.RubberScaleScan != null)
+                if (MachineAttribute.ExistRubberScale && this.RubberScaleScan != null)
                 {
                     arrLog = new ArrayList();
                     arrLog.Add("段扫码完成");
@@ -1193,7 +1192,7 @@ namespace ControllerLib.Business.Component
             bool IsDischarge = false;
             try
             {
-                if (this.MachineAttribute.ExistRubberScale && this.RubberScaleScan != null)
+                if (MachineAttribute.ExistRubberScale && this.RubberScaleScan != null)
                 {
                     //段扫码称量完成
                     if (this.RubberScaleScan.MeasuringSection.SectionProductionEnum == SectionProductionEnum.Complete)
@@ -1228,7 +1227,7 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                if (this.MachineAttribute.ExistRubberScale && this.RubberScaleScan != null)
+                if (MachineAttribute.ExistRubberScale && this.RubberScaleScan != null)
                 {
                     ProcessRubberScanComplete();
                 }
@@ -1319,7 +1318,7 @@ namespace ControllerLib.Business.Component
                 //写入数据库
                 RubberWeighComplete();
                 //称量系统
-                if (this.MachineAttribute.ExistRubberScale && this.ManualScale != null)
+                if (MachineAttribute.ExistRubberScale && this.ManualScale != null)
                 {
                     arrLog = new ArrayList();
                     arrLog.Add("段扫码完成");
@@ -1358,7 +1357,7 @@ namespace ControllerLib.Business.Component
             bool IsDischarge = false;
             try
             {
-                if (this.MachineAttribute.ExistRubberScale && this.ManualScale != null)
+                if (MachineAttribute.ExistRubberScale && this.ManualScale != null)
                 {
                     //段扫码称量完成
                     if (this.ManualScale.MeasuringSection.SectionProductionEnum == SectionProductionEnum.Complete)
@@ -1393,7 +1392,7 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                if (this.MachineAttribute.ExistRubberScale && this.ManualScale != null)
+                if (MachineAttribute.ExistRubberScale && this.ManualScale != null)
                 {
                     ProcessManualScaleComplete();
                 }

@@ -1,4 +1,3 @@
-using NetRsDevice;
 using System;
 using System.Text;
 using Common;

@@ -4,13 +4,11 @@ using ControllerLib.Business.Enum;
 using ControllerLib.Business.Model;
 using ControllerLib.MsgBox;
 using ControllerModel;
-using NetRsDevice;
 using Opc.Ua.Reference.Client;
 using Opc.Ua.Reference.Client.Device;
 using Opc.Ua.Reference.Client.Event;
 using Opc.Ua.Reference.Client.Handshake;
 using PCManualScale.CustomScale;
-using PCManualScale.Common;
 using PCManualScale.Model;
 using System;
 using System.Collections;
@@ -32,7 +30,7 @@ namespace ControllerLib.Business.Scales
 
         private Dictionary<string, string> systemConfig { get; set; }
 
-        private NetRs232 netBarcode;
+        private ZJRs232 netBarcode;
 
         private ManualScaleConfigModel MScaleConfigModel { get; set; }
 
@@ -111,14 +109,14 @@ namespace ControllerLib.Business.Scales
 
                 MeasuringSection = new RubberSectionFormulaModel();
                 StaySection = new List<RubberSectionFormulaModel>();
-                if (systemConfig.ContainsKey("ScanRubberBarcode") && systemConfig.ContainsKey("ScanBarcodeCOM") && systemConfig.ContainsKey("ScanGeneralBarcode") && systemConfig.ContainsKey("RubberCheck"))
+                if (systemConfig.ContainsKey("ScanRubberBarcode") && systemConfig.ContainsKey("ScanBarcodeCOM") && systemConfig.ContainsKey("ScanGeneralBarcode") && systemConfig.ContainsKey("RubberCheck") && systemConfig["ScanRubberBarcode"] == "Y")
                 {
                     ScaleProperty.ScanRubberBarcode = true;
                     string[] netBarcodeConfig = systemConfig["ScanBarcodeCOM"].ToString().Split(',');
                     if (netBarcodeConfig.Count() == 5)
                     {
-                        netBarcode = new NetRs232(netBarcodeConfig[0], int.Parse(netBarcodeConfig[1]), (System.IO.Ports.Parity)int.Parse(netBarcodeConfig[2]), int.Parse(netBarcodeConfig[3]), (System.IO.Ports.StopBits)int.Parse(netBarcodeConfig[4]));
-                        netBarcode.DataReceived += new NetRsDevice.NetWork.ReceiveEvent.StringDataReceivedHandler(netBarcode_DataReceived);
+                        netBarcode = new ZJRs232(netBarcodeConfig[0], int.Parse(netBarcodeConfig[1]), (System.IO.Ports.Parity)int.Parse(netBarcodeConfig[2]), int.Parse(netBarcodeConfig[3]), (System.IO.Ports.StopBits)int.Parse(netBarcodeConfig[4]));
+                        netBarcode.stringReceived += new Opc.Ua.Reference.Client.Event.ReceiveEvent.stringReceivedHandler(netBarcode_DataReceived);
                         netBarcode.Open();
                     }
                     ScaleProperty.RubberChecks = new Dictionary<string, string[]>();
@@ -539,7 +537,7 @@ namespace ControllerLib.Business.Scales
                         {
                             if (v.Byte == 2)
                             {
-                                v.Value = Convert.ToInt32(value);
+                                v.Value = System.Convert.ToInt32(value);
                             }
                             else
                             {
@@ -878,7 +876,7 @@ namespace ControllerLib.Business.Scales
         {
             try
             {
-                ScaleProperty.ScaleValue = Convert.ToDouble(realweight - PreSumWeight);
+                ScaleProperty.ScaleValue = System.Convert.ToDouble(realweight - PreSumWeight);
             }
             catch (Exception ex)
             {
@@ -953,7 +951,7 @@ namespace ControllerLib.Business.Scales
 
                 WriteMeteringFlag(0);
 
-                UpdateWeight(Convert.ToDouble(weight - PreSumWeight));
+                UpdateWeight(System.Convert.ToDouble(weight - PreSumWeight));
             }
             catch (Exception ex)
             {

@@ -2504,7 +2504,7 @@ namespace ControllerLib.Business.Scales
                         CurrentWorkOrder.WorkOrderNo = item.Key.WorkOrderNo;
                         CurrentWorkOrder.FormulaNo = item.Key.FormulaNo;
                         CurrentWorkOrder.FormulaName = item.Key.FormulaName;
-                        CurrentWorkOrder.FinishBatch = item.Key.Batch;
+                        CurrentWorkOrder.FinishBatch = item.Key.CurrentBatch - 1;
                         CurrentWorkOrder.Batch = item.Key.Batch;
                         CurrentWorkOrder.CurrentBatch = CurrentBatch;
                         CurrentWorkOrder.P = item.Key.P;

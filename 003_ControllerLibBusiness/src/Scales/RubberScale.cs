@@ -3,10 +3,9 @@ using ControllerLib.Business.Model;
 using ControllerLib.Business.Component;
 using ControllerLib.MsgBox;
 using ControllerModel;
-using NetRsDevice;
 using Opc.Ua.Reference.Client;
 using Opc.Ua.Reference.Client.Device;
-using Opc.Ua.Reference.Client.Event.ReceiveEvent;
+using static Opc.Ua.Reference.Client.Event.ReceiveEvent;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +14,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.ComponentModel;
 using Opc.Ua.Reference.Client.Handshake;
-using ControllerLib.Business.Attribute;
 using System.Data;
 
 namespace ControllerLib.Business.Scales
@@ -56,7 +54,7 @@ namespace ControllerLib.Business.Scales
         /// <summary>
         /// 条码枪扫描实体
         /// </summary>
-        private NetRs232 netBarcode;
+        private ZJRs232 netBarcode;
 
         /// <summary>
         /// 磅秤属性
@@ -206,8 +204,8 @@ namespace ControllerLib.Business.Scales
                         string[] CommInfor = systemConfig["ScanBarcodeCOM"].ToString().Split(',');
                         if (CommInfor.Count() == 5)
                         {
-                            netBarcode = new NetRs232(CommInfor[0], int.Parse(CommInfor[1]), (System.IO.Ports.Parity)int.Parse(CommInfor[2]), int.Parse(CommInfor[3]), (System.IO.Ports.StopBits)int.Parse(CommInfor[4]));
-                            netBarcode.DataReceived += new NetRsDevice.NetWork.ReceiveEvent.StringDataReceivedHandler(netBarcode_DataReceived);
+                            netBarcode = new ZJRs232(CommInfor[0], int.Parse(CommInfor[1]), (System.IO.Ports.Parity)int.Parse(CommInfor[2]), int.Parse(CommInfor[3]), (System.IO.Ports.StopBits)int.Parse(CommInfor[4]));
+                            netBarcode.stringReceived += new Opc.Ua.Reference.Client.Event.ReceiveEvent.stringReceivedHandler(netBarcode_DataReceived);
                             netBarcode.Open();
                         }
                         this.ScaleProperty.RubberChecks = new Dictionary<string, string[]>();

@@ -1,7 +1,5 @@
 using System;
-using Control;
 using System.Collections.Generic;
-using ControllerLib.Business.Common;
 using System.ComponentModel;
 
 namespace ControllerLib.Business.Scales

@@ -1,13 +1,10 @@
 using ControllerLib.Business.Component;
 using ControllerLib.Business.Enum;
 using ControllerLib.Business.Model;
-using CommonControl.WinForm;
-using NetRsDevice;
 using Opc.Ua.Reference.Client;
 using Opc.Ua.Reference.Client.Device;
 using Opc.Ua.Reference.Client.Event;
 using Opc.Ua.Reference.Client.Handshake;
-using Opc.Ua.Reference.Client.MessageQueue;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +12,6 @@ using System.ComponentModel;
 using System.IO.Ports;
 using System.Linq;
 using System.Threading.Tasks;
-using Range = Opc.Ua.Reference.Client.Range;
 using Common;
 using ControllerModel;
 using ControllerDAL;
@@ -55,7 +51,7 @@ namespace ControllerLib.Business.Scales
         /// <summary>
         /// 扫描枪
         /// </summary>
-        NetRs232 netBarcode;
+        ZJRs232 netBarcode;
         /// <summary>
         /// OPC连接会话
         /// </summary>
@@ -135,14 +131,14 @@ namespace ControllerLib.Business.Scales
 
                 MeasuringSection = new RubberSectionFormulaModel();
                 #region 获取混炼机配置文件
-                if (systemConfig.ContainsKey("ScanRubberBarcode") && systemConfig.ContainsKey("ScanBarcodeCOM") && systemConfig.ContainsKey("ScanGeneralBarcode") && systemConfig.ContainsKey("RubberCheck"))
+                if (systemConfig.ContainsKey("ScanRubberBarcode") && systemConfig.ContainsKey("ScanBarcodeCOM") && systemConfig.ContainsKey("ScanGeneralBarcode") && systemConfig.ContainsKey("RubberCheck") && systemConfig["ScanRubberBarcode"] == "Y")
                 {
                     this.ScaleProperty.ScanRubberBarcode = true;
                     string[] strCom = systemConfig["ScanBarcodeCOM"].ToString().Split(',');
                     if (strCom.Count() == 5)
                     {
-                        netBarcode = new NetRs232(strCom[0],int.Parse(strCom[1]), (Parity)int.Parse(strCom[2]), int.Parse(strCom[3]), (StopBits)int.Parse(strCom[4]));
-                        netBarcode.DataReceived += new NetRsDevice.NetWork.ReceiveEvent.StringDataReceivedHandler(netBarcode_DataReceived);
+                        netBarcode = new ZJRs232(strCom[0],int.Parse(strCom[1]), (Parity)int.Parse(strCom[2]), int.Parse(strCom[3]), (StopBits)int.Parse(strCom[4]));
+                        netBarcode.stringReceived += new Opc.Ua.Reference.Client.Event.ReceiveEvent.stringReceivedHandler(netBarcode_DataReceived);
                         netBarcode.Open();
                     }
                     this.ScaleProperty.RubberChecks = new Dictionary<string, string[]>();
@@ -704,8 +700,8 @@ namespace ControllerLib.Business.Scales
                                                         {
                                                             SelectMaterial.RubberBarcodeScanEnum = RubberBarcodeScanEnum.ScanComplete;
                                                             SelectMaterial.MaterialBarcode = Barcode[0];
-                                                            SelectMaterial.BarcodeWeight = Barcode.Length >= 9 ? (Convert.ToDouble(Barcode[8]) / 1000).ToString() : "0";
-                                                            SelectMaterial.ActualValue = Convert.ToDouble(SelectMaterial.BarcodeWeight);
+                                                            SelectMaterial.BarcodeWeight = Barcode.Length >= 9 ? (System.Convert.ToDouble(Barcode[8]) / 1000).ToString() : "0";
+                                                            SelectMaterial.ActualValue = System.Convert.ToDouble(SelectMaterial.BarcodeWeight);
                                                             DateTime dtStartTime = SelectMaterial.StartTime;
                                                             SelectMaterial.HighSpeedTime = (int)(DateTime.Now - dtStartTime).TotalSeconds;
                                                             SelectMaterial.LowSpeedTime = 0;
@@ -723,8 +719,8 @@ namespace ControllerLib.Business.Scales
                                                     {
                                                         SelectMaterial.RubberBarcodeScanEnum = RubberBarcodeScanEnum.ScanComplete;
                                                         SelectMaterial.MaterialBarcode = Barcode[0];
-                                                        SelectMaterial.BarcodeWeight = Barcode.Length >= 9 ? (Convert.ToDouble(Barcode[8]) / 1000).ToString() : "0";
-                                                        SelectMaterial.ActualValue = Convert.ToDouble(SelectMaterial.BarcodeWeight);
+                                                        SelectMaterial.BarcodeWeight = Barcode.Length >= 9 ? (System.Convert.ToDouble(Barcode[8]) / 1000).ToString() : "0";
+                                                        SelectMaterial.ActualValue = System.Convert.ToDouble(SelectMaterial.BarcodeWeight);
                                                         DateTime dtStartTime = SelectMaterial.StartTime;
                                                         SelectMaterial.HighSpeedTime = (int)(DateTime.Now - dtStartTime).TotalSeconds;
                                                         SelectMaterial.LowSpeedTime = 0;
@@ -1068,7 +1064,7 @@ namespace ControllerLib.Business.Scales
                 weighingRecordModel.StartTime = rubberFormulaDetailModel.StartTime.ToString("yyyy-MM-dd HH:mm:ss.fff");
                 weighingRecordModel.OperatorID = MachineAttribute.UserName ?? "";
                 weighingRecordModel.Barcode = rubberFormulaDetailModel.MaterialBarcode;
-                weighingRecordModel.WeighingValue = Convert.ToDouble(rubberFormulaDetailModel.BarcodeWeight);
+                weighingRecordModel.WeighingValue = System.Convert.ToDouble(rubberFormulaDetailModel.BarcodeWeight);
 
                 using (BackgroundWorker WeighingRecordWork = new BackgroundWorker())
                 {

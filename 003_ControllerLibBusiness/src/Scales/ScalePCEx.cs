@@ -2,9 +2,10 @@ using ControllerLib.Business.Component;
 using ControllerLib.Business.Enum;
 using ControllerLib.Business.Model;
 using ControllerModel;
+using FormulaDetailModel = ControllerLib.Business.Model.FormulaDetailModel;
 using Opc.Ua.Reference.Client;
 using Device = Opc.Ua.Reference.Client.Device;
-using Opc.Ua.Reference.Client.Event.ReceiveEvent;
+using static Opc.Ua.Reference.Client.Event.ReceiveEvent;
 using Opc.Ua.Reference.Client.Handshake;
 using System;
 using System.Collections;
@@ -415,7 +416,7 @@ namespace ControllerLib.Business.Scales
                         {
                             if (item.Byte == 2)
                             {
-                                item.Value = Convert.ToInt32(value);
+                                item.Value = System.Convert.ToInt32(value);
                             }
                             else
                             {
@@ -1124,7 +1125,7 @@ namespace ControllerLib.Business.Scales
                             {
                                 if (formulaDetailModel.Sequence == item.ServerHandle)
                                 {
-                                    formulaDetailModel.ActualValue = decimal.Parse(((int)item.Value / Math.Pow(10, ScaleProperty.DecimalDigit)).ToString());
+                                    formulaDetailModel.ActualValue = decimal.Parse(((item.Byte == 2 ? (int)item.Value : (short)item.Value) / Math.Pow(10, ScaleProperty.DecimalDigit)).ToString());
                                     break;
                                 }
 
@@ -1351,7 +1352,7 @@ namespace ControllerLib.Business.Scales
                                         ChannelNo = formulaDetailModel.ChannelNo,
                                         Batch = MeasuringSection.CurrentBatch,
                                         StepNo = MeasuringSection.Section,
-                                        WeighingValue = double.Parse(((int)ItemValues[0].Value / Math.Pow(10, ScaleProperty.DecimalDigit)).ToString()),
+                                        WeighingValue = double.Parse(((ItemValues[0].Byte == 2 ? (int)ItemValues[0].Value : (short)ItemValues[0].Value) / Math.Pow(10, ScaleProperty.DecimalDigit)).ToString()),
                                         BucketNo = formulaDetailModel.BarrelNo,
                                         AreaNo = formulaDetailModel.AreaNo,
                                         MaterialNo = formulaDetailModel.MaterialNo,
@@ -1369,7 +1370,7 @@ namespace ControllerLib.Business.Scales
                                             if (workFormulaDetailModel.ScaleNo == (int)ScaleProperty.ScaleType && workFormulaDetailModel.Section == MeasuringSection.Section && workFormulaDetailModel.MaterialNo == formulaDetailModel.MaterialNo)
                                             {
                                                 workFormulaDetailModel.MeteringEnum = Enum.MeteringEnum.MeteringComplete;
-                                                workFormulaDetailModel.ActualValue = decimal.Parse(((int)ItemValues[0].Value / Math.Pow(10, ScaleProperty.DecimalDigit)).ToString());
+                                                workFormulaDetailModel.ActualValue = decimal.Parse(((ItemValues[0].Byte == 2 ? (int)ItemValues[0].Value : (short)ItemValues[0].Value) / Math.Pow(10, ScaleProperty.DecimalDigit)).ToString());
                                             }
                                         }
                                     }
@@ -1444,7 +1445,7 @@ namespace ControllerLib.Business.Scales
                         {
                             if (item.Byte == 2)
                             {
-                                item.Value = Convert.ToInt32(value);
+                                item.Value = System.Convert.ToInt32(value);
                             }
                             else
                             {
@@ -1587,7 +1588,7 @@ namespace ControllerLib.Business.Scales
                     int readvalue;
                     if (ItemValues[0].Byte == 2)
                     {
-                        readvalue = (int)ItemValues[0].Value;
+                        readvalue = (ItemValues[0].Byte == 2 ? (int)ItemValues[0].Value : (short)ItemValues[0].Value);
                     }
                     else
                     {
@@ -1813,7 +1814,7 @@ namespace ControllerLib.Business.Scales
                             StepNo = MeasuringSection.Section,
                             SettingValue = (double)MeasuringSection.FormulaDetailModels.Sum(w => w.SetValue),
                             WeighingValue = ScaleProperty.TotalMeteringValue,
-                            RecheckingValue = double.Parse(((int)ItemValues[0].Value / Math.Pow(10, ItemValues[0].DecimalDigit)).ToString())
+                            RecheckingValue = double.Parse(((ItemValues[0].Byte == 2 ? (int)ItemValues[0].Value : (short)ItemValues[0].Value) / Math.Pow(10, ItemValues[0].DecimalDigit)).ToString())
                         };
                         AddWeighingRecheckRecord(weighingRecheckRecord);
                     }

@@ -1,5 +1,4 @@
 using ControllerLib.Business.Model;
-using NetRsDevice.Model;
 using Opc.Ua.Reference.Client;
 using Opc.Ua.Reference.Client.Device;
 using Opc.Ua.Reference.Client.Handshake;
@@ -345,7 +344,7 @@ namespace ControllerLib.Business.Scales
                             ScaleProperty.TankNo = formulaDetailModel.BucketNo;
                             ScaleProperty.MaterialNo = formulaDetailModel.MaterialNo;
                             ScaleProperty.MaterialName = formulaDetailModel.MaterialName;
-                            ScaleProperty.SetValue = formulaDetailModel.SetValue;
+                            ScaleProperty.SetValue = (double)formulaDetailModel.SetValue;
                             ScaleProperty.BucketAsking = true;
 
                             Thread.Sleep(1000);
@@ -586,7 +585,7 @@ namespace ControllerLib.Business.Scales
                         {
                             if (item.Byte == (int)Model.PubEnum.Byte.DInt)
                             {
-                                item.Value = Convert.ToInt32(value);
+                                item.Value = System.Convert.ToInt32(value);
                             }
                             else
                             {
