@@ -5,7 +5,7 @@
  */
 using System;
 using System.Timers;
-using Opc.Ua.Reference.Client.Event.ReceiveEvent;
+using static Opc.Ua.Reference.Client.Event.ReceiveEvent;
 
 namespace Opc.Ua.Reference.Client
 {

@@ -8,7 +8,7 @@
  */
 using Opc.Ua.Reference.Client.Config;
 using Opc.Ua.Reference.Client.Device;
-using Opc.Ua.Reference.Client.Event.ReceiveEvent;
+using static Opc.Ua.Reference.Client.Event.ReceiveEvent;
 using Opc.Ua.Reference.Client.Log;
 using System;
 using System.Collections;

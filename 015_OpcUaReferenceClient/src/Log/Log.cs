@@ -165,6 +165,11 @@ namespace Opc.Ua.Reference.Client.Log
             }
         }
 
+        public void WriteErrorLog(Exception ex)
+        {
+            WriteErrorLog(ex, LogType.Error);
+        }
+
         public void WriteErrorLog(Exception ex, LogType logType)
         {
             try
