@@ -64,11 +64,11 @@ namespace ControllerDAL
                         foreach (DataRow dr in dataTable.Rows)
                         {
                             bcm = new BarcodeScanningModel();
-                            int ChannelType = int.Parse(dataTable.Rows[0]["ChannelType"].ToString());
+                            int ChannelType = int.Parse(dr["ChannelType"].ToString());
                             ChannelType = ScaleType.Substring(ChannelType - 1, 1) == "P" ? 1 : 3;
 
                             bcm.ChannelType = ChannelType;
-                            bcm.BucketNo = int.Parse(dataTable.Rows[0]["BucketNo"].ToString());
+                            bcm.BucketNo = int.Parse(dr["BucketNo"].ToString());
                             bcm.BucketNo2 = dr["BucketNo2"].ToString();
                             bckno.Add(bcm);
                         }
@@ -82,10 +82,10 @@ namespace ControllerDAL
                         foreach (DataRow dr in dataTable.Rows)
                         {
                             bcm = new BarcodeScanningModel();
-                            int ChannelType = int.Parse(dataTable.Rows[0]["ChannelType"].ToString());
+                            int ChannelType = int.Parse(dr["ChannelType"].ToString());
                             ChannelType = ScaleType.Substring(ChannelType - 1, 1) == "P" ? 1 : 3;
                             bcm.ChannelType = ChannelType;
-                            bcm.BucketNo = int.Parse(dataTable.Rows[0]["BucketNo"].ToString());
+                            bcm.BucketNo = int.Parse(dr["BucketNo"].ToString());
                             bcm.BucketNo2 = dr["BucketNo2"].ToString();
                             bckno.Add(bcm);
                         }

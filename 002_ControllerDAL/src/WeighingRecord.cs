@@ -270,7 +270,8 @@ namespace ControllerDAL
 
                 sb.AppendLine(" COMMIT TRAN  ");
                 int iResult = dbo.ExecuteNonQuery(sb.ToString());
-                if (iResult > 0)
+                // SET NOCOUNT ON：成功时返回 -1
+                if (iResult != 0)
                     return true;
                 return false;
             }
@@ -320,7 +321,8 @@ namespace ControllerDAL
                 sb.AppendLine(" COMMIT TRAN  ");
 
                 int iResult = dbo.ExecuteNonQuery(sb.ToString());
-                if (iResult > 0)
+                // SET NOCOUNT ON：成功时返回 -1
+                if (iResult != 0)
                     return true;
                 return false;
             }

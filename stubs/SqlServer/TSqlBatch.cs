@@ -1,0 +1,409 @@
+// Part of the SQL Server stand-in: runs one T-SQL batch on SQLite. Statements are split the way
+// SQL Server reads them (no ';' needed), DECLARE/SET/SELECT @v= keep variables, IF/WHILE/BEGIN..END
+// run here, EXEC runs a procedure stored from the schema, SET NOCOUNT/XACT_ABORT and BEGIN TRAN/COMMIT
+// are accepted (the caller's ADO.NET transaction is the only one). Every other statement is translated
+// to SQLite (TSqlTranslator) and run with the variables bound as parameters.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using Mono.Data.Sqlite;
+
+namespace SqlServerStandIn
+{
+    internal sealed class TSqlBatch
+    {
+        private static readonly HashSet<string> Starts = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            "SELECT", "INSERT", "UPDATE", "DELETE", "DECLARE", "SET", "IF", "WHILE", "BEGIN", "END", "ELSE", "EXEC", "EXECUTE",
+            "WITH", "CREATE", "ALTER", "DROP", "TRUNCATE", "USE", "COMMIT", "ROLLBACK", "PRINT", "RETURN", "GO", "BREAK", "CONTINUE"
+        };
+
+        private readonly SqliteConnection conn;
+        private readonly SqliteTransaction tran;
+        private readonly string catalog;
+        private Dictionary<string, object> vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        private List<Token> t;
+        private int pos;
+        private bool nocount, returned, breaking;
+        private long lastCount;
+
+        public readonly List<DataTable> Results = new List<DataTable>();
+        public int RowsAffected = -1;
+
+        public TSqlBatch(SqliteConnection conn, SqliteTransaction tran, string catalog)
+        {
+            this.conn = conn;
+            this.tran = tran;
+            this.catalog = catalog;
+        }
+
+        public void Run(string sql, DbParameterCollection parameters)
+        {
+            if (parameters != null)
+                foreach (DbParameter p in parameters) vars[Name(p.ParameterName)] = p.Value;
+            var saved = t;
+            t = Token.Split(sql);
+            pos = 0;
+            while (pos < t.Count && !returned) Statement(true);
+            t = saved;
+        }
+
+        private static string Name(string p) { return p.StartsWith("@") ? p : "@" + p; }
+
+        private bool Is(int i, string word) { return i < t.Count && t[i].Is(word); }
+
+        private void Statement(bool run)
+        {
+            if (t[pos].Text == ";") { pos++; return; }
+            if (Is(pos, "BEGIN") && !Is(pos + 1, "TRAN") && !Is(pos + 1, "TRANSACTION"))
+            {
+                pos++;
+                while (pos < t.Count && !Is(pos, "END")) Statement(run && !returned && !breaking);
+                pos++;
+                return;
+            }
+            if (Is(pos, "IF"))
+            {
+                pos++;
+                int c = pos;
+                SkipExpression();
+                bool yes = run && Truth(c, pos);
+                Statement(run && yes);
+                while (pos < t.Count && t[pos].Text == ";") pos++;
+                if (Is(pos, "ELSE")) { pos++; Statement(run && !yes); }
+                return;
+            }
+            if (Is(pos, "WHILE"))
+            {
+                pos++;
+                int c = pos;
+                SkipExpression();
+                int body = pos;
+                while (run && !returned && !breaking && Truth(c, body)) { pos = body; Statement(true); }
+                breaking = false;
+                pos = body;
+                Statement(false);
+                return;
+            }
+            int start = pos;
+            pos = End(pos);
+            if (run && !returned && !breaking) Simple(t.GetRange(start, pos - start));
+        }
+
+        /// <summary>Skips an IF/WHILE condition: up to the first statement keyword outside brackets.</summary>
+        private void SkipExpression()
+        {
+            int depth = 0;
+            while (pos < t.Count)
+            {
+                if (t[pos].Text == "(") depth++;
+                else if (t[pos].Text == ")") depth--;
+                else if (depth == 0 && t[pos].Kind == TokenKind.Word && Starts.Contains(t[pos].Text)) return;
+                pos++;
+            }
+        }
+
+        /// <summary>The end of a simple statement that starts at i.</summary>
+        private int End(int i)
+        {
+            string first = t[i].Text.ToUpperInvariant();
+            int depth = 0, cases = 0;
+            bool setSeen = false, selectSeen = first == "SELECT", valuesSeen = false, mainSeen = false;
+            if (Is(i + 1, "TRAN") || Is(i + 1, "TRANSACTION")) i++;
+            for (i++; i < t.Count; i++)
+            {
+                Token k = t[i];
+                if (k.Text == "(") { depth++; continue; }
+                if (k.Text == ")") { depth--; continue; }
+                if (depth > 0) continue;
+                if (k.Text == ";") return i;
+                if (k.Kind != TokenKind.Word) continue;
+                string w = k.Text.ToUpperInvariant();
+                if (w == "CASE") { cases++; continue; }
+                if (w == "END" && cases > 0) { cases--; continue; }
+                if (w == "ELSE" && cases > 0) continue;
+                if (w == "VALUES") valuesSeen = true;
+                if (!Starts.Contains(w)) continue;
+                string prev = t[i - 1].Text.ToUpperInvariant();
+                if (w == "SELECT" && (prev == "UNION" || prev == "ALL" || prev == "EXCEPT" || prev == "INTERSECT")) continue;
+                if (w == "SELECT" && first == "INSERT" && !valuesSeen && !selectSeen) { selectSeen = true; continue; }
+                if (w == "SET" && first == "UPDATE" && !setSeen) { setSeen = true; continue; }
+                if (first == "WITH" && !mainSeen && (w == "SELECT" || w == "INSERT" || w == "UPDATE" || w == "DELETE")) { mainSeen = true; first = w; continue; }
+                if (w == "WITH" && i + 1 < t.Count && t[i + 1].Text == "(") continue;
+                if (w == "EXEC" || w == "EXECUTE") { if (first == "INSERT" && !valuesSeen && !selectSeen) continue; }
+                return i;
+            }
+            return i;
+        }
+
+        private bool Truth(int from, int to)
+        {
+            var cond = t.GetRange(from, to - from);
+            var q = new List<Token>();
+            q.AddRange(Token.Split("SELECT CASE WHEN ("));
+            q.AddRange(cond);
+            q.AddRange(Token.Split(") THEN 1 ELSE 0 END"));
+            return Convert.ToInt64(Scalar(q)) == 1;
+        }
+
+        private object Scalar(List<Token> select)
+        {
+            var table = Query(select);
+            return table.Rows.Count == 0 ? DBNull.Value : table.Rows[0][0];
+        }
+
+        private void Simple(List<Token> s)
+        {
+            string w = s[0].Text.ToUpperInvariant();
+            switch (w)
+            {
+                case "DECLARE":
+                    foreach (var part in SplitTop(s.Skip(1).ToList(), ","))
+                    {
+                        string name = part[0].Text;
+                        if (part.Count > 1 && part[1].Is("TABLE"))
+                        {
+                            var create = Token.Split("CREATE TEMP TABLE");
+                            create.Add(new Token(TokenKind.Word, "[" + name + "]"));
+                            create.AddRange(part.Skip(2));
+                            Exec(create, false);
+                            continue;
+                        }
+                        int eq = part.FindIndex(x => x.Text == "=");
+                        vars[name] = eq < 0 ? DBNull.Value : Eval(part.Skip(eq + 1).ToList());
+                    }
+                    return;
+                case "SET":
+                    if (s[1].Kind == TokenKind.Var)
+                    {
+                        int eq = s.FindIndex(x => x.Text == "=");
+                        vars[s[1].Text] = Eval(s.Skip(eq + 1).ToList());
+                    }
+                    else if (s[1].Is("NOCOUNT")) nocount = s[2].Is("ON");
+                    return;
+                case "BEGIN": case "COMMIT": case "ROLLBACK": case "PRINT": case "GO": case "USE" when s.Count > 1 && s[1].Value.Equals(catalog, StringComparison.OrdinalIgnoreCase):
+                    return;
+                case "RETURN": returned = true; return;
+                case "BREAK": breaking = true; return;
+                case "EXEC": case "EXECUTE": Procedure(s); return;
+                case "CREATE":
+                    if (s[1].Is("PROC") || s[1].Is("PROCEDURE")) { StoreProcedure(s); return; }
+                    break;
+                case "SELECT":
+                    int a = 1;
+                    if (s[a].Is("TOP")) a += s[a + 1].Text == "(" ? 4 : 2;
+                    if (a + 1 < s.Count && s[a].Kind == TokenKind.Var && s[a + 1].Text == "=") { Assign(s); return; }
+                    break;
+            }
+            Exec(s, true);
+        }
+
+        /// <summary>SELECT @a=x,@b=y FROM ...: the variables take the values of the last row.</summary>
+        private void Assign(List<Token> s)
+        {
+            var names = new List<string>();
+            var q = new List<Token>();
+            int depth = 0;
+            for (int i = 0; i < s.Count; i++)
+            {
+                if (s[i].Text == "(") depth++;
+                if (s[i].Text == ")") depth--;
+                bool item = depth == 0 && (t0(s, i - 1) == "SELECT" || s[i - 1].Text == "," || (i > 1 && t0(s, i - 2) == "TOP") || (i > 3 && t0(s, i - 4) == "TOP" && s[i - 1].Text == ")"));
+                if (item && s[i].Kind == TokenKind.Var && i + 1 < s.Count && s[i + 1].Text == "=" && !names.Contains(s[i].Text))
+                {
+                    names.Add(s[i].Text);
+                    i++;
+                    continue;
+                }
+                q.Add(s[i]);
+            }
+            var table = Query(q);
+            foreach (DataRow row in table.Rows)
+                for (int i = 0; i < names.Count; i++) vars[names[i]] = row[i];
+            lastCount = table.Rows.Count;
+        }
+
+        private static string t0(List<Token> s, int i) { return i >= 0 && i < s.Count ? s[i].Text.ToUpperInvariant() : ""; }
+
+        private object Eval(List<Token> expr)
+        {
+            var q = Token.Split("SELECT");
+            q.AddRange(expr);
+            return Scalar(q);
+        }
+
+        private static List<List<Token>> SplitTop(List<Token> s, string sep)
+        {
+            var parts = new List<List<Token>> { new List<Token>() };
+            int depth = 0;
+            foreach (var k in s)
+            {
+                if (k.Text == "(") depth++;
+                if (k.Text == ")") depth--;
+                if (depth == 0 && k.Text == sep) { parts.Add(new List<Token>()); continue; }
+                parts[parts.Count - 1].Add(k);
+            }
+            return parts.Where(p => p.Count > 0).ToList();
+        }
+
+        private static int NameEnd(List<Token> s, int i)
+        {
+            int j = i + 1;
+            while (j < s.Count && s[j].Text == ".")
+                if (++j < s.Count && s[j].Kind == TokenKind.Word && s[j].Text != ".") j++;
+            return j;
+        }
+
+        private static List<string> Segments(List<Token> s, int from, int to)
+        {
+            var segs = new List<string> { "" };
+            for (int i = from; i < to; i++)
+                if (s[i].Text == ".") segs.Add(""); else segs[segs.Count - 1] = s[i].Value;
+            return segs;
+        }
+
+        private void StoreProcedure(List<Token> s)
+        {
+            var cmd = new SqliteCommand("insert or replace into __procs(name, body) values(@n, @b)", conn, tran);
+            cmd.Parameters.AddWithValue("@n", Segments(s, 2, NameEnd(s, 2)).Last());
+            cmd.Parameters.AddWithValue("@b", string.Join(" ", s.Select(x => x.Text)));
+            cmd.ExecuteNonQuery();
+        }
+
+        private static bool IsOutput(Token x) { return x.Is("OUTPUT") || x.Is("OUT"); }
+
+        /// <summary>EXEC [@r=] name args: runs a procedure of the schema with its parameters as variables.</summary>
+        private void Procedure(List<Token> s)
+        {
+            int i = 1;
+            string target = null;
+            if (s.Count > 3 && s[1].Kind == TokenKind.Var && s[2].Text == "=") { target = s[1].Text; i = 3; }
+            int e = NameEnd(s, i);
+            var segs = Segments(s, i, e);
+            string schema = segs.Count >= 3 ? TSqlTranslator.MapCatalog(segs[segs.Count - 3], catalog) : "main";
+            var find = new SqliteCommand("select body from " + schema + ".__procs where name=@n", conn, tran);
+            find.Parameters.AddWithValue("@n", segs.Last());
+            string body = find.ExecuteScalar() as string;
+            if (body == null) throw new InvalidOperationException("Could not find stored procedure '" + segs.Last() + "'.");
+            var def = Token.Split(body);
+            int ne = NameEnd(def, 2), asAt = ne;
+            for (int depth = 0; asAt < def.Count && !(depth == 0 && def[asAt].Is("AS")); asAt++)
+                depth += def[asAt].Text == "(" ? 1 : def[asAt].Text == ")" ? -1 : 0;
+            var ptoks = def.GetRange(ne, asAt - ne);
+            if (ptoks.Count > 1 && ptoks[0].Text == "(" && ptoks.Last().Text == ")") ptoks = ptoks.GetRange(1, ptoks.Count - 2);
+            var args = SplitTop(s.Skip(e).ToList(), ",");
+            var inner = new TSqlBatch(conn, tran, catalog) { nocount = nocount };
+            var outputs = new Dictionary<string, string>();
+            var declared = SplitTop(ptoks, ",");
+            for (int k = 0; k < declared.Count; k++)
+            {
+                var d = declared[k];
+                string pname = d[0].Text;
+                int eq = d.FindIndex(x => x.Text == "=");
+                List<Token> expr = eq < 0 ? null : d.Skip(eq + 1).Where(x => !IsOutput(x)).ToList();
+                var arg = args.FirstOrDefault(x => x.Count > 1 && x[0].Text.Equals(pname, StringComparison.OrdinalIgnoreCase) && x[1].Text == "=");
+                if (arg != null) expr = arg.Skip(2).ToList();
+                else if (k < args.Count && !(args[k].Count > 1 && args[k][0].Kind == TokenKind.Var && args[k][1].Text == "=")) expr = args[k];
+                if (expr != null && IsOutput(expr.Last()))
+                {
+                    expr = expr.Take(expr.Count - 1).ToList();
+                    outputs[pname] = expr[0].Text;
+                }
+                inner.vars[pname] = expr == null ? DBNull.Value : Eval(expr);
+            }
+            inner.t = def.Skip(asAt + 1).ToList();
+            while (inner.pos < inner.t.Count && !inner.returned) inner.Statement(true);
+            Results.AddRange(inner.Results);
+            if (inner.RowsAffected >= 0) RowsAffected = Math.Max(RowsAffected, 0) + inner.RowsAffected;
+            foreach (var o in outputs) vars[o.Value] = inner.vars[o.Key];
+            if (target != null) vars[target] = 0;
+        }
+
+        /// <summary>Translates and runs one statement, keeping its result set or row count.</summary>
+        private void Exec(List<Token> s, bool keep)
+        {
+            using (var cmd = Command(s))
+            using (var r = cmd.ExecuteReader())
+            {
+                if (r.FieldCount > 0)
+                {
+                    var table = Table(r);
+                    if (keep) Results.Add(table);
+                    lastCount = table.Rows.Count;
+                }
+                else
+                {
+                    lastCount = Math.Max(r.RecordsAffected, 0);
+                    if (keep && !nocount && TSqlTranslator.IsDml(s)) RowsAffected = Math.Max(RowsAffected, 0) + r.RecordsAffected;
+                }
+            }
+        }
+
+        private DataTable Query(List<Token> s)
+        {
+            using (var cmd = Command(s))
+            using (var r = cmd.ExecuteReader()) return Table(r);
+        }
+
+        /// <summary>Schema of a single-table SELECT, for a command builder.</summary>
+        public DataTable SchemaOf(string select)
+        {
+            using (var cmd = Command(Token.Split(select)))
+            using (var r = cmd.ExecuteReader(CommandBehavior.KeyInfo | CommandBehavior.SchemaOnly)) return r.GetSchemaTable();
+        }
+
+        private SqliteCommand Command(List<Token> s)
+        {
+            var cmd = new SqliteCommand(TSqlTranslator.Translate(s, catalog, lastCount), conn, tran);
+            foreach (var v in s.Where(x => x.Kind == TokenKind.Var).Select(x => x.Text).Distinct(StringComparer.OrdinalIgnoreCase))
+            {
+                object value;
+                if (!vars.TryGetValue(v, out value)) throw new InvalidOperationException("Must declare the scalar variable \"" + v + "\".");
+                if (value is decimal) value = (double)(decimal)value;
+                if (value is DateTime) value = ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss.fff");
+                cmd.Parameters.AddWithValue(v, value ?? DBNull.Value);
+            }
+            return cmd;
+        }
+
+        /// <summary>Reads a result set; columns without a declared type take the type of their values, as SQL Server gives them.</summary>
+        private static DataTable Table(SqliteDataReader r)
+        {
+            var rows = new List<object[]>();
+            while (r.Read())
+            {
+                var v = new object[r.FieldCount];
+                r.GetValues(v);
+                rows.Add(v);
+            }
+            var table = new DataTable();
+            for (int i = 0; i < r.FieldCount; i++)
+            {
+                Type type = r.GetDataTypeName(i).Length > 0 ? r.GetFieldType(i) : null;
+                if (type == null)
+                {
+                    var values = rows.Select(x => x[i]).Where(x => !(x is DBNull)).ToList();
+                    if (values.Count == 0) type = typeof(string);
+                    else if (values.All(x => x is long && (long)x >= int.MinValue && (long)x <= int.MaxValue)) type = typeof(int);
+                    else if (values.All(x => x is long)) type = typeof(long);
+                    else if (values.All(x => x is long || x is double || x is decimal)) type = typeof(decimal);
+                    else type = values.Select(x => x.GetType()).Distinct().Count() == 1 ? values[0].GetType() : typeof(string);
+                }
+                string name = r.GetName(i);
+                while (table.Columns.Contains(name)) name += "1";
+                table.Columns.Add(name, type);
+            }
+            foreach (var v in rows)
+            {
+                var row = table.NewRow();
+                for (int i = 0; i < v.Length; i++)
+                    row[i] = v[i] is DBNull ? v[i] : table.Columns[i].DataType == typeof(string) ? Convert.ToString(v[i]) : Convert.ChangeType(v[i], table.Columns[i].DataType);
+                table.Rows.Add(row);
+            }
+            table.AcceptChanges();
+            return table;
+        }
+    }
+}

@@ -1,0 +1,430 @@
+// Part of the SQL Server stand-in: turns one T-SQL statement into SQLite. Names lose "dbo" and the
+// linked-server part (a catalog other than the connection's is the ATTACHed file of that name), TOP n
+// becomes LIMIT n, + between strings becomes ||, T-SQL functions become SQLite ones or the functions of
+// TSqlFunctions, UPDATE/DELETE ... FROM joins become SQLite forms, SELECT INTO #t and #t tables become
+// temporary tables.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace SqlServerStandIn
+{
+    internal enum TokenKind { Word, Var, String, Number, Punct }
+
+    internal sealed class Token
+    {
+        public readonly TokenKind Kind;
+        public readonly string Text;
+        public readonly string Value;
+        public Token(TokenKind kind, string text, string value = null) { Kind = kind; Text = text; Value = value ?? text; }
+        public bool Is(string word) { return Kind == TokenKind.Word && Text.Equals(word, StringComparison.OrdinalIgnoreCase); }
+        public override string ToString() { return Text; }
+
+        public static List<Token> Split(string sql)
+        {
+            var list = new List<Token>();
+            int i = 0, n = sql.Length;
+            while (i < n)
+            {
+                char c = sql[i];
+                if (char.IsWhiteSpace(c)) { i++; continue; }
+                if (c == '-' && i + 1 < n && sql[i + 1] == '-') { while (i < n && sql[i] != '\n') i++; continue; }
+                if (c == '/' && i + 1 < n && sql[i + 1] == '*') { int e = sql.IndexOf("*/", i + 2); i = e < 0 ? n : e + 2; continue; }
+                int s = i;
+                if (c == '\'' || ((c == 'N' || c == 'n') && i + 1 < n && sql[i + 1] == '\''))
+                {
+                    if (c != '\'') i++;
+                    int b = i++;
+                    while (i < n && !(sql[i] == '\'' && (i + 1 >= n || sql[i + 1] != '\''))) i += sql[i] == '\'' ? 2 : 1;
+                    i++;
+                    list.Add(new Token(TokenKind.String, sql.Substring(b, Math.Min(i, n) - b)));
+                }
+                else if (c == '[' || c == '"')
+                {
+                    char close = c == '[' ? ']' : '"';
+                    var v = new StringBuilder();
+                    for (i++; i < n; i++)
+                    {
+                        if (sql[i] == close) { if (i + 1 < n && sql[i + 1] == close) { v.Append(close); i++; continue; } break; }
+                        v.Append(sql[i]);
+                    }
+                    i++;
+                    list.Add(new Token(TokenKind.Word, "[" + v.ToString().Replace("]", "]]") + "]", v.ToString()));
+                }
+                else if (c == '@' || c == '#' || char.IsLetter(c) || c == '_')
+                {
+                    i++;
+                    while (i < n && (char.IsLetterOrDigit(sql[i]) || sql[i] == '_' || sql[i] == '@' || sql[i] == '#' || sql[i] == '$')) i++;
+                    string w = sql.Substring(s, i - s);
+                    if (c == '@') list.Add(new Token(TokenKind.Var, w));
+                    else if (c == '#') list.Add(new Token(TokenKind.Word, "[" + w + "]", w));
+                    else list.Add(new Token(TokenKind.Word, w));
+                }
+                else if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(sql[i + 1])))
+                {
+                    while (i < n && (char.IsDigit(sql[i]) || sql[i] == '.' || ((sql[i] == 'e' || sql[i] == 'E') && i + 1 < n && char.IsDigit(sql[i + 1])))) i++;
+                    list.Add(new Token(TokenKind.Number, sql.Substring(s, i - s)));
+                }
+                else
+                {
+                    string two = i + 1 < n ? sql.Substring(i, 2) : "";
+                    if (two == "<=" || two == ">=" || two == "<>" || two == "!=" || two == "||" || two == "+=" || two == "-=") i += 2; else i++;
+                    list.Add(new Token(TokenKind.Punct, sql.Substring(s, i - s)));
+                }
+            }
+            return list;
+        }
+    }
+
+    internal static class TSqlTranslator
+    {
+        private static readonly Dictionary<string, string> Renames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "ISNULL", "ifnull" }, { "LEN", "length" }, { "SUBSTRING", "substr" }, { "NEWID", "tsql_newid" }, { "CHARINDEX", "tsql_charindex" },
+            { "LEFT", "tsql_left" }, { "RIGHT", "tsql_right" }, { "YEAR", "tsql_year" }, { "MONTH", "tsql_month" }, { "DAY", "tsql_day" },
+            { "OBJECT_ID", "tsql_object_id" }, { "SCOPE_IDENTITY", "last_insert_rowid" }, { "CEILING", "tsql_ceiling" }, { "FLOOR", "tsql_floor" },
+            { "DATEADD", "tsql_dateadd" }, { "DATEDIFF", "tsql_datediff" }, { "DATEPART", "tsql_datepart" }, { "CONVERT", "tsql_convert" }
+        };
+
+        private static readonly HashSet<string> StringFunctions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        { "tsql_left", "tsql_right", "substr", "ltrim", "rtrim", "replace", "upper", "lower", "trim", "tsql_newid" };
+
+        private static readonly HashSet<string> ChainBreaks = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            ",", "=", "<", ">", "<=", ">=", "<>", "!=", ";", "AS", "FROM", "WHERE", "THEN", "ELSE", "WHEN", "END", "AND", "OR", "ON", "SELECT",
+            "SET", "IN", "LIKE", "IS", "NOT", "BETWEEN", "ORDER", "GROUP", "BY", "HAVING", "UNION", "VALUES", "CASE", "DESC", "ASC", "JOIN"
+        };
+
+        public static string MapCatalog(string db, string catalog)
+        {
+            return db.Equals(catalog, StringComparison.OrdinalIgnoreCase) ? "main" : "[" + db + "]";
+        }
+
+        public static bool IsDml(List<Token> s)
+        {
+            return s[0].Is("INSERT") || s[0].Is("UPDATE") || s[0].Is("DELETE") || s[0].Is("TRUNCATE") || s[0].Is("WITH") || s[0].Is("MERGE");
+        }
+
+        public static string Translate(List<Token> stmt, string catalog, long lastCount)
+        {
+            var s = Names(stmt, catalog);
+            Top(s);
+            s = Statement(s);
+            var o = new List<Token>();
+            for (int i = 0; i < s.Count; i++)
+            {
+                Token k = s[i];
+                bool call = i + 1 < s.Count && s[i + 1].Text == "(";
+                if (k.Is("WITH") && call && i + 2 < s.Count && s[i + 2].Is("NOLOCK")) { i += 3; continue; }
+                if (k.Text == "(" && i + 2 < s.Count && s[i + 1].Is("NOLOCK") && s[i + 2].Text == ")") { i += 2; continue; }
+                if (k.Is("@@ROWCOUNT")) { o.Add(new Token(TokenKind.Number, lastCount.ToString())); continue; }
+                if (k.Is("@@IDENTITY")) { o.AddRange(Token.Split("last_insert_rowid()")); continue; }
+                if (k.Is("GETDATE") && call) { o.AddRange(Token.Split("strftime('%Y-%m-%d %H:%M:%f','now','localtime')")); i += 2; continue; }
+                if (k.Kind == TokenKind.Word && call && k.Text[0] != '[' && Renames.ContainsKey(k.Text))
+                {
+                    string f = Renames[k.Text];
+                    o.Add(new Token(TokenKind.Word, f));
+                    o.Add(s[++i]);
+                    if (f == "tsql_convert" || f.StartsWith("tsql_date"))
+                    {
+                        var part = new StringBuilder();
+                        int depth = 0;
+                        for (i++; i < s.Count && !(depth == 0 && s[i].Text == ","); i++)
+                        {
+                            depth += s[i].Text == "(" ? 1 : s[i].Text == ")" ? -1 : 0;
+                            part.Append(s[i].Value);
+                        }
+                        o.Add(new Token(TokenKind.String, "'" + part + "'"));
+                        o.Add(s[i]);
+                    }
+                    continue;
+                }
+                if (k.Is("CAST") && call)
+                {
+                    int close = Close(s, i + 1);
+                    Token type = s.Skip(i + 2).Take(close - i - 2).LastOrDefault(x => x.Is("datetime") || x.Is("date") || x.Is("smalldatetime") || x.Is("datetime2"));
+                    if (type != null && s[s.IndexOf(type, i) - 1].Is("AS"))
+                    {
+                        int at = s.IndexOf(type, i);
+                        var inner = s.GetRange(i + 2, at - 1 - (i + 2));
+                        var rewritten = new List<Token>(s.Take(i));
+                        rewritten.AddRange(Token.Split("tsql_convert('" + type.Value + "', "));
+                        rewritten.AddRange(inner);
+                        rewritten.AddRange(s.Skip(close));
+                        s = rewritten;
+                        i--;
+                        continue;
+                    }
+                }
+                o.Add(k);
+            }
+            Concat(o);
+            return string.Join(" ", o.Select(x => x.Text));
+        }
+
+        private static int Close(List<Token> s, int open)
+        {
+            int depth = 0;
+            for (int i = open; i < s.Count; i++)
+            {
+                if (s[i].Text == "(") depth++;
+                else if (s[i].Text == ")" && --depth == 0) return i;
+            }
+            return s.Count - 1;
+        }
+
+        /// <summary>dbo.x, db.dbo.x, db..x, server.db.dbo.x: x in the main file or in the ATTACHed catalog db.</summary>
+        private static List<Token> Names(List<Token> s, string catalog)
+        {
+            var o = new List<Token>();
+            for (int i = 0; i < s.Count; i++)
+            {
+                if (s[i].Kind != TokenKind.Word || i + 1 >= s.Count || s[i + 1].Text != ".") { o.Add(s[i]); continue; }
+                var segs = new List<Token> { s[i] };
+                int j = i + 1;
+                while (j < s.Count && s[j].Text == ".")
+                {
+                    if (j + 1 < s.Count && s[j + 1].Kind == TokenKind.Word) { segs.Add(s[j + 1]); j += 2; }
+                    else { segs.Add(null); j++; }
+                }
+                string db = null;
+                Token obj = segs.Last();
+                if (segs.Count == 4) db = segs[1].Value;
+                else if (segs.Count == 3 && (segs[1] == null || segs[1].Value.Equals("dbo", StringComparison.OrdinalIgnoreCase))) db = segs[0].Value;
+                else if (!(segs.Count == 2 && segs[0].Value.Equals("dbo", StringComparison.OrdinalIgnoreCase)) || obj == null)
+                {
+                    o.AddRange(s.GetRange(i, j - i));
+                    i = j - 1;
+                    continue;
+                }
+                if (db != null && !db.Equals(catalog, StringComparison.OrdinalIgnoreCase))
+                {
+                    o.Add(new Token(TokenKind.Word, "[" + db + "]", db));
+                    o.Add(new Token(TokenKind.Punct, "."));
+                }
+                o.Add(obj);
+                i = j - 1;
+            }
+            return o;
+        }
+
+        /// <summary>SELECT [DISTINCT] TOP n ... becomes SELECT ... LIMIT n.</summary>
+        private static void Top(List<Token> s)
+        {
+            for (int i = s.Count - 1; i >= 0; i--)
+            {
+                if (!s[i].Is("TOP") || i == 0) continue;
+                int sel = s[i - 1].Is("DISTINCT") ? i - 2 : i - 1;
+                if (sel < 0 || !s[sel].Is("SELECT")) continue;
+                int end = s[i + 1].Text == "(" ? Close(s, i + 1) : i + 1;
+                var n = s.GetRange(i + 1, end - i);
+                s.RemoveRange(i, end - i + 1);
+                int depth = 0, at = i;
+                for (; at < s.Count; at++)
+                {
+                    if (s[at].Text == "(") depth++;
+                    else if (s[at].Text == ")" && --depth < 0) break;
+                    else if (depth == 0 && s[at].Text == ";") break;
+                }
+                s.Insert(at, new Token(TokenKind.Word, "LIMIT"));
+                s.InsertRange(at + 1, n);
+            }
+        }
+
+        /// <summary>The FROM items of a clause: (table tokens, alias).</summary>
+        private static List<KeyValuePair<List<Token>, string>> FromItems(List<Token> from)
+        {
+            var items = new List<KeyValuePair<List<Token>, string>>();
+            int depth = 0;
+            bool expect = true;
+            for (int i = 0; i < from.Count; i++)
+            {
+                Token k = from[i];
+                if (k.Text == "(") depth++;
+                if (k.Text == ")") depth--;
+                if (depth > 0 || k.Text == ")") { expect = false; continue; }
+                if (k.Text == "," || k.Is("JOIN")) { expect = true; continue; }
+                if (!expect || k.Kind != TokenKind.Word) continue;
+                int j = i + 1;
+                while (j + 1 < from.Count && from[j].Text == ".") j += 2;
+                var table = from.GetRange(i, j - i);
+                string alias = table.Last().Value;
+                if (j < from.Count && from[j].Is("AS")) j++;
+                if (j < from.Count && from[j].Kind == TokenKind.Word && !from[j].Is("ON") && !from[j].Is("LEFT") && !from[j].Is("RIGHT")
+                    && !from[j].Is("INNER") && !from[j].Is("JOIN") && !from[j].Is("WHERE") && !from[j].Is("CROSS") && !from[j].Is("FULL") && !from[j].Is("OUTER"))
+                    alias = from[j].Value;
+                items.Add(new KeyValuePair<List<Token>, string>(table, alias));
+                expect = false;
+            }
+            return items;
+        }
+
+        private static int TopLevel(List<Token> s, string word, int from)
+        {
+            int depth = 0;
+            for (int i = from; i < s.Count; i++)
+            {
+                if (s[i].Text == "(") depth++;
+                else if (s[i].Text == ")") depth--;
+                else if (depth == 0 && s[i].Is(word)) return i;
+            }
+            return -1;
+        }
+
+        private static List<Token> Statement(List<Token> s)
+        {
+            var o = new List<Token>();
+            if (s[0].Is("TRUNCATE")) return Token.Split("DELETE FROM").Concat(s.Skip(2)).ToList();
+            if (s[0].Is("CREATE") && s.Count > 2 && s[1].Is("TABLE") && s[2].Value.StartsWith("#"))
+                return Token.Split("CREATE TEMP TABLE").Concat(s.Skip(2)).ToList();
+            if (s[0].Is("CREATE") && s[1].Is("TABLE")) return Identity(s);
+            if (s[0].Is("SELECT"))
+            {
+                int into = TopLevel(s, "INTO", 1);
+                if (into < 0) return s;
+                var create = Token.Split("CREATE TEMP TABLE");
+                create.Add(s[into + 1]);
+                create.Add(new Token(TokenKind.Word, "AS"));
+                create.AddRange(s.Take(into));
+                create.AddRange(s.Skip(into + 2));
+                return create;
+            }
+            if (s[0].Is("DELETE"))
+            {
+                if (s[1].Is("FROM")) return s;
+                int from = TopLevel(s, "FROM", 2);
+                if (from < 0) return Token.Split("DELETE FROM").Concat(s.Skip(1)).ToList();
+                int where = TopLevel(s, "WHERE", from);
+                var fromClause = s.GetRange(from + 1, (where < 0 ? s.Count : where) - from - 1);
+                var item = FromItems(fromClause).First(x => x.Value.Equals(s[1].Value, StringComparison.OrdinalIgnoreCase));
+                o.AddRange(Token.Split("DELETE FROM"));
+                o.AddRange(item.Key);
+                o.AddRange(Token.Split("WHERE rowid IN (SELECT " + s[1].Text + ".rowid FROM"));
+                o.AddRange(s.Skip(from + 1));
+                o.Add(new Token(TokenKind.Punct, ")"));
+                return o;
+            }
+            if (s[0].Is("UPDATE"))
+            {
+                int set = TopLevel(s, "SET", 1);
+                int from = TopLevel(s, "FROM", set);
+                int where = TopLevel(s, "WHERE", set);
+                int setEnd = from >= 0 ? from : where >= 0 ? where : s.Count;
+                var assigns = SetList(s.GetRange(set + 1, setEnd - set - 1));
+                if (from < 0) return s.Take(set + 1).Concat(assigns).Concat(s.Skip(setEnd)).ToList();
+                var fromClause = s.GetRange(from + 1, (where < 0 ? s.Count : where) - from - 1);
+                var target = s.GetRange(1, set - 1);
+                var item = FromItems(fromClause).FirstOrDefault(x => x.Value.Equals(target.Last().Value, StringComparison.OrdinalIgnoreCase)
+                    || x.Key.Last().Value.Equals(target.Last().Value, StringComparison.OrdinalIgnoreCase));
+                o.Add(s[0]);
+                if (item.Key == null) o.AddRange(target);
+                else { o.AddRange(item.Key); o.AddRange(Token.Split("AS __u")); }
+                o.Add(s[set]);
+                o.AddRange(assigns);
+                o.Add(s[from]);
+                o.AddRange(fromClause);
+                if (item.Key != null)
+                {
+                    o.AddRange(Token.Split("WHERE __u.rowid = " + "[" + item.Value + "]" + ".rowid"));
+                    if (where >= 0) { o.AddRange(Token.Split("AND (")); o.AddRange(s.Skip(where + 1)); o.Add(new Token(TokenKind.Punct, ")")); }
+                }
+                else if (where >= 0) o.AddRange(s.Skip(where));
+                return o;
+            }
+            return s;
+        }
+
+        /// <summary>SET t.col = x: SQLite names the column alone.</summary>
+        private static List<Token> SetList(List<Token> s)
+        {
+            var o = new List<Token>();
+            int depth = 0;
+            for (int i = 0; i < s.Count; i++)
+            {
+                if (s[i].Text == "(") depth++;
+                if (s[i].Text == ")") depth--;
+                bool lhs = depth == 0 && (i == 0 || s[i - 1].Text == ",");
+                if (lhs && i + 2 < s.Count && s[i + 1].Text == "." && s[i + 2].Kind == TokenKind.Word) { i++; continue; }
+                o.Add(s[i]);
+            }
+            return o;
+        }
+
+        /// <summary>CREATE TABLE: "bigint IDENTITY(1,1) PRIMARY KEY" becomes SQLite's INTEGER PRIMARY KEY AUTOINCREMENT.</summary>
+        private static List<Token> Identity(List<Token> s)
+        {
+            var o = new List<Token>();
+            for (int i = 0; i < s.Count; i++)
+            {
+                if (s[i].Is("IDENTITY"))
+                {
+                    o.RemoveAt(o.Count - 1);
+                    o.AddRange(Token.Split("INTEGER PRIMARY KEY AUTOINCREMENT"));
+                    i = s[i + 1].Text == "(" ? Close(s, i + 1) : i;
+                    while (i + 1 < s.Count && s[i + 1].Text != "," && s[i + 1].Text != ")") i++;
+                    continue;
+                }
+                o.Add(s[i]);
+            }
+            return o;
+        }
+
+        /// <summary>+ chains with a string operand become ||.</summary>
+        private static void Concat(List<Token> o)
+        {
+            var chains = new Stack<List<int>>();
+            var groups = new List<List<int>>();
+            chains.Push(new List<int>());
+            groups.Add(chains.Peek());
+            for (int i = 0; i < o.Count; i++)
+            {
+                string x = o[i].Text;
+                if (x == "(") { chains.Push(new List<int>()); groups.Add(chains.Peek()); }
+                else if (x == ")") { if (chains.Count > 1) chains.Pop(); }
+                else if (x == "+") chains.Peek().Add(i);
+                else if (o[i].Kind == TokenKind.Punct ? ChainBreaks.Contains(x) : o[i].Kind == TokenKind.Word && o[i].Text[0] != '[' && ChainBreaks.Contains(x))
+                {
+                    var next = new List<int>();
+                    var top = chains.Pop();
+                    chains.Push(next);
+                    groups.Add(next);
+                }
+            }
+            foreach (var chain in groups)
+                if (chain.Any(p => Stringy(o, p - 1, -1) || Stringy(o, p + 1, 1)))
+                    foreach (int p in chain) o[p] = new Token(TokenKind.Punct, "||");
+        }
+
+        private static bool Stringy(List<Token> o, int i, int dir)
+        {
+            if (i < 0 || i >= o.Count) return false;
+            if (o[i].Kind == TokenKind.String) return true;
+            int open, close;
+            if (dir < 0 && o[i].Text == ")")
+            {
+                close = i;
+                int depth = 0;
+                for (open = i; open >= 0; open--)
+                {
+                    if (o[open].Text == ")") depth++;
+                    else if (o[open].Text == "(" && --depth == 0) break;
+                }
+                if (open < 0) return false;
+            }
+            else if (dir > 0 && (o[i].Text == "(" || (i + 1 < o.Count && o[i + 1].Text == "(" && o[i].Kind == TokenKind.Word)))
+            {
+                open = o[i].Text == "(" ? i : i + 1;
+                close = Close(o, open);
+            }
+            else return false;
+            string f = open > 0 && o[open - 1].Kind == TokenKind.Word ? o[open - 1].Text.ToLowerInvariant() : "";
+            var inner = o.GetRange(open + 1, close - open - 1);
+            if (StringFunctions.Contains(f)) return true;
+            if (f == "cast") return inner.Any(x => x.Is("varchar") || x.Is("nvarchar") || x.Is("char") || x.Is("nchar"));
+            if (f == "tsql_convert") return inner.Count > 0 && inner[0].Text.ToLowerInvariant().Contains("char");
+            if (f == "ifnull" || f == "coalesce" || f == "") return inner.Count > 0 && (f != "" || inner[0].Is("CASE")) && inner.Any(x => x.Kind == TokenKind.String);
+            return false;
+        }
+    }
+}
