@@ -172,6 +172,8 @@ namespace Common
             WriteFile = 720,
             jktRMPrintLog = 730,
             showMsg = 740,
+            Common = 750,
+            网络交互Json = 760,
         }
         #endregion
 
