@@ -313,6 +313,10 @@ namespace MonitorJsonFormat
         }
         #endregion
 
+        #region 功率设定值
+        public decimal SetPower { get; set; }
+        #endregion
+
     }
     /// <summary>
     /// Three independent flags, all false on a new instance until a reading sets them.

@@ -332,11 +332,11 @@ namespace ScreenMonitor.MModule.cControl
                         {
                             type = true;
                         }
-                        SetVisibilitys(HostScale, sclaset[0][0], sclaset[0][1], type, sclaset[1][3]);
+                        SetVisibilitys(HostScale, sclaset[0][0], sclaset[0][1], type, sclaset[0][3]);
                         SetVisibilitys(DeputyScale, sclaset[1][0], sclaset[1][1], type, sclaset[1][3]);
                         // The third row always goes to LiquidScale, and columns 1 to 3 each get
                         // 1*, so the three scales take a third of the width each.
-                        SetVisibilitys(LiquidScale, sclaset[2][0], sclaset[2][1], type, sclaset[1][3]);
+                        SetVisibilitys(LiquidScale, sclaset[2][0], sclaset[2][1], type, sclaset[2][3]);
                         PATH_GridScale.ColumnDefinitions[1].Width = new GridLength(1, GridUnitType.Star);
                         PATH_GridScale.ColumnDefinitions[2].Width = new GridLength(1, GridUnitType.Star);
                         PATH_GridScale.ColumnDefinitions[3].Width = new GridLength(1, GridUnitType.Star);

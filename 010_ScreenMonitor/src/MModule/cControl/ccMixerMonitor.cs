@@ -275,7 +275,7 @@ namespace ScreenMonitor.MModule.cControl
                     this.ActCurrent = mm.ActCurrent;
                     this.SetCurrent = mm.SetCurrent;
                     this.ActPower = mm.ActPower;
-                    this.SetPower = mm.ActPower;
+                    this.SetPower = mm.SetPower;
                 }
             }
             catch (Exception ex)
