@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using ControllerLib.Business.Enum;
+using ControllerLib.Business.Model;
+using ControllerLib.Business.Scales;
+using Opc.Ua.Reference.Client;
+using Opc.Ua.Reference.Client.Device;
+using Tests.Opc;
+using Xunit;
+
+namespace Tests.Machine
+{
+    /// <summary>A host scale on the OPC UA back end: the PLC's data-upload handshake makes it read the weights and record them.</summary>
+    public class ScaleWeighingTests
+    {
+        private static Item Node(string id, int client, int server = 0, string name = null, int bytes = 0) =>
+            new Item { NodeId = "ns=2;s=" + id, ClientHandle = client, ServerHandle = server, Name = name, Byte = bytes };
+
+        [Fact]
+        public void DataUploadReadsTheInt16WeightIntoTheFormula()
+        {
+            string[] flags = { "Start", "Request", "Receive", "Complete" };
+            var server = new Server
+            {
+                Name = "HostScale", CommType = 1, url = "opc.tcp://127.0.0.1:4840/" + Guid.NewGuid().ToString("N"),
+                Groups = new List<Group>
+                {
+                    new Group { Name = "RealTime", Items = flags.Select((f, i) => Node("Upload." + f, 301 + i)).ToList() },
+                    new Group { Name = "DataUpload", Items = flags.Select((f, i) => Node("Upload." + f, i + 1, i + 1)).ToList() },
+                    new Group { Name = "ConduitWeighing", Items = new List<Item> { Node("Weight1", 1, 1, "Weight", 1) } },
+                }
+            };
+            var plc = new OpcuaSession(new OpcuaConfig(server), server, "PLC");
+            ZJTests.Connect(plc);
+            IOpcuaGroup plcGroup = plc.CreateGroup(new Group { Name = "PLC", Items = new List<Item>() });
+            ZJTests.Write(plcGroup, flags.Select((f, i) => Node("Upload." + f, i + 1)).Select(n => { n.Value = false; return n; })
+                .Concat(new[] { new Item { NodeId = "ns=2;s=Weight1", ClientHandle = 9, Value = (short)1234 } }).ToArray());
+
+            var scale = new ScalePCEx(new WorkOrderModel(), new Dictionary<string, string>(),
+                new ScaleAttribute { ScaleType = ScaleTypeEnum.HostScale, DecimalDigit = 1 }, new OpcuaConfig(server), server);
+            var material = new FormulaDetailModel { WorkOrderNo = "WO-T1", Sequence = 1, MaterialNo = "M-01", ChannelNo = 2 };
+            scale.MeasuringSection = new SectionFormulaModel { WorkOrderNo = "WO-T1", CurrentBatch = 1, Section = 1, FormulaDetailModels = new List<FormulaDetailModel> { material } };
+
+            Thread.Sleep(1000);
+            ZJTests.Write(plcGroup, new Item { NodeId = "ns=2;s=Upload.Start", ClientHandle = 1, Value = true }, new Item { NodeId = "ns=2;s=Upload.Request", ClientHandle = 2, Value = true });
+            Assert.True(SpinWait.SpinUntil(() => material.ActualValue == 123.4m, 15000));
+        }
+    }
+}
