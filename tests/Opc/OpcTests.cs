@@ -124,20 +124,47 @@ namespace Tests.Opc
         }
     }
 
-    public class OpcuaTests
+    /// <summary>
+    /// The OPC UA back end on the SDK stand-in (an in-memory server per endpoint URL).
+    /// </summary>
+    public class OpcuaTests : IDisposable
     {
+        private readonly OpcuaSession session;
+
+        public OpcuaTests()
+        {
+            var server = new Server { Name = "PLC", url = "opc.tcp://127.0.0.1:4840", CommType = 1 };
+            session = new OpcuaSession(new OpcuaConfig(server), server, "Formula");
+            ZJTests.Connect(session);
+        }
+
+        public void Dispose()
+        {
+            session.Dispose();
+        }
+
         [Fact]
         public void SessionGroupWritesThenReadsAValue()
         {
-            var server = new Server { Name = "PLC", url = "opc.tcp://127.0.0.1:4840", CommType = 1 };
-            var session = new OpcuaSession(new OpcuaConfig(server), server, "Formula");
-            ZJTests.Connect(session);
             IOpcuaGroup group = session.CreateGroup(new Group { Name = "Formula", Items = new List<Item>() });
             Assert.True(ZJTests.Write(group, ZJTests.Node("ns=2;s=PLC.Weight", 1, 12.5f)).Single().ResultID);
             Item read = ZJTests.Read(group, ZJTests.Node("ns=2;s=PLC.Weight", 1)).Single();
             Assert.Equal("GOOD", read.StatusCode);
             Assert.Equal(12.5f, read.Value);
-            session.Dispose();
+        }
+
+        [Fact]
+        public void SubscriptionReportsAChangedValue()
+        {
+            var changed = new ManualResetEventSlim();
+            IOpcuaGroup group = session.CreateGroup();
+            ZJTests.Write(group, ZJTests.Node("ns=2;s=PLC.Alarm", 3, false));
+            new OpcuaSubscription(session, new List<Item> { ZJTests.Node("ns=2;s=PLC.Alarm", 3) }, "Alarm", (values, handle) =>
+            {
+                if (values.Any(v => v.ClientHandle == 3 && Equals(v.Value, true))) changed.Set();
+            });
+            ZJTests.Write(group, ZJTests.Node("ns=2;s=PLC.Alarm", 3, true));
+            Assert.True(changed.Wait(5000));
         }
     }
 }
