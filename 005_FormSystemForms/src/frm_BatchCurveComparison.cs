@@ -20,11 +20,7 @@ using System.Windows.Forms.DataVisualization;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Collections;
 using FormSystem.BLL.Forms;
-using FormSystem.Model.Forms;
-using FormSystem.Tools;
 using FormSystem.Model;
-using FormSystem.Model.DB;
-using FormSystem.Model.BSFramework;
 using Common;
 
 namespace FormSystem.Forms

@@ -7,7 +7,6 @@
  */
 using FormSystem.BLL.AWS;
 using FormSystem.Forms.frmTemplates;
-using FormSystem.Model.WorkOrders;
 using System;
 using System.Collections;
 using System.Collections.Generic;

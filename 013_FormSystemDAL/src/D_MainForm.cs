@@ -25,7 +25,7 @@ namespace FormSystem.DAL {
         /// <param name="TableName">表名,是需要向其复制数据的表的名称</param>
         /// <param name="dt">需要插入的本地DataTable</param>
         /// <param name="sql">sql中用于查询对应插入目标表结构的语句，可以查询空数据的语句或者完整查询语句</param>
-        public void SaveDataTableToDB(string TableName, DataTable dt,string sql,bool DeleteByMachineID=false) {
+        public void SaveDataTableToDB(string TableName, DataTable dt,string sql = "",bool DeleteByMachineID=false) {
             try {                
                 StringBuilder sb = new StringBuilder();
                 if (!DeleteByMachineID) {
@@ -203,6 +203,28 @@ namespace FormSystem.DAL {
         /// </summary>
         private static string SqlText(object value) {
             return value == null ? string.Empty : value.ToString().Replace("'", "''");
+        }
+
+            /// <summary>
+        /// 工单的称量参数（工单配方明细及物料名称）
+        /// </summary>
+        public DataTable GetWorkingParameter(string WorkOrderNo) {
+            return _db.ExecuteDataTable("select t1.id,t2.FormulaGUID,t1.WorkOrderNo,t1.ScaleNo,t1.StepNo,t1.MaterialNo,t3.PartName,t1.MaterialWeight,t1.Speed1,t1.DropDiff,t1.Tolerance,t1.Inch"
+                + " from t_MFG_WorkOrderFormula t1 join t_MFG_WorkOrder t2 on t1.WorkOrderNo=t2.WorkOrderNo"
+                + " left join " + (Veltevex.IntegratedDbMode ? "LineInventory.dbo." : "") + "t_BAS_Parts t3 on t1.MaterialNo=t3.PartNo"
+                + " where t1.WorkOrderNo=@p0 order by t1.ScaleNo,t1.StepNo", WorkOrderNo);
+        }
+
+        /// <summary>
+        /// 保存称量参数：工单配方明细，及配方中同物料同步骤的明细
+        /// </summary>
+        public void UpdateWorkingParameter(List<FormSystem.Model.AWS.FormulaEntryModel> list) {
+            foreach (FormSystem.Model.AWS.FormulaEntryModel m in list) {
+                _db.ExecuteNonQuery("update t_MFG_WorkOrderFormula set Speed1=@p0,DropDiff=@p1,Tolerance=@p2,Inch=@p3 where id=@p4",
+                    m.Speed1, m.DropDiff, m.Tolerance, m.Inch, m.id);
+                _db.ExecuteNonQuery("update t_MFG_FormulaEntry set Speed1=@p0,DropDiff=@p1,Tolerance=@p2,Inch=@p3 where MFormulaGUID=@p4 and MaterialNo=@p5 and StepNo=@p6",
+                    m.Speed1, m.DropDiff, m.Tolerance, m.Inch, m.MFormulaGUID, m.MaterialNo, m.StepNo);
+            }
         }
 
     }

@@ -16,7 +16,6 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
 using Common;
-using FormSystem.Common;
 using FormSystem.Forms.frmTemplates;
 using Microsoft.Reporting.WinForms;
 

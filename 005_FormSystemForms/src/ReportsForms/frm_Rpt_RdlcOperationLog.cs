@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using Common;
-using FormSystem.Common;
 using FormSystem.Forms.frmTemplates;
 using Microsoft.Reporting.WinForms;
 

@@ -364,5 +364,14 @@ namespace FormSystem.DAL.AWS
             }
         } 
         #endregion
+            #region public DataTable GetGroups()
+        /// <summary>班组</summary>
+        public DataTable GetGroups()
+        {
+            if (Common.Veltevex.IntegratedDbMode)
+                return _db.ExecuteDataTable("select GroupNo from t_BAS_Groups where Corp=@p0 and MachineID=@p1 order by GroupNo", Common.Veltevex.BU_Code, Common.Veltevex.MachineID);
+            return _db.ExecuteDataTable("select GroupNo from t_BAS_Groups order by GroupNo");
+        }
+        #endregion
     }
 }

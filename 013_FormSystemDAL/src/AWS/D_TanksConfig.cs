@@ -270,19 +270,19 @@ namespace FormSystem.DAL.AWS
         {
             try
             {
-                string Nowdbs = Veltevex.IntegratedDbMode ? string.Empty : "Tanks.";
-                _db.SaveDgvChg(string.Format("select id,ChannelType,ChannelNo,BucketID,EditTime,SmallFlag,BucketChannel,SharedPipeline from t_BAS_MachineChannels", Nowdbs), dt, dgv);
+                string Nowdbs = Veltevex.IntegratedDbMode ? "LineInventory.dbo." : string.Empty;
+                _db.SaveDgvChg(string.Format("select id,ChannelType,ChannelNo,BucketID,EditTime,SmallFlag,BucketChannel,SharedPipeline from {0}t_BAS_MachineChannels", Nowdbs), dt, dgv);
 
                 StringBuilder sqlb = new StringBuilder();
                 //将启用状态重置
-                sqlb.AppendFormat("update t_BAS_MachineChannels set IsEnabled=0 where MachineID={0}", Veltevex.MachineID);
+                sqlb.AppendFormat("update {1}t_BAS_MachineChannels set IsEnabled=0 where MachineID={0}", Veltevex.MachineID, Nowdbs);
                 if (Common.Veltevex.IntegratedDbMode)
                     sqlb.AppendLine(string.Format(" and Corp='{0}'", Common.Veltevex.BU_Code));
                 _db.ExecuteNonQuery(sqlb.ToString());
 
                 sqlb.Clear();
-                sqlb.AppendFormat("update t_BAS_MachineChannels set IsEnabled=1 from ", Nowdbs);
-                sqlb.AppendLine(string.Format("(select ChannelType ct,MIN(ChannelNo) cn from t_BAS_MachineChannels t1 left join t_BAS_Buckets t2 on t1.BucketID=t2.id ", Nowdbs));
+                sqlb.AppendFormat("update {0}t_BAS_MachineChannels set IsEnabled=1 from ", Nowdbs);
+                sqlb.AppendLine(string.Format("(select ChannelType ct,MIN(ChannelNo) cn from {0}t_BAS_MachineChannels t1 left join {0}t_BAS_Buckets t2 on t1.BucketID=t2.id ", Nowdbs));
                 sqlb.AppendFormat("where MachineID={0} and ISNULL(MaterialNo,'')<>'' ", Veltevex.MachineID);
                 if (Common.Veltevex.IntegratedDbMode)
                     sqlb.AppendLine(string.Format(" and t1.Corp='{0}'", Common.Veltevex.BU_Code));
@@ -375,5 +375,50 @@ namespace FormSystem.DAL.AWS
         }
         #endregion
 
+            #region 物料与料罐
+        /// <summary>本机库或一体化库（LineInventory）的表前缀</summary>
+        private static string Prefix { get { return Veltevex.IntegratedDbMode ? "LineInventory.dbo." : string.Empty; } }
+
+        /// <summary>指定类别的物料</summary>
+        public DataTable GetMaterials(System.Collections.Generic.List<string> partClasses)
+        {
+            string[] ps = new string[partClasses.Count];
+            for (int i = 0; i < ps.Length; i++) ps[i] = "@p" + i;
+            return _db.ExecuteDataTable("select id,PartNo,PartName,PartClass,Units,UnitBagWeight,UnitBarcodeWeight,BarcodeFormat,UsefulLife,Notes,'' PartClassName,ValidFlag,EditTime from "
+                + Prefix + "t_BAS_Parts where PartClass in (" + string.Join(",", ps) + ") order by PartNo", partClasses.ToArray());
+        }
+
+        /// <summary>物料未被配方使用时可删除</summary>
+        public bool PartNoCanBeDelete(string partNo)
+        {
+            return int.Parse(_db.ExecuteScalar("select COUNT(*) from t_MFG_FormulaEntry where MaterialNo=@p0", partNo).ToString()) <= 0;
+        }
+
+        /// <summary>保存物料表的增删改</summary>
+        public void SaveParts(DataTable dt, System.Windows.Forms.DataGridView dgv)
+        {
+            _db.SaveDgvChg("select id,PartNo,PartName,PartClass,Units,UnitBagWeight,UnitBarcodeWeight,BarcodeFormat,UsefulLife,Notes,ValidFlag,EditTime from " + Prefix + "t_BAS_Parts where 1=0", dt, dgv);
+        }
+
+        /// <summary>料罐及其物料（PartNo = 料号-品名）</summary>
+        public DataTable GetBuckets()
+        {
+            return _db.ExecuteDataTable("select t1.id,t1.AreaNo,t1.BucketGroup,t1.BucketNo,t1.MaterialNo+'-'+t2.PartName AS PartNo from "
+                + Prefix + "t_BAS_Buckets t1 left join " + Prefix + "t_BAS_Parts t2 on t1.MaterialNo=t2.PartNo order by t1.AreaNo,t1.BucketNo");
+        }
+
+        /// <summary>设置料罐物料，空料号清除</summary>
+        public void UpdateTanksMaterial(string sid, string partNo)
+        {
+            _db.ExecuteNonQuery("update " + Prefix + "t_BAS_Buckets set MaterialNo=@p0,MaterialEditTime=getdate() where id=@p1",
+                string.IsNullOrWhiteSpace(partNo) ? null : partNo, int.Parse(sid));
+        }
+
+        /// <summary>修改料罐分组</summary>
+        public void UpdateBucketGroup(string sid, string bucketGroup)
+        {
+            _db.ExecuteNonQuery("update " + Prefix + "t_BAS_Buckets set BucketGroup=@p0,EditTime=getdate() where id=@p1", bucketGroup, int.Parse(sid));
+        }
+        #endregion
     }
 }

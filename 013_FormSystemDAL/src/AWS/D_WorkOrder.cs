@@ -15,21 +15,21 @@ namespace FormSystem.DAL.AWS
 
         private DB _db;
 
-        D_OperationLog d_OperationLog;
+        D_AppConfig d_OperationLog;
 
         D_WordBank d_WordBank;
 		
 		public D_WorkOrder()
 		{
             _db = new DB();
-            d_OperationLog = new D_OperationLog();
+            d_OperationLog = new D_AppConfig();
             d_WordBank = new D_WordBank();
 		}
 
         public D_WorkOrder(string connectionString)
 		{
             _db = new DB(connectionString);
-            d_OperationLog = new D_OperationLog(connectionString);
+            d_OperationLog = new D_AppConfig(connectionString);
             d_WordBank = new D_WordBank(connectionString);
 		}
 

@@ -5,7 +5,7 @@ namespace FormSystem.DAL.CommonClass
     public class D_Veltevex
     {
         dbHelper.DB _db;
-        static dbHelper.DB db;
+        static dbHelper.DB db = new dbHelper.DB();
 
         //初始化數據庫
         public D_Veltevex()

@@ -5,7 +5,6 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using dbHelper;
-using FormSystem.Model.Views;
 using Common;
 
 /// <summary>
