@@ -635,7 +635,7 @@ namespace FormSystem.Forms
             {
                 this.Initialize_ControlVisible(true);
 
-                frmWaitingBox it = new frmWaitingBox((obj, args) =>
+                SystemSettings.frmWaitingBox it = new SystemSettings.frmWaitingBox((obj, args) =>
                 {
                     // The body runs on the form's UI thread through Invoke, because it updates
                     // chart and label controls whatever thread frmWaitingBox calls the delegate

@@ -765,7 +765,7 @@ namespace FormSystem.Forms
         /// </summary>
         private void btnQuery_Click(object sender, EventArgs e)
         {
-            var frm = new frmWaitingBox((obj, args) =>
+            var frm = new SystemSettings.frmWaitingBox((obj, args) =>
             {
                 this.Invoke(new Action(() =>
                 {

@@ -131,11 +131,9 @@ namespace FormSystem.Forms
                 for (int i = 0; i < chkListPrintColumn.CheckedItems.Count; i++)
                 {
                     string sValue = chkListPrintColumn.GetItemText(chkListPrintColumn.CheckedItems[i]);
-                    // Splits on every hyphen without trimming. "Weight  -  ActualWeight" gives
-                    // "Weight  " and "  ActualWeight", so the key keeps two leading spaces and the
-                    // caption keeps trailing ones. A hyphen inside the caption shifts the pieces:
-                    // "Net-Weight  -  W" gives key "Weight  " and caption "Net".
-                    string[] sTemp = sValue.Split('-');
+                    // Splits on the "  -  " separator written above: "Weight  -  ActualWeight"
+                    // gives caption "Weight" and key "ActualWeight".
+                    string[] sTemp = sValue.Split(new[] { "  -  " }, StringSplitOptions.None);
                     if (sTemp != null && sTemp.Length >= 2)
                     {
                         // Restores the key-to-caption direction of DicAllColumns. A duplicate key

@@ -47,6 +47,7 @@ namespace FormSystem.Forms
             this.dicConfig = dicConfig;
             this.dicFormLanguages = dicFormLanguages;
             this.dicLanguages = dicLanguages;
+            this.dicLoginUser = dicLoginUser;
             InitializeComponent();
             SetFormSize();
         }
@@ -57,6 +58,7 @@ namespace FormSystem.Forms
             this.dicConfig = dicConfig;
             this.dicFormLanguages = dicFormLanguages;
             this.dicLanguages = dicLanguages;
+            this.dicLoginUser = dicLoginUser;
             SetFormSize();
         }
 

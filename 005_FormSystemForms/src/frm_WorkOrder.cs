@@ -636,7 +636,7 @@ namespace FormSystem.Forms
 
                 // Both keys must exist before either is read; if one is missing, both the single
                 // order and the list stay empty and only CanBeEndWorkOrder decides.
-                if (this.GlobalEvent["RealTimeWorkOrder"] != null
+                if (this.GlobalEvent.ContainsKey("RealTimeWorkOrder") && this.GlobalEvent["RealTimeWorkOrder"] != null
                     && this.GlobalEvent["RealTimeWorkOrder"].ContainsKey("WorkOrderNo") 
                     && this.GlobalEvent["RealTimeWorkOrder"].ContainsKey("WorkOrderNos"))
                 {

@@ -64,7 +64,6 @@ namespace FormSystem.Forms
         {
             InitializeComponent();
             SetLanguage();
-            bindDgv();
         }
 
         private void frm_WorkingParameterModify_Load(object sender, EventArgs e)

@@ -355,7 +355,7 @@ namespace FormSystem.Forms.frmTemplates
             {
                 // A null table returns empty, leaving every control text as designed.
                 if (dicFormLanguages == null) return string.Empty;
-                if (dicFormLanguages.ContainsKey(formName) && dicFormLanguages[this.Name].ContainsKey(ControlName))
+                if (dicFormLanguages.ContainsKey(formName) && dicFormLanguages[formName].ContainsKey(ControlName))
                 {
                     string wordcode = dicFormLanguages[formName][ControlName].ToString();
                     if (wordcode != null)

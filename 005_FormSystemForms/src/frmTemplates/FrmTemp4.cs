@@ -910,7 +910,7 @@ namespace FormSystem.Forms.frmTemplates
                 {
                     return string.Empty;
                 }
-                if (dicFormLanguages.ContainsKey(formName) && dicFormLanguages[this.Name].ContainsKey(ControlName))
+                if (dicFormLanguages.ContainsKey(formName) && dicFormLanguages[formName].ContainsKey(ControlName))
                 {
                     //控件名称在窗体名称下加载的多语言编码配置
                     string wordCode = dicFormLanguages[formName][ControlName].ToString();

@@ -394,6 +394,18 @@ namespace FormSystem.DAL.AWS
             return int.Parse(_db.ExecuteScalar("select COUNT(*) from t_MFG_FormulaEntry where MaterialNo=@p0", partNo).ToString()) <= 0;
         }
 
+        public bool IsPartNoExist(string partNo)
+        {
+            return int.Parse(_db.ExecuteScalar("select COUNT(*) from " + Prefix + "t_BAS_Parts where PartNo=@p0", partNo).ToString()) > 0;
+        }
+
+        /// <summary>新增物料（有效）</summary>
+        public void AddPart(string partNo, string partName, string partClass, string units, decimal unitBarcodeWeight, int usefulLife, string notes, string creator)
+        {
+            _db.ExecuteNonQuery("insert into " + Prefix + "t_BAS_Parts(PartNo,PartName,PartClass,Units,UnitBarcodeWeight,UsefulLife,Notes,ValidFlag,Creator,CreateTime,Editor,EditTime)"
+                + " values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,1,@p7,getdate(),@p7,getdate())", partNo, partName, partClass, units, unitBarcodeWeight, usefulLife, notes, creator);
+        }
+
         /// <summary>保存物料表的增删改</summary>
         public void SaveParts(DataTable dt, System.Windows.Forms.DataGridView dgv)
         {

@@ -61,6 +61,7 @@ namespace FormSystem.BLL.AWS
         private D_Formula d;
         public B_Formula() { d = new D_Formula(); }
         public B_Formula(string connectionString) { d = new D_Formula(connectionString); }
+        public DataTable GetFormula(string formulaGroupNo = "") { return d.GetFormula(formulaGroupNo); }
         public DataTable GetProcessEntryByFormula(string strWorkOrder, string isHighLowProcess = "") { return d.GetProcessEntryByFormula(strWorkOrder, isHighLowProcess); }
     }
 
@@ -121,6 +122,8 @@ namespace FormSystem.BLL.AWS
         public B_MaterialAndTanks(string connectionString) { d = new D_TanksConfig(connectionString); }
         public DataTable GetMaterials(List<string> partClasses) { return d.GetMaterials(partClasses); }
         public bool CanBeDelete(string partNo) { return d.PartNoCanBeDelete(partNo); }
+        public bool IsPartNoExist(string partNo) { return d.IsPartNoExist(partNo); }
+        public void AddPart(string partNo, string partName, string partClass, string units, decimal unitBarcodeWeight, int usefulLife, string notes, string creator) { d.AddPart(partNo, partName, partClass, units, unitBarcodeWeight, usefulLife, notes, creator); }
         public void SaveParts(DataTable dt, DataGridView dgv) { d.SaveParts(dt, dgv); }
         public DataTable GetBuckets() { return d.GetBuckets(); }
         public bool IsBucketGroupExist(string sid, string bucketGroup, string partNo) { return d.IsBucketGroupExist(sid, bucketGroup, partNo); }
@@ -151,6 +154,7 @@ namespace FormSystem.BLL.AWS
         public int CanBeModifyTargetBatchNum(WorkOrderModel wom) { return d.CanBeModifyTargetBatchNum(wom); }
         public bool isTargetBatchNumOK(WorkOrderModel wom) { return d.isTargetBatchNumOK(wom); }
         public void UpdateWorkOrder(WorkOrderModel wom) { d.UpdateWorkOrder(wom); }
+        public void UpdateWorkOrderSort(int id1, int id2, int SortID1, int SortID2) { d.UpdateWorkOrderSort(id1, id2, SortID1, SortID2); }
         public bool CanBeEndWorkOrder(string strWorkOrderNo) { return d.CanBeEndWorkOrder(strWorkOrderNo); }
         public void EndWorkOrder(string strWorkOrderNo) { d.EndWorkOrder(strWorkOrderNo); }
         public DataTable GetWorkOrderFormula(string WorkOrderNo) { return d.GetWorkOrderFormula(WorkOrderNo); }
