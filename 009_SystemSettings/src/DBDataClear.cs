@@ -600,7 +600,6 @@ namespace SystemSettings
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(662, 413);
 			this.Controls.Add(this.tableLayoutPanel1);
-			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
 			this.MaximizeBox = false;
 			this.Name = "DBDataClear";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;

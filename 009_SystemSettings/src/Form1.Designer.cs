@@ -49,7 +49,7 @@ namespace SystemSettings
             // 
             this.toolStripMenuItem1.Name = "toolStripMenuItem1";
             this.toolStripMenuItem1.Size = new System.Drawing.Size(116, 21);
-            this.toolStripMenuItem1.Tag = "M045";
+            this.toolStripMenuItem1.Tag = "MI0508";
             this.toolStripMenuItem1.Text = "单机数据备份还原";
             this.toolStripMenuItem1.Click += new System.EventHandler(this.toolStripMenuItem1_Click);
             // 
@@ -57,7 +57,7 @@ namespace SystemSettings
             // 
             this.toolStripMenuItem2.Name = "toolStripMenuItem2";
             this.toolStripMenuItem2.Size = new System.Drawing.Size(116, 21);
-            this.toolStripMenuItem2.Tag = "M050";
+            this.toolStripMenuItem2.Tag = "MI0509";
             this.toolStripMenuItem2.Text = "单机数据清理测试";
             this.toolStripMenuItem2.Click += new System.EventHandler(this.toolStripMenuItem2_Click);
             // 

@@ -41,7 +41,7 @@ namespace SystemSettings
                 {
                     if (key == "connstring")
                     {
-						_systemConfig.Add(key, SystemSettings.Common.Veltevex.Decrypt("YOUR_DECRYPT_KEY", ConfigurationManager.AppSettings[key]));
+						_systemConfig.Add(key, SystemSettings.Common.Veltevex.Decrypt("AWSKEY26", ConfigurationManager.AppSettings[key]));
                     }
                     else
                         _systemConfig.Add(key, ConfigurationManager.AppSettings[key]);
@@ -58,7 +58,7 @@ namespace SystemSettings
                 {
                     foreach (ToolStripMenuItem m in menuStrip1.Items)
                     {
-                        // A menu item is visible only when its Tag, such as "M045" or "M050",
+                        // A menu item is visible only when its Tag, such as "MI0508" or "MI0509",
                         // appears in FrmAutoList.
                         m.Visible = frm.LoginFrm.FrmAutoList.Where(w => w == m.Tag.ToString()).Count() > 0;
                     }

@@ -172,6 +172,8 @@ namespace Common
             WriteFile = 720,
             jktRMPrintLog = 730,
             showMsg = 740,
+            管理 = 750,
+            系统错误信息 = 760,
         }
         #endregion
 

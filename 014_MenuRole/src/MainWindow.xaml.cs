@@ -12,7 +12,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using ComponentParts;
-using ComponentParts.IComposeEvent;
 using FilesOperation;
 using MenuRole.Forms;
 
@@ -51,7 +50,7 @@ namespace MenuRole {
 
             this.dicConfig = new Config.ConfigSetting().GetAppSettings();
 
-            this.xmlMenuList = new Menu.MenuCommon().GetMenus();
+            this.xmlMenuList = new Menu.MenuData(this.dicConfig).Action(new object[] { "" }) as List<MenuParamModel>;
 
             frm_LoginComboBox passWd = new frm_LoginComboBox(dicConfig, dicLanguages, this.dicLoginUser, FormPartsComplete);
 			passWd.ShowDialog();
@@ -127,7 +126,7 @@ namespace MenuRole {
 		private void MenuRefsh() {
 			try {
 				Menu.MenuData menuData = new Menu.MenuData(this.dicConfig);
-				menuData.Action(new object[] { "" });
+				this.xmlMenuList = menuData.Action(new object[] { "" }) as List<MenuParamModel>;
 				this.GenerateMenu(authList);
 			}
 			catch (Exception ex) {

@@ -1,11 +1,7 @@
 using FilesOperation;
-using SystemSettings.Common.Jtl;
-using SystemSettings.CommonToolLink;
 using System;
 using System.Windows.Forms;
 using System.IO;
-using Microsoft.VisualBasic;
-using IWshShortcut = IWshRuntimeLibrary.IWshShortcut;
 using System.Collections.Generic;
 
 

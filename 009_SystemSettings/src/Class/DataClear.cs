@@ -71,7 +71,7 @@ namespace SystemSettings.Class
         /// </summary>
         /// <param name="args">方法参数</param>
         /// <returns>方法结果</returns>
-        public object Action(params object[] args)
+        public override object Action(params object[] args)
         {
             try
             {

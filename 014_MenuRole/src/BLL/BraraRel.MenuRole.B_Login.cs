@@ -28,7 +28,7 @@ namespace MenuRole.BLL
         public LoginUserModel ChkLogin(string sUser, string sPwd,bool UserChkd,bool PwdChkd,bool isFingerChk=false)
         {
             LoginUserModel loginUser = new LoginUserModel();
-            SqlDataReader sqlDataReader = d_Login.GetLoginInfo(sUser);
+            System.Data.Common.DbDataReader sqlDataReader = d_Login.GetLoginInfo(sUser);
 
             if (sqlDataReader.Read())
             {

@@ -34,7 +34,7 @@ namespace MenuRole.Class
         /// <summary>
         /// 系统配置
         /// </summary>
-        IDictionary<string, string> SystemConfig;
+        Dictionary<string, string> SystemConfig;
         /// <summary>
         /// 用户登录信息
         /// </summary>

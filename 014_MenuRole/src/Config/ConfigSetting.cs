@@ -51,7 +51,7 @@ namespace MenuRole.Config
                     // exactly. Both go through CryptionCommon.Decrypt with a fixed key, and every
                     // other value is copied as stored.
                     if (key.ToLower() == "connstring" || key == "redisconns")
-                        ApplicationConfig.Add(key, CryptionCommon.Decrypt("DECRYPTION_KEY_PLACEHOLDER", ConfigurationManager.AppSettings[key]));
+                        ApplicationConfig.Add(key, CryptionCommon.Decrypt("AWSKEY26", ConfigurationManager.AppSettings[key]));
                     else
                         ApplicationConfig.Add(key, ConfigurationManager.AppSettings[key]);
                 }

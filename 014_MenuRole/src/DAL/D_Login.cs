@@ -21,7 +21,7 @@ namespace MenuRole.DAL
         {
             return value == null ? null : value.ToString().Replace("'", "''");
         }
-        public System.Data.SqlClient.SqlDataReader GetLoginInfo(string sUser)
+        public System.Data.Common.DbDataReader GetLoginInfo(string sUser)
         {
             return _db.ExecuteReader(string.Format(@"
                       select UserNo,t1.UserName,Password,UserNickName,t2.UserGroupNo from t_SYS_User t1
@@ -236,7 +236,7 @@ namespace MenuRole.DAL
                                 ", SqlText(pUm.Notes), pUm.IsValid, SqlText(pUm.CardNo), SqlText(pUm.UserName), SqlText(pUm.FaceNo));
             }
             int result = _db.ExecuteNonQuery(sb.ToString());
-            if (result > 1)
+            if (result > 0)
             {
                 return true;
             }

@@ -235,7 +235,7 @@ namespace MenuRole.Forms
                             // The store assigns the new FingerFPID; the same ID keys the template
                             // in the cache so a repeat of this finger during the session is
                             // refused without a reload.
-                            bool r1 = b_Login.AddUserFinger(m, out fingerFPID10);
+                            bool r1 = b_Login.AddUserFinger(m, ref fingerFPID10);
                             bool r2 = AddRegTemplateStrToFPCacheDB(fpcHandle, fingerFPID10, fingerTemp);
                             // Success needs both the stored row and the cache entry; only then are
                             // the notes cleared and EAddUserFinger raised.

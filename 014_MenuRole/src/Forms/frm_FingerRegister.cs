@@ -61,7 +61,6 @@ namespace MenuRole.Forms
             this.axZKFPEngX1.Enabled = true;
             this.axZKFPEngX1.Location = new System.Drawing.Point(603, 1);
             this.axZKFPEngX1.Name = "axZKFPEngX1";
-            this.axZKFPEngX1.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("axZKFPEngX1.OcxState")));
             this.axZKFPEngX1.Size = new System.Drawing.Size(24, 24);
             this.axZKFPEngX1.TabIndex = 25;
             // 

@@ -77,6 +77,7 @@ namespace MenuRole.Forms
                     typeDic.Add("1", "窗体组件");
                     typeDic.Add("2", "类组件");
                     typeDic.Add("3", "控制");
+                    typeDic.Add("4", "WPF窗体");
                     typeDic.Add("100", "权限");
                     SetBindData(typeDic, cbxType);
                     //修改界面时，父级是不允许变更的
@@ -319,7 +320,7 @@ namespace MenuRole.Forms
             {
                 if (tvItem != null)
                 {
-                    if (tvItem.Type == MenuType.Window || tvItem.Type == MenuType.ClassCmpt || tvItem.Type == MenuType.Controls || tvItem.Parent == null)
+                    if ((MenuType)tvItem.Type == MenuType.Window || (MenuType)tvItem.Type == MenuType.ClassCmpt || (MenuType)tvItem.Type == MenuType.Controls || tvItem.Parent == null)
                     {
                         menuNo = tvItem.MenuNo;
                     }
@@ -686,11 +687,11 @@ namespace MenuRole.Forms
                             // Under a form component, class component or permission node, only a
                             // permission child is offered. Under a control node, control and
                             // permission are offered; otherwise the four menu types are offered.
-                            if (treeItem.Type == MenuType.ClassCmpt || treeItem.Type == MenuType.Window || treeItem.Type == MenuType.power)
+                            if ((MenuType)treeItem.Type == MenuType.ClassCmpt || (MenuType)treeItem.Type == MenuType.Window || (MenuType)treeItem.Type == MenuType.power)
                             {
                                 typeDic.Add("100", "权限");
                             }
-                            else if (treeItem.Type == MenuType.Control)
+                            else if ((MenuType)treeItem.Type == MenuType.Control)
                             {
                                 typeDic.Add("3", "控制");
                                 typeDic.Add("100", "权限");
@@ -710,7 +711,7 @@ namespace MenuRole.Forms
                             // For these parent types the only choice, permission, is selected and
                             // the combo box is locked, which in turn enables the permission-code
                             // field.
-                            if (treeItem.Type == MenuType.ClassCmpt || treeItem.Type == MenuType.Window || treeItem.Type == MenuType.power)
+                            if ((MenuType)treeItem.Type == MenuType.ClassCmpt || (MenuType)treeItem.Type == MenuType.Window || (MenuType)treeItem.Type == MenuType.power)
                             {
                                 this.cbxType.SelectedValue = "100";
                                 this.cbxType.Enabled = false;

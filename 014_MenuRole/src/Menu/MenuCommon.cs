@@ -12,8 +12,8 @@ namespace MenuRole.Menu
 {
     public class MenuCommon
     {
-        public static readonly string xmlFilePathMenu = Veltevex.AssemblyDirectory + "\\Xml\\menu.xml";
-        public static readonly string xmlFilePathMenuAuth = Veltevex.AssemblyDirectory + "\\Xml\\menuAuth.xml";
+        public static readonly string xmlFilePathMenu = FingerprintSettings.AssemblyDirectory + "\\Xml\\menu.xml";
+        public static readonly string xmlFilePathMenuAuth = FingerprintSettings.AssemblyDirectory + "\\Xml\\menuAuth.xml";
         
         //编辑
         public void SetMenuRoleold(DataTable dtMenuRole, List<ComponentParts.MenuParamModel> menuXmlList,string parentAuthNo)
@@ -145,7 +145,7 @@ namespace MenuRole.Menu
 
                 foreach (XElement xe in root.Elements())
                 {
-                    if (xe.Attribute("IsValid") != null)
+                    if (xe.Attribute("IsValid") != null && xe.Attribute("IsValid").Value == "1")
                     {
                         ComponentParts.MenuParamModel temp = new ComponentParts.MenuParamModel();
                         temp.menuParamModels = new List<ComponentParts.MenuParamModel>();

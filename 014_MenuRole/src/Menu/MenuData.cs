@@ -1,5 +1,4 @@
 using ComponentParts;
-using ComponentParts.Md;
 using MenuRole.BLL;
 using MenuRole.Common;
 using MenuRole.Menu;

@@ -1,0 +1,34 @@
+// Stand-in for the face-recognition device client (FaceLoginFunc.CheckFace): no face device here.
+// It listens on the given UDP port of this machine and raises ReceiveMsg with each datagram's
+// text ("imagePath|userNo"), which is what EquipmentLogin expects from the device.
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+
+namespace FaceLoginFunc
+{
+    public delegate void ReceiveMsgHandler(string msg);
+
+    public class CheckFace
+    {
+        private readonly UdpClient udp;
+
+        public event ReceiveMsgHandler ReceiveMsg;
+
+        public CheckFace(string ip, int port)
+        {
+            udp = new UdpClient(new IPEndPoint(string.IsNullOrEmpty(ip) ? IPAddress.Loopback : IPAddress.Parse(ip), port));
+            udp.BeginReceive(OnReceive, null);
+        }
+
+        private void OnReceive(IAsyncResult ar)
+        {
+            IPEndPoint from = null;
+            byte[] data;
+            try { data = udp.EndReceive(ar, ref from); } catch (ObjectDisposedException) { return; }
+            ReceiveMsg?.Invoke(Encoding.UTF8.GetString(data));
+            udp.BeginReceive(OnReceive, null);
+        }
+    }
+}
