@@ -174,6 +174,8 @@ namespace Common
             showMsg = 740,
             Common = 750,
             网络交互Json = 760,
+            管理 = 770,
+            系统错误信息 = 780,
         }
         #endregion
 
