@@ -210,7 +210,7 @@ namespace SqlServerStandIn
             {
                 if (s[i].Text == "(") depth++;
                 if (s[i].Text == ")") depth--;
-                bool item = depth == 0 && (t0(s, i - 1) == "SELECT" || s[i - 1].Text == "," || (i > 1 && t0(s, i - 2) == "TOP") || (i > 3 && t0(s, i - 4) == "TOP" && s[i - 1].Text == ")"));
+                bool item = depth == 0 && i > 0 && (t0(s, i - 1) == "SELECT" || s[i - 1].Text == "," || (i > 1 && t0(s, i - 2) == "TOP") || (i > 3 && t0(s, i - 4) == "TOP" && s[i - 1].Text == ")"));
                 if (item && s[i].Kind == TokenKind.Var && i + 1 < s.Count && s[i + 1].Text == "=" && !names.Contains(s[i].Text))
                 {
                     names.Add(s[i].Text);
@@ -372,6 +372,13 @@ namespace SqlServerStandIn
         private static DataTable Table(SqliteDataReader r)
         {
             var rows = new List<object[]>();
+            var declared = new Type[r.FieldCount];
+            var names = new string[r.FieldCount];
+            for (int i = 0; i < r.FieldCount; i++)
+            {
+                names[i] = r.GetName(i);
+                declared[i] = r.GetDataTypeName(i).Length > 0 ? r.GetFieldType(i) : null;
+            }
             while (r.Read())
             {
                 var v = new object[r.FieldCount];
@@ -379,9 +386,9 @@ namespace SqlServerStandIn
                 rows.Add(v);
             }
             var table = new DataTable();
-            for (int i = 0; i < r.FieldCount; i++)
+            for (int i = 0; i < names.Length; i++)
             {
-                Type type = r.GetDataTypeName(i).Length > 0 ? r.GetFieldType(i) : null;
+                Type type = declared[i];
                 if (type == null)
                 {
                     var values = rows.Select(x => x[i]).Where(x => !(x is DBNull)).ToList();
@@ -391,7 +398,7 @@ namespace SqlServerStandIn
                     else if (values.All(x => x is long || x is double || x is decimal)) type = typeof(decimal);
                     else type = values.Select(x => x.GetType()).Distinct().Count() == 1 ? values[0].GetType() : typeof(string);
                 }
-                string name = r.GetName(i);
+                string name = names[i];
                 while (table.Columns.Contains(name)) name += "1";
                 table.Columns.Add(name, type);
             }

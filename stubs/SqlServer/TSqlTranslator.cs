@@ -111,6 +111,7 @@ namespace SqlServerStandIn
             var s = Names(stmt, catalog);
             Top(s);
             s = Statement(s);
+            Aliases(s);
             var o = new List<Token>();
             for (int i = 0; i < s.Count; i++)
             {
@@ -118,6 +119,7 @@ namespace SqlServerStandIn
                 bool call = i + 1 < s.Count && s[i + 1].Text == "(";
                 if (k.Is("WITH") && call && i + 2 < s.Count && s[i + 2].Is("NOLOCK")) { i += 3; continue; }
                 if (k.Text == "(" && i + 2 < s.Count && s[i + 1].Is("NOLOCK") && s[i + 2].Text == ")") { i += 2; continue; }
+                if (k.Is("max") && !call && i > 0 && s[i - 1].Text == "(") { o.Add(new Token(TokenKind.Number, "2147483647")); continue; }
                 if (k.Is("@@ROWCOUNT")) { o.Add(new Token(TokenKind.Number, lastCount.ToString())); continue; }
                 if (k.Is("@@IDENTITY")) { o.AddRange(Token.Split("last_insert_rowid()")); continue; }
                 if (k.Is("GETDATE") && call) { o.AddRange(Token.Split("strftime('%Y-%m-%d %H:%M:%f','now','localtime')")); i += 2; continue; }
@@ -160,7 +162,14 @@ namespace SqlServerStandIn
                 o.Add(k);
             }
             Concat(o);
-            return string.Join(" ", o.Select(x => x.Text));
+            var sql = new StringBuilder();
+            for (int i = 0; i < o.Count; i++)
+            {
+                string x = o[i].Text;
+                if (i > 0 && !(o[i].Kind == TokenKind.Punct && (x == "(" || x == ")" || x == "," || x == ".")) && o[i - 1].Text != "(" && o[i - 1].Text != ".") sql.Append(' ');
+                sql.Append(x);
+            }
+            return sql.ToString();
         }
 
         private static int Close(List<Token> s, int open)
@@ -229,6 +238,33 @@ namespace SqlServerStandIn
                 }
                 s.Insert(at, new Token(TokenKind.Word, "LIMIT"));
                 s.InsertRange(at + 1, n);
+            }
+        }
+
+        /// <summary>A select item t.col is named col, so that ORDER BY col finds it as SQL Server does.</summary>
+        private static void Aliases(List<Token> s)
+        {
+            for (int i = s.Count - 1; i >= 0; i--)
+            {
+                if (!s[i].Is("SELECT")) continue;
+                int depth = 0, start = i + 1;
+                for (int j = i + 1; j <= s.Count; j++)
+                {
+                    bool end = j == s.Count || (depth == 0 && (s[j].Is("FROM") || s[j].Text == ")" || s[j].Is("UNION") || s[j].Is("INTO")));
+                    if (j < s.Count && s[j].Text == "(") depth++;
+                    else if (j < s.Count && s[j].Text == ")" && depth > 0) { depth--; continue; }
+                    if (end || (depth == 0 && s[j].Text == ","))
+                    {
+                        if (j - start == 3 && s[start].Kind == TokenKind.Word && s[start + 1].Text == "." && s[start + 2].Kind == TokenKind.Word)
+                        {
+                            s.Insert(j, new Token(TokenKind.Word, "AS"));
+                            s.Insert(j + 1, new Token(TokenKind.Word, "[" + s[start + 2].Value + "]", s[start + 2].Value));
+                            j += 2;
+                        }
+                        start = j + 1;
+                        if (end) break;
+                    }
+                }
             }
         }
 

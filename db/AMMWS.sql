@@ -1,0 +1,763 @@
+-- Catalog AMMWS: the tables the code reads and writes (plainest form).
+CREATE TABLE [dbo].[t_BAS_BasicDataChange] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [DataChangeGUID] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_BAS_Buckets] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [AreaNo] int,
+    [BucketGroup] nvarchar(50),
+    [BucketNo] nvarchar(50),
+    [ChannelNum] int,
+    [Corp] nvarchar(50),
+    [EditTime] datetime,
+    [MachineCode] nvarchar(50),
+    [MachineID] int,
+    [MaterialEditTime] datetime,
+    [MaterialNo] nvarchar(50),
+    [MesBinId] nvarchar(50),
+    [PartNo] nvarchar(50),
+    [PlcBucketNo] int
+)
+GO
+CREATE TABLE [dbo].[t_BAS_BucketStock] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [AreaNo] int,
+    [Barcode] nvarchar(50),
+    [BucketNo] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
+    [MachineID] int,
+    [MaterialNo] nvarchar(50),
+    [Qty] decimal(18,4),
+    [SignedQty] decimal(18,4),
+    [ValidFlag] bit DEFAULT 1,
+    [op1] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_BAS_BucketStockAdjustment] (
+    [AdjustFlag] int,
+    [AdjustTime] datetime,
+    [AreaNo] int,
+    [BucketNo] nvarchar(50),
+    [MachineID] int,
+    [MaterialNo] nvarchar(50),
+    [Qty] decimal(18,4)
+)
+GO
+CREATE TABLE [dbo].[t_BAS_BucketStockWorkOrder] (
+    [CreateTime] datetime DEFAULT (getdate()),
+    [Flag] int,
+    [MaterialNo] nvarchar(50),
+    [Qty] decimal(18,4),
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_BAS_Groups] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Corp] nvarchar(50),
+    [MachineID] int,
+    [GroupNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_BAS_MachineChannels] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [BucketChannel] int,
+    [BucketID] int,
+    [ChannelNo] int,
+    [ChannelType] int,
+    [Corp] nvarchar(50),
+    [EditTime] datetime,
+    [IsEnabled] bit,
+    [MachineID] int,
+    [MaterialNo] nvarchar(50),
+    [ScaleNo] int,
+    [SharedPipeline] bit,
+    [SmallFlag] bit
+)
+GO
+CREATE TABLE [dbo].[t_BAS_MachineChannelsTemp] (
+    [ChannelNo] int,
+    [ChannelType] int
+)
+GO
+CREATE TABLE [dbo].[t_BAS_MachineParameter] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Corp] nvarchar(50),
+    [DropDiff] decimal(18,4),
+    [Inch] decimal(18,4),
+    [MachineID] int,
+    [ScaleNo] int,
+    [Speed1] decimal(18,4),
+    [Speed2] decimal(18,4),
+    [Tolerance] decimal(18,4)
+)
+GO
+CREATE TABLE [dbo].[t_BAS_MaterialBarcode] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Barcode] nvarchar(50),
+    [BeUsed] bit DEFAULT 0,
+    [CreateTime] datetime DEFAULT (getdate()),
+    [ExpirationDate] datetime,
+    [MaterialNo] nvarchar(50),
+    [UnitBarcodeWeight] decimal(18,4),
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_BAS_MultiTankChoice] (
+    [AreaNo] int,
+    [BucketNo] nvarchar(50),
+    [PlcBucketNo] int
+)
+GO
+CREATE TABLE [dbo].[t_BAS_Parts] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [BarcodeFormat] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
+    [Creator] nvarchar(50),
+    [EditTime] datetime,
+    [Editor] nvarchar(50),
+    [GroupNo1] nvarchar(50),
+    [Notes] nvarchar(max),
+    [PartClass] int,
+    [PartName] nvarchar(50),
+    [PartNo] nvarchar(50),
+    [SafeStock] nvarchar(50),
+    [UnitBagWeight] decimal(18,4),
+    [UnitBarcodeWeight] decimal(18,4),
+    [Units] nvarchar(50),
+    [UsefulLife] int,
+    [ValidFlag] bit DEFAULT 1
+)
+GO
+CREATE TABLE [dbo].[t_BAS_Shifts] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Corp] nvarchar(50),
+    [GUID] nvarchar(50),
+    [IsDefault] bit,
+    [IsEffect] bit,
+    [MachineID] int,
+    [Notes] nvarchar(max),
+    [ShiftNo] nvarchar(50),
+    [ShiftTime] decimal(18,4),
+    [UpdateTime] datetime DEFAULT (getdate())
+)
+GO
+CREATE TABLE [dbo].[t_BAS_ShiftsEntry] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [EndTime] nvarchar(10),
+    [EndTimeMinutes] int,
+    [GroupNo] nvarchar(50),
+    [IsMorrow] bit,
+    [ShiftGuid] nvarchar(50),
+    [ShiftName] nvarchar(50),
+    [StartTime] nvarchar(10),
+    [StartTimeMinutes] int
+)
+GO
+CREATE TABLE [dbo].[t_BAS_ShiftsEntryHistory] (
+    [EndTime] nvarchar(10),
+    [EndTimeMinutes] int,
+    [GroupNo] nvarchar(50),
+    [IsMorrow] bit,
+    [ShiftGuid] nvarchar(50),
+    [ShiftName] nvarchar(50),
+    [StartTime] nvarchar(10),
+    [StartTimeMinutes] int
+)
+GO
+CREATE TABLE [dbo].[t_BAS_ShiftsHistory] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Corp] nvarchar(50),
+    [Guid] nvarchar(50),
+    [IsDefault] bit,
+    [IsEffect] bit,
+    [MachineID] int,
+    [ShiftNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_AutoCheckScaleRecord] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [CalibrateType] int,
+    [Corp] nvarchar(50),
+    [EndTime] datetime,
+    [IsError] bit DEFAULT 0,
+    [MachineID] int,
+    [RealValue] decimal(18,4),
+    [ScaleNo] int,
+    [StandardValue] decimal(18,4),
+    [StartTime] datetime,
+    [Tolerance] decimal(18,4)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_DataCollection] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [WorkOrderNo] nvarchar(50),
+    [Batch] int,
+    [CreateTime] datetime DEFAULT (getdate())
+)
+GO
+CREATE TABLE [dbo].[t_MFG_Formula] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Corp] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
+    [D] decimal(18,4),
+    [FormulaCode] nvarchar(50),
+    [FormulaGroupNo] nvarchar(50),
+    [FormulaName] nvarchar(50),
+    [FormulaVersion] nvarchar(50),
+    [GUID] nvarchar(50),
+    [I] decimal(18,4),
+    [MachineCode] nvarchar(50),
+    [MachineID] int,
+    [MaterialTotalWeight] decimal(18,4),
+    [MaxRotatingSpeed] decimal(18,4),
+    [MinRotatingSpeed] decimal(18,4),
+    [P] decimal(18,4),
+    [ProcCode] nvarchar(50),
+    [ProductNo] nvarchar(50),
+    [ReviewState] int,
+    [ReviewTime] datetime,
+    [SortID] int,
+    [UpdateTime] datetime DEFAULT (getdate()),
+    [ValidFlag] bit DEFAULT 1
+)
+GO
+CREATE TABLE [dbo].[t_MFG_FormulaBlowdownRouting] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Interval] decimal(18,4),
+    [MFormulaGUID] nvarchar(50),
+    [ScaleNo] int,
+    [StepNo] int
+)
+GO
+CREATE TABLE [dbo].[t_MFG_FormulaEntry] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [CreateTime] datetime DEFAULT (getdate()),
+    [DropDiff] decimal(18,4),
+    [FormulaType] int,
+    [Inch] decimal(18,4),
+    [MFormulaGUID] nvarchar(50),
+    [MaterialNo] nvarchar(50),
+    [MaterialWeight] decimal(18,4),
+    [ProcID] int,
+    [ProcessID] int,
+    [ScaleNo] int,
+    [Speed1] decimal(18,4),
+    [Speed2] decimal(18,4),
+    [StepNo] int,
+    [Tolerance] decimal(18,4),
+    [UpdateTime] datetime DEFAULT (getdate()),
+    [ValidFlag] bit DEFAULT 1,
+    [WeighingSequenceNo] int
+)
+GO
+CREATE TABLE [dbo].[t_MFG_FormulaProcess] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [ActionID] int,
+    [ClosingConditionID] int,
+    [ConfigCode] nvarchar(50),
+    [FallingTime] decimal(18,4),
+    [HighLowSpeedID] int,
+    [IsLowMixer] bit,
+    [MFormulaGUID] nvarchar(50),
+    [MixingTemp] decimal(18,4),
+    [MixingTime] decimal(18,4),
+    [PlatformID] int,
+    [Pressure] decimal(18,4),
+    [RisingTime] decimal(18,4),
+    [RotateSpeed] decimal(18,4),
+    [SN] int,
+    [StepNo] int,
+    [TurningTimes] int
+)
+GO
+CREATE TABLE [dbo].[t_MFG_ManHours] (
+    [Batch] int,
+    [BeginTime] datetime,
+    [Corp] nvarchar(50),
+    [EndTime] datetime,
+    [GroupID] int,
+    [IsValid] bit DEFAULT 1,
+    [MachineID] int,
+    [Minutes] decimal(18,4),
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_Process] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [ProcCode] nvarchar(50),
+    [ProcNum] int
+)
+GO
+CREATE TABLE [dbo].[t_MFG_ProcessConfig] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [ConfigCode] nvarchar(50),
+    [ConfigGroup] int,
+    [ConfigSN] int,
+    [LanguageWordCode] nvarchar(50),
+    [zh-CN] nvarchar(max)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_ProcessDataCollection] (
+    [ID] bigint IDENTITY(1,1) PRIMARY KEY,
+    [AttributeID] nvarchar(50),
+    [AttributeName] nvarchar(50),
+    [AttributeValue] nvarchar(max),
+    [Batch] int,
+    [Corp] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
+    [LineID] int,
+    [MachineType] int,
+    [ProcessType] int,
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_ProcessEntry] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [ActionID] int,
+    [ClosingConditionID] int,
+    [FallingTime] decimal(18,4),
+    [MixingTemp] decimal(18,4),
+    [MixingTime] decimal(18,4),
+    [PlatformID] int,
+    [Pressure] decimal(18,4),
+    [ProcID] int,
+    [ProcNo] nvarchar(50),
+    [RisingTime] decimal(18,4),
+    [RotateSpeed] decimal(18,4),
+    [TurningTimes] int
+)
+GO
+CREATE TABLE [dbo].[t_MFG_ProcessTypeRecord] (
+    [AttributeGroup] int,
+    [AttributeID] nvarchar(50),
+    [AttributeName] nvarchar(50),
+    [AttributeTime] datetime,
+    [AttributeValue] nvarchar(max),
+    [Batch] int,
+    [Corp] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
+    [MachineID] int,
+    [ProcessSN] int,
+    [ProcessType] int,
+    [SetSecTime] decimal(18,4),
+    [StartTime] datetime,
+    [StepEndTime] datetime,
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_TRSDataCollection] (
+    [Batch] int,
+    [CurrentRotatingSpeed] decimal(18,4),
+    [CurrentTemperature] decimal(18,4),
+    [CurrentTime] decimal(18,4),
+    [Ga] decimal(18,4),
+    [Ge] decimal(18,4),
+    [Go] decimal(18,4),
+    [SetTemperature] decimal(18,4),
+    [SetTime] decimal(18,4),
+    [TargetSpeed] decimal(18,4),
+    [WorkOrderNo] nvarchar(50),
+    [ti] decimal(18,4),
+    [tip] decimal(18,4),
+    [tis] decimal(18,4)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_TRSParameter] (
+    [Batch] int,
+    [C] decimal(18,4),
+    [Gn] decimal(18,4),
+    [HighSpeed] decimal(18,4),
+    [HighTime] decimal(18,4),
+    [IntervalTime] decimal(18,4),
+    [LowSpeed] decimal(18,4),
+    [LowTime] decimal(18,4),
+    [RotateSpeedChangeRange] decimal(18,4),
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_TRSStepData] (
+    [Batch] int,
+    [CurrentRotateSpeed] decimal(18,4),
+    [CurrentTemperature] decimal(18,4),
+    [CurrentTime] decimal(18,4),
+    [OutPutRotateSpeed] decimal(18,4),
+    [RotateSpeedAdd] decimal(18,4),
+    [SetTemperature] decimal(18,4),
+    [SetTime] decimal(18,4),
+    [TemperatureDeviation] decimal(18,4),
+    [TemperatureRiseSpeed] decimal(18,4),
+    [TemperatureRiseSpeedDeviation] decimal(18,4),
+    [TheoreticalRotateSpeed] decimal(18,4),
+    [TheoreticalTemperature] decimal(18,4),
+    [TheoreticalTemperatureRiseSpeed] decimal(18,4),
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_WeighingRecheckRecord] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Batch] int,
+    [Corp] nvarchar(50),
+    [IsValid] bit DEFAULT 1,
+    [MachineID] int,
+    [RecheckingTime] datetime,
+    [RecheckingValue] decimal(18,4),
+    [ScaleNo] int,
+    [SettingValue] decimal(18,4),
+    [StepNo] int,
+    [WeighingValue] decimal(18,4),
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_WeighingRecord] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Batch] int,
+    [ChannelNo] int,
+    [HighSpeedTime] decimal(18,4),
+    [IsError] bit DEFAULT 0,
+    [IsValid] bit DEFAULT 1,
+    [LowSpeedTime] decimal(18,4),
+    [MaterialNo] nvarchar(50),
+    [ScaleNo] int,
+    [StartTime] datetime,
+    [StepNo] int,
+    [WeighTime] datetime,
+    [WeighingValue] decimal(18,4),
+    [WorkOrderNo] nvarchar(50),
+    [op1] nvarchar(50),
+    [Corp] nvarchar(50),
+    [MachineID] int
+)
+GO
+CREATE TABLE [dbo].[t_MFG_WeighingRecordBarcode] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Barcode] nvarchar(50),
+    [Batch] int,
+    [ChannelNo] int,
+    [CreateTime] datetime DEFAULT (getdate()),
+    [IsValid] bit DEFAULT 1,
+    [MaterialNo] nvarchar(50),
+    [StepNo] int,
+    [WeighingValue] decimal(18,4),
+    [WorkOrderNo] nvarchar(50),
+    [Corp] nvarchar(50),
+    [MachineID] int
+)
+GO
+CREATE TABLE [dbo].[t_MFG_WorkingDataCollection] (
+    [Batch] int,
+    [Corp] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
+    [DataType] int,
+    [DataValue] nvarchar(max),
+    [MachineID] int,
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_WorkingTimeRecord] (
+    [Corp] nvarchar(50),
+    [MachineID] int,
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_WorkOrder] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [BU_Code] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
+    [FinishBatchNum] int DEFAULT 0,
+    [FinishTime] datetime,
+    [FinishWeight] decimal(18,4),
+    [FormDate] datetime,
+    [FormulaGUID] nvarchar(50),
+    [IsJump] bit DEFAULT 0,
+    [LineID] int,
+    [MachineID] int,
+    [OrderBatchNum] int,
+    [OrderState] int,
+    [OrderWeight] decimal(18,4),
+    [ProductNo] nvarchar(50),
+    [RejectsWeight] decimal(18,4),
+    [SortID] int,
+    [StartTime] datetime,
+    [TargetBatchNum] int,
+    [UpdateTime] datetime DEFAULT (getdate()),
+    [WOGUID] nvarchar(50),
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_WorkOrderBlowdownRouting] (
+    [Interval] decimal(18,4),
+    [ScaleNo] int,
+    [StepNo] int,
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_WorkOrderCompletionBarcode] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Barcode] nvarchar(50),
+    [Batch] int,
+    [BatchWeight] decimal(18,4),
+    [CreateTime] datetime DEFAULT (getdate()),
+    [IsValid] bit DEFAULT 1,
+    [ShiftGuid] nvarchar(50),
+    [WorkOrderNo] nvarchar(50),
+    [Corp] nvarchar(50),
+    [MachineID] int
+)
+GO
+CREATE TABLE [dbo].[t_MFG_WorkOrderFormula] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [AreaNo] int,
+    [BucketNo] nvarchar(50),
+    [ChannelNo] int,
+    [DropDiff] decimal(18,4),
+    [Inch] decimal(18,4),
+    [MaterialClass] int,
+    [MaterialNo] nvarchar(50),
+    [MaterialWeight] decimal(18,4),
+    [PlcBucketNo] int,
+    [ScaleNo] int,
+    [Speed1] decimal(18,4),
+    [Speed2] decimal(18,4),
+    [Speed3] decimal(18,4),
+    [StepNo] int,
+    [Tolerance] decimal(18,4),
+    [WeighingSequenceNo] int,
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_MFG_WorkOrderPackingList] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Batch] int,
+    [Corp] nvarchar(50),
+    [MachineID] int,
+    [PackingWeight] decimal(18,4),
+    [WorkOrderNo] nvarchar(50),
+    [PackingNo] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate())
+)
+GO
+CREATE TABLE [dbo].[t_MFG_WorkOrderProcess] (
+    [ActionID] int,
+    [ClosingConditionID] int,
+    [ConfigCode] nvarchar(50),
+    [FallingTime] decimal(18,4),
+    [HighLowSpeedID] int,
+    [IsLowMixer] bit,
+    [MixingTemp] decimal(18,4),
+    [MixingTime] decimal(18,4),
+    [PlatformID] int,
+    [Pressure] decimal(18,4),
+    [RisingTime] decimal(18,4),
+    [RotateSpeed] decimal(18,4),
+    [SN] int,
+    [StepNo] int,
+    [TurningTimes] int,
+    [WorkOrderNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_AlarmLog] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [AlarmCode] nvarchar(50),
+    [AlarmGroup] nvarchar(50),
+    [AlarmMsg] nvarchar(max),
+    [AlarmTime] datetime,
+    [Batch] int,
+    [MachineID] int,
+    [Notes] nvarchar(max),
+    [WorkOrderNo] nvarchar(50),
+    [Corp] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_AppConfig] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [ConfigItem] nvarchar(50),
+    [ConfigTitle] nvarchar(50),
+    [ConfigValue] nvarchar(max),
+    [GroupCode] nvarchar(50),
+    [LanguageWordCode] nvarchar(50),
+    [SerialNumber] int
+)
+GO
+CREATE TABLE [dbo].[t_SYS_DBBackupConfig] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [AutoBackup] bit,
+    [BackupPath] nvarchar(50),
+    [BackupTime] decimal(18,4),
+    [DeleteFileWeeks] int,
+    [NetworkPwd] nvarchar(50),
+    [NetworkRootPath] nvarchar(50),
+    [NetworkStorage] bit,
+    [NetworkSubPath] nvarchar(50),
+    [NetworkUserName] nvarchar(50),
+    [ScaleType] nvarchar(50),
+    [UpdateTime] datetime DEFAULT (getdate()),
+    [Retain1] nvarchar(50),
+    [Retain2] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_Encryption] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [LevelID] int,
+    [LevelName] nvarchar(50),
+    [Password] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_EquipmentLogin] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [CardNo] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
+    [FaceNo] nvarchar(50),
+    [IsValid] bit DEFAULT 1,
+    [Notes] nvarchar(max),
+    [UpdateTime] datetime DEFAULT (getdate()),
+    [UserName] nvarchar(50),
+    [UserNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_FormulaGroup] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Corp] nvarchar(50),
+    [GroupNo] nvarchar(50),
+    [MachineID] int
+)
+GO
+CREATE TABLE [dbo].[t_SYS_FormWordMapping] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [WordCode] nvarchar(50),
+    [FormName] nvarchar(50),
+    [ControlName] nvarchar(50),
+    [LanguageText] nvarchar(max),
+    [zh-CN] nvarchar(max),
+    [en-US] nvarchar(max)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_IOConfig] (
+    [IOAddress] nvarchar(50),
+    [IODecimal] int,
+    [IOGroup1] nvarchar(50),
+    [IOGroup2] nvarchar(50),
+    [IOGroup3] nvarchar(50),
+    [IOLength] int
+)
+GO
+CREATE TABLE [dbo].[t_SYS_MenuLevel] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [LevelID] int,
+    [MenuHeader] nvarchar(50),
+    [MenuName] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_MultiLanguageWords] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [ConfigSN] int,
+    [LanguageCode] nvarchar(50),
+    [LanguageText] nvarchar(max),
+    [WordCode] nvarchar(50),
+    [en-US] nvarchar(max)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_OperationLog] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [Field] nvarchar(50),
+    [NewValue] nvarchar(50),
+    [OldValve] nvarchar(50),
+    [OperatingForm] nvarchar(50),
+    [OperatingObject] nvarchar(50),
+    [OperatingTime] datetime,
+    [OperatingType] nvarchar(50),
+    [Operator] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_ProcErrorLog] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [ProcName] nvarchar(50),
+    [ErrorMsg] nvarchar(max),
+    [CreateTime] datetime DEFAULT (getdate())
+)
+GO
+CREATE TABLE [dbo].[t_SYS_UploadTasks] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [FinishTime] datetime,
+    [IsFinished] bit DEFAULT 0,
+    [Parameter1] nvarchar(max),
+    [Parameter2] nvarchar(max),
+    [Parameter3] nvarchar(max),
+    [TaskCode] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate())
+)
+GO
+CREATE TABLE [dbo].[t_SYS_User] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [CardNo] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
+    [IsValid] bit DEFAULT 1,
+    [Notes] nvarchar(max),
+    [Password] nvarchar(50),
+    [UpdateTime] datetime DEFAULT (getdate()),
+    [UserGroupNo] int,
+    [UserName] nvarchar(50),
+    [UserNickName] nvarchar(50),
+    [UserNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_UserAuthority] (
+    [AuthNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_UserFinger] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [CreateTime] datetime DEFAULT (getdate()),
+    [FingerFPID] nvarchar(50),
+    [FingerTemplate] nvarchar(max),
+    [Notes] nvarchar(max),
+    [UserNo] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_UserGroup] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [AllRoleDefaultHave] bit,
+    [CreateTime] datetime DEFAULT (getdate()),
+    [IsDefault] bit,
+    [IsValid] bit DEFAULT 1,
+    [Notes] nvarchar(max),
+    [UpdateTime] datetime DEFAULT (getdate()),
+    [UserGroupName] nvarchar(50),
+    [UserGroupNameText] nvarchar(50),
+    [UserGroupNo] int
+)
+GO
+CREATE TABLE [dbo].[t_SYS_UserGroupMapping] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [CreateTime] datetime DEFAULT (getdate()),
+    [UpdateTime] datetime DEFAULT (getdate()),
+    [UserGroupNo] int,
+    [UserName] nvarchar(50)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_UserGroupPermission] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [AllRoleDefaultHave] bit,
+    [AuthNo] nvarchar(50),
+    [AuthType] int,
+    [CreateTime] datetime DEFAULT (getdate()),
+    [IsDisplay] bit,
+    [IsEnable] bit,
+    [MenuNo] nvarchar(50),
+    [ParentAuthNo] nvarchar(50),
+    [RoleNo] int,
+    [UserGroupNo] int,
+    [Notes] nvarchar(max)
+)
+GO
+CREATE TABLE [dbo].[t_SYS_WordBank] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [AlarmGroup] nvarchar(50),
+    [LanguageWordCode] nvarchar(50),
+    [WordCode] nvarchar(50),
+    [WordGroup] nvarchar(50),
+    [zh-CN] nvarchar(max),
+    [en-US] nvarchar(max)
+)
+GO
