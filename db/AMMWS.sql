@@ -761,3 +761,136 @@ CREATE TABLE [dbo].[t_SYS_WordBank] (
     [en-US] nvarchar(max)
 )
 GO
+-- p_CreateWorkOrderNo: numbers a new work order (WO + date + sequence when none was given), opens it at
+-- the end of the queue and copies its formula's weighing steps, mixing process and discharge routing.
+CREATE PROCEDURE [dbo].[p_CreateWorkOrderNo] @WOGUID nvarchar(50)
+AS
+BEGIN
+    DECLARE @WorkOrderNo nvarchar(50)
+    DECLARE @FormulaGUID nvarchar(50)
+    SELECT @WorkOrderNo = WorkOrderNo, @FormulaGUID = FormulaGUID FROM t_MFG_WorkOrder WHERE WOGUID = @WOGUID
+    IF ISNULL(@WorkOrderNo, '') = ''
+        SELECT @WorkOrderNo = 'WO' + CONVERT(varchar(8), GETDATE(), 112) + RIGHT('000' + CAST(COUNT(*) + 1 AS varchar(10)), 3)
+        FROM t_MFG_WorkOrder WHERE WorkOrderNo LIKE 'WO' + CONVERT(varchar(8), GETDATE(), 112) + '%'
+    UPDATE t_MFG_WorkOrder SET WorkOrderNo = @WorkOrderNo, OrderState = 1, FinishBatchNum = 0, CreateTime = GETDATE(),
+        SortID = (SELECT ISNULL(MAX(SortID), 0) + 1 FROM t_MFG_WorkOrder)
+    WHERE WOGUID = @WOGUID
+    INSERT INTO t_MFG_WorkOrderFormula (WorkOrderNo, ScaleNo, StepNo, MaterialNo, MaterialWeight, Speed1, Speed2, DropDiff, Tolerance, Inch, WeighingSequenceNo)
+    SELECT @WorkOrderNo, ScaleNo, StepNo, MaterialNo, MaterialWeight, Speed1, Speed2, DropDiff, Tolerance, Inch, WeighingSequenceNo
+    FROM t_MFG_FormulaEntry WHERE MFormulaGUID = @FormulaGUID
+    INSERT INTO t_MFG_WorkOrderProcess (WorkOrderNo, SN, StepNo, ConfigCode, ActionID, MixingTime, MixingTemp, RotateSpeed, Pressure, PlatformID, ClosingConditionID, TurningTimes, RisingTime, FallingTime, HighLowSpeedID, IsLowMixer)
+    SELECT @WorkOrderNo, SN, StepNo, ConfigCode, ActionID, MixingTime, MixingTemp, RotateSpeed, Pressure, PlatformID, ClosingConditionID, TurningTimes, RisingTime, FallingTime, HighLowSpeedID, IsLowMixer
+    FROM t_MFG_FormulaProcess WHERE MFormulaGUID = @FormulaGUID
+    INSERT INTO t_MFG_WorkOrderBlowdownRouting (WorkOrderNo, StepNo, ScaleNo, Interval)
+    SELECT @WorkOrderNo, StepNo, ScaleNo, Interval FROM t_MFG_FormulaBlowdownRouting WHERE MFormulaGUID = @FormulaGUID
+END
+GO
+-- p_ICreateWorkOrderNo: the same in the integrated database mode.
+CREATE PROCEDURE [dbo].[p_ICreateWorkOrderNo] @WOGUID nvarchar(50)
+AS
+    EXEC p_CreateWorkOrderNo @WOGUID
+GO
+-- p_CreateFormulaBlowdownRouting: one discharge routing row (interval 0) for each step and scale of the
+-- formula's weighing entries; rows whose step and scale are gone are removed.
+CREATE PROCEDURE [dbo].[p_CreateFormulaBlowdownRouting] @MFormulaGUID nvarchar(50)
+AS
+BEGIN
+    DELETE FROM t_MFG_FormulaBlowdownRouting WHERE MFormulaGUID = @MFormulaGUID
+        AND NOT EXISTS (SELECT 1 FROM t_MFG_FormulaEntry e WHERE e.MFormulaGUID = @MFormulaGUID
+            AND e.StepNo = t_MFG_FormulaBlowdownRouting.StepNo AND e.ScaleNo = t_MFG_FormulaBlowdownRouting.ScaleNo)
+    INSERT INTO t_MFG_FormulaBlowdownRouting (MFormulaGUID, StepNo, ScaleNo, Interval)
+    SELECT DISTINCT @MFormulaGUID, e.StepNo, e.ScaleNo, 0 FROM t_MFG_FormulaEntry e
+    WHERE e.MFormulaGUID = @MFormulaGUID AND NOT EXISTS (SELECT 1 FROM t_MFG_FormulaBlowdownRouting b
+        WHERE b.MFormulaGUID = @MFormulaGUID AND b.StepNo = e.StepNo AND b.ScaleNo = e.ScaleNo)
+END
+GO
+-- p_CreateHighFormulaBlowdownRouting: the same for the high mixer control.
+CREATE PROCEDURE [dbo].[p_CreateHighFormulaBlowdownRouting] @MFormulaGUID nvarchar(50)
+AS
+    EXEC p_CreateFormulaBlowdownRouting @MFormulaGUID
+GO
+-- p_CreatePackingList: books one package of a work order (the next batch number) and returns it.
+CREATE PROCEDURE [dbo].[p_CreatePackingList] @PackingNo nvarchar(50), @WorkOrderNo nvarchar(50), @PackingWeight decimal(18,4), @MachineID int
+AS
+BEGIN
+    INSERT INTO t_MFG_WorkOrderPackingList (PackingNo, WorkOrderNo, Batch, PackingWeight, MachineID, CreateTime)
+    SELECT @PackingNo, @WorkOrderNo, COUNT(*) + 1, @PackingWeight, @MachineID, GETDATE() FROM t_MFG_WorkOrderPackingList WHERE WorkOrderNo = @WorkOrderNo
+    SELECT * FROM t_MFG_WorkOrderPackingList WHERE PackingNo = @PackingNo
+END
+GO
+-- p_GetWeighingRecord: the valid weighing records, filtered by work order, weighing time (when @IsTime = 1),
+-- formula code and name; weights rounded to @DecimalDigit places.
+CREATE PROCEDURE [dbo].[p_GetWeighingRecord] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @FormulaName nvarchar(50), @DecimalDigit int
+AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
+        ROUND(w.WeighingValue, @DecimalDigit) AS WeighingValue, w.WeighTime, w.op1
+    FROM t_MFG_WeighingRecord w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN t_BAS_Parts p ON p.PartNo = w.MaterialNo
+    WHERE w.IsValid = 1 AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime)
+        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%' AND ISNULL(f.FormulaName, '') LIKE '%' + @FormulaName + '%'
+    ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
+GO
+-- p_GetWeighingRecord_NotIncludeRubber: the same without the rubber scale (scale 0).
+CREATE PROCEDURE [dbo].[p_GetWeighingRecord_NotIncludeRubber] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @FormulaName nvarchar(50), @DecimalDigit int
+AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
+        ROUND(w.WeighingValue, @DecimalDigit) AS WeighingValue, w.WeighTime, w.op1
+    FROM t_MFG_WeighingRecord w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN t_BAS_Parts p ON p.PartNo = w.MaterialNo
+    WHERE w.IsValid = 1 AND w.ScaleNo > 0 AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime)
+        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%' AND ISNULL(f.FormulaName, '') LIKE '%' + @FormulaName + '%'
+    ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
+GO
+CREATE PROCEDURE [dbo].[p_GetWeighingRecord2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int, @FormulaCode nvarchar(50)
+AS
+    EXEC p_GetWeighingRecord @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, '', 4
+GO
+CREATE PROCEDURE [dbo].[p_GetWeighingRecord_NotIncludeRubber2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int, @FormulaCode nvarchar(50)
+AS
+    EXEC p_GetWeighingRecord_NotIncludeRubber @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, '', 4
+GO
+-- p_IGetWeighingRecord: the integrated database mode, from the line's records in PMS.
+CREATE PROCEDURE [dbo].[p_IGetWeighingRecord] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
+AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
+        w.WeighingValue, w.WeighTime, w.op1
+    FROM [PMS].[dbo].[t_MFG_ZWeighingRecord] w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN t_BAS_Parts p ON p.PartNo = w.MaterialNo
+    WHERE w.IsValid = 1 AND w.Corp = @Corp AND w.MachineID = @MachineID AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime) AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
+    ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
+GO
+CREATE PROCEDURE [dbo].[p_IGetWeighingRecord_NotIncludeRubber] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
+AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
+        w.WeighingValue, w.WeighTime, w.op1
+    FROM [PMS].[dbo].[t_MFG_ZWeighingRecord] w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN t_BAS_Parts p ON p.PartNo = w.MaterialNo
+    WHERE w.IsValid = 1 AND w.ScaleNo > 0 AND w.Corp = @Corp AND w.MachineID = @MachineID AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime) AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
+    ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
+GO
+CREATE PROCEDURE [dbo].[p_IGetWeighingRecord2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
+AS
+    EXEC p_IGetWeighingRecord @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, @Corp, @MachineID
+GO
+CREATE PROCEDURE [dbo].[p_IGetWeighingRecord_NotIncludeRubber2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
+AS
+    EXEC p_IGetWeighingRecord_NotIncludeRubber @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, @Corp, @MachineID
+GO

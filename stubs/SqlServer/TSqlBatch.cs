@@ -88,7 +88,7 @@ namespace SqlServerStandIn
                 return;
             }
             int start = pos;
-            pos = End(pos);
+            pos = Is(pos, "CREATE") && (Is(pos + 1, "PROC") || Is(pos + 1, "PROCEDURE")) ? t.Count : End(pos);
             if (run && !returned && !breaking) Simple(t.GetRange(start, pos - start));
         }
 

@@ -170,7 +170,7 @@ namespace dbHelper
             using (DbConnection conn = Open())
             {
                 DbDataAdapter da = Adapter(conn, selectSql);
-                da.InsertCommand = Builder(da).GetInsertCommand(true);
+                da.InsertCommand = Builder(da).GetInsertCommand();
                 DataTable target = new DataTable();
                 da.FillSchema(target, SchemaType.Source);
                 foreach (DataRow row in dt.Rows)
@@ -195,9 +195,9 @@ namespace dbHelper
             {
                 DbDataAdapter da = Adapter(conn, selectSql);
                 DbCommandBuilder cb = Builder(da);
-                da.InsertCommand = cb.GetInsertCommand(true);
-                da.UpdateCommand = cb.GetUpdateCommand(true);
-                da.DeleteCommand = cb.GetDeleteCommand(true);
+                da.InsertCommand = cb.GetInsertCommand();
+                da.UpdateCommand = cb.GetUpdateCommand();
+                da.DeleteCommand = cb.GetDeleteCommand();
                 da.Update(dt);
             }
         }
