@@ -10,14 +10,10 @@ CREATE TABLE [dbo].[t_BAS_Buckets] (
     [BucketGroup] nvarchar(50),
     [BucketNo] nvarchar(50),
     [ChannelNum] int,
-    [Corp] nvarchar(50),
     [EditTime] datetime,
-    [MachineCode] nvarchar(50),
-    [MachineID] int,
     [MaterialEditTime] datetime,
     [MaterialNo] nvarchar(50),
     [MesBinId] nvarchar(50),
-    [PartNo] nvarchar(50),
     [PlcBucketNo] int
 )
 GO
@@ -70,8 +66,6 @@ CREATE TABLE [dbo].[t_BAS_MachineChannels] (
     [EditTime] datetime,
     [IsEnabled] bit,
     [MachineID] int,
-    [MaterialNo] nvarchar(50),
-    [ScaleNo] int,
     [SharedPipeline] bit,
     [SmallFlag] bit
 )
@@ -209,7 +203,6 @@ CREATE TABLE [dbo].[t_MFG_Formula] (
     [GUID] nvarchar(50),
     [I] decimal(18,4),
     [MachineCode] nvarchar(50),
-    [MachineID] int,
     [MaterialTotalWeight] decimal(18,4),
     [MaxRotatingSpeed] decimal(18,4),
     [MinRotatingSpeed] decimal(18,4),
@@ -218,7 +211,6 @@ CREATE TABLE [dbo].[t_MFG_Formula] (
     [ProductNo] nvarchar(50),
     [ReviewState] int,
     [ReviewTime] datetime,
-    [SortID] int,
     [UpdateTime] datetime DEFAULT (getdate()),
     [ValidFlag] bit DEFAULT 1
 )
@@ -612,8 +604,7 @@ CREATE TABLE [dbo].[t_SYS_EquipmentLogin] (
     [IsValid] bit DEFAULT 1,
     [Notes] nvarchar(max),
     [UpdateTime] datetime DEFAULT (getdate()),
-    [UserName] nvarchar(50),
-    [UserNo] nvarchar(50)
+    [UserName] nvarchar(50)
 )
 GO
 CREATE TABLE [dbo].[t_SYS_FormulaGroup] (
@@ -651,11 +642,9 @@ CREATE TABLE [dbo].[t_SYS_MenuLevel] (
 GO
 CREATE TABLE [dbo].[t_SYS_MultiLanguageWords] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
-    [ConfigSN] int,
     [LanguageCode] nvarchar(50),
     [LanguageText] nvarchar(max),
-    [WordCode] nvarchar(50),
-    [en-US] nvarchar(max)
+    [WordCode] nvarchar(50)
 )
 GO
 CREATE TABLE [dbo].[t_SYS_OperationLog] (
@@ -717,7 +706,6 @@ CREATE TABLE [dbo].[t_SYS_UserFinger] (
 GO
 CREATE TABLE [dbo].[t_SYS_UserGroup] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
-    [AllRoleDefaultHave] bit,
     [CreateTime] datetime DEFAULT (getdate()),
     [IsDefault] bit,
     [IsValid] bit DEFAULT 1,
@@ -738,7 +726,6 @@ CREATE TABLE [dbo].[t_SYS_UserGroupMapping] (
 GO
 CREATE TABLE [dbo].[t_SYS_UserGroupPermission] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
-    [AllRoleDefaultHave] bit,
     [AuthNo] nvarchar(50),
     [AuthType] int,
     [CreateTime] datetime DEFAULT (getdate()),

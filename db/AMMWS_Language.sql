@@ -1,10 +1,8 @@
 -- Catalog AMMWS_Language: the tables the code reads and writes (plainest form).
 CREATE TABLE [dbo].[t_SYS_MultiLanguageWords] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
-    [ConfigSN] int,
     [LanguageCode] nvarchar(50),
     [LanguageText] nvarchar(max),
-    [WordCode] nvarchar(50),
-    [en-US] nvarchar(max)
+    [WordCode] nvarchar(50)
 )
 GO

@@ -5,14 +5,10 @@ CREATE TABLE [dbo].[t_BAS_Buckets] (
     [BucketGroup] nvarchar(50),
     [BucketNo] nvarchar(50),
     [ChannelNum] int,
-    [Corp] nvarchar(50),
     [EditTime] datetime,
-    [MachineCode] nvarchar(50),
-    [MachineID] int,
     [MaterialEditTime] datetime,
     [MaterialNo] nvarchar(50),
     [MesBinId] nvarchar(50),
-    [PartNo] nvarchar(50),
     [PlcBucketNo] int
 )
 GO
@@ -50,8 +46,6 @@ CREATE TABLE [dbo].[t_BAS_MachineChannels] (
     [EditTime] datetime,
     [IsEnabled] bit,
     [MachineID] int,
-    [MaterialNo] nvarchar(50),
-    [ScaleNo] int,
     [SharedPipeline] bit,
     [SmallFlag] bit
 )
