@@ -373,5 +373,21 @@ namespace FormSystem.DAL.AWS
             return _db.ExecuteDataTable("select GroupNo from t_BAS_Groups order by GroupNo");
         }
         #endregion
+
+        #region public void SaveGroups(DataTable dt)
+        /// <summary>保存班组：整表写回（一体化库只替换本机台的班组）</summary>
+        public void SaveGroups(DataTable dt)
+        {
+            DataTable groups = dt.DefaultView.ToTable(false, "GroupNo");
+            groups.Columns.Add("Corp");
+            groups.Columns.Add("MachineID");
+            foreach (DataRow dr in groups.Rows)
+            {
+                dr["Corp"] = Common.Veltevex.BU_Code;
+                dr["MachineID"] = Common.Veltevex.MachineID;
+            }
+            new D_MainForm(_db.ConnectionString).SaveDataTableToDB("t_BAS_Groups", groups, "select Corp,MachineID,GroupNo from t_BAS_Groups where 1=0", Common.Veltevex.IntegratedDbMode);
+        }
+        #endregion
     }
 }

@@ -432,5 +432,26 @@ namespace FormSystem.DAL.AWS
             _db.ExecuteNonQuery("update " + Prefix + "t_BAS_Buckets set BucketGroup=@p0,EditTime=getdate() where id=@p1", bucketGroup, int.Parse(sid));
         }
         #endregion
+
+        #region 多缸料选择
+        /// <summary>
+        /// 同一物料放在多个料罐时的料罐；Choice=1 表示在 t_BAS_MultiTankChoice 中（不使用）
+        /// </summary>
+        public DataTable GetMultiTankChoice()
+        {
+            return _db.ExecuteDataTable("select t1.AreaNo,t1.BucketNo,t1.PlcBucketNo,t1.MaterialNo,t3.PartName,case when t2.BucketNo is null then 0 else 1 end Choice from "
+                + Prefix + "t_BAS_Buckets t1 left join t_BAS_MultiTankChoice t2 on t1.AreaNo=t2.AreaNo and t1.BucketNo=t2.BucketNo left join " + Prefix + "t_BAS_Parts t3 on t1.MaterialNo=t3.PartNo"
+                + " where t1.MaterialNo in (select MaterialNo from " + Prefix + "t_BAS_Buckets where ISNULL(MaterialNo,'')<>'' group by MaterialNo having COUNT(id)>1) order by t1.MaterialNo,t1.AreaNo,t1.BucketNo");
+        }
+
+        /// <summary>
+        /// 保存多缸料选择：清空后写入不使用的料罐（AreaNo,BucketNo,PlcBucketNo）
+        /// </summary>
+        public void SaveMultiTankChoice(DataTable dt)
+        {
+            _db.ExecuteNonQuery("delete from t_BAS_MultiTankChoice");
+            _db.SaveDataTableToDB("select AreaNo,BucketNo,PlcBucketNo from t_BAS_MultiTankChoice where 1=0", dt);
+        }
+        #endregion
     }
 }

@@ -45,7 +45,7 @@ namespace FormSystem.BLL.AWS
         public void AddOperationLogs(List<OperationLog> listOper, OperationLog operationlog) { d.AddOperationLogs(listOper, operationlog); }
     }
 
-    public class B_Config
+    public partial class B_Config
     {
         private D_Config d;
         public B_Config() { d = new D_Config(); }
@@ -56,7 +56,7 @@ namespace FormSystem.BLL.AWS
         public void SaveDefaultParameter(DataTable dt, DataGridView dgv) { d.SaveDefaultParameter(dt, dgv); }
     }
 
-    public class B_Formula
+    public partial class B_Formula
     {
         private D_Formula d;
         public B_Formula() { d = new D_Formula(); }
@@ -92,7 +92,7 @@ namespace FormSystem.BLL.AWS
         public void SaveShiftEntry(List<ShiftsEntryModel> ShiftEntryList) { d.SaveShiftEntry(ShiftEntryList); }
     }
 
-    public class B_Groups
+    public partial class B_Groups
     {
         private D_Shifts d;
         public B_Groups() { d = new D_Shifts(); }
@@ -100,7 +100,7 @@ namespace FormSystem.BLL.AWS
         public DataTable GetGroups() { return d.GetGroups(); }
     }
 
-    public class B_TanksConfig
+    public partial class B_TanksConfig
     {
         private D_TanksConfig d;
         public B_TanksConfig() { d = new D_TanksConfig(); }
@@ -131,7 +131,7 @@ namespace FormSystem.BLL.AWS
         public void UpdateBucketGroup(string sid, string bucketGroup) { d.UpdateBucketGroup(sid, bucketGroup); }
     }
 
-    public class B_MainForm
+    public partial class B_MainForm
     {
         private D_MainForm d;
         public B_MainForm() { d = new D_MainForm(); }
