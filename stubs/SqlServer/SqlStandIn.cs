@@ -87,6 +87,8 @@ namespace SqlServerStandIn
         public override string ServerVersion { get { return "11.0"; } }
         public override ConnectionState State { get { return Inner == null ? ConnectionState.Closed : Inner.State; } }
         public override void ChangeDatabase(string databaseName) { throw new NotSupportedException("ChangeDatabase"); }
+        /// <summary>No schema collections: a command builder then names its parameters by position.</summary>
+        public override DataTable GetSchema(string collectionName) { return new DataTable(collectionName); }
 
         public override void Open()
         {
@@ -106,6 +108,8 @@ namespace SqlServerStandIn
                 }
             cmd.Parameters.Clear();
             cmd.CommandText = "CREATE TEMP VIEW sysobjects AS SELECT name AS id, name, CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE type END AS xtype FROM sqlite_master";
+            cmd.ExecuteNonQuery();
+            cmd.CommandText = "CREATE TEMP VIEW syscolumns AS SELECT m.name AS id, p.name FROM sqlite_master m, pragma_table_info(m.name) p WHERE m.type='table'";
             cmd.ExecuteNonQuery();
         }
 

@@ -112,6 +112,7 @@ namespace SqlServerStandIn
             int depth = 0, cases = 0;
             bool setSeen = false, selectSeen = first == "SELECT", valuesSeen = false, mainSeen = false;
             if (Is(i + 1, "TRAN") || Is(i + 1, "TRANSACTION")) i++;
+            if (first == "CREATE" && (Is(i + 1, "PROC") || Is(i + 1, "PROCEDURE"))) return t.Count; // the rest of its batch
             for (i++; i < t.Count; i++)
             {
                 Token k = t[i];
@@ -210,7 +211,7 @@ namespace SqlServerStandIn
             {
                 if (s[i].Text == "(") depth++;
                 if (s[i].Text == ")") depth--;
-                bool item = depth == 0 && (t0(s, i - 1) == "SELECT" || s[i - 1].Text == "," || (i > 1 && t0(s, i - 2) == "TOP") || (i > 3 && t0(s, i - 4) == "TOP" && s[i - 1].Text == ")"));
+                bool item = depth == 0 && (t0(s, i - 1) == "SELECT" || t0(s, i - 1) == "," || (i > 1 && t0(s, i - 2) == "TOP") || (i > 3 && t0(s, i - 4) == "TOP" && s[i - 1].Text == ")"));
                 if (item && s[i].Kind == TokenKind.Var && i + 1 < s.Count && s[i + 1].Text == "=" && !names.Contains(s[i].Text))
                 {
                     names.Add(s[i].Text);

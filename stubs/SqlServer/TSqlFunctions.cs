@@ -46,6 +46,18 @@ namespace SqlServerStandIn
 
         private static bool Null(object[] a) { foreach (var x in a) if (x == null || x is DBNull) return true; return false; }
 
+        /// <summary>CONCAT(a, b, ...): NULL counts as ''.</summary>
+        [SqliteFunction(Name = "concat", Arguments = -1, FuncType = FunctionType.Scalar)]
+        public class Concat : SqliteFunction
+        {
+            public override object Invoke(object[] a)
+            {
+                var sb = new System.Text.StringBuilder();
+                foreach (object x in a) sb.Append(x is DBNull ? "" : Convert.ToString(x, CultureInfo.InvariantCulture));
+                return sb.ToString();
+            }
+        }
+
         [SqliteFunction(Name = "tsql_dateadd", Arguments = 3, FuncType = FunctionType.Scalar)]
         public class DateAdd : SqliteFunction
         {

@@ -160,7 +160,30 @@ namespace SqlServerStandIn
                 o.Add(k);
             }
             Concat(o);
+            OrderAliases(o);
             return string.Join(" ", o.Select(x => x.Text));
+        }
+
+        /// <summary>
+        /// ORDER BY names a select-list column by its name, as SQL Server allows ("select t1.AreaNo ... order by
+        /// AreaNo"): a single SELECT with ORDER BY gets "AS name" on its unaliased t.name items.
+        /// </summary>
+        private static void OrderAliases(List<Token> o)
+        {
+            int depth = 0, order = -1, from = -1, selects = 0;
+            for (int i = 0; i < o.Count; i++)
+            {
+                depth += o[i].Text == "(" ? 1 : o[i].Text == ")" ? -1 : 0;
+                if (depth != 0) continue;
+                if (o[i].Is("SELECT")) selects++;
+                if (o[i].Is("FROM") && from < 0) from = i;
+                if (o[i].Is("ORDER") && i + 1 < o.Count && o[i + 1].Is("BY")) order = i;
+            }
+            if (order < 0 || from < 0 || selects != 1 || !o[0].Is("SELECT")) return;
+            for (int i = from - 1; i > 2; i--)
+                if (o[i].Kind == TokenKind.Word && o[i - 1].Text == "." && (o[i + 1].Text == "," || i + 1 == from)
+                    && (o[i - 3].Text == "," || o[i - 3].Is("SELECT") || o[i - 3].Is("DISTINCT")))
+                    o.InsertRange(i + 1, new[] { new Token(TokenKind.Word, "AS"), o[i] });
         }
 
         private static int Close(List<Token> s, int open)
