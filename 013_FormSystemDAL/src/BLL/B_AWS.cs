@@ -65,7 +65,7 @@ namespace FormSystem.BLL.AWS
         public DataTable GetProcessEntryByFormula(string strWorkOrder, string isHighLowProcess = "") { return d.GetProcessEntryByFormula(strWorkOrder, isHighLowProcess); }
     }
 
-    public class B_Reports
+    public partial class B_Reports
     {
         private D_Reports d;
         public B_Reports() { d = new D_Reports(); }
@@ -193,7 +193,7 @@ namespace FormSystem.BLL.Forms
         public DataTable GetFormulaNoByWorkOrderNo(string WorkOrderNo1, string WorkOrderNo2) { return d.GetFormulaNoByWorkOrderNo(WorkOrderNo1, WorkOrderNo2); }
     }
 
-    public class B_Rpt_WorkOrderBatch
+    public partial class B_Rpt_WorkOrderBatch
     {
         private FormSystem.DAL.Forms.D_Rpt_WorkOrderBatch d;
         public B_Rpt_WorkOrderBatch() { d = new FormSystem.DAL.Forms.D_Rpt_WorkOrderBatch(); }
