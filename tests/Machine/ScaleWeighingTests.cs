@@ -7,19 +7,21 @@ using ControllerLib.Business.Model;
 using ControllerLib.Business.Scales;
 using Opc.Ua.Reference.Client;
 using Opc.Ua.Reference.Client.Device;
+using Tests.Db;
 using Tests.Opc;
 using Xunit;
 
 namespace Tests.Machine
 {
     /// <summary>A host scale on the OPC UA back end: the PLC's data-upload handshake makes it read the weights and record them.</summary>
+    [Collection("Db")]
     public class ScaleWeighingTests
     {
         private static Item Node(string id, int client, int server = 0, string name = null, int bytes = 0) =>
             new Item { NodeId = "ns=2;s=" + id, ClientHandle = client, ServerHandle = server, Name = name, Byte = bytes };
 
         [Fact]
-        public void DataUploadReadsTheInt16WeightIntoTheFormula()
+        public void DataUploadRecordsTheInt16WeightOfEachMaterial()
         {
             string[] flags = { "Start", "Request", "Receive", "Complete" };
             var server = new Server
@@ -38,14 +40,20 @@ namespace Tests.Machine
             ZJTests.Write(plcGroup, flags.Select((f, i) => Node("Upload." + f, i + 1)).Select(n => { n.Value = false; return n; })
                 .Concat(new[] { new Item { NodeId = "ns=2;s=Weight1", ClientHandle = 9, Value = (short)1234 } }).ToArray());
 
-            var scale = new ScalePCEx(new WorkOrderModel(), new Dictionary<string, string>(),
+            string cs = Catalog.Fresh();
+            var scale = new ScalePCEx(new WorkOrderModel(), new Dictionary<string, string> { { "connstring", cs }, { "DBIP", "127.0.0.1" } },
                 new ScaleAttribute { ScaleType = ScaleTypeEnum.HostScale, DecimalDigit = 1 }, new OpcuaConfig(server), server);
             var material = new FormulaDetailModel { WorkOrderNo = "WO-T1", Sequence = 1, MaterialNo = "M-01", ChannelNo = 2 };
             scale.MeasuringSection = new SectionFormulaModel { WorkOrderNo = "WO-T1", CurrentBatch = 1, Section = 1, FormulaDetailModels = new List<FormulaDetailModel> { material } };
 
             Thread.Sleep(1000);
             ZJTests.Write(plcGroup, new Item { NodeId = "ns=2;s=Upload.Start", ClientHandle = 1, Value = true }, new Item { NodeId = "ns=2;s=Upload.Request", ClientHandle = 2, Value = true });
-            Assert.True(SpinWait.SpinUntil(() => material.ActualValue == 123.4m, 15000));
+            var db = new dbHelper.DB(cs);
+            Assert.True(SpinWait.SpinUntil(() => db.ExecuteDataTable("select * from t_MFG_WeighingRecord").Rows.Count > 0, 15000));
+            var row = db.ExecuteDataTable("select WorkOrderNo,MaterialNo,WeighingValue from t_MFG_WeighingRecord where IsValid=1").Rows[0];
+            Assert.Equal("WO-T1", row["WorkOrderNo"]);
+            Assert.Equal("M-01", row["MaterialNo"]);
+            Assert.Equal(123.4, Convert.ToDouble(row["WeighingValue"]), 3);
         }
     }
 }
