@@ -1,0 +1,36 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute { }
+}
+
+namespace Tests
+{
+    /// <summary>
+    /// No one answers a message box in a test run: every one a form shows is printed and closed,
+    /// so a job that reports an error fails its test instead of hanging the run.
+    /// </summary>
+    internal static class DialogCloser
+    {
+        private static System.Threading.Timer timer;
+
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Start()
+        {
+            timer = new System.Threading.Timer(_ =>
+            {
+                try
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                        box.BeginInvoke(new Action(() => { Console.WriteLine("MessageBox: " + string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)) + " " + box.Text); box.Close(); }));
+                }
+                catch (InvalidOperationException) { }
+            }, null, 500, 500);
+        }
+    }
+}
