@@ -66,6 +66,15 @@ namespace Tests.Db
         }
 
         [Fact]
+        public void AddWorkOrderCompletionReportsSuccessThoughItsBatchSetsNoCount()
+        {
+            var m = new WorkOrderCompletionModel { WorkOrderNo = "WO1", Batch = 1, BatchWeight = 10 };
+            Assert.True(new WeighingRecord(cs).AddWorkOrderCompletion(m));
+            Assert.True(new WeighingRecord(cs).AddWorkOrderCompletion(m));
+            Assert.Equal(1, db.ExecuteScalar("select count(*) from t_MFG_WorkOrderCompletionBarcode where IsValid=1"));
+        }
+
+        [Fact]
         public void AddRealTimeWeighingRecordBooksTheWeightOffTheBucketStockInOrder()
         {
             var m = new WeighingRecordModel { WorkOrderNo = "WO1", ChannelNo = 3, Batch = 1, StepNo = 1, WeighingValue = 15, MaterialNo = "M1", BucketGroupNo = "G1" };
