@@ -163,14 +163,6 @@ namespace SqlServerStandIn
                     foreach (var part in SplitTop(s.Skip(1).ToList(), ","))
                     {
                         string name = part[0].Text;
-                        if (part.Count > 1 && part[1].Is("TABLE"))
-                        {
-                            var create = Token.Split("CREATE TEMP TABLE");
-                            create.Add(new Token(TokenKind.Word, "[" + name + "]"));
-                            create.AddRange(part.Skip(2));
-                            Exec(create, false);
-                            continue;
-                        }
                         int eq = part.FindIndex(x => x.Text == "=");
                         vars[name] = eq < 0 ? DBNull.Value : Eval(part.Skip(eq + 1).ToList());
                     }
@@ -357,7 +349,7 @@ namespace SqlServerStandIn
         private SqliteCommand Command(List<Token> s)
         {
             var cmd = new SqliteCommand(TSqlTranslator.Translate(s, catalog, lastCount), conn, tran);
-            foreach (var v in s.Where(x => x.Kind == TokenKind.Var).Select(x => x.Text).Distinct(StringComparer.OrdinalIgnoreCase))
+            foreach (var v in s.Where(x => x.Kind == TokenKind.Var && !x.Text.StartsWith("@@")).Select(x => x.Text).Distinct(StringComparer.OrdinalIgnoreCase))
             {
                 object value;
                 if (!vars.TryGetValue(v, out value)) throw new InvalidOperationException("Must declare the scalar variable \"" + v + "\".");

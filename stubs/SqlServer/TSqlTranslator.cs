@@ -120,8 +120,8 @@ namespace SqlServerStandIn
                 if (k.Is("WITH") && call && i + 2 < s.Count && s[i + 2].Is("NOLOCK")) { i += 3; continue; }
                 if (k.Text == "(" && i + 2 < s.Count && s[i + 1].Is("NOLOCK") && s[i + 2].Text == ")") { i += 2; continue; }
                 if (k.Is("max") && !call && i > 0 && s[i - 1].Text == "(") { o.Add(new Token(TokenKind.Number, "2147483647")); continue; }
-                if (k.Is("@@ROWCOUNT")) { o.Add(new Token(TokenKind.Number, lastCount.ToString())); continue; }
-                if (k.Is("@@IDENTITY")) { o.AddRange(Token.Split("last_insert_rowid()")); continue; }
+                if (k.Text.Equals("@@ROWCOUNT", StringComparison.OrdinalIgnoreCase)) { o.Add(new Token(TokenKind.Number, lastCount.ToString())); continue; }
+                if (k.Text.Equals("@@IDENTITY", StringComparison.OrdinalIgnoreCase)) { o.AddRange(Token.Split("last_insert_rowid()")); continue; }
                 if (k.Is("GETDATE") && call) { o.AddRange(Token.Split("strftime('%Y-%m-%d %H:%M:%f','now','localtime')")); i += 2; continue; }
                 if (k.Kind == TokenKind.Word && call && k.Text[0] != '[' && Renames.ContainsKey(k.Text))
                 {
@@ -351,21 +351,50 @@ namespace SqlServerStandIn
                 if (from < 0) return s.Take(set + 1).Concat(assigns).Concat(s.Skip(setEnd)).ToList();
                 var fromClause = s.GetRange(from + 1, (where < 0 ? s.Count : where) - from - 1);
                 var target = s.GetRange(1, set - 1);
-                var item = FromItems(fromClause).FirstOrDefault(x => x.Value.Equals(target.Last().Value, StringComparison.OrdinalIgnoreCase)
-                    || x.Key.Last().Value.Equals(target.Last().Value, StringComparison.OrdinalIgnoreCase));
+                var items = FromItems(fromClause);
+                bool first = items.Count > 0 && (items[0].Value.Equals(target.Last().Value, StringComparison.OrdinalIgnoreCase)
+                    || items[0].Key.Last().Value.Equals(target.Last().Value, StringComparison.OrdinalIgnoreCase));
                 o.Add(s[0]);
-                if (item.Key == null) o.AddRange(target);
-                else { o.AddRange(item.Key); o.AddRange(Token.Split("AS __u")); }
+                if (!first)
+                {
+                    o.AddRange(target);
+                    o.Add(s[set]);
+                    o.AddRange(assigns);
+                    o.AddRange(s.Skip(from));
+                    return o;
+                }
+                // UPDATE a SET .. FROM t a JOIN b ON c WHERE w  =>  UPDATE t AS a SET .. FROM b WHERE (c) AND (w)
+                int k = items[0].Key.Count, n = fromClause.Count;
+                if (k < n && fromClause[k].Is("AS")) k++;
+                if (k < n && fromClause[k].Kind == TokenKind.Word && fromClause[k].Value.Equals(items[0].Value, StringComparison.OrdinalIgnoreCase)) k++;
+                var rest = new List<Token>();
+                var cond = new List<Token>();
+                if (k < n && fromClause[k].Text == ",") rest.AddRange(fromClause.Skip(k + 1));
+                else if (k < n)
+                {
+                    int j = k;
+                    while (j < n && !fromClause[j].Is("JOIN")) j++;
+                    int on = TopLevel(fromClause, "ON", j + 1), next = on;
+                    while (++next < n && !(fromClause[next].Is("LEFT") || fromClause[next].Is("RIGHT") || fromClause[next].Is("INNER")
+                        || fromClause[next].Is("JOIN") || fromClause[next].Is("CROSS") || fromClause[next].Is("FULL"))) { }
+                    rest.AddRange(fromClause.GetRange(j + 1, on - j - 1));
+                    rest.AddRange(fromClause.Skip(next));
+                    cond.AddRange(fromClause.GetRange(on + 1, next - on - 1));
+                }
+                if (where >= 0)
+                {
+                    if (cond.Count > 0) cond.Add(new Token(TokenKind.Word, "AND"));
+                    cond.Add(new Token(TokenKind.Punct, "("));
+                    cond.AddRange(s.Skip(where + 1));
+                    cond.Add(new Token(TokenKind.Punct, ")"));
+                }
+                o.AddRange(items[0].Key);
+                o.Add(new Token(TokenKind.Word, "AS"));
+                o.Add(new Token(TokenKind.Word, "[" + items[0].Value + "]", items[0].Value));
                 o.Add(s[set]);
                 o.AddRange(assigns);
-                o.Add(s[from]);
-                o.AddRange(fromClause);
-                if (item.Key != null)
-                {
-                    o.AddRange(Token.Split("WHERE __u.rowid = " + "[" + item.Value + "]" + ".rowid"));
-                    if (where >= 0) { o.AddRange(Token.Split("AND (")); o.AddRange(s.Skip(where + 1)); o.Add(new Token(TokenKind.Punct, ")")); }
-                }
-                else if (where >= 0) o.AddRange(s.Skip(where));
+                if (rest.Count > 0) { o.Add(s[from]); o.AddRange(rest); }
+                if (cond.Count > 0) { o.Add(new Token(TokenKind.Word, "WHERE")); o.AddRange(cond); }
                 return o;
             }
             return s;
