@@ -128,13 +128,14 @@ CREATE TABLE [dbo].[t_BAS_Shifts] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
     [Corp] nvarchar(50),
     [GUID] nvarchar(50),
-    [IsDefault] bit,
-    [IsEffect] bit,
+    [IsDefault] bit DEFAULT (0),
+    [IsEffect] bit DEFAULT (0),
     [MachineID] int,
     [Notes] nvarchar(max),
     [ShiftNo] nvarchar(50),
     [ShiftTime] decimal(18,4),
-    [UpdateTime] datetime DEFAULT (getdate())
+    [UpdateTime] datetime DEFAULT (getdate()),
+    [CreateTime] datetime DEFAULT (getdate())
 )
 GO
 CREATE TABLE [dbo].[t_BAS_ShiftsEntry] (
@@ -167,7 +168,9 @@ CREATE TABLE [dbo].[t_BAS_ShiftsHistory] (
     [IsDefault] bit,
     [IsEffect] bit,
     [MachineID] int,
-    [ShiftNo] nvarchar(50)
+    [ShiftNo] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
+    [Notes] nvarchar(max)
 )
 GO
 CREATE TABLE [dbo].[t_MFG_AutoCheckScaleRecord] (
@@ -745,7 +748,8 @@ CREATE TABLE [dbo].[t_SYS_WordBank] (
     [WordCode] nvarchar(50),
     [WordGroup] nvarchar(50),
     [zh-CN] nvarchar(max),
-    [en-US] nvarchar(max)
+    [en-US] nvarchar(max),
+    [SortID] int
 )
 GO
 -- p_CreateWorkOrderNo: numbers a new work order (WO + date + sequence when none was given), opens it at

@@ -109,6 +109,7 @@ namespace SqlServerStandIn
         public static string Translate(List<Token> stmt, string catalog, long lastCount)
         {
             var s = Names(stmt, catalog);
+            if (s.Count > 1 && s[0].Is("INSERT") && !s[1].Is("INTO")) s.Insert(1, new Token(TokenKind.Word, "INTO"));   // T-SQL's INSERT without INTO
             Top(s);
             s = Statement(s);
             Aliases(s);
