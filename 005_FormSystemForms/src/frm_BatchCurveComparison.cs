@@ -20,11 +20,7 @@ using System.Windows.Forms.DataVisualization;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Collections;
 using FormSystem.BLL.Forms;
-using FormSystem.Model.Forms;
-using FormSystem.Tools;
 using FormSystem.Model;
-using FormSystem.Model.DB;
-using FormSystem.Model.BSFramework;
 using Common;
 
 namespace FormSystem.Forms
@@ -639,7 +635,7 @@ namespace FormSystem.Forms
             {
                 this.Initialize_ControlVisible(true);
 
-                frmWaitingBox it = new frmWaitingBox((obj, args) =>
+                SystemSettings.frmWaitingBox it = new SystemSettings.frmWaitingBox((obj, args) =>
                 {
                     // The body runs on the form's UI thread through Invoke, because it updates
                     // chart and label controls whatever thread frmWaitingBox calls the delegate

@@ -172,8 +172,10 @@ namespace Common
             WriteFile = 720,
             jktRMPrintLog = 730,
             showMsg = 740,
-            管理 = 750,
-            系统错误信息 = 760,
+            Common = 750,
+            网络交互Json = 760,
+            管理 = 770,
+            系统错误信息 = 780,
         }
         #endregion
 
