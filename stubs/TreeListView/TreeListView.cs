@@ -12,7 +12,7 @@ namespace System.Windows.Forms
         public TreeListViewItem() { Items = new TreeListViewItemCollection(this, null); }
 
         /// <summary>子行</summary>
-        public new TreeListViewItemCollection Items { get; }
+        public TreeListViewItemCollection Items { get; }
 
         /// <summary>父行，顶层为 null</summary>
         public TreeListViewItem Parent { get; internal set; }

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace Tests.MenuRole
 {
     /// <summary>
-    /// Drives the WinForms jobs under test: closes the message boxes they show (keeping their texts) and
+    /// Drives the WinForms jobs under test: answers Yes to the message boxes they show (keeping their texts) and
     /// hands every other modal dialog to an answer, once, closing it afterwards.
     /// </summary>
     static class Dialogs
@@ -27,7 +27,7 @@ namespace Tests.MenuRole
                     if (f.GetType().Name == "MessageBoxForm")
                     {
                         messages.Add(string.Join("|", f.GetType().GetFields(Any).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f))));
-                        f.Close();
+                        f.DialogResult = DialogResult.Yes;
                     }
                     else if (answer != null)
                         f.BeginInvoke(new Action(() =>

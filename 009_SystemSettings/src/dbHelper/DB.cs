@@ -36,6 +36,6 @@ namespace SystemSettings.dbHelper
 
         public new object ExecuteScalar(string sql) { Connect(); return base.ExecuteScalar(sql); }
 
-        public new bool ExecuteSqlTran_1(ArrayList sqls) { Connect(); return base.ExecuteSqlTran_1(sqls); }
+        public bool ExecuteSqlTran_1(ArrayList sqls) { Connect(); return base.ExecuteSqlTran_1(sqls); }
     }
 }

@@ -1,0 +1,188 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ComponentParts;
+using MenuRole.BLL;
+using MenuRole.Class;
+using MenuRole.Forms;
+using SystemSettings;
+using SystemSettings.BLL;
+using SqlServerStandIn;
+using Xunit;
+
+namespace Tests.MenuRole
+{
+    [Collection("Db")]
+    public class MenuRoleDbTests
+    {
+        readonly Dictionary<string, string> cfg = new Dictionary<string, string> { { "DBIP", "127.0.0.1" }, { "Language", "zh-CN" } };
+        readonly Dictionary<string, Hashtable> langs = new Dictionary<string, Hashtable>();
+        readonly Dictionary<string, string> user = new Dictionary<string, string> { { "UserName", "level-1" }, { "UserNo", "level-1" } };
+
+        /// <summary>A new catalog, seeded by the role reset (frm_RoleInit) from menu.xml and menuAuth.xml.</summary>
+        public MenuRoleDbTests()
+        {
+            cfg["connstring"] = ConfigurationManager.AppSettings["connstring"];
+            Tests.Db.Catalog.Fresh();
+            ResetRoles();
+        }
+
+        List<string> ResetRoles()
+        {
+            var form = new frm_RoleInit(cfg, user, langs);
+            form.Show();
+            var messages = Dialogs.Run(() => Dialogs.Call(form, "btnReset_Click", null, EventArgs.Empty));
+            form.Close();
+            return messages;
+        }
+
+        static IEnumerable<MenuParamModel> Flatten(IEnumerable<MenuParamModel> menus) =>
+            menus.SelectMany(m => new[] { m }.Concat(Flatten(m.menuParamModels ?? new List<MenuParamModel>())));
+
+        [Fact]
+        public void LoginGivesThePermittedMenuAndRefusesAWrongPassword()
+        {
+            var login = new Dictionary<string, string>();
+            List<MenuParamModel> menus = null;
+            var form = new frm_LoginComboBox(cfg, langs, login, args => menus = (List<MenuParamModel>)args[1]);
+            Assert.False(form.Login("level-3", "4321"));
+            Assert.Null(menus);
+            Assert.True(form.Login("level-3", "1234"));
+            Assert.Equal("level-3", login["UserName"]);
+            var numbers = Flatten(menus).Select(m => m.MenuNo).ToList();
+            Assert.Contains("MI0501", numbers);
+            Assert.DoesNotContain("MI051301", numbers);
+            Assert.Contains("MI0501", form.FrmAutoList);
+        }
+
+        [Fact]
+        public void UserIsAddedEditedGivenANewPasswordAndDeleted()
+        {
+            var form = new frm_User(cfg, langs, user, null);
+            form.Show();
+            var login = new B_Login(cfg);
+            Action<string, string> field = (name, text) => Dialogs.Get<Control>(form, name).Text = text;
+            field("txtUserName", "op1"); field("txtPassword", "1111"); field("txtCardNo", "C1");
+            Assert.Equal(new[] { "保存成功" }, Dialogs.Run(() => Dialogs.Call(form, "Save", true)).Select(m => m.Split('|').First(t => t != "")));
+            Assert.Equal(1, login.ChkLogin("op1", "1111", false, false).ResultVal);
+
+            field("txtUserName", "level-2"); field("txtPassword", ""); field("txtNickName", "Shift 2"); field("txtCardNo", "");
+            Assert.Contains(Dialogs.Run(() => Dialogs.Call(form, "Save", false)), m => m.Contains("保存成功"));
+            Assert.Contains(login.GetAllUser().Rows.Cast<DataRow>(), r => r["UserName"].ToString() == "level-2" && r["UserNickName"].ToString() == "Shift 2");
+
+            field("txtUserName", "op1"); field("txtPassword", "2222");
+            Dialogs.Run(() => Dialogs.Call(form, "btnResetPwd_Click", null, EventArgs.Empty));
+            Assert.Equal(1, login.ChkLogin("op1", "2222", false, false).ResultVal);
+
+            Dialogs.Run(() => Dialogs.Call(form, "btnDelete_Click", null, EventArgs.Empty));
+            form.Close();
+            Assert.False(login.CheckUserNameIfExists("op1"));
+        }
+
+        [Fact]
+        public void NewGroupStartsWithTheDefaultMenuAndTakesAUser()
+        {
+            var groups = new frm_UserGroup(cfg, langs, user, null);
+            groups.Show();
+            Dialogs.Get<Control>(groups, "txtGroupNo").Text = "packer";
+            Dialogs.Get<Control>(groups, "txtGroupName").Text = "Packer";
+            Dialogs.Run(() => Dialogs.Call(groups, "Save", true));
+            groups.Close();
+
+            var mapping = new frm_UserGroupMapping(cfg, langs, user);
+            mapping.Show();
+            Dialogs.Get<ComboBox>(mapping, "cbxUser").SelectedValue = "level-3";
+            Dialogs.Get<ComboBox>(mapping, "cbxGroup").SelectedValue = "packer";
+            Dialogs.Call(mapping, "Map", true);
+            mapping.Close();
+
+            Assert.Contains(new B_Login(cfg).GetUserGroupByUserName("level-3").Rows.Cast<DataRow>(), r => r["UserGroupNo"].ToString() == "packer");
+            Assert.Contains(new B_Menu(cfg).GetAuthMenu("packer").Rows.Cast<DataRow>(), r => r["AuthNo"].ToString() == "MI0106");
+        }
+
+        [Fact]
+        public void PasswordChangeNeedsTheOldPassword()
+        {
+            var form = new frm_UserChangePassword(cfg, langs, user);
+            Assert.False(form.ChangePassword("9999", "4321"));
+            Assert.True(form.ChangePassword("1234", "4321"));
+            Assert.Equal(1, new B_Login(cfg).ChkLogin("level-1", "4321", false, false).ResultVal);
+        }
+
+        [Fact]
+        public void GroupPermissionTickedInTheTreeIsSavedAndReadBack()
+        {
+            var form = new frm_GroupAuthUser(cfg, langs, user);
+            form.Show();
+            Dialogs.Get<ComboBox>(form, "cbRoles").SelectedValue = "level-3";
+            var tree = Dialogs.Get<TreeView>(form, "atMenu");
+            tree.Nodes.Find("MI0508", true).Single().Checked = true;
+            form.Close();
+            var rows = new B_Menu(cfg).GetAuthMenu("level-3").Rows.Cast<DataRow>();
+            Assert.Contains(rows, r => r["AuthNo"].ToString() == "MI0508" && r["ParentAuthNo"].ToString() == "MI05");
+        }
+
+        [Fact]
+        public void RoleResetRestoresTheSeededGroupsAndUsers()
+        {
+            var login = new B_Login(cfg);
+            Func<bool> listed = () => login.GetUser().Rows.Cast<DataRow>().Any(r => r["UserName"].ToString() == "level-2");
+            Assert.True(login.DeleteGroup("level-2"));
+            Assert.False(listed());
+            Assert.Contains(ResetRoles(), m => m.Contains("恢复出厂设置成功"));
+            Assert.True(listed());
+        }
+
+        [Fact]
+        public void LogOutGivesTheDefaultGroupsMenu()
+        {
+            List<MenuParamModel> menus = null;
+            new LogOutParts(cfg, user, args => menus = (List<MenuParamModel>)args[1]).Action("");
+            Assert.Equal("", user["UserName"]);
+            var numbers = Flatten(menus).Select(m => m.MenuNo).ToList();
+            Assert.Contains("MI0106", numbers);
+            Assert.DoesNotContain("MI0501", numbers);
+        }
+
+        [Fact]
+        public void SystemSettingsWindowShowsOnlyThePermittedMenus()
+        {
+            // Form1 decrypts connstring itself, so it runs in a domain whose config holds it encrypted.
+            string plain = ConfigurationManager.AppSettings["connstring"], conf = Path.GetTempFileName();
+            File.WriteAllText(conf, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace(plain, CryptionCommon.Encrypt("AWSKEY26", plain)));
+            var domain = AppDomain.CreateDomain("009", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = conf });
+            domain.SetData("data", SqlStandInFactory.DataFolder);
+            domain.DoCallBack(OpenSystemSettingsAsLevel2);
+            Assert.Equal("MI0508=False,MI0509=True", domain.GetData("menus"));
+            AppDomain.Unload(domain);
+        }
+
+        static void OpenSystemSettingsAsLevel2()
+        {
+            SqlStandInFactory.DataFolder = (string)AppDomain.CurrentDomain.GetData("data");
+            var main = new Form1();
+            Dialogs.Run(main.Show, login => ((frm_LoginComboBox)login).Login("level-2", "1234"));
+            var items = Dialogs.Get<MenuStrip>(main, "menuStrip1").Items.Cast<ToolStripItem>();
+            AppDomain.CurrentDomain.SetData("menus", string.Join(",", items.Select(i => i.Tag + "=" + i.Available)));
+            main.Close();
+        }
+
+        [Fact]
+        public void DataClearingDeletesOnlyRowsOlderThanTheKeptMonths()
+        {
+            SystemSettings.Common.Veltevex.ConnString = cfg["connstring"];
+            SystemSettings.Common.Veltevex.DBIP = "127.0.0.1";
+            var db = new SystemSettings.dbHelper.DB();
+            SystemSettings.dbHelper.DB.DBName = "AWS_V5";
+            db.ExecuteNonQuery("insert into t_SYS_AlarmLog (AlarmTime) values ('2000-01-01'); insert into t_SYS_AlarmLog (AlarmTime) values (getdate())");
+            Assert.True(new B_DBDataClear().DBDataClear(new ArrayList { "AWS_V5" }, 3));
+            SystemSettings.dbHelper.DB.DBName = "AWS_V5";
+            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("select count(*) from t_SYS_AlarmLog")));
+        }
+    }
+}
