@@ -1,18 +1,16 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Data;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ComponentParts;
 using MenuRole.BLL;
 using MenuRole.Class;
+using MenuRole.Config;
 using MenuRole.Forms;
 using SystemSettings;
 using SystemSettings.BLL;
-using SqlServerStandIn;
 using Xunit;
 
 namespace Tests.MenuRole
@@ -20,16 +18,14 @@ namespace Tests.MenuRole
     [Collection("Db")]
     public class MenuRoleDbTests
     {
-        readonly Dictionary<string, string> cfg = new Dictionary<string, string> { { "DBIP", "127.0.0.1" }, { "Language", "zh-CN" } };
+        readonly Dictionary<string, string> cfg = new ConfigSetting().GetAppSettings();
         readonly Dictionary<string, Hashtable> langs = new Dictionary<string, Hashtable>();
         readonly Dictionary<string, string> user = new Dictionary<string, string> { { "UserName", "level-1" }, { "UserNo", "level-1" } };
 
-        /// <summary>A new catalog, seeded by the role reset (frm_RoleInit) from menu.xml and menuAuth.xml.</summary>
+        /// <summary>The settings as 014 reads them and a new catalog (db/AMMWS.sql seeds the groups and users).</summary>
         public MenuRoleDbTests()
         {
-            cfg["connstring"] = ConfigurationManager.AppSettings["connstring"];
             Tests.Db.Catalog.Fresh();
-            ResetRoles();
         }
 
         List<string> ResetRoles()
@@ -152,23 +148,10 @@ namespace Tests.MenuRole
         [Fact]
         public void SystemSettingsWindowShowsOnlyThePermittedMenus()
         {
-            // Form1 decrypts connstring itself, so it runs in a domain whose config holds it encrypted.
-            string plain = ConfigurationManager.AppSettings["connstring"], conf = Path.GetTempFileName();
-            File.WriteAllText(conf, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace(plain, CryptionCommon.Encrypt("AWSKEY26", plain)));
-            var domain = AppDomain.CreateDomain("009", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = conf });
-            domain.SetData("data", SqlStandInFactory.DataFolder);
-            domain.DoCallBack(OpenSystemSettingsAsLevel2);
-            Assert.Equal("MI0508=False,MI0509=True", domain.GetData("menus"));
-            AppDomain.Unload(domain);
-        }
-
-        static void OpenSystemSettingsAsLevel2()
-        {
-            SqlStandInFactory.DataFolder = (string)AppDomain.CurrentDomain.GetData("data");
             var main = new Form1();
             Dialogs.Run(main.Show, login => ((frm_LoginComboBox)login).Login("level-2", "1234"));
             var items = Dialogs.Get<MenuStrip>(main, "menuStrip1").Items.Cast<ToolStripItem>();
-            AppDomain.CurrentDomain.SetData("menus", string.Join(",", items.Select(i => i.Tag + "=" + i.Available)));
+            Assert.Equal("MI0508=False,MI0509=True", string.Join(",", items.Select(i => i.Tag + "=" + i.Available)));
             main.Close();
         }
 

@@ -19,7 +19,7 @@ namespace Tests.MenuRole
         static readonly string menuXml = MenuCommon.xmlFilePathMenu.Replace('\\', Path.DirectorySeparatorChar);
 
         [Fact]
-        public void MenuEditorSavesAnEditedWpfWindowEntry()
+        public void MenuEditorSavesAnEditedWpfWindowEntryAndTheShellLeavesItOutWhenDisabled()
         {
             string saved = File.ReadAllText(menuXml);
             try
@@ -32,6 +32,7 @@ namespace Tests.MenuRole
                 var messages = Dialogs.Run(() => Dialogs.Call(editor, "menuEdit_Click", null, EventArgs.Empty), dialog =>
                 {
                     Dialogs.Get<TextBox>(dialog, "txtMenuText").Text = "手动放液2";
+                    Dialogs.Get<CheckBox>(dialog, "ckbIsValid").Checked = false;
                     Dialogs.Call(dialog, "btnSave_Click", null, EventArgs.Empty);
                 });
                 editor.Close();
@@ -39,6 +40,7 @@ namespace Tests.MenuRole
                 var entry = new MenuCommon().GetAllMenus().SelectMany(FlattenMenu).Single(m => m.MenuNo == "MI0506");
                 Assert.Equal("手动放液2", entry.MenuText);
                 Assert.Equal(MenuType.Window, entry.Type);
+                Assert.DoesNotContain(new MenuCommon().GetMenus().SelectMany(FlattenMenu), m => m.MenuNo == "MI0506");
             }
             finally { File.WriteAllText(menuXml, saved); }
         }
