@@ -81,7 +81,7 @@ CREATE TABLE [dbo].[t_BAS_MachineParameter] (
     [DropDiff] decimal(18,4),
     [Inch] decimal(18,4),
     [MachineID] int,
-    [ScaleNo] int,
+    [ScaleNo] nvarchar(50),
     [Speed1] decimal(18,4),
     [Speed2] decimal(18,4),
     [Tolerance] decimal(18,4)
@@ -610,8 +610,10 @@ GO
 CREATE TABLE [dbo].[t_SYS_FormulaGroup] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
     [Corp] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
     [GroupNo] nvarchar(50),
-    [MachineID] int
+    [MachineID] int,
+    [UpdateTime] datetime DEFAULT (getdate())
 )
 GO
 CREATE TABLE [dbo].[t_SYS_FormWordMapping] (
