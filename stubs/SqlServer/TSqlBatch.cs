@@ -112,6 +112,7 @@ namespace SqlServerStandIn
             int depth = 0, cases = 0;
             bool setSeen = false, selectSeen = first == "SELECT", valuesSeen = false, mainSeen = false;
             if (Is(i + 1, "TRAN") || Is(i + 1, "TRANSACTION")) i++;
+            if (first == "CREATE" && (Is(i + 1, "PROC") || Is(i + 1, "PROCEDURE"))) return t.Count;   // the rest of the batch is its body
             for (i++; i < t.Count; i++)
             {
                 Token k = t[i];
