@@ -331,26 +331,6 @@ namespace SqlServerStandIn
             return -1;
         }
 
-        /// <summary>SELECT t.col ... ORDER BY col: SQL Server sorts by the output column col, SQLite finds col ambiguous
-        /// between the joined tables; a qualified column of the list gets its own name as alias.</summary>
-        private static List<Token> OrderAliases(List<Token> s)
-        {
-            int from = TopLevel(s, "FROM", 1);
-            if (from < 0 || TopLevel(s, "ORDER", from) < 0) return s;
-            var o = new List<Token> { s[0] };
-            for (int i = 1, start = 1, depth = 0; i <= from; i++)
-            {
-                if (i < from && ((depth += s[i].Text == "(" ? 1 : s[i].Text == ")" ? -1 : 0) > 0 || s[i].Text != ",")) continue;
-                o.AddRange(s.GetRange(start, i - start));
-                if (i - start == 3 && s[start].Kind == TokenKind.Word && s[start + 1].Text == "." && s[start + 2].Kind == TokenKind.Word)
-                    o.AddRange(new[] { new Token(TokenKind.Word, "AS"), s[start + 2] });
-                start = i + 1;
-                if (i < from) o.Add(s[i]);
-            }
-            o.AddRange(s.Skip(from));
-            return o;
-        }
-
         private static List<Token> Statement(List<Token> s)
         {
             var o = new List<Token>();
@@ -361,7 +341,7 @@ namespace SqlServerStandIn
             if (s[0].Is("SELECT"))
             {
                 int into = TopLevel(s, "INTO", 1);
-                if (into < 0) return OrderAliases(s);
+                if (into < 0) return s;
                 var create = Token.Split("CREATE TEMP TABLE");
                 create.Add(s[into + 1]);
                 create.Add(new Token(TokenKind.Word, "AS"));
