@@ -805,44 +805,66 @@ BEGIN
     SELECT * FROM t_MFG_WorkOrderPackingList WHERE PackingNo = @PackingNo
 END
 GO
--- p_GetWeighingRecord: the valid weighing records, filtered by work order, weighing time (when @IsTime = 1),
--- formula code and name; weights rounded to @DecimalDigit places.
+-- p_GetWeighingRecord (生产批次报表): one row per batch of the valid weighing records, filtered by work order,
+-- weighing time (when @IsTime = 1), formula code and name: the batch's set weight (the work order's formula) and
+-- weighed total, rounded to @DecimalDigit places.
 CREATE PROCEDURE [dbo].[p_GetWeighingRecord] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
     @FormulaCode nvarchar(50), @FormulaName nvarchar(50), @DecimalDigit int
 AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, ROUND(ISNULL(MAX(s.SettingValue), 0), @DecimalDigit) AS SettingValue,
+        ROUND(SUM(w.WeighingValue), @DecimalDigit) AS WeighingValue, MAX(w.WeighTime) AS WeighTime
+    FROM t_MFG_WeighingRecord w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN (SELECT WorkOrderNo, SUM(MaterialWeight) AS SettingValue FROM t_MFG_WorkOrderFormula GROUP BY WorkOrderNo) s ON s.WorkOrderNo = w.WorkOrderNo
+    WHERE w.IsValid = 1 AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime)
+        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%' AND ISNULL(f.FormulaName, '') LIKE '%' + @FormulaName + '%'
+    GROUP BY w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch
+    ORDER BY w.WorkOrderNo, w.Batch
+GO
+-- p_GetWeighingRecord_NotIncludeRubber: the same without the rubber scale (scale 0).
+CREATE PROCEDURE [dbo].[p_GetWeighingRecord_NotIncludeRubber] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @FormulaName nvarchar(50), @DecimalDigit int
+AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, ROUND(ISNULL(MAX(s.SettingValue), 0), @DecimalDigit) AS SettingValue,
+        ROUND(SUM(w.WeighingValue), @DecimalDigit) AS WeighingValue, MAX(w.WeighTime) AS WeighTime
+    FROM t_MFG_WeighingRecord w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN (SELECT WorkOrderNo, SUM(MaterialWeight) AS SettingValue FROM t_MFG_WorkOrderFormula WHERE ScaleNo > 0 GROUP BY WorkOrderNo) s ON s.WorkOrderNo = w.WorkOrderNo
+    WHERE w.IsValid = 1 AND w.ScaleNo > 0 AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime)
+        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%' AND ISNULL(f.FormulaName, '') LIKE '%' + @FormulaName + '%'
+    GROUP BY w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch
+    ORDER BY w.WorkOrderNo, w.Batch
+GO
+-- p_GetWeighingRecord2 (陪料): the valid weighing records one by one, filtered by work order, weighing time and formula.
+CREATE PROCEDURE [dbo].[p_GetWeighingRecord2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int, @FormulaCode nvarchar(50)
+AS
     SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
-        ROUND(w.WeighingValue, @DecimalDigit) AS WeighingValue, w.WeighTime, w.op1
+        w.WeighingValue, w.WeighTime, w.op1
     FROM t_MFG_WeighingRecord w
     LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
     LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
     LEFT JOIN t_BAS_Parts p ON p.PartNo = w.MaterialNo
     WHERE w.IsValid = 1 AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
         AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime)
-        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%' AND ISNULL(f.FormulaName, '') LIKE '%' + @FormulaName + '%'
+        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
     ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
 GO
--- p_GetWeighingRecord_NotIncludeRubber: the same without the rubber scale (scale 0).
-CREATE PROCEDURE [dbo].[p_GetWeighingRecord_NotIncludeRubber] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
-    @FormulaCode nvarchar(50), @FormulaName nvarchar(50), @DecimalDigit int
+CREATE PROCEDURE [dbo].[p_GetWeighingRecord_NotIncludeRubber2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int, @FormulaCode nvarchar(50)
 AS
     SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
-        ROUND(w.WeighingValue, @DecimalDigit) AS WeighingValue, w.WeighTime, w.op1
+        w.WeighingValue, w.WeighTime, w.op1
     FROM t_MFG_WeighingRecord w
     LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
     LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
     LEFT JOIN t_BAS_Parts p ON p.PartNo = w.MaterialNo
     WHERE w.IsValid = 1 AND w.ScaleNo > 0 AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
         AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime)
-        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%' AND ISNULL(f.FormulaName, '') LIKE '%' + @FormulaName + '%'
+        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
     ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
-GO
-CREATE PROCEDURE [dbo].[p_GetWeighingRecord2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int, @FormulaCode nvarchar(50)
-AS
-    EXEC p_GetWeighingRecord @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, '', 4
-GO
-CREATE PROCEDURE [dbo].[p_GetWeighingRecord_NotIncludeRubber2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int, @FormulaCode nvarchar(50)
-AS
-    EXEC p_GetWeighingRecord_NotIncludeRubber @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, '', 4
 GO
 -- p_IGetWeighingRecord: the integrated database mode, from the line's records in PMS.
 CREATE PROCEDURE [dbo].[p_IGetWeighingRecord] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,

@@ -105,6 +105,11 @@ namespace SqlServerStandIn
                     cmd.Parameters.Clear();
                     cmd.Parameters.AddWithValue("@f", SqlStandInFactory.CatalogFile(other));
                     cmd.ExecuteNonQuery();
+                    cmd.Parameters.Clear();
+                    cmd.CommandText = "CREATE TEMP VIEW [" + other + "_sysobjects] AS SELECT name AS id, name, CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE type END AS xtype FROM [" + other + "].sqlite_master";
+                    cmd.ExecuteNonQuery();
+                    cmd.CommandText = "CREATE TEMP VIEW [" + other + "_syscolumns] AS SELECT m.name AS id, p.name FROM [" + other + "].sqlite_master m, pragma_table_info(m.name, '" + other + "') p WHERE m.type='table'";
+                    cmd.ExecuteNonQuery();
                 }
             cmd.Parameters.Clear();
             cmd.CommandText = "CREATE TEMP VIEW sysobjects AS SELECT name AS id, name, CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE type END AS xtype FROM sqlite_master";

@@ -230,7 +230,9 @@ namespace SqlServerStandIn
                     i = j - 1;
                     continue;
                 }
-                if (db != null && !db.Equals(catalog, StringComparison.OrdinalIgnoreCase))
+                if (db != null && !db.Equals(catalog, StringComparison.OrdinalIgnoreCase) && (obj.Is("SYSOBJECTS") || obj.Is("SYSCOLUMNS")))
+                    obj = new Token(TokenKind.Word, "[" + db + "_" + obj.Value.ToLowerInvariant() + "]");   // the other catalog's views (StandInConnection.Open)
+                else if (db != null && !db.Equals(catalog, StringComparison.OrdinalIgnoreCase))
                 {
                     o.Add(new Token(TokenKind.Word, "[" + db + "]", db));
                     o.Add(new Token(TokenKind.Punct, "."));

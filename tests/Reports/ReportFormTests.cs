@@ -28,6 +28,7 @@ namespace Tests.Reports
             SqlStandInFactory.DataFolder = Path.Combine(Path.GetTempPath(), "rpt" + Guid.NewGuid().ToString("N"));
             if (Common.Veltevex.AppConfigList.Count == 0) Common.Veltevex.AppConfigList.Add(new object());
             Common.Veltevex.LanguageDB = "AMMWS_Language";
+            Common.Veltevex.DecimalDigit_J = 2;
             new dbHelper.DB(string.Format(cfg["connstring"], "127.0.0.1", 15)).ExecuteNonQuery(@"
 insert into t_MFG_Formula([GUID],FormulaCode,FormulaName) values('g1','F1','Red'),('g2','F2','Blue')
 insert into t_MFG_WorkOrder(WorkOrderNo,LineID,FormulaGUID) values('WO1','L1','g1'),('WO2','L1','g2')
