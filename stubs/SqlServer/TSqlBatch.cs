@@ -216,6 +216,18 @@ namespace SqlServerStandIn
                 {
                     names.Add(s[i].Text);
                     i++;
+                    if (i + 2 < s.Count && s[i + 1].Text == s[i - 1].Text && s[i + 2].Text == "+")
+                    {
+                        // @v = @v + x over rows appends x of every row: one aggregate row
+                        int j = i + 3;
+                        for (int d = 0; j < s.Count && !(d == 0 && (s[j].Text == "," || s[j].Is("FROM"))); j++)
+                            d += s[j].Text == "(" ? 1 : s[j].Text == ")" ? -1 : 0;
+                        q.Add(s[i + 1]);
+                        q.AddRange(Token.Split("+ ifnull(group_concat(("));
+                        q.AddRange(s.GetRange(i + 3, j - i - 3));
+                        q.AddRange(Token.Split("), ''), '')"));
+                        i = j - 1;
+                    }
                     continue;
                 }
                 q.Add(s[i]);
@@ -284,6 +296,13 @@ namespace SqlServerStandIn
             int e = NameEnd(s, i);
             var segs = Segments(s, i, e);
             string schema = segs.Count >= 3 ? TSqlTranslator.MapCatalog(segs[segs.Count - 3], catalog) : "main";
+            if (segs.Last().Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
+            {
+                var dynamic = new TSqlBatch(conn, tran, catalog) { nocount = nocount };
+                dynamic.Run(Convert.ToString(Eval(SplitTop(s.Skip(e).ToList(), ",")[0])), null);
+                Results.AddRange(dynamic.Results);
+                return;
+            }
             var find = new SqliteCommand("select body from " + schema + ".__procs where name=@n", conn, tran);
             find.Parameters.AddWithValue("@n", segs.Last());
             string body = find.ExecuteScalar() as string;

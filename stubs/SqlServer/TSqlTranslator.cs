@@ -333,6 +333,58 @@ namespace SqlServerStandIn
             return -1;
         }
 
+        /// <summary>
+        /// (source) a PIVOT(AGG(value) FOR col IN ([x], [y])) AS p becomes (SELECT other columns of the source,
+        /// AGG(CASE WHEN col = 'x' THEN value END) AS [x], ... FROM (source) a GROUP BY the other columns) AS p.
+        /// </summary>
+        private static List<Token> Pivot(List<Token> s)
+        {
+            int at = TopLevel(s, "PIVOT", 1);
+            if (at < 2 || s[at - 2].Text != ")") return s;
+            int open = at - 2;
+            for (int depth = 0; open >= 0; open--)
+                if (s[open].Text == ")") depth++;
+                else if (s[open].Text == "(" && --depth == 0) break;
+            var source = s.GetRange(open + 1, at - 2 - open - 1);
+            int close = Close(s, at + 1), fn = at + 2, valOpen = at + 3, valClose = Close(s, valOpen);
+            var value = s.GetRange(valOpen + 1, valClose - valOpen - 1);
+            Token col = s[valClose + 2];
+            var values = SplitTop(s.GetRange(valClose + 5, close - 1 - (valClose + 5)), ",");
+            var others = new List<string>();
+            int from = TopLevel(source, "FROM", 1);
+            foreach (var item in SplitTop(source.GetRange(1, from - 1), ","))
+            {
+                string name = item.Last().Value;
+                if (!name.Equals(col.Value, StringComparison.OrdinalIgnoreCase) && !(value.Count == 1 && name.Equals(value[0].Value, StringComparison.OrdinalIgnoreCase)))
+                    others.Add("[" + name + "]");
+            }
+            var sb = new StringBuilder("SELECT " + string.Join(", ", others));
+            foreach (var v in values)
+                sb.Append(", " + s[fn].Text + "(CASE WHEN " + col.Text + " = '" + v[0].Value.Replace("'", "''") + "' THEN "
+                    + string.Join(" ", value.Select(x => x.Text)) + " END) AS " + v[0].Text);
+            var o = s.Take(open + 1).ToList();
+            o.AddRange(Token.Split(sb.ToString() + " FROM ("));
+            o.AddRange(source);
+            o.AddRange(Token.Split(") " + s[at - 1].Text + " GROUP BY " + string.Join(", ", others)));
+            o.AddRange(s.Skip(at - 2).Take(1));
+            o.AddRange(s.Skip(close + 1));
+            return o;
+        }
+
+        private static List<List<Token>> SplitTop(List<Token> s, string sep)
+        {
+            var parts = new List<List<Token>> { new List<Token>() };
+            int depth = 0;
+            foreach (var k in s)
+            {
+                if (k.Text == "(") depth++;
+                if (k.Text == ")") depth--;
+                if (depth == 0 && k.Text == sep) { parts.Add(new List<Token>()); continue; }
+                parts[parts.Count - 1].Add(k);
+            }
+            return parts.Where(p => p.Count > 0).ToList();
+        }
+
         private static List<Token> Statement(List<Token> s)
         {
             var o = new List<Token>();
@@ -342,6 +394,7 @@ namespace SqlServerStandIn
             if (s[0].Is("CREATE") && s[1].Is("TABLE")) return Identity(s);
             if (s[0].Is("SELECT"))
             {
+                s = Pivot(s);
                 int into = TopLevel(s, "INTO", 1);
                 if (into < 0) return s;
                 var create = Token.Split("CREATE TEMP TABLE");

@@ -111,6 +111,7 @@ insert into t_SYS_OperationLog(OperatingForm,OperatingType,Operator,OperatingTim
             DataRow r = Assert.Single(dt.Select());
             Assert.Equal(20m, Convert.ToDecimal(r["M1-NULL"]));
             Assert.Equal(20m, Convert.ToDecimal(r["Total"]));
+            Assert.False(dt.Columns.Contains("M2-NULL"));
         }
 
         [Fact]
