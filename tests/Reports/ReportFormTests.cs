@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.IO;
 using System.Windows.Forms;
 using FormSystem.Forms;
-using SqlServerStandIn;
 using Xunit;
 
 namespace Tests.Reports
@@ -14,6 +12,7 @@ namespace Tests.Reports
     /// The report query forms (MI04xx) on the SQL Server stand-in: a fresh AMMWS from db/AMMWS.sql with
     /// the rows below; each test fills the form's filter, clicks Query and reads the grid.
     /// </summary>
+    [Collection("Db")]
     public class ReportFormTests
     {
         static readonly Dictionary<string, string> cfg = new Dictionary<string, string>
@@ -25,11 +24,10 @@ namespace Tests.Reports
 
         public ReportFormTests()
         {
-            SqlStandInFactory.DataFolder = Path.Combine(Path.GetTempPath(), "rpt" + Guid.NewGuid().ToString("N"));
             if (Common.Veltevex.AppConfigList.Count == 0) Common.Veltevex.AppConfigList.Add(new object());
             Common.Veltevex.LanguageDB = "AMMWS_Language";
             Common.Veltevex.DecimalDigit_J = 2;
-            new dbHelper.DB(string.Format(cfg["connstring"], "127.0.0.1", 15)).ExecuteNonQuery(@"
+            new dbHelper.DB(Db.Catalog.Fresh()).ExecuteNonQuery(@"
 insert into t_MFG_Formula([GUID],FormulaCode,FormulaName) values('g1','F1','Red'),('g2','F2','Blue')
 insert into t_MFG_WorkOrder(WorkOrderNo,LineID,FormulaGUID) values('WO1','L1','g1'),('WO2','L1','g2')
 insert into t_MFG_WorkOrderFormula(WorkOrderNo,ScaleNo,StepNo,MaterialNo,MaterialWeight) values('WO1',1,1,'M1',10),('WO1',1,2,'M2',5)
