@@ -866,8 +866,36 @@ AS
         AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
     ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
 GO
--- p_IGetWeighingRecord: the integrated database mode, from the line's records in PMS.
+-- p_IGetWeighingRecord*: the same for the integrated database mode, from the line's records in PMS.
 CREATE PROCEDURE [dbo].[p_IGetWeighingRecord] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
+AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, ISNULL(MAX(s.SettingValue), 0) AS SettingValue,
+        SUM(w.WeighingValue) AS WeighingValue, MAX(w.WeighTime) AS WeighTime
+    FROM [PMS].[dbo].[t_MFG_ZWeighingRecord] w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN (SELECT WorkOrderNo, SUM(MaterialWeight) AS SettingValue FROM t_MFG_WorkOrderFormula GROUP BY WorkOrderNo) s ON s.WorkOrderNo = w.WorkOrderNo
+    WHERE w.IsValid = 1 AND w.Corp = @Corp AND w.MachineID = @MachineID AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime) AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
+    GROUP BY w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch
+    ORDER BY w.WorkOrderNo, w.Batch
+GO
+CREATE PROCEDURE [dbo].[p_IGetWeighingRecord_NotIncludeRubber] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
+AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, ISNULL(MAX(s.SettingValue), 0) AS SettingValue,
+        SUM(w.WeighingValue) AS WeighingValue, MAX(w.WeighTime) AS WeighTime
+    FROM [PMS].[dbo].[t_MFG_ZWeighingRecord] w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN (SELECT WorkOrderNo, SUM(MaterialWeight) AS SettingValue FROM t_MFG_WorkOrderFormula WHERE ScaleNo > 0 GROUP BY WorkOrderNo) s ON s.WorkOrderNo = w.WorkOrderNo
+    WHERE w.IsValid = 1 AND w.ScaleNo > 0 AND w.Corp = @Corp AND w.MachineID = @MachineID AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime) AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
+    GROUP BY w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch
+    ORDER BY w.WorkOrderNo, w.Batch
+GO
+CREATE PROCEDURE [dbo].[p_IGetWeighingRecord2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
     @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
 AS
     SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
@@ -880,7 +908,7 @@ AS
         AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime) AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
     ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
 GO
-CREATE PROCEDURE [dbo].[p_IGetWeighingRecord_NotIncludeRubber] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+CREATE PROCEDURE [dbo].[p_IGetWeighingRecord_NotIncludeRubber2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
     @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
 AS
     SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
@@ -892,14 +920,4 @@ AS
     WHERE w.IsValid = 1 AND w.ScaleNo > 0 AND w.Corp = @Corp AND w.MachineID = @MachineID AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
         AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime) AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
     ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
-GO
-CREATE PROCEDURE [dbo].[p_IGetWeighingRecord2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
-    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
-AS
-    EXEC p_IGetWeighingRecord @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, @Corp, @MachineID
-GO
-CREATE PROCEDURE [dbo].[p_IGetWeighingRecord_NotIncludeRubber2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
-    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
-AS
-    EXEC p_IGetWeighingRecord_NotIncludeRubber @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, @Corp, @MachineID
 GO
