@@ -24,7 +24,7 @@ namespace Tests.Machine
         [Fact]
         public void OneStationSeesTheBucketChannelTheOtherHolds()
         {
-            MachineAttribute.MachineID = 5;
+            MachineAttribute.MachineID = 1;
             var a = new ScaleChannel(null, Area());
             var b = new ScaleChannel(null, Area());
             string channel = null;
