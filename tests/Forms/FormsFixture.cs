@@ -76,10 +76,15 @@ namespace Tests.Forms
                     if (text == null && onDialog != null)
                     {
                         var h = onDialog; onDialog = null; handled.Add(f);
-                        f.BeginInvoke(new Action(() => { try { h(f); } catch (Exception ex) { failure = ex; f.Close(); } }));
+                        f.BeginInvoke(new Action(() =>
+                        {
+                            try { h(f); } catch (Exception ex) { failure = ex; }
+                            if (!f.IsDisposed && f.DialogResult == DialogResult.None) f.Close();   // a refused dialog stays open
+                        }));
                         continue;
                     }
                     messages.Add(text == null ? f.GetType().Name : (string)text.GetValue(f));
+                    f.DialogResult = DialogResult.Yes;   // a question is answered Yes; a Yes/No box can't be closed
                     f.Close();
                 }
             };
