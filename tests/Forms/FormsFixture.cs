@@ -33,6 +33,7 @@ namespace Tests.Forms
             db = new DB(cs);
             cfg["connstring"] = "Data Source={0};Initial Catalog=AMMWS;Connect Timeout={1}";
             cfg["WorkOrderCompletionPath"] = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
+            Veltevex.ImportPath = cfg["WorkOrderCompletionPath"];   // as a FrmTemp4 form sets it from WorkOrderCompletionPath
             Veltevex.MachineID = "1"; Veltevex.BU_Code = "C1"; Veltevex.Language = "zh-CN";
             Veltevex.IntegratedDbMode = false; Veltevex.BasicInfoStoragePC = true; Veltevex.MESExist = false;
             Veltevex.AppConfigList = new List<object>();
