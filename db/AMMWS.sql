@@ -81,7 +81,7 @@ CREATE TABLE [dbo].[t_BAS_MachineParameter] (
     [DropDiff] decimal(18,4),
     [Inch] decimal(18,4),
     [MachineID] int,
-    [ScaleNo] int,
+    [ScaleNo] nvarchar(50),
     [Speed1] decimal(18,4),
     [Speed2] decimal(18,4),
     [Tolerance] decimal(18,4)
@@ -578,13 +578,13 @@ GO
 CREATE TABLE [dbo].[t_SYS_DBBackupConfig] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
     [AutoBackup] bit,
-    [BackupPath] nvarchar(50),
-    [BackupTime] decimal(18,4),
+    [BackupPath] varchar(500),
+    [BackupTime] varchar(10),
     [DeleteFileWeeks] int,
     [NetworkPwd] nvarchar(50),
-    [NetworkRootPath] nvarchar(50),
+    [NetworkRootPath] varchar(500),
     [NetworkStorage] bit,
-    [NetworkSubPath] nvarchar(50),
+    [NetworkSubPath] varchar(200),
     [NetworkUserName] nvarchar(50),
     [ScaleType] nvarchar(50),
     [UpdateTime] datetime DEFAULT (getdate()),
@@ -613,8 +613,10 @@ GO
 CREATE TABLE [dbo].[t_SYS_FormulaGroup] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
     [Corp] nvarchar(50),
+    [CreateTime] datetime DEFAULT (getdate()),
     [GroupNo] nvarchar(50),
-    [MachineID] int
+    [MachineID] int,
+    [UpdateTime] datetime DEFAULT (getdate())
 )
 GO
 CREATE TABLE [dbo].[t_SYS_FormWordMapping] (
@@ -688,7 +690,7 @@ CREATE TABLE [dbo].[t_SYS_User] (
     [Notes] nvarchar(max),
     [Password] nvarchar(50),
     [UpdateTime] datetime DEFAULT (getdate()),
-    [UserGroupNo] int,
+    [UserGroupNo] nvarchar(50),
     [UserName] nvarchar(50),
     [UserNickName] nvarchar(50),
     [UserNo] nvarchar(50)
@@ -701,7 +703,7 @@ GO
 CREATE TABLE [dbo].[t_SYS_UserFinger] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
     [CreateTime] datetime DEFAULT (getdate()),
-    [FingerFPID] nvarchar(50),
+    [FingerFPID] int,
     [FingerTemplate] nvarchar(max),
     [Notes] nvarchar(max),
     [UserNo] nvarchar(50)
@@ -710,20 +712,20 @@ GO
 CREATE TABLE [dbo].[t_SYS_UserGroup] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
     [CreateTime] datetime DEFAULT (getdate()),
-    [IsDefault] bit,
+    [IsDefault] bit DEFAULT 0,
     [IsValid] bit DEFAULT 1,
     [Notes] nvarchar(max),
     [UpdateTime] datetime DEFAULT (getdate()),
     [UserGroupName] nvarchar(50),
     [UserGroupNameText] nvarchar(50),
-    [UserGroupNo] int
+    [UserGroupNo] nvarchar(50)
 )
 GO
 CREATE TABLE [dbo].[t_SYS_UserGroupMapping] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
     [CreateTime] datetime DEFAULT (getdate()),
     [UpdateTime] datetime DEFAULT (getdate()),
-    [UserGroupNo] int,
+    [UserGroupNo] nvarchar(50),
     [UserName] nvarchar(50)
 )
 GO
@@ -732,12 +734,12 @@ CREATE TABLE [dbo].[t_SYS_UserGroupPermission] (
     [AuthNo] nvarchar(50),
     [AuthType] int,
     [CreateTime] datetime DEFAULT (getdate()),
-    [IsDisplay] bit,
-    [IsEnable] bit,
+    [IsDisplay] nvarchar(50),
+    [IsEnable] nvarchar(50),
     [MenuNo] nvarchar(50),
     [ParentAuthNo] nvarchar(50),
-    [RoleNo] int,
-    [UserGroupNo] int,
+    [RoleNo] nvarchar(50),
+    [UserGroupNo] nvarchar(50),
     [Notes] nvarchar(max)
 )
 GO
@@ -809,47 +811,97 @@ BEGIN
     SELECT * FROM t_MFG_WorkOrderPackingList WHERE PackingNo = @PackingNo
 END
 GO
--- p_GetWeighingRecord: the valid weighing records, filtered by work order, weighing time (when @IsTime = 1),
--- formula code and name; weights rounded to @DecimalDigit places.
+-- p_GetWeighingRecord (生产批次报表): one row per batch of the valid weighing records, filtered by work order,
+-- weighing time (when @IsTime = 1), formula code and name: the batch's set weight (the work order's formula) and
+-- weighed total, rounded to @DecimalDigit places.
 CREATE PROCEDURE [dbo].[p_GetWeighingRecord] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
     @FormulaCode nvarchar(50), @FormulaName nvarchar(50), @DecimalDigit int
 AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, ROUND(ISNULL(MAX(s.SettingValue), 0), @DecimalDigit) AS SettingValue,
+        ROUND(SUM(w.WeighingValue), @DecimalDigit) AS WeighingValue, MAX(w.WeighTime) AS WeighTime
+    FROM t_MFG_WeighingRecord w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN (SELECT WorkOrderNo, SUM(MaterialWeight) AS SettingValue FROM t_MFG_WorkOrderFormula GROUP BY WorkOrderNo) s ON s.WorkOrderNo = w.WorkOrderNo
+    WHERE w.IsValid = 1 AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime)
+        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%' AND ISNULL(f.FormulaName, '') LIKE '%' + @FormulaName + '%'
+    GROUP BY w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch
+    ORDER BY w.WorkOrderNo, w.Batch
+GO
+-- p_GetWeighingRecord_NotIncludeRubber: the same without the rubber scale (scale 0).
+CREATE PROCEDURE [dbo].[p_GetWeighingRecord_NotIncludeRubber] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @FormulaName nvarchar(50), @DecimalDigit int
+AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, ROUND(ISNULL(MAX(s.SettingValue), 0), @DecimalDigit) AS SettingValue,
+        ROUND(SUM(w.WeighingValue), @DecimalDigit) AS WeighingValue, MAX(w.WeighTime) AS WeighTime
+    FROM t_MFG_WeighingRecord w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN (SELECT WorkOrderNo, SUM(MaterialWeight) AS SettingValue FROM t_MFG_WorkOrderFormula WHERE ScaleNo > 0 GROUP BY WorkOrderNo) s ON s.WorkOrderNo = w.WorkOrderNo
+    WHERE w.IsValid = 1 AND w.ScaleNo > 0 AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime)
+        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%' AND ISNULL(f.FormulaName, '') LIKE '%' + @FormulaName + '%'
+    GROUP BY w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch
+    ORDER BY w.WorkOrderNo, w.Batch
+GO
+-- p_GetWeighingRecord2 (陪料): the valid weighing records one by one, filtered by work order, weighing time and formula.
+CREATE PROCEDURE [dbo].[p_GetWeighingRecord2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int, @FormulaCode nvarchar(50)
+AS
     SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
-        ROUND(w.WeighingValue, @DecimalDigit) AS WeighingValue, w.WeighTime, w.op1
+        w.WeighingValue, w.WeighTime, w.op1
     FROM t_MFG_WeighingRecord w
     LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
     LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
     LEFT JOIN t_BAS_Parts p ON p.PartNo = w.MaterialNo
     WHERE w.IsValid = 1 AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
         AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime)
-        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%' AND ISNULL(f.FormulaName, '') LIKE '%' + @FormulaName + '%'
+        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
     ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
 GO
--- p_GetWeighingRecord_NotIncludeRubber: the same without the rubber scale (scale 0).
-CREATE PROCEDURE [dbo].[p_GetWeighingRecord_NotIncludeRubber] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
-    @FormulaCode nvarchar(50), @FormulaName nvarchar(50), @DecimalDigit int
+CREATE PROCEDURE [dbo].[p_GetWeighingRecord_NotIncludeRubber2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int, @FormulaCode nvarchar(50)
 AS
     SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
-        ROUND(w.WeighingValue, @DecimalDigit) AS WeighingValue, w.WeighTime, w.op1
+        w.WeighingValue, w.WeighTime, w.op1
     FROM t_MFG_WeighingRecord w
     LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
     LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
     LEFT JOIN t_BAS_Parts p ON p.PartNo = w.MaterialNo
     WHERE w.IsValid = 1 AND w.ScaleNo > 0 AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
         AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime)
-        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%' AND ISNULL(f.FormulaName, '') LIKE '%' + @FormulaName + '%'
+        AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
     ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
 GO
-CREATE PROCEDURE [dbo].[p_GetWeighingRecord2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int, @FormulaCode nvarchar(50)
-AS
-    EXEC p_GetWeighingRecord @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, '', 4
-GO
-CREATE PROCEDURE [dbo].[p_GetWeighingRecord_NotIncludeRubber2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int, @FormulaCode nvarchar(50)
-AS
-    EXEC p_GetWeighingRecord_NotIncludeRubber @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, '', 4
-GO
--- p_IGetWeighingRecord: the integrated database mode, from the line's records in PMS.
+-- p_IGetWeighingRecord*: the same for the integrated database mode, from the line's records in PMS.
 CREATE PROCEDURE [dbo].[p_IGetWeighingRecord] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
+AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, ISNULL(MAX(s.SettingValue), 0) AS SettingValue,
+        SUM(w.WeighingValue) AS WeighingValue, MAX(w.WeighTime) AS WeighTime
+    FROM [PMS].[dbo].[t_MFG_ZWeighingRecord] w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN (SELECT WorkOrderNo, SUM(MaterialWeight) AS SettingValue FROM t_MFG_WorkOrderFormula GROUP BY WorkOrderNo) s ON s.WorkOrderNo = w.WorkOrderNo
+    WHERE w.IsValid = 1 AND w.Corp = @Corp AND w.MachineID = @MachineID AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime) AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
+    GROUP BY w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch
+    ORDER BY w.WorkOrderNo, w.Batch
+GO
+CREATE PROCEDURE [dbo].[p_IGetWeighingRecord_NotIncludeRubber] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
+AS
+    SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, ISNULL(MAX(s.SettingValue), 0) AS SettingValue,
+        SUM(w.WeighingValue) AS WeighingValue, MAX(w.WeighTime) AS WeighTime
+    FROM [PMS].[dbo].[t_MFG_ZWeighingRecord] w
+    LEFT JOIN t_MFG_WorkOrder o ON o.WorkOrderNo = w.WorkOrderNo
+    LEFT JOIN t_MFG_Formula f ON f.[GUID] = o.FormulaGUID
+    LEFT JOIN (SELECT WorkOrderNo, SUM(MaterialWeight) AS SettingValue FROM t_MFG_WorkOrderFormula WHERE ScaleNo > 0 GROUP BY WorkOrderNo) s ON s.WorkOrderNo = w.WorkOrderNo
+    WHERE w.IsValid = 1 AND w.ScaleNo > 0 AND w.Corp = @Corp AND w.MachineID = @MachineID AND w.WorkOrderNo LIKE '%' + @WorkOrderNo + '%'
+        AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime) AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
+    GROUP BY w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch
+    ORDER BY w.WorkOrderNo, w.Batch
+GO
+CREATE PROCEDURE [dbo].[p_IGetWeighingRecord2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
     @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
 AS
     SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
@@ -862,7 +914,7 @@ AS
         AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime) AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
     ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
 GO
-CREATE PROCEDURE [dbo].[p_IGetWeighingRecord_NotIncludeRubber] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
+CREATE PROCEDURE [dbo].[p_IGetWeighingRecord_NotIncludeRubber2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
     @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
 AS
     SELECT w.WorkOrderNo, f.FormulaCode, f.FormulaName, w.Batch, w.ScaleNo, w.StepNo, w.ChannelNo, w.MaterialNo, p.PartName,
@@ -875,13 +927,241 @@ AS
         AND (@IsTime = 0 OR w.WeighTime BETWEEN @FromTime AND @ToTime) AND ISNULL(f.FormulaCode, '') LIKE '%' + @FormulaCode + '%'
     ORDER BY w.WorkOrderNo, w.Batch, w.StepNo, w.ScaleNo
 GO
-CREATE PROCEDURE [dbo].[p_IGetWeighingRecord2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
-    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
-AS
-    EXEC p_IGetWeighingRecord @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, @Corp, @MachineID
+-- Seed of the user and permission tables: what 014's role reset (frm_RoleInit, D_Menu.CreateUserGroupAuthorityInfo)
+-- writes from Xml\menu.xml and Xml\menuAuth.xml; groups sa, default, level-1..3; users level-1..3 (password 1234).
+INSERT INTO [dbo].[t_SYS_UserGroup] ([IsDefault],[IsValid],[Notes],[UserGroupName],[UserGroupNameText],[UserGroupNo]) VALUES
+(0,1,N'',N'sa',N'开发者权限',N'sa'),
+(1,1,N'未登录的默认权限',N'default',N'默认用户组',N'default'),
+(0,1,N'',N'level-1',N'level-1',N'level-1'),
+(0,1,N'',N'level-2',N'level-2',N'level-2'),
+(0,1,N'',N'level-3',N'level-3',N'level-3')
 GO
-CREATE PROCEDURE [dbo].[p_IGetWeighingRecord_NotIncludeRubber2] @WorkOrderNo nvarchar(50), @FromTime datetime, @ToTime datetime, @IsTime int,
-    @FormulaCode nvarchar(50), @Corp nvarchar(50), @MachineID int
-AS
-    EXEC p_IGetWeighingRecord_NotIncludeRubber @WorkOrderNo, @FromTime, @ToTime, @IsTime, @FormulaCode, @Corp, @MachineID
+INSERT INTO [dbo].[t_SYS_User] ([IsValid],[Notes],[Password],[UserName],[UserNickName],[UserNo]) VALUES
+(1,N'',N'f01683dbfcb1992c4f232eb33b579101',N'LanteBex',N'LanteBex',N'LanteBex'),
+(1,N'',N'81dc9bdb52d04dc20036dbd8313ed055',N'level-1',N'level-1',N'level-1'),
+(1,N'',N'81dc9bdb52d04dc20036dbd8313ed055',N'level-2',N'level-2',N'level-2'),
+(1,N'',N'81dc9bdb52d04dc20036dbd8313ed055',N'level-3',N'level-3',N'level-3')
+GO
+INSERT INTO [dbo].[t_SYS_UserGroupMapping] ([UserGroupNo],[UserName]) VALUES
+(N'sa',N'LanteBex'),
+(N'level-1',N'level-1'),
+(N'level-2',N'level-2'),
+(N'level-3',N'level-3')
+GO
+INSERT INTO [dbo].[t_SYS_UserGroupPermission] ([AuthNo],[AuthType],[IsDisplay],[IsEnable],[ParentAuthNo],[RoleNo],[UserGroupNo]) VALUES
+(N'MI01',0,N'1',N'1',N'',N'',N'sa'),
+(N'MI0101',1,N'1',N'1',N'MI01',N'',N'sa'),
+(N'MI0102',1,N'1',N'1',N'MI01',N'',N'sa'),
+(N'MI0103',1,N'1',N'1',N'MI01',N'',N'sa'),
+(N'MI0109',1,N'1',N'1',N'MI01',N'',N'sa'),
+(N'MI0104',1,N'1',N'1',N'MI01',N'',N'sa'),
+(N'MI0105',1,N'1',N'1',N'MI01',N'',N'sa'),
+(N'MI0106',1,N'1',N'1',N'MI01',N'',N'sa'),
+(N'MI0107',2,N'1',N'1',N'MI01',N'',N'sa'),
+(N'MI0108',2,N'1',N'1',N'MI01',N'',N'sa'),
+(N'MI02',0,N'1',N'1',N'',N'',N'sa'),
+(N'MI0201',1,N'1',N'1',N'MI02',N'',N'sa'),
+(N'MI0202',1,N'1',N'1',N'MI02',N'',N'sa'),
+(N'MI0203',1,N'1',N'1',N'MI02',N'',N'sa'),
+(N'MI03',0,N'1',N'1',N'',N'',N'sa'),
+(N'MI0301',1,N'1',N'1',N'MI03',N'',N'sa'),
+(N'MI0302',1,N'1',N'1',N'MI03',N'',N'sa'),
+(N'MI0303',1,N'1',N'1',N'MI03',N'',N'sa'),
+(N'MI04',0,N'1',N'1',N'',N'',N'sa'),
+(N'MI0401',1,N'1',N'1',N'MI04',N'',N'sa'),
+(N'MI0403',1,N'1',N'1',N'MI04',N'',N'sa'),
+(N'MI0405',1,N'1',N'1',N'MI04',N'',N'sa'),
+(N'MI0406',1,N'1',N'1',N'MI04',N'',N'sa'),
+(N'MI0407',1,N'1',N'1',N'MI04',N'',N'sa'),
+(N'MI0408',1,N'1',N'1',N'MI04',N'',N'sa'),
+(N'MI0409',1,N'1',N'1',N'MI04',N'',N'sa'),
+(N'MI0411',1,N'1',N'1',N'MI04',N'',N'sa'),
+(N'MI0412',1,N'1',N'1',N'MI04',N'',N'sa'),
+(N'MI0413',1,N'1',N'1',N'MI04',N'',N'sa'),
+(N'MI05',0,N'1',N'1',N'',N'',N'sa'),
+(N'MI0501',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0502',0,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI050201',2,N'1',N'1',N'MI0502',N'',N'sa'),
+(N'MI050202',2,N'1',N'1',N'MI0502',N'',N'sa'),
+(N'MI050203',2,N'1',N'1',N'MI0502',N'',N'sa'),
+(N'MI050204',2,N'1',N'1',N'MI0502',N'',N'sa'),
+(N'MI050205',2,N'1',N'1',N'MI0502',N'',N'sa'),
+(N'MI050206',2,N'1',N'1',N'MI0502',N'',N'sa'),
+(N'MI050207',2,N'1',N'1',N'MI0502',N'',N'sa'),
+(N'MI0503',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0504',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0505',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0506',4,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0507',4,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0508',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0509',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0510',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0511',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0512',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0513',0,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI051301',1,N'1',N'1',N'MI0513',N'',N'sa'),
+(N'MI051302',1,N'1',N'1',N'MI0513',N'',N'sa'),
+(N'MI051303',1,N'1',N'1',N'MI0513',N'',N'sa'),
+(N'MI051304',1,N'1',N'1',N'MI0513',N'',N'sa'),
+(N'MI051305',1,N'1',N'1',N'MI0513',N'',N'sa'),
+(N'MI051306',1,N'1',N'1',N'MI0513',N'',N'sa'),
+(N'MI051307',1,N'1',N'1',N'MI0513',N'',N'sa'),
+(N'MI0514',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0515',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0516',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0517',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0518',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI0519',1,N'1',N'1',N'MI05',N'',N'sa'),
+(N'MI01',0,N'1',N'1',N'',N'',N'default'),
+(N'MI0106',1,N'1',N'1',N'MI01',N'',N'default'),
+(N'MI0108',2,N'1',N'1',N'MI01',N'',N'default'),
+(N'MI05',0,N'1',N'1',N'',N'',N'default'),
+(N'MI0502',0,N'1',N'1',N'MI05',N'',N'default'),
+(N'MI050201',2,N'1',N'1',N'MI0502',N'',N'default'),
+(N'MI050202',2,N'1',N'1',N'MI0502',N'',N'default'),
+(N'MI050203',2,N'1',N'1',N'MI0502',N'',N'default'),
+(N'MI050204',2,N'1',N'1',N'MI0502',N'',N'default'),
+(N'MI050205',2,N'1',N'1',N'MI0502',N'',N'default'),
+(N'MI050206',2,N'1',N'1',N'MI0502',N'',N'default'),
+(N'MI050207',2,N'1',N'1',N'MI0502',N'',N'default'),
+(N'MI01',0,N'1',N'1',N'',N'',N'level-1'),
+(N'MI0101',1,N'1',N'1',N'MI01',N'',N'level-1'),
+(N'MI0102',1,N'1',N'1',N'MI01',N'',N'level-1'),
+(N'MI0103',1,N'1',N'1',N'MI01',N'',N'level-1'),
+(N'MI0109',1,N'1',N'1',N'MI01',N'',N'level-1'),
+(N'MI0104',1,N'1',N'1',N'MI01',N'',N'level-1'),
+(N'MI0105',1,N'1',N'1',N'MI01',N'',N'level-1'),
+(N'MI0106',1,N'1',N'1',N'MI01',N'',N'level-1'),
+(N'MI0107',2,N'1',N'1',N'MI01',N'',N'level-1'),
+(N'MI0108',2,N'1',N'1',N'MI01',N'',N'level-1'),
+(N'MI02',0,N'1',N'1',N'',N'',N'level-1'),
+(N'MI0201',1,N'1',N'1',N'MI02',N'',N'level-1'),
+(N'MI0202',1,N'1',N'1',N'MI02',N'',N'level-1'),
+(N'MI0203',1,N'1',N'1',N'MI02',N'',N'level-1'),
+(N'MI03',0,N'1',N'1',N'',N'',N'level-1'),
+(N'MI0301',1,N'1',N'1',N'MI03',N'',N'level-1'),
+(N'MI0302',1,N'1',N'1',N'MI03',N'',N'level-1'),
+(N'MI0303',1,N'1',N'1',N'MI03',N'',N'level-1'),
+(N'MI04',0,N'1',N'1',N'',N'',N'level-1'),
+(N'MI0401',1,N'1',N'1',N'MI04',N'',N'level-1'),
+(N'MI0403',1,N'1',N'1',N'MI04',N'',N'level-1'),
+(N'MI0405',1,N'1',N'1',N'MI04',N'',N'level-1'),
+(N'MI0406',1,N'1',N'1',N'MI04',N'',N'level-1'),
+(N'MI0407',1,N'1',N'1',N'MI04',N'',N'level-1'),
+(N'MI0408',1,N'1',N'1',N'MI04',N'',N'level-1'),
+(N'MI0409',1,N'1',N'1',N'MI04',N'',N'level-1'),
+(N'MI0411',1,N'1',N'1',N'MI04',N'',N'level-1'),
+(N'MI0412',1,N'1',N'1',N'MI04',N'',N'level-1'),
+(N'MI0413',1,N'1',N'1',N'MI04',N'',N'level-1'),
+(N'MI05',0,N'1',N'1',N'',N'',N'level-1'),
+(N'MI0501',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0502',0,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI050201',2,N'1',N'1',N'MI0502',N'',N'level-1'),
+(N'MI050202',2,N'1',N'1',N'MI0502',N'',N'level-1'),
+(N'MI050203',2,N'1',N'1',N'MI0502',N'',N'level-1'),
+(N'MI050204',2,N'1',N'1',N'MI0502',N'',N'level-1'),
+(N'MI050205',2,N'1',N'1',N'MI0502',N'',N'level-1'),
+(N'MI050206',2,N'1',N'1',N'MI0502',N'',N'level-1'),
+(N'MI050207',2,N'1',N'1',N'MI0502',N'',N'level-1'),
+(N'MI0503',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0504',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0505',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0506',4,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0507',4,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0508',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0509',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0510',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0511',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0512',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0513',0,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI051301',1,N'1',N'1',N'MI0513',N'',N'level-1'),
+(N'MI051302',1,N'1',N'1',N'MI0513',N'',N'level-1'),
+(N'MI051303',1,N'1',N'1',N'MI0513',N'',N'level-1'),
+(N'MI051304',1,N'1',N'1',N'MI0513',N'',N'level-1'),
+(N'MI051305',1,N'1',N'1',N'MI0513',N'',N'level-1'),
+(N'MI051306',1,N'1',N'1',N'MI0513',N'',N'level-1'),
+(N'MI051307',1,N'1',N'1',N'MI0513',N'',N'level-1'),
+(N'MI0514',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0515',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0516',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0517',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0518',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI0519',1,N'1',N'1',N'MI05',N'',N'level-1'),
+(N'MI01',0,N'1',N'1',N'',N'',N'level-2'),
+(N'MI0101',1,N'1',N'1',N'MI01',N'',N'level-2'),
+(N'MI0102',1,N'1',N'1',N'MI01',N'',N'level-2'),
+(N'MI0103',1,N'1',N'1',N'MI01',N'',N'level-2'),
+(N'MI0109',1,N'1',N'1',N'MI01',N'',N'level-2'),
+(N'MI0104',1,N'1',N'1',N'MI01',N'',N'level-2'),
+(N'MI0105',1,N'1',N'1',N'MI01',N'',N'level-2'),
+(N'MI0106',1,N'1',N'1',N'MI01',N'',N'level-2'),
+(N'MI0107',2,N'1',N'1',N'MI01',N'',N'level-2'),
+(N'MI0108',2,N'1',N'1',N'MI01',N'',N'level-2'),
+(N'MI02',0,N'1',N'1',N'',N'',N'level-2'),
+(N'MI0201',1,N'1',N'1',N'MI02',N'',N'level-2'),
+(N'MI0202',1,N'1',N'1',N'MI02',N'',N'level-2'),
+(N'MI0203',1,N'1',N'1',N'MI02',N'',N'level-2'),
+(N'MI03',0,N'1',N'1',N'',N'',N'level-2'),
+(N'MI0301',1,N'1',N'1',N'MI03',N'',N'level-2'),
+(N'MI0302',1,N'1',N'1',N'MI03',N'',N'level-2'),
+(N'MI0303',1,N'1',N'1',N'MI03',N'',N'level-2'),
+(N'MI04',0,N'1',N'1',N'',N'',N'level-2'),
+(N'MI0401',1,N'1',N'1',N'MI04',N'',N'level-2'),
+(N'MI0403',1,N'1',N'1',N'MI04',N'',N'level-2'),
+(N'MI0405',1,N'1',N'1',N'MI04',N'',N'level-2'),
+(N'MI0406',1,N'1',N'1',N'MI04',N'',N'level-2'),
+(N'MI0407',1,N'1',N'1',N'MI04',N'',N'level-2'),
+(N'MI0408',1,N'1',N'1',N'MI04',N'',N'level-2'),
+(N'MI0409',1,N'1',N'1',N'MI04',N'',N'level-2'),
+(N'MI0411',1,N'1',N'1',N'MI04',N'',N'level-2'),
+(N'MI0412',1,N'1',N'1',N'MI04',N'',N'level-2'),
+(N'MI0413',1,N'1',N'1',N'MI04',N'',N'level-2'),
+(N'MI05',0,N'1',N'1',N'',N'',N'level-2'),
+(N'MI0501',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0502',0,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI050201',2,N'1',N'1',N'MI0502',N'',N'level-2'),
+(N'MI050202',2,N'1',N'1',N'MI0502',N'',N'level-2'),
+(N'MI050203',2,N'1',N'1',N'MI0502',N'',N'level-2'),
+(N'MI050204',2,N'1',N'1',N'MI0502',N'',N'level-2'),
+(N'MI050205',2,N'1',N'1',N'MI0502',N'',N'level-2'),
+(N'MI050206',2,N'1',N'1',N'MI0502',N'',N'level-2'),
+(N'MI050207',2,N'1',N'1',N'MI0502',N'',N'level-2'),
+(N'MI0503',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0504',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0505',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0506',4,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0507',4,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0509',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0510',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0511',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0512',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0514',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0515',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0516',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0518',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI0519',1,N'1',N'1',N'MI05',N'',N'level-2'),
+(N'MI01',0,N'1',N'1',N'',N'',N'level-3'),
+(N'MI0101',1,N'1',N'1',N'MI01',N'',N'level-3'),
+(N'MI0102',1,N'1',N'1',N'MI01',N'',N'level-3'),
+(N'MI0103',1,N'1',N'1',N'MI01',N'',N'level-3'),
+(N'MI0109',1,N'1',N'1',N'MI01',N'',N'level-3'),
+(N'MI0104',1,N'1',N'1',N'MI01',N'',N'level-3'),
+(N'MI0105',1,N'1',N'1',N'MI01',N'',N'level-3'),
+(N'MI0106',1,N'1',N'1',N'MI01',N'',N'level-3'),
+(N'MI0107',2,N'1',N'1',N'MI01',N'',N'level-3'),
+(N'MI0108',2,N'1',N'1',N'MI01',N'',N'level-3'),
+(N'MI03',0,N'1',N'1',N'',N'',N'level-3'),
+(N'MI0301',1,N'1',N'1',N'MI03',N'',N'level-3'),
+(N'MI0302',1,N'1',N'1',N'MI03',N'',N'level-3'),
+(N'MI0303',1,N'1',N'1',N'MI03',N'',N'level-3'),
+(N'MI05',0,N'1',N'1',N'',N'',N'level-3'),
+(N'MI0501',1,N'1',N'1',N'MI05',N'',N'level-3'),
+(N'MI0502',0,N'1',N'1',N'MI05',N'',N'level-3'),
+(N'MI050201',2,N'1',N'1',N'MI0502',N'',N'level-3'),
+(N'MI050202',2,N'1',N'1',N'MI0502',N'',N'level-3'),
+(N'MI050203',2,N'1',N'1',N'MI0502',N'',N'level-3'),
+(N'MI050204',2,N'1',N'1',N'MI0502',N'',N'level-3'),
+(N'MI050205',2,N'1',N'1',N'MI0502',N'',N'level-3'),
+(N'MI050206',2,N'1',N'1',N'MI0502',N'',N'level-3'),
+(N'MI050207',2,N'1',N'1',N'MI0502',N'',N'level-3')
 GO
