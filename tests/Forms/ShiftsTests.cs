@@ -37,6 +37,7 @@ namespace Tests.Forms
             Assert.Single(messages);
             Assert.Equal("Day", db.ExecuteScalar("select ShiftName from t_BAS_ShiftsEntry"));
             Assert.Equal(480, Convert.ToInt32(db.ExecuteScalar("select StartTimeMinutes from t_BAS_ShiftsEntry")));
+            Assert.Equal("op1", db.ExecuteScalar("select Operator from t_SYS_OperationLog where OperatingType='W1229' and Field='W0918' and NewValue='Day'"));
 
             Click(frm, "tsmiSetDefault_Click");
             shifts.Rows[0].Selected = true;
