@@ -17,7 +17,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Threading;
 using ComponentParts;
-using ComponentParts.IComposeEvent;
+using static ComponentParts.IComposeEvent;
 using AutoScale.ComposeParts;
 using AutoScale.CommonClass;
 using FormSystem.Forms;
@@ -69,6 +69,9 @@ namespace AutoScale
                 GlobalParams.dicGlobalEvent.ValueChanged += new EventHandler(GlobalEvent_ValueChanged);
                 //加载类
                 GlobalParams.partPathList = GetPartsPath();
+                LoadForms();
+                LoadWindows();
+                LoadClass();
 
                 //加载界面
                 AutoScaleCompose = new ControllerDisplay();
@@ -160,6 +163,9 @@ namespace AutoScale
                 {
                     try
                     {
+                        //刷卡、人脸登录
+                        EquipmentLogin(new MenuControl.MenuItemTag() { MenuNo = "MI9901" });
+                        EquipmentLogin(new MenuControl.MenuItemTag() { MenuNo = "MI9902" });
                         // The login form reports back through FormPartsComplete. On a "Login"
                         // result, that method rebuilds the menu for the user and then tells the
                         // display.
@@ -596,6 +602,9 @@ namespace AutoScale
                                 localCompose2.Action("Exit");
                             }
                             break;
+                        default:
+                            Validation(menuItem);
+                            break;
                     }
                 }
                 else if (menuItem.Type == 4)
@@ -717,14 +726,14 @@ namespace AutoScale
                             if (MachineAttribute.SystemButtonRun == CommonControl.SRunEnum.STARTED || MachineAttribute.SystemButtonRun == CommonControl.SRunEnum.DISCHARGE
                         || MachineAttribute.SystemButtonRun == CommonControl.SRunEnum.PAUSED)
                             {
-                                MessageBox.Show(Application.Current.FindResource("A602") == null ? "机台正在运转,无法退出" : Application.Current.FindResource("A602").ToString());
+                                MessageBox.Show(Application.Current.TryFindResource("A602") == null ? "机台正在运转,无法退出" : Application.Current.TryFindResource("A602").ToString());
                             }
                             else
                             {
                                 // A603 supplies the question and A601 the caption. When a lookup
                                 // gives null, the built-in text is used instead.
-                                MessageBoxResult dr = MessageBox.Show(Application.Current.FindResource("A603") == null ? "确认退出系统" : Application.Current.FindResource("A603").ToString() + "?",
-                                Application.Current.FindResource("A601") == null ? "提示" : Application.Current.FindResource("A601").ToString(), MessageBoxButton.YesNo, MessageBoxImage.Question);
+                                MessageBoxResult dr = MessageBox.Show(Application.Current.TryFindResource("A603") == null ? "确认退出系统" : Application.Current.TryFindResource("A603").ToString() + "?",
+                                Application.Current.TryFindResource("A601") == null ? "提示" : Application.Current.TryFindResource("A601").ToString(), MessageBoxButton.YesNo, MessageBoxImage.Question);
                                 if (dr == MessageBoxResult.Yes)
                                 {
                                     if (AutoScaleCompose != null)
@@ -971,15 +980,15 @@ namespace AutoScale
                 if (MachineAttribute.SystemButtonRun == CommonControl.SRunEnum.STARTED || MachineAttribute.SystemButtonRun == CommonControl.SRunEnum.DISCHARGE
                     || MachineAttribute.SystemButtonRun == CommonControl.SRunEnum.PAUSED)
                 {
-                    MessageBox.Show(Application.Current.FindResource("A602") == null ? "机台正在运转,无法退出" : Application.Current.FindResource("A602").ToString());
+                    MessageBox.Show(Application.Current.TryFindResource("A602") == null ? "机台正在运转,无法退出" : Application.Current.TryFindResource("A602").ToString());
                     e.Cancel = true;
                 }
                 else
                 {
                     // On Yes, the display handles "Exit" and the process ends at once. On any
                     // other answer, closing is cancelled and the window stays open.
-                    MessageBoxResult dr = MessageBox.Show(Application.Current.FindResource("A603") == null ? "确认退出系统" : Application.Current.FindResource("A603").ToString() + "?",
-                    Application.Current.FindResource("A601") == null ? "提示" : Application.Current.FindResource("A601").ToString(), MessageBoxButton.YesNo, MessageBoxImage.Question);
+                    MessageBoxResult dr = MessageBox.Show(Application.Current.TryFindResource("A603") == null ? "确认退出系统" : Application.Current.TryFindResource("A603").ToString() + "?",
+                    Application.Current.TryFindResource("A601") == null ? "提示" : Application.Current.TryFindResource("A601").ToString(), MessageBoxButton.YesNo, MessageBoxImage.Question);
                     if (dr == MessageBoxResult.Yes)
                     {
                         if (AutoScaleCompose != null)

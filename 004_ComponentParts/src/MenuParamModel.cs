@@ -24,5 +24,7 @@ namespace ComponentParts
     /// <summary>菜单类型  100 特殊处理
     /// 
     /// </summary>
-    public enum MenuType { Menu = 0, FormsPart = 1, ClassPart = 2, Control = 3, Window = 4, Role=100 }
+    public enum MenuType { Menu = 0, FormsPart = 1, ClassPart = 2, Control = 3, Window = 4, Role=100,
+        // 菜单控件(ucMenu)使用的名称:窗体命令、动作按钮、WPF窗口
+        MenuCommand = FormsPart, PushButton = ClassPart, Group = Window }
 }

@@ -27,6 +27,11 @@ namespace AutoScale.Forms.MachineConfig
         public ConfigModel ConfigModel;
 
         /// <summary>
+        /// AutoCheckScaleParam的第3段,界面不显示,保存时原样写回
+        /// </summary>
+        string autoCheckScaleField3;
+
+        /// <summary>
         /// Only keeps the references; the controls are filled later, in the Load handler.
         /// </summary>
         public OtherConfig(Dictionary<string, string> dicConfig, ConfigModel ConfigModel)
@@ -62,6 +67,7 @@ namespace AutoScale.Forms.MachineConfig
                         {
                             cbIsAutoCheck.Checked= conf[0]== "Y";
                             txtAutoCheckScaleSet.Text= conf[1];
+                            autoCheckScaleField3 = conf[2];
                             txtAutoCheckScaleTolerance.Text= conf[3];
                         }
                         break;
@@ -104,7 +110,7 @@ namespace AutoScale.Forms.MachineConfig
             // parses.
             if (dicConfig.Keys.Contains("AutoCheckScaleParam"))
                 dicConfig["AutoCheckScaleParam"] = string.Format("{0}-{1},{2}-{3}",
-                    cbIsAutoCheck.Checked ? "Y" : "N", txtAutoCheckScaleSet.Text,txtAutoCheckScaleSet.Text,
+                    cbIsAutoCheck.Checked ? "Y" : "N", txtAutoCheckScaleSet.Text, autoCheckScaleField3 ?? txtAutoCheckScaleSet.Text,
                     txtAutoCheckScaleTolerance.Text);
             if (dicConfig.Keys.Contains("UseModbusInterface"))
                 dicConfig["UseModbusInterface"] = chkUseModbusInterface.Checked ? "Y" : "N";

@@ -151,7 +151,7 @@ namespace AutoScale.Forms.Manual
                     _PLCBucketNo = value;
                 }
 
-                OnPropertyChanged("BucketNo");
+                OnPropertyChanged("PLCBucketNo");
             }
         }
 

@@ -22,7 +22,7 @@ namespace AutoScale.Forms.ScaleConfig
         /// one never gets a group, and every later read or save throws and is only logged.
         /// </summary>
         private IOpcuaSession OpcuaSession;
-        protected Device.Server OpcServer { get; set; }
+        protected Server OpcServer { get; set; }
         protected IOpcuaGroup OpcGroup { get; set; }
         protected Dictionary<string, string> dicConfig = new Dictionary<string, string>();
         protected Dictionary<string, System.Collections.Hashtable> dicLanguages = new Dictionary<string, System.Collections.Hashtable>();
@@ -43,7 +43,7 @@ namespace AutoScale.Forms.ScaleConfig
             InitializeComponent();
         }
 
-        public UCFactoryMixer(IOpcuaSession OpcuaSession, Device.Server OpcServer, Dictionary<string, string> dicConfig, Dictionary<string, System.Collections.Hashtable> dicLanguages)
+        public UCFactoryMixer(IOpcuaSession OpcuaSession, Server OpcServer, Dictionary<string, string> dicConfig, Dictionary<string, System.Collections.Hashtable> dicLanguages)
         {
             InitializeComponent();
             this.OpcuaSession = OpcuaSession;
@@ -66,7 +66,7 @@ namespace AutoScale.Forms.ScaleConfig
                 {
                     // Only a group named exactly "FactoryParameter" is used. If there is none, or
                     // it has no items, OpcGroup stays null and the grid stays empty.
-                    Device.Group g = OpcServer.Groups.Where(n => n.Name == "FactoryParameter").FirstOrDefault();
+                    Group g = OpcServer.Groups.Where(n => n.Name == "FactoryParameter").FirstOrDefault();
                     if (g != null && g.Items != null)
                     {
                         // The handlers are attached before LoadData, because LoadData ends with a

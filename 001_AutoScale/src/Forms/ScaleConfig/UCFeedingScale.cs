@@ -26,7 +26,7 @@ namespace AutoScale.Forms.ScaleConfig
         private IOpcuaSession OpcuaSession;
         private D_AppConfig d_AppConfig;
 
-        protected Device.Server OpcServer { get; set; }
+        protected Server OpcServer { get; set; }
         protected IOpcuaGroup OpcGroup { get; set; }
         protected Dictionary<string, string> dicConfig = new Dictionary<string, string>();
         protected Dictionary<string, System.Collections.Hashtable> dicLanguages = new Dictionary<string, System.Collections.Hashtable>();
@@ -48,7 +48,7 @@ namespace AutoScale.Forms.ScaleConfig
             InitializeComponent();
         }
 
-        public UCFeedingScale(IOpcuaSession OpcuaSession, Device.Server OpcServer, Dictionary<string, string> dicConfig, Dictionary<string, System.Collections.Hashtable> dicLanguages, string ScaleFlag)
+        public UCFeedingScale(IOpcuaSession OpcuaSession, Server OpcServer, Dictionary<string, string> dicConfig, Dictionary<string, System.Collections.Hashtable> dicLanguages, string ScaleFlag)
         {
             InitializeComponent();
             this.OpcuaSession = OpcuaSession;
@@ -84,7 +84,7 @@ namespace AutoScale.Forms.ScaleConfig
                 {
                     // Only a group named exactly "FeedingMotorParameter" is used. If there is
                     // none, or it has no items, OpcGroup stays null.
-                    Device.Group g = OpcServer.Groups.Where(n => n.Name == "FeedingMotorParameter").FirstOrDefault();
+                    Group g = OpcServer.Groups.Where(n => n.Name == "FeedingMotorParameter").FirstOrDefault();
                     if (g != null && g.Items != null)
                     {
                         OpcGroup = OpcuaSession.CreateGroup(g);

@@ -59,6 +59,7 @@ namespace AutoScale.Forms.ScaleConfig
             this.tabControl1.SelectedIndex = 0;
             this.tabControl1.Size = new System.Drawing.Size(532, 377);
             this.tabControl1.TabIndex = 2;
+            this.tabControl1.SelectedIndexChanged += new System.EventHandler(this.tabControl1_SelectedIndexChanged);
             // 
             // tabHostScale
             // 
@@ -109,6 +110,7 @@ namespace AutoScale.Forms.ScaleConfig
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "管道是否使用开关到位";
             this.Load += new System.EventHandler(this.frm_ChannelSwitchEnable_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frm_ChannelSwitchEnable_FormClosing);
             this.Controls.SetChildIndex(this.panel1, 0);
             this.panel1.ResumeLayout(false);
             this.tabControl1.ResumeLayout(false);

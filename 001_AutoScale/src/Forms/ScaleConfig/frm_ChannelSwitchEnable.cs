@@ -2,8 +2,8 @@
  * Hosts the feed-channel enable settings for the main scale and, when the configured scale type
  * allows, the secondary scale. On load it opens one ZJ or OPC UA session on the server entry with
  * Name "1" and Num 100, and hands it to a UCChannelSwitchEnable for each scale, each with its own
- * server entry (Num 1 or Num 2) and scale number. When the session connects, only the main-scale
- * control is refreshed, and only while its tab is selected. Closing disposes the config and the
+ * server entry (Num 1 or Num 2) and scale number. When the session connects, and when a tab is
+ * selected, the selected tab's control is refreshed. Closing disposes the config and the
  * shared session.
  */
 using AutoScale.Forms.Share;
@@ -186,8 +186,7 @@ namespace AutoScale.Forms.ScaleConfig
         {
             try
             {
-                // Only the main-scale tab is handled; if the secondary tab is selected, nothing is
-                // refreshed.
+                // Refreshes the control of the named tab.
                 switch (name)
                 {
                     case "tabHostScale":
@@ -197,6 +196,12 @@ namespace AutoScale.Forms.ScaleConfig
                             // Load, cast to UCTemp so OnRefresh can be called.
                             UCTemp uc = (UCTemp)this.HostScalepanel.Controls[0];
                             uc.OnRefresh();
+                        }
+                        break;
+                    case "tabDeputyScale":
+                        if (this.DeputyScalepanel.Controls.Count > 0)
+                        {
+                            ((UCTemp)this.DeputyScalepanel.Controls[0]).OnRefresh();
                         }
                         break;
                 }
@@ -214,6 +219,10 @@ namespace AutoScale.Forms.ScaleConfig
         /// <param name="e"></param>
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (this.tabControl1.SelectedTab != null)
+            {
+                this.GetParameter(this.tabControl1.SelectedTab.Name);
+            }
 
         }
         #region 窗口关闭

@@ -17,7 +17,7 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using AutoScale.ComPortService;
+using AutoScale.Forms.Share;
 using System.ComponentModel.Composition;
 using AutoScale.SystemConfig;
 using Opc.Ua.Reference.Client;

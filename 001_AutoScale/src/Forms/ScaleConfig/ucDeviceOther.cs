@@ -134,8 +134,8 @@ namespace AutoScale.Forms.ScaleConfig
                     {
                         // Attached before LoadData, because LoadData starts the first AsyncRead
                         // and its completion must be caught.
-                        OpcGroup.AsyncReadComplete += new Event.ReceiveEvent.AsyncReadCompleteEventHandler(OpcGroup_AsyncReadComplete);
-                        OpcGroup.AsyncWriteComplete += new Event.ReceiveEvent.AsyncWriteCompleteEventHandler(OpcGroup_AsyncWriteComplete);
+                        OpcGroup.AsyncReadComplete += new Opc.Ua.Reference.Client.Event.ReceiveEvent.AsyncReadCompleteEventHandler(OpcGroup_AsyncReadComplete);
+                        OpcGroup.AsyncWriteComplete += new Opc.Ua.Reference.Client.Event.ReceiveEvent.AsyncWriteCompleteEventHandler(OpcGroup_AsyncWriteComplete);
                         LoadData();
                     }
                 }
