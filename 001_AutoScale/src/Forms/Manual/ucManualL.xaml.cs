@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using Opc.Ua.Reference.Client;
 using ControllerLib.Business.Scales;
-using ControllerLib.Business.Scales.Entity;
 using System.Reflection;
 using System.Windows.Controls;
 using CommonControl;
@@ -19,7 +18,6 @@ using System.Linq;
 using System.Windows;
 using ControllerModel;
 using System.Data;
-using ControllerLib.Business.Weigher;
 using Opc.Ua.Reference.Client.Device;
 
 namespace AutoScale.Forms.Manual
