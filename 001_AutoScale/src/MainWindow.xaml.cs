@@ -556,9 +556,8 @@ namespace AutoScale
                         case "MI0516"://称重桶参数
                             IFormManageCompose frm42 = new frm_BucketParamSetting(GlobalParams.dicConfig, GlobalParams.dicLanguages, GlobalParams.dicFormLanguages); ((System.Windows.Forms.Form)frm42).ShowDialog(); break;
                         case "MI0517"://机台配置
-                            // AppConfig is created and shown as a plain Form, without going
-                            // through IFormManageCompose.
-                            System.Windows.Forms.Form frm43 = new AutoScale.Forms.MachineConfig.AppConfig(); frm43.ShowDialog(); break;
+                            // The one system settings form of both shells (MenuRole).
+                            System.Windows.Forms.Form frm43 = new AppConfig(GlobalParams.dicConfig, GlobalParams.dicLoginUser, GlobalParams.dicLanguages); frm43.ShowDialog(); break;
                         case "MI0518"://投料流程设置
                             IFormManageCompose frm44 = new AutoScale.Forms.ScaleConfig.frm_FeedingParameterSetting(GlobalParams.dicConfig, GlobalParams.dicLanguages, GlobalParams.dicFormLanguages); ((System.Windows.Forms.Form)frm44).ShowDialog(); break;
                         case "MI0519":

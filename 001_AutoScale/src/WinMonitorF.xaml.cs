@@ -6,7 +6,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using AutoScale.CommonClass;
+using MonitorSetting = ScreenMonitor.Common.MonitorSetting;
 
 namespace AutoScale
 {

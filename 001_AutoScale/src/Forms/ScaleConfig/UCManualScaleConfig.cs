@@ -79,7 +79,7 @@ namespace AutoScale.Forms.ScaleConfig
             {
                 // A missing column also lands here, and any fields already filled before it stay
                 // filled.
-                Log.GetIns().WriteErrorLog(ex, Log.LogType.AutoScale);
+                Common.Log.GetIns().WriteErrorLog(ex, Common.Log.LogType.AutoScale);
             }
         }
 
@@ -152,7 +152,7 @@ namespace AutoScale.Forms.ScaleConfig
             }
             catch (Exception ex)
             {
-                Log.GetIns().WriteErrorLog(ex, Log.LogType.AutoScale);
+                Common.Log.GetIns().WriteErrorLog(ex, Common.Log.LogType.AutoScale);
             }
         }
 
@@ -231,7 +231,7 @@ namespace AutoScale.Forms.ScaleConfig
             {
                 // A missing Root node or attribute ends reading here, and the entries gathered so
                 // far are still returned.
-                Log.GetIns().WriteErrorLog(ex, Log.LogType.AutoScale);
+                Common.Log.GetIns().WriteErrorLog(ex, Common.Log.LogType.AutoScale);
             }
 
             return modelList;
