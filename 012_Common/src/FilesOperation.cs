@@ -17,6 +17,14 @@ namespace Common
         /// </summary>
         private object lockHelper = new object();
 
+        /// <summary>
+        /// 程序所在目录
+        /// </summary>
+        public static string AssemblyDirectory
+        {
+            get { return Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath); }
+        }
+
         public FilesOperation()
         {
         }

@@ -161,6 +161,7 @@ namespace Common
             Sys = 610,
             SysLog = 620,
             T = 630,
+            T001_STA = 635,
             TipDialog = 640,
             UI = 650,
             UiRecord = 660,
