@@ -64,7 +64,7 @@ namespace AutoScale.ComposeParts
             MachineAttribute.ScaleType = get("ScaleType");
             MachineAttribute.UseAutomaticControl = get("UseAutomaticControl") == "Y";
             MachineAttribute.ExistRubberScale = get("RubberScaleExist") == "Y";
-            MachineAttribute.FoolProofing = get("FoolProofing") == "Y";
+            MachineAttribute.FoolProofing = get("FoolProofing").Split('-')[0] == "Y";
             MachineAttribute.UseModbusInterface = get("UseModbusInterface") == "Y";
             string blankingWay = get("BlankingWay"), middleBucket = get("MiddleBucket");
             string[] digits = get("DecimalDigit").Split('-');
