@@ -40,8 +40,8 @@ namespace AutoScale
                 configSetting.ClearLogs(GlobalParams.dicConfig);
                 MultilingualSetting multilingual = new MultilingualSetting();
                 GlobalParams.dicLanguages = multilingual.GetMultilingual() ?? new Dictionary<string, Hashtable>();
-                GlobalParams.dicFormLanguages = (Dictionary<string, Hashtable>)multilingual.Action();
-                GlobalParams.xmlMenuList = (List<MenuParamModel>)new MenuData(GlobalParams.dicConfig).Action();
+                GlobalParams.dicFormLanguages = (Dictionary<string, Hashtable>)multilingual.Action("");
+                GlobalParams.xmlMenuList = (List<MenuParamModel>)new MenuData(GlobalParams.dicConfig).Action("");
                 string language = GlobalParams.dicConfig.ContainsKey("Language") ? GlobalParams.dicConfig["Language"] : "";
                 string resources = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Xml", "Resources." + language + ".xml");
                 if (File.Exists(resources))
