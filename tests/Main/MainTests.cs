@@ -1,0 +1,182 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using AutoScale.ComposeParts;
+using AutoScale.Forms.MachineConfig;
+using AutoScale.Forms.ScaleConfig;
+using AutoScale.SystemConfig;
+using ComponentParts;
+using ControllerLib.Business.Component;
+using Opc.Ua.Reference.Client;
+using Opc.Ua.Reference.Client.Device;
+using Xunit;
+
+namespace Tests.Main
+{
+    [CollectionDefinition("Main", DisableParallelization = true)]
+    public class MainCollection { }
+
+    /// <summary>
+    /// 001's WinForms dialogs on the shipped OPCUADeviceService.xml / SubView.xml, through the ZJ
+    /// board stand-in (CommType 0). An empty configuration keeps FrmTemp4 from reading the database.
+    /// </summary>
+    [Collection("Main")]
+    public class ParameterDialogTests
+    {
+        static readonly Dictionary<string, string> cfg = new Dictionary<string, string>();
+        static readonly Dictionary<string, Hashtable> langs = new Dictionary<string, Hashtable>();
+
+        internal static void Pump(Func<bool> done)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            while (!done() && sw.ElapsedMilliseconds < 10000) { Application.DoEvents(); Thread.Sleep(20); }
+            Assert.True(done());
+        }
+
+        internal static T Get<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
+                FieldInfo f = t.GetField(name, all);
+                if (f != null) return (T)f.GetValue(o);
+                PropertyInfo p = t.GetProperty(name, all);
+                if (p != null) return (T)p.GetValue(o);
+            }
+            throw new MissingMemberException(name);
+        }
+
+        internal static void Call(object o, string name, params object[] args) =>
+            o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+
+        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+
+        /// <summary>
+        /// Opens the dialog, enters value in the first row of the panel's grid, saves through the
+        /// panel and reads the PLC node back on the dialog's own session until it holds expected.
+        /// </summary>
+        static void SavesToThePlc<TPanel>(Form form, object value, object expected, Action<object> save = null) where TPanel : Control
+        {
+            form.Show();
+            try
+            {
+                object panel = null;
+                Pump(() => (panel = typeof(TPanel) == form.GetType() ? form : All(form).OfType<TPanel>().FirstOrDefault()) != null);
+                DataGridView dgv = Get<DataGridView>(panel, "dgv");
+                Pump(() => dgv.Rows.Count > 0);
+                dgv.Rows[0].Cells["IOValue"].Value = value;
+                if (save != null) save(panel); else Call(panel, "SaveSystemParameter");
+                Item node = Get<IOpcuaGroup>(panel, "OpcGroup").Items[0];
+                IOpcuaGroup check = Get<IOpcuaSession>(form, "OpcuaSession").CreateGroup(new List<Item> { node }, "Check");
+                Pump(() => Equals(expected, Tests.Opc.ZJTests.Read(check, new Item { NodeId = node.NodeId, ClientHandle = node.ClientHandle }).Single().Value));
+            }
+            finally { form.Close(); }
+        }
+
+        [Fact]
+        public void FactoryParametersMI0504()
+        {
+            SavesToThePlc<UCFactoryDevices>(new frm_FactoryParameterSetting(cfg, langs, langs), true, true);
+        }
+
+        [Fact]
+        public void BlowDownParametersMI0511()
+        {
+            SavesToThePlc<frm_BlowDownParameterSetting>(new frm_BlowDownParameterSetting(cfg, langs, langs), true, true,
+                f => Call(f, "SaveSystemParameter", "tabBlowDown"));
+        }
+
+        [Fact]
+        public void FeedingParametersMI0518ScaleByDecimalDigit()
+        {
+            SavesToThePlc<UCFeedingScale>(new frm_FeedingParameterSetting(cfg, langs, langs), "12.3", (short)123);
+        }
+
+        [Fact]
+        public void ChannelSwitchEnableMI0519()
+        {
+            SavesToThePlc<UCChannelSwitchEnable>(new frm_ChannelSwitchEnable(cfg, langs, langs), true, true, p => Call(p, "Save"));
+        }
+
+        [Fact]
+        public void DeviceParametersMI0503()
+        {
+            SavesToThePlc<UCDeviceOther>(new frm_DeviceParameterSetting(cfg, langs, langs), "4.5", (short)45);
+        }
+
+        [Fact]
+        public void ScrewParametersMI0515()
+        {
+            SavesToThePlc<UCScrewScale>(new frm_ScrewParameterSetting(cfg, langs, langs), "7.5", (short)75);
+        }
+    }
+
+    [Collection("Main")]
+    public class MachineConfigTests
+    {
+        [Fact]
+        public void OtherConfigSavesIntoTheSettingsAndKeepsTheThirdCheckField()
+        {
+            var cfg = new Dictionary<string, string> { { "AutoCheckScaleParam", "Y-50,60-0.2" }, { "LEDboard", "N" } };
+            var model = new ConfigModel();
+            var form = new OtherConfig(cfg, model);
+            form.Show();
+            ParameterDialogTests.Get<TextBox>(form, "txtAutoCheckScaleSet").Text = "55";
+            ParameterDialogTests.Get<CheckBox>(form, "cbLEDboard").Checked = true;
+            ParameterDialogTests.Call(form, "btnSave_Click", null, EventArgs.Empty);
+            Assert.Equal("Y-55,60-0.2", cfg["AutoCheckScaleParam"]);
+            Assert.Equal("Y", cfg["LEDboard"]);
+            Assert.True(model.IsSave);
+        }
+
+        [Fact]
+        public void PLCConfigSavesTheDevicesOfSubView()
+        {
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SubView.xml");
+            string original = File.ReadAllText(path);
+            try
+            {
+                var form = new PLCConfig(new Dictionary<string, string> { { "MachineID", "3" } }, new ConfigModel());
+                form.Show();
+                ParameterDialogTests.Get<TextBox>(form, "txtMixerIP").Text = "127.0.0.2";
+                ParameterDialogTests.Call(form, "btnSave_Click", null, EventArgs.Empty);
+                var doc = new XmlDocument();
+                doc.Load(path);
+                Assert.Equal("3", ((XmlElement)doc.SelectSingleNode("//Device[@DeviceNo='1']")).GetAttribute("StationNo"));
+                Assert.Equal("127.0.0.2", ((XmlElement)doc.SelectSingleNode("//Device[@DeviceNo='2']")).GetAttribute("RemoteIP"));
+            }
+            finally { File.WriteAllText(path, original); }
+        }
+    }
+
+    [Collection("Main")]
+    public class ShellTests
+    {
+        [Fact]
+        public void OPCServersLoadsTheServersMqttAndRedisFiles()
+        {
+            Server line = OPCServers.opcServices.Single(s => s.Num == 100);
+            Assert.Equal("101", line.Groups.Single(g => g.Name == "FactoryParameter").Items[0].NodeId);
+            Assert.Equal(1, OPCServers.opcServices.Single(s => s.Num == 1).Groups.Single(g => g.Name == "FeedingMotorParameter").Items[0].DecimalDigit);
+            Assert.Equal("127.0.0.1", MQTTSetting.IP);
+            Assert.Equal(1883, MQTTSetting.port);
+            Assert.Equal("Scale_1", OPCServers.RedisServices[0].Groups[0].Items[0].Key);
+        }
+
+        [Fact]
+        public void AddInFormPartsFindsAPartByMenuNumber()
+        {
+            var parts = new AddInFormParts(new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("AutoScale.exe", 1) },
+                new Dictionary<string, string>(), new Dictionary<string, Hashtable>(), new Dictionary<string, Hashtable>(), new Dictionary<string, string>(),
+                new List<MenuParamModel>(), null, new DictionaryEx<string, Hashtable>(), null);
+            Assert.Contains(parts.ext_FormPartLists, p => Equals(p.Metadata["name"], "MI0519"));
+        }
+    }
+}
