@@ -74,8 +74,15 @@ namespace Tests.Main
                 dgv.Rows[0].Cells["IOValue"].Value = value;
                 if (save != null) save(panel); else Call(panel, "SaveSystemParameter");
                 Item node = Get<IOpcuaGroup>(panel, "OpcGroup").Items[0];
+                // The ZJ group completes on the UI thread's context, so the read is pumped, not awaited.
                 IOpcuaGroup check = Get<IOpcuaSession>(form, "OpcuaSession").CreateGroup(new List<Item> { node }, "Check");
-                Pump(() => Equals(expected, Tests.Opc.ZJTests.Read(check, new Item { NodeId = node.NodeId, ClientHandle = node.ClientHandle }).Single().Value));
+                object read = null;
+                check.AsyncReadComplete += (values, handle) => read = values.Single().Value;
+                Pump(() =>
+                {
+                    check.AsyncRead(new[] { new Item { NodeId = node.NodeId, ClientHandle = node.ClientHandle } }, 0);
+                    return Equals(expected, read);
+                });
             }
             finally { form.Close(); }
         }

@@ -32,7 +32,7 @@ namespace AutoScale.ComposeParts
                 Type[] types;
                 try { types = Assembly.LoadFrom(file).GetTypes(); }
                 catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
-                catalog.Catalogs.Add(new TypeCatalog(types));
+                catalog.Catalogs.Add(new TypeCatalog(types.Where(Loads)));
             }
             CompositionContainer container = new CompositionContainer(catalog);
             container.ComposeExportedValue("SystemConfig", dicConfig);
@@ -44,6 +44,22 @@ namespace AutoScale.ComposeParts
             container.ComposeExportedValue("GlobalEvent", globalEvent);
             container.ComposeExportedValue("GetExpiryDateDog", getExpiryDateDog);
             container.ComposeParts(parts);
+        }
+
+        /// <summary>
+        /// 导出的部件类型,其基类能否加载(Mono下WPF类型不能加载)
+        /// </summary>
+        private static bool Loads(Type type)
+        {
+            try
+            {
+                for (Type t = type.BaseType; t != null; t = t.BaseType) t.GetCustomAttributes(true);
+                return type.IsDefined(typeof(ExportAttribute), false);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 
