@@ -112,7 +112,6 @@ namespace SqlServerStandIn
             int depth = 0, cases = 0;
             bool setSeen = false, selectSeen = first == "SELECT", valuesSeen = false, mainSeen = false;
             if (Is(i + 1, "TRAN") || Is(i + 1, "TRANSACTION")) i++;
-            if (first == "CREATE" && (Is(i + 1, "PROC") || Is(i + 1, "PROCEDURE"))) return t.Count; // the rest of its batch
             for (i++; i < t.Count; i++)
             {
                 Token k = t[i];
@@ -164,14 +163,6 @@ namespace SqlServerStandIn
                     foreach (var part in SplitTop(s.Skip(1).ToList(), ","))
                     {
                         string name = part[0].Text;
-                        if (part.Count > 1 && part[1].Is("TABLE"))
-                        {
-                            var create = Token.Split("CREATE TEMP TABLE");
-                            create.Add(new Token(TokenKind.Word, "[" + name + "]"));
-                            create.AddRange(part.Skip(2));
-                            Exec(create, false);
-                            continue;
-                        }
                         int eq = part.FindIndex(x => x.Text == "=");
                         vars[name] = eq < 0 ? DBNull.Value : Eval(part.Skip(eq + 1).ToList());
                     }
@@ -216,6 +207,18 @@ namespace SqlServerStandIn
                 {
                     names.Add(s[i].Text);
                     i++;
+                    if (i + 2 < s.Count && s[i + 1].Text == s[i - 1].Text && s[i + 2].Text == "+")
+                    {
+                        // @v = @v + x over rows appends x of every row: one aggregate row
+                        int j = i + 3;
+                        for (int d = 0; j < s.Count && !(d == 0 && (s[j].Text == "," || s[j].Is("FROM"))); j++)
+                            d += s[j].Text == "(" ? 1 : s[j].Text == ")" ? -1 : 0;
+                        q.Add(s[i + 1]);
+                        q.AddRange(Token.Split("+ ifnull(group_concat(("));
+                        q.AddRange(s.GetRange(i + 3, j - i - 3));
+                        q.AddRange(Token.Split("), ''), '')"));
+                        i = j - 1;
+                    }
                     continue;
                 }
                 q.Add(s[i]);
@@ -284,6 +287,13 @@ namespace SqlServerStandIn
             int e = NameEnd(s, i);
             var segs = Segments(s, i, e);
             string schema = segs.Count >= 3 ? TSqlTranslator.MapCatalog(segs[segs.Count - 3], catalog) : "main";
+            if (segs.Last().Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
+            {
+                var dynamic = new TSqlBatch(conn, tran, catalog) { nocount = nocount };
+                dynamic.Run(Convert.ToString(Eval(SplitTop(s.Skip(e).ToList(), ",")[0])), null);
+                Results.AddRange(dynamic.Results);
+                return;
+            }
             var find = new SqliteCommand("select body from " + schema + ".__procs where name=@n", conn, tran);
             find.Parameters.AddWithValue("@n", segs.Last());
             string body = find.ExecuteScalar() as string;
@@ -358,7 +368,7 @@ namespace SqlServerStandIn
         private SqliteCommand Command(List<Token> s)
         {
             var cmd = new SqliteCommand(TSqlTranslator.Translate(s, catalog, lastCount), conn, tran);
-            foreach (var v in s.Where(x => x.Kind == TokenKind.Var).Select(x => x.Text).Distinct(StringComparer.OrdinalIgnoreCase))
+            foreach (var v in s.Where(x => x.Kind == TokenKind.Var && !x.Text.StartsWith("@@")).Select(x => x.Text).Distinct(StringComparer.OrdinalIgnoreCase))
             {
                 object value;
                 if (!vars.TryGetValue(v, out value)) throw new InvalidOperationException("Must declare the scalar variable \"" + v + "\".");
