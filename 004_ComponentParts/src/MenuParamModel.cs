@@ -29,5 +29,7 @@ namespace ComponentParts
         Scenario = 0, Module = 1, Accessory = 2, ChildModule = 4,
         MainMenu = 0, SubSystem = 1, SubMenu = 2, PopMenu = 3, SubForm = 4, Button = 100,
         MENU = 0, Component = 1, ClassComponent = 2, WPFComponent = 4, ROLE = 100,
-        ClassCmpt = 2, Controls = 3, power = 100 }
+        ClassCmpt = 2, Controls = 3, power = 100,
+        // 菜单控件(ucMenu)使用的名称:窗体命令、动作按钮、WPF窗口
+        MenuCommand = FormsPart, PushButton = ClassPart, Group = Window }
 }
