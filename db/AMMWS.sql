@@ -134,6 +134,7 @@ CREATE TABLE [dbo].[t_BAS_Shifts] (
     [Notes] nvarchar(max),
     [ShiftNo] nvarchar(50),
     [ShiftTime] decimal(18,4),
+    [CreateTime] datetime DEFAULT (getdate()),
     [UpdateTime] datetime DEFAULT (getdate())
 )
 GO
@@ -611,7 +612,9 @@ CREATE TABLE [dbo].[t_SYS_FormulaGroup] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
     [Corp] nvarchar(50),
     [GroupNo] nvarchar(50),
-    [MachineID] int
+    [MachineID] int,
+    [CreateTime] datetime DEFAULT (getdate()),
+    [UpdateTime] datetime DEFAULT (getdate())
 )
 GO
 CREATE TABLE [dbo].[t_SYS_FormWordMapping] (
@@ -744,6 +747,7 @@ CREATE TABLE [dbo].[t_SYS_WordBank] (
     [LanguageWordCode] nvarchar(50),
     [WordCode] nvarchar(50),
     [WordGroup] nvarchar(50),
+    [SortID] int,
     [zh-CN] nvarchar(max),
     [en-US] nvarchar(max)
 )

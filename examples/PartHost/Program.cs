@@ -49,7 +49,7 @@ namespace PartHost
                 .SelectMany(p => new[] { new KeyValuePair<string, int>(p, 1), new KeyValuePair<string, int>(p, 2) }).ToList();
             if ((int)item.Type == 1)
             {
-                AddInFormParts parts = new AddInFormParts(partPathList, dicConfig, dicLanguages, dicFormLanguages, dicLoginUser, authList, new ActionParamsEventArgs(Complete), dicGlobalEvent, AutoScale.CommonClass.GlobalParams.GetExpiryDateDog);
+                AddInFormParts parts = new AddInFormParts(partPathList, dicConfig, dicLanguages, dicFormLanguages, dicLoginUser, authList, new ActionParamsEventArgs(Complete), dicGlobalEvent, GetExpiryDateDog);
                 ((Form)parts.ext_FormPartLists.First(p => IsPart(p.Metadata, item.MenuNo)).Value).ShowDialog();
             }
             else
@@ -70,6 +70,15 @@ namespace PartHost
             if (menus == null) return;
             authList.Clear();
             authList.AddRange(menus);
+        }
+
+        /// <summary>
+        /// GlobalParams.GetExpiryDateDog的同样读取(GlobalParams含WPF字段,Mono下不能加载)
+        /// </summary>
+        static object GetExpiryDateDog()
+        {
+            DateTime expiryDate;
+            return Dongle.DongleDevice.ReadExpiryDate(out expiryDate) ? (object)expiryDate : null;
         }
 
         static IEnumerable<MenuParamModel> Flatten(IEnumerable<MenuParamModel> menus)
