@@ -61,7 +61,7 @@ namespace Common
         public static string LanguageTips(string code, string text)
         {
             Hashtable ht;
-            if (Language != null && dicLanguages.TryGetValue(Language, out ht) && ht != null && ht[code] != null)
+            if (Language != null && code != null && dicLanguages.TryGetValue(Language, out ht) && ht != null && ht[code] != null)
                 return ht[code].ToString();
             return text;
         }
