@@ -109,6 +109,7 @@ namespace SqlServerStandIn
         public static string Translate(List<Token> stmt, string catalog, long lastCount)
         {
             var s = Names(stmt, catalog);
+            if (s.Count > 1 && s[0].Is("INSERT") && !s[1].Is("INTO")) s.Insert(1, new Token(TokenKind.Word, "INTO"));   // T-SQL's INSERT without INTO
             Top(s);
             s = Statement(s);
             Aliases(s);
@@ -120,8 +121,8 @@ namespace SqlServerStandIn
                 if (k.Is("WITH") && call && i + 2 < s.Count && s[i + 2].Is("NOLOCK")) { i += 3; continue; }
                 if (k.Text == "(" && i + 2 < s.Count && s[i + 1].Is("NOLOCK") && s[i + 2].Text == ")") { i += 2; continue; }
                 if (k.Is("max") && !call && i > 0 && s[i - 1].Text == "(") { o.Add(new Token(TokenKind.Number, "2147483647")); continue; }
-                if (k.Is("@@ROWCOUNT")) { o.Add(new Token(TokenKind.Number, lastCount.ToString())); continue; }
-                if (k.Is("@@IDENTITY")) { o.AddRange(Token.Split("last_insert_rowid()")); continue; }
+                if (k.Text.Equals("@@ROWCOUNT", StringComparison.OrdinalIgnoreCase)) { o.Add(new Token(TokenKind.Number, lastCount.ToString())); continue; }
+                if (k.Text.Equals("@@IDENTITY", StringComparison.OrdinalIgnoreCase)) { o.AddRange(Token.Split("last_insert_rowid()")); continue; }
                 if (k.Is("GETDATE") && call) { o.AddRange(Token.Split("strftime('%Y-%m-%d %H:%M:%f','now','localtime')")); i += 2; continue; }
                 if (k.Kind == TokenKind.Word && call && k.Text[0] != '[' && Renames.ContainsKey(k.Text))
                 {
@@ -230,7 +231,9 @@ namespace SqlServerStandIn
                     i = j - 1;
                     continue;
                 }
-                if (db != null && !db.Equals(catalog, StringComparison.OrdinalIgnoreCase))
+                if (db != null && !db.Equals(catalog, StringComparison.OrdinalIgnoreCase) && (obj.Is("SYSOBJECTS") || obj.Is("SYSCOLUMNS")))
+                    obj = new Token(TokenKind.Word, "[" + db + "_" + obj.Value.ToLowerInvariant() + "]");   // the other catalog's views (StandInConnection.Open)
+                else if (db != null && !db.Equals(catalog, StringComparison.OrdinalIgnoreCase))
                 {
                     o.Add(new Token(TokenKind.Word, "[" + db + "]", db));
                     o.Add(new Token(TokenKind.Punct, "."));
@@ -331,6 +334,58 @@ namespace SqlServerStandIn
             return -1;
         }
 
+        /// <summary>
+        /// (source) a PIVOT(AGG(value) FOR col IN ([x], [y])) AS p becomes (SELECT other columns of the source,
+        /// AGG(CASE WHEN col = 'x' THEN value END) AS [x], ... FROM (source) a GROUP BY the other columns) AS p.
+        /// </summary>
+        private static List<Token> Pivot(List<Token> s)
+        {
+            int at = TopLevel(s, "PIVOT", 1);
+            if (at < 2 || s[at - 2].Text != ")") return s;
+            int open = at - 2;
+            for (int depth = 0; open >= 0; open--)
+                if (s[open].Text == ")") depth++;
+                else if (s[open].Text == "(" && --depth == 0) break;
+            var source = s.GetRange(open + 1, at - 2 - open - 1);
+            int close = Close(s, at + 1), fn = at + 2, valOpen = at + 3, valClose = Close(s, valOpen);
+            var value = s.GetRange(valOpen + 1, valClose - valOpen - 1);
+            Token col = s[valClose + 2];
+            var values = SplitTop(s.GetRange(valClose + 5, close - 1 - (valClose + 5)), ",");
+            var others = new List<string>();
+            int from = TopLevel(source, "FROM", 1);
+            foreach (var item in SplitTop(source.GetRange(1, from - 1), ","))
+            {
+                string name = item.Last().Value;
+                if (!name.Equals(col.Value, StringComparison.OrdinalIgnoreCase) && !(value.Count == 1 && name.Equals(value[0].Value, StringComparison.OrdinalIgnoreCase)))
+                    others.Add("[" + name + "]");
+            }
+            var sb = new StringBuilder("SELECT " + string.Join(", ", others));
+            foreach (var v in values)
+                sb.Append(", " + s[fn].Text + "(CASE WHEN " + col.Text + " = '" + v[0].Value.Replace("'", "''") + "' THEN "
+                    + string.Join(" ", value.Select(x => x.Text)) + " END) AS " + v[0].Text);
+            var o = s.Take(open + 1).ToList();
+            o.AddRange(Token.Split(sb.ToString() + " FROM ("));
+            o.AddRange(source);
+            o.AddRange(Token.Split(") " + s[at - 1].Text + " GROUP BY " + string.Join(", ", others)));
+            o.AddRange(s.Skip(at - 2).Take(1));
+            o.AddRange(s.Skip(close + 1));
+            return o;
+        }
+
+        private static List<List<Token>> SplitTop(List<Token> s, string sep)
+        {
+            var parts = new List<List<Token>> { new List<Token>() };
+            int depth = 0;
+            foreach (var k in s)
+            {
+                if (k.Text == "(") depth++;
+                if (k.Text == ")") depth--;
+                if (depth == 0 && k.Text == sep) { parts.Add(new List<Token>()); continue; }
+                parts[parts.Count - 1].Add(k);
+            }
+            return parts.Where(p => p.Count > 0).ToList();
+        }
+
         private static List<Token> Statement(List<Token> s)
         {
             var o = new List<Token>();
@@ -340,6 +395,7 @@ namespace SqlServerStandIn
             if (s[0].Is("CREATE") && s[1].Is("TABLE")) return Identity(s);
             if (s[0].Is("SELECT"))
             {
+                s = Pivot(s);
                 int into = TopLevel(s, "INTO", 1);
                 if (into < 0) return s;
                 var create = Token.Split("CREATE TEMP TABLE");
@@ -374,21 +430,50 @@ namespace SqlServerStandIn
                 if (from < 0) return s.Take(set + 1).Concat(assigns).Concat(s.Skip(setEnd)).ToList();
                 var fromClause = s.GetRange(from + 1, (where < 0 ? s.Count : where) - from - 1);
                 var target = s.GetRange(1, set - 1);
-                var item = FromItems(fromClause).FirstOrDefault(x => x.Value.Equals(target.Last().Value, StringComparison.OrdinalIgnoreCase)
-                    || x.Key.Last().Value.Equals(target.Last().Value, StringComparison.OrdinalIgnoreCase));
+                var items = FromItems(fromClause);
+                bool first = items.Count > 0 && (items[0].Value.Equals(target.Last().Value, StringComparison.OrdinalIgnoreCase)
+                    || items[0].Key.Last().Value.Equals(target.Last().Value, StringComparison.OrdinalIgnoreCase));
                 o.Add(s[0]);
-                if (item.Key == null) o.AddRange(target);
-                else { o.AddRange(item.Key); o.AddRange(Token.Split("AS __u")); }
+                if (!first)
+                {
+                    o.AddRange(target);
+                    o.Add(s[set]);
+                    o.AddRange(assigns);
+                    o.AddRange(s.Skip(from));
+                    return o;
+                }
+                // UPDATE a SET .. FROM t a JOIN b ON c WHERE w  =>  UPDATE t AS a SET .. FROM b WHERE (c) AND (w)
+                int k = items[0].Key.Count, n = fromClause.Count;
+                if (k < n && fromClause[k].Is("AS")) k++;
+                if (k < n && fromClause[k].Kind == TokenKind.Word && fromClause[k].Value.Equals(items[0].Value, StringComparison.OrdinalIgnoreCase)) k++;
+                var rest = new List<Token>();
+                var cond = new List<Token>();
+                if (k < n && fromClause[k].Text == ",") rest.AddRange(fromClause.Skip(k + 1));
+                else if (k < n)
+                {
+                    int j = k;
+                    while (j < n && !fromClause[j].Is("JOIN")) j++;
+                    int on = TopLevel(fromClause, "ON", j + 1), next = on;
+                    while (++next < n && !(fromClause[next].Is("LEFT") || fromClause[next].Is("RIGHT") || fromClause[next].Is("INNER")
+                        || fromClause[next].Is("JOIN") || fromClause[next].Is("CROSS") || fromClause[next].Is("FULL"))) { }
+                    rest.AddRange(fromClause.GetRange(j + 1, on - j - 1));
+                    rest.AddRange(fromClause.Skip(next));
+                    cond.AddRange(fromClause.GetRange(on + 1, next - on - 1));
+                }
+                if (where >= 0)
+                {
+                    if (cond.Count > 0) cond.Add(new Token(TokenKind.Word, "AND"));
+                    cond.Add(new Token(TokenKind.Punct, "("));
+                    cond.AddRange(s.Skip(where + 1));
+                    cond.Add(new Token(TokenKind.Punct, ")"));
+                }
+                o.AddRange(items[0].Key);
+                o.Add(new Token(TokenKind.Word, "AS"));
+                o.Add(new Token(TokenKind.Word, "[" + items[0].Value + "]", items[0].Value));
                 o.Add(s[set]);
                 o.AddRange(assigns);
-                o.Add(s[from]);
-                o.AddRange(fromClause);
-                if (item.Key != null)
-                {
-                    o.AddRange(Token.Split("WHERE __u.rowid = " + "[" + item.Value + "]" + ".rowid"));
-                    if (where >= 0) { o.AddRange(Token.Split("AND (")); o.AddRange(s.Skip(where + 1)); o.Add(new Token(TokenKind.Punct, ")")); }
-                }
-                else if (where >= 0) o.AddRange(s.Skip(where));
+                if (rest.Count > 0) { o.Add(s[from]); o.AddRange(rest); }
+                if (cond.Count > 0) { o.Add(new Token(TokenKind.Word, "WHERE")); o.AddRange(cond); }
                 return o;
             }
             return s;
