@@ -21,7 +21,7 @@ namespace AutoScale.Forms.Share
         /// </summary>
         public string LanguageTips(string wordCode, string text)
         {
-            return GetWordByCode(wordCode, text);
+            return wordCode == null ? text : GetWordByCode(wordCode, text);
         }
     }
 }
