@@ -14,6 +14,7 @@ using Xunit;
 
 namespace Tests.MenuRole
 {
+    [Collection("Db")]
     public class MenuRoleTests
     {
         static readonly string menuXml = MenuCommon.xmlFilePathMenu.Replace('\\', Path.DirectorySeparatorChar);
