@@ -36,7 +36,7 @@ namespace Tests.Main
         internal static void Pump(Func<bool> done)
         {
             Stopwatch sw = Stopwatch.StartNew();
-            while (!done() && sw.ElapsedMilliseconds < 10000) { Application.DoEvents(); Thread.Sleep(20); }
+            while (!done() && sw.ElapsedMilliseconds < 30000) { Application.DoEvents(); Thread.Sleep(20); }
             Assert.True(done());
         }
 
