@@ -33,11 +33,11 @@ namespace Tests.Main
         static readonly Dictionary<string, string> cfg = new Dictionary<string, string>();
         static readonly Dictionary<string, Hashtable> langs = new Dictionary<string, Hashtable>();
 
-        internal static void Pump(Func<bool> done)
+        internal static void Pump(Func<bool> done, string what = "")
         {
             Stopwatch sw = Stopwatch.StartNew();
             while (!done() && sw.ElapsedMilliseconds < 10000) { Application.DoEvents(); Thread.Sleep(20); }
-            Assert.True(done());
+            Assert.True(done(), what);
         }
 
         internal static T Get<T>(object o, string name)
@@ -56,6 +56,8 @@ namespace Tests.Main
         internal static void Call(object o, string name, params object[] args) =>
             o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
+        class PoolContext : SynchronizationContext { }
+
         static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 
         /// <summary>
@@ -64,17 +66,21 @@ namespace Tests.Main
         /// </summary>
         static void SavesToThePlc<TPanel>(Form form, object value, object expected, Action<object> save = null) where TPanel : Control
         {
+            // The ZJ group completes on the caller's context; Mono's WinForms context posts to the first
+            // thread that used WinForms, so completions go to the pool and reach the grids through Invoke.
+            SynchronizationContext context = SynchronizationContext.Current;
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            SynchronizationContext.SetSynchronizationContext(new PoolContext());
             form.Show();
             try
             {
                 object panel = null;
-                Pump(() => (panel = typeof(TPanel) == form.GetType() ? form : All(form).OfType<TPanel>().FirstOrDefault()) != null);
+                Pump(() => (panel = typeof(TPanel) == form.GetType() ? form : All(form).OfType<TPanel>().FirstOrDefault()) != null, "panel");
                 DataGridView dgv = Get<DataGridView>(panel, "dgv");
-                Pump(() => dgv.Rows.Count > 0);
+                Pump(() => dgv.Rows.Count > 0, "rows");
                 dgv.Rows[0].Cells["IOValue"].Value = value;
                 if (save != null) save(panel); else Call(panel, "SaveSystemParameter");
                 Item node = Get<IOpcuaGroup>(panel, "OpcGroup").Items[0];
-                // The ZJ group completes on the UI thread's context, so the read is pumped, not awaited.
                 IOpcuaGroup check = Get<IOpcuaSession>(form, "OpcuaSession").CreateGroup(new List<Item> { node }, "Check");
                 object read = null;
                 check.AsyncReadComplete += (values, handle) => read = values.Single().Value;
@@ -82,9 +88,14 @@ namespace Tests.Main
                 {
                     check.AsyncRead(new[] { new Item { NodeId = node.NodeId, ClientHandle = node.ClientHandle } }, 0);
                     return Equals(expected, read);
-                });
+                }, "read");
             }
-            finally { form.Close(); }
+            finally
+            {
+                form.Close();
+                SynchronizationContext.SetSynchronizationContext(context);
+                WindowsFormsSynchronizationContext.AutoInstall = true;
+            }
         }
 
         [Fact]
