@@ -33,6 +33,7 @@ namespace Tests.Forms
             db = new DB(cs);
             cfg["connstring"] = "Data Source={0};Initial Catalog=AMMWS;Connect Timeout={1}";
             cfg["WorkOrderCompletionPath"] = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
+            Veltevex.ImportPath = cfg["WorkOrderCompletionPath"];   // as a FrmTemp4 form sets it from WorkOrderCompletionPath
             Veltevex.MachineID = "1"; Veltevex.BU_Code = "C1"; Veltevex.Language = "zh-CN";
             Veltevex.IntegratedDbMode = false; Veltevex.BasicInfoStoragePC = true; Veltevex.MESExist = false;
             Veltevex.AppConfigList = new List<object>();
@@ -76,10 +77,15 @@ namespace Tests.Forms
                     if (text == null && onDialog != null)
                     {
                         var h = onDialog; onDialog = null; handled.Add(f);
-                        f.BeginInvoke(new Action(() => { try { h(f); } catch (Exception ex) { failure = ex; f.Close(); } }));
+                        f.BeginInvoke(new Action(() =>
+                        {
+                            try { h(f); } catch (Exception ex) { failure = ex; }
+                            if (!f.IsDisposed && f.DialogResult == DialogResult.None) f.Close();   // a refused dialog stays open
+                        }));
                         continue;
                     }
                     messages.Add(text == null ? f.GetType().Name : (string)text.GetValue(f));
+                    f.DialogResult = DialogResult.Yes;   // a question is answered Yes; a Yes/No box can't be closed
                     f.Close();
                 }
             };
