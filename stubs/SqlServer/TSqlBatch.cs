@@ -404,6 +404,7 @@ namespace SqlServerStandIn
                 {
                     var values = rows.Select(x => x[i]).Where(x => !(x is DBNull)).ToList();
                     if (values.Count == 0) type = typeof(string);
+                    else if (values.All(x => "True".Equals(x) || "False".Equals(x))) type = typeof(bool);
                     else if (values.All(x => x is long && (long)x >= int.MinValue && (long)x <= int.MaxValue)) type = typeof(int);
                     else if (values.All(x => x is long)) type = typeof(long);
                     else if (values.All(x => x is long || x is double || x is decimal)) type = typeof(decimal);

@@ -149,7 +149,8 @@ namespace SqlServerStandIn
                 int open = type.IndexOf('(');
                 string baseType = open < 0 ? type : type.Substring(0, open);
                 if (baseType.Contains("date")) { DateTime d = Date(v); return baseType == "date" ? d.ToString("yyyy-MM-dd") : Text(d); }
-                if (baseType.Contains("int") || baseType == "bit") return Convert.ToInt64(Math.Round(Convert.ToDouble(v, CultureInfo.InvariantCulture)));
+                if (baseType == "bit") return Convert.ToDouble(v, CultureInfo.InvariantCulture) != 0 ? "True" : "False";   // read back as a boolean
+                if (baseType.Contains("int")) return Convert.ToInt64(Math.Round(Convert.ToDouble(v, CultureInfo.InvariantCulture)));
                 if (!baseType.Contains("char")) return Convert.ToDouble(v, CultureInfo.InvariantCulture);
                 string s;
                 int style = a.Length > 2 && !(a[2] is DBNull) ? Convert.ToInt32(a[2]) : -1;

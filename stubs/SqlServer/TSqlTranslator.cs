@@ -146,7 +146,7 @@ namespace SqlServerStandIn
                 if (k.Is("CAST") && call)
                 {
                     int close = Close(s, i + 1);
-                    Token type = s.Skip(i + 2).Take(close - i - 2).LastOrDefault(x => x.Is("datetime") || x.Is("date") || x.Is("smalldatetime") || x.Is("datetime2"));
+                    Token type = s.Skip(i + 2).Take(close - i - 2).LastOrDefault(x => x.Is("datetime") || x.Is("date") || x.Is("smalldatetime") || x.Is("datetime2") || x.Is("bit"));
                     if (type != null && s[s.IndexOf(type, i) - 1].Is("AS"))
                     {
                         int at = s.IndexOf(type, i);

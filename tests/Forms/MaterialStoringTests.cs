@@ -24,7 +24,7 @@ namespace Tests.Forms
             string file = Directory.GetFiles(Path.Combine(cfg["WorkOrderCompletionPath"], "Export"), "*.csv").Single();
             string[] lines = File.ReadAllLines(file);
             Assert.Equal(3, lines.Length);
-            Assert.Contains("M1,Oil,B1,4,", lines[2]);
+            Assert.Contains("M1,Oil,B1,4,Y", lines[2]);
         }
     }
 }
