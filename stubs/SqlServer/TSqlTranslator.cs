@@ -511,6 +511,12 @@ namespace SqlServerStandIn
                 }
                 o.Add(s[i]);
             }
+            // SQL Server stores '' in an int or bit column as 0; triggers do the same here
+            string table = s[s.FindIndex(t => t.Text == "(") - 1].Text;
+            var ints = s.Where((t, i) => i > 0 && (s[i - 1].Text == "(" || s[i - 1].Text == ",") && i + 1 < s.Count && new[] { "int", "bigint", "smallint", "tinyint", "bit" }.Any(x => s[i + 1].Is(x))).Select(t => t.Text).ToList();
+            foreach (string ev in ints.Count > 0 ? new[] { "INSERT", "UPDATE" } : new string[0])
+                o.AddRange(Token.Split("; CREATE TRIGGER [" + table.Trim('[', ']') + "_" + ev + "] AFTER " + ev + " ON " + table + " BEGIN "
+                    + string.Concat(ints.Select(c => "UPDATE " + table + " SET " + c + " = 0 WHERE rowid = new.rowid AND " + c + " = ''; ")) + "END"));
             return o;
         }
 

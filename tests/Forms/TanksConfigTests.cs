@@ -11,9 +11,7 @@ namespace Tests.Forms
         [Fact]
         public void MI0512_AddsATankSavesItsPipelineAndRefusesDeletingItWhileUsed()
         {
-            // the machine's pipelines (GetChannels copies them from t_BAS_MachineChannelsTemp with BucketID '', which
-            // SQL Server turns into 0 and the stand-in keeps as text)
-            db.ExecuteNonQuery("insert into t_BAS_MachineChannels(MachineID,ChannelType,ChannelNo,BucketID,SmallFlag) values(1,1,1,0,0),(1,1,2,0,0)");
+            db.ExecuteNonQuery("insert into t_BAS_MachineChannelsTemp(ChannelType,ChannelNo) values(1,1),(1,2)");   // GetChannels copies them with BucketID ''
             var frm = Open(new frm_TanksConfig(cfg, langs, formLangs));
             Click(frm, "tsmiAdd_Click", d => { var add = (frm_TanksConfigAdd)d; add.txtBucketGroup.Text = "G1"; add.txtBucketNo.Text = "B1"; Ok(d); });
             object id = db.ExecuteScalar("select id from t_BAS_Buckets where BucketNo='B1'");
