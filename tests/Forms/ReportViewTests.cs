@@ -1,0 +1,35 @@
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using FormSystem.Forms;
+using Xunit;
+
+namespace Tests.Forms
+{
+    [Collection("Db")]
+    public class ReportViewTests : FormsTestBase
+    {
+        [Fact]
+        public void MI0510_SavesAColumnHiddenAndTheReportHidesIt()
+        {
+            string file = Common.Veltevex.AssemblyDirectory + "/XML/ReportColumnDisplay.xml";
+            string saved = File.ReadAllText(file);
+            try
+            {
+                formLangs["frm_ReportView"] = new Hashtable { { "frm_Rpt_MaterialStoringdgvMaterialStoring", "W1" } };
+                var view = Open(new frm_ReportView(cfg, langs, formLangs));
+                var dgv = Grid(view, "dgvReportColumnVisible");
+                Assert.Equal("Weight", dgv.Rows[3].Cells["ColumnName"].Value);
+                typeof(frm_ReportView).GetMethod("dgvReportColumnVisible_CellClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(view, new object[] { dgv, new DataGridViewCellEventArgs(dgv.Columns["ColumnVisible"].Index, 3) });
+                Assert.False((bool)dgv.Rows[3].Cells["ColumnVisible"].Value);
+
+                var report = Grid(Open(new frm_Rpt_MaterialStoring(cfg, langs, formLangs)), "dgvMaterialStoring");
+                Assert.False(report.Columns["Weight"].Visible);
+                Assert.True(report.Columns["MaterialNo"].Visible);
+            }
+            finally { File.WriteAllText(file, saved); }
+        }
+    }
+}
