@@ -16,7 +16,8 @@ namespace Tests.Forms
         protected readonly string cs = Catalog.Fresh();
         protected readonly DB db;
         /// <summary>The program's settings (App.config appSettings) as the shell hands them to the forms.</summary>
-        protected readonly Dictionary<string, string> cfg = ("LineNo=1;ScaleType=P;UseAutomaticControl=N;CommType=0;BU_Code=C1;MachineID=1;PackingScaleExist=N;"
+        protected readonly Dictionary<string, string> cfg = Settings();
+        internal static Dictionary<string, string> Settings() => ("LineNo=1;ScaleType=P;UseAutomaticControl=N;CommType=0;BU_Code=C1;MachineID=1;PackingScaleExist=N;"
             + "RubberScaleExist=N;MESExist=N;FormulaNeedVerify=N;TransferDataToERP=N;DataCollectionUseMysql=N;AllowDeleteFormula=Y;UseConstantTempMixing=N;"
             + "HighMixerORBanburyMixer=0;IntegratedDbMode=N;UseElectValvePosit=N;FoolProofing=N-1-N-0;UseModbusInterface=N;HighLowMixerConfig=N-N-1-N;"
             + "BasicInfoStoragePC=Y;AutoCheckScaleParam=N-20,10-0.5;FingerConfig=N-N;ShowFormulaName=Y;ShowPartName=Y;FanSupplySystem=N;LEDboard=N;"
