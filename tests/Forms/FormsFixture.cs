@@ -17,12 +17,18 @@ namespace Tests.Forms
         protected readonly DB db;
         /// <summary>The program's settings (App.config appSettings) as the shell hands them to the forms.</summary>
         protected readonly Dictionary<string, string> cfg = Settings();
-        internal static Dictionary<string, string> Settings() => ("LineNo=1;ScaleType=P;UseAutomaticControl=N;CommType=0;BU_Code=C1;MachineID=1;PackingScaleExist=N;"
+        internal static Dictionary<string, string> Settings()
+        {
+            var settings = ("LineNo=1;ScaleType=P;UseAutomaticControl=N;CommType=0;BU_Code=C1;MachineID=1;PackingScaleExist=N;"
             + "RubberScaleExist=N;MESExist=N;FormulaNeedVerify=N;TransferDataToERP=N;DataCollectionUseMysql=N;AllowDeleteFormula=Y;UseConstantTempMixing=N;"
             + "HighMixerORBanburyMixer=0;IntegratedDbMode=N;UseElectValvePosit=N;FoolProofing=N-1-N-0;UseModbusInterface=N;HighLowMixerConfig=N-N-1-N;"
             + "BasicInfoStoragePC=Y;AutoCheckScaleParam=N-20,10-0.5;FingerConfig=N-N;ShowFormulaName=Y;ShowPartName=Y;FanSupplySystem=N;LEDboard=N;"
             + "LEDboardIP=127.0.0.1;DecimalDigit=2-2-2-2;LanguageDB=;WeighingType=1;MultiLanguageUseXml=N;Language=zh-CN;DBIP=127.0.0.1;BlankingWay=Y")
             .Split(';').Select(kv => kv.Split('=')).ToDictionary(kv => kv[0], kv => kv[1]);
+            settings["connstring"] = "Data Source={0};Initial Catalog=AMMWS;Connect Timeout={1}";
+            settings["WorkOrderCompletionPath"] = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
+            return settings;
+        }
         protected readonly Dictionary<string, Hashtable> langs = new Dictionary<string, Hashtable>();
         protected readonly Dictionary<string, Hashtable> formLangs = new Dictionary<string, Hashtable>();
         protected readonly Dictionary<string, string> user = new Dictionary<string, string> { { "UserName", "op1" } };
@@ -32,8 +38,6 @@ namespace Tests.Forms
         protected FormsTestBase()
         {
             db = new DB(cs);
-            cfg["connstring"] = "Data Source={0};Initial Catalog=AMMWS;Connect Timeout={1}";
-            cfg["WorkOrderCompletionPath"] = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
             Veltevex.ImportPath = cfg["WorkOrderCompletionPath"];   // as a FrmTemp4 form sets it from WorkOrderCompletionPath
             Veltevex.MachineID = "1"; Veltevex.BU_Code = "C1"; Veltevex.Language = "zh-CN";
             Veltevex.IntegratedDbMode = false; Veltevex.BasicInfoStoragePC = true; Veltevex.MESExist = false;

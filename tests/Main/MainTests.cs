@@ -134,10 +134,7 @@ namespace Tests.Main
         {
             // the program's full settings give the panel its D_AppConfig
             Tests.Db.Catalog.Fresh();
-            var full = Tests.Forms.FormsTestBase.Settings();
-            full["connstring"] = "Data Source={0};Initial Catalog=AMMWS;Connect Timeout={1}";
-            full["WorkOrderCompletionPath"] = System.IO.Path.GetTempPath();
-            SavesToThePlc<UCDeviceOther>(new frm_DeviceParameterSetting(full, langs, langs), "4.5", (short)100,
+            SavesToThePlc<UCDeviceOther>(new frm_DeviceParameterSetting(Tests.Forms.FormsTestBase.Settings(), langs, langs), "4.5", (short)100,
                 p => Call(p, "btnReSet_Click", p, EventArgs.Empty));
         }
 
