@@ -523,6 +523,8 @@ namespace ControllerLib.Business.Component
                 rtSystemModel.Manual = this.SystemState.Manual;
                 rtSystemModel.Pause = this.SystemState.Pause;
                 rtSystemModel.PLCError = this.SystemState.PLCError;
+                rtSystemModel.PCError = this.SystemState.RemoteDatabaseConnection;
+                rtSystemModel.Measurement = this.SystemState.Running;
                 rtSystemModel.Ready = this.SystemState.Ready;
                 string strData = Newtonsoft.Json.JsonConvert.SerializeObject(rtSystemModel);
                 icmqttRealTime.Publish(Topic, strData, MQTTnet.Protocol.MqttQualityOfServiceLevel.AtMostOnce);
