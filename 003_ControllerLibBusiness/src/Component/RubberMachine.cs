@@ -59,8 +59,8 @@ namespace ControllerLib.Business.Component
                     Rubber_MQTT_icmqttRealTime = new ICClient(new ClientOptions { clientId = Guid.NewGuid().ToString(), IP = MQTTSetting.HMI_Rubber_MQTT_Config.IP, port = MQTTSetting.HMI_Rubber_MQTT_Config.port, pwd = MQTTSetting.HMI_Rubber_MQTT_Config.pwd, uid = MQTTSetting.HMI_Rubber_MQTT_Config.uid });
                     Rubber_MQTT_icmqttRealTime.Disconnected += new ICClient.DisconnectedEventHandler(icmqttSystem_Disconnected);
                     Rubber_MQTT_icmqttRealTime.Connected += new ICClient.DisconnectedEventHandler(icmqttSystem_Connected);
-                    SendThread();
                 }
+                SendThread();
 
             }
             catch (Exception error)
@@ -806,7 +806,7 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                if (icmqttRealTime == null) return;
+                if (icmqttRealTime == null && Rubber_MQTT_icmqttRealTime == null) return;
                 Task GetRealV = new Task(() =>
                 {
                     try
@@ -815,6 +815,9 @@ namespace ControllerLib.Business.Component
                         while (true)
                         {
                             SendRubberHMIRealTime();
+                            SendRubberList();
+                            SendRubberRealTime();
+                            SendCurrentProduction();
                             System.Threading.Thread.Sleep(1000);
                         }
                     }
@@ -836,7 +839,7 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                if (icmqttRealTime == null) return;
+                if (Rubber_MQTT_icmqttRealTime == null) return;
                 string Topic = "cmd/RubberHMI/RubberMonitor/1";
                 RubberHMIHW payload = new RubberHMIHW();
                 payload.payload = new MonitorJsonFormat.RubberHMI();
@@ -946,7 +949,7 @@ namespace ControllerLib.Business.Component
                     }
                 }
                 string content = JsonConvert.SerializeObject(payload);
-                this.icmqttRealTime.Publish(Topic, content);
+                this.Rubber_MQTT_icmqttRealTime.Publish(Topic, content);
             }
             catch (Exception error)
             {
@@ -1035,7 +1038,7 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                if (icmqttRealTime == null) return;
+                if (icmqttRealTime == null || this.RubberScale == null) return;
                 string Topic = string.Format("monitor/json/M/{0}/CurrentProductionR", MachineAttribute.MachineID);
                 MonitorJsonFormat.CurrentProductionR payload = new MonitorJsonFormat.CurrentProductionR();
                 payload.WorkOrderNo = this.RubberScale.MeasuringSection.WorkOrderNo;
