@@ -487,21 +487,18 @@ namespace ControllerLib.Business.Component
                 if (icmqttRealTime == null) return;
                 string topic = string.Format("monitor/json/M/{0}/ProcessRealTime", MachineAttribute.MachineID);
 
-                #region 模拟数据 
                 MonitorJsonFormat.MixerMonitor _MixerMonitor = new MonitorJsonFormat.MixerMonitor();
-                _MixerMonitor.SetTemp = 96;
-                _MixerMonitor.ActTemp = 45;
-                _MixerMonitor.SetPressure = 82;
-                _MixerMonitor.ActPressure = 151;
-                _MixerMonitor.SetSpeed = 12;
-                _MixerMonitor.ActSpeed = 22;
-                _MixerMonitor.SetTime = 85;
-                _MixerMonitor.ActTime = 56;
-                _MixerMonitor.ActCurrent = 54;
-                _MixerMonitor.ActPower = 25;
-                _MixerMonitor.SetCurrent = 59;
+                _MixerMonitor.SetTemp = MixerMachine.MixerRealTimeProcess.Temperature;
+                _MixerMonitor.ActTemp = MixerMachine.MixerRealTimeProcess.ActualTemperature;
+                _MixerMonitor.SetPressure = MixerMachine.MixerRealTimeProcess.Pressure;
+                _MixerMonitor.ActPressure = MixerMachine.MixerRealTimeProcess.ActualPressure;
+                _MixerMonitor.SetSpeed = MixerMachine.MixerRealTimeProcess.Speed;
+                _MixerMonitor.ActSpeed = MixerMachine.MixerRealTimeProcess.ActualSpeed;
+                _MixerMonitor.SetTime = MixerMachine.MixerRealTimeProcess.MixingTime;
+                _MixerMonitor.ActTime = MixerMachine.MixerRealTimeProcess.ActualMixingTime;
+                _MixerMonitor.ActCurrent = MixerMachine.MixerRealTimeProcess.ActualCurrent;
+                _MixerMonitor.ActPower = MixerMachine.MixerRealTimeProcess.ActualPower;
                 string msg = Newtonsoft.Json.JsonConvert.SerializeObject(_MixerMonitor);
-                #endregion
                 icmqttRealTime.Publish(topic, msg, MQTTnet.Protocol.MqttQualityOfServiceLevel.AtMostOnce);
 
             }
@@ -520,16 +517,14 @@ namespace ControllerLib.Business.Component
             {
                 if (icmqttRealTime == null) return;
                 string topic = string.Format("monitor/json/M/{0}/CurrentProductions", MachineAttribute.MachineID);
-                #region 模拟数据 
                 MonitorJsonFormat.RubberModel _RubberModel = new MonitorJsonFormat.RubberModel();
-                _RubberModel.CurrentBatch = 10;
-                _RubberModel.CurrentSection = 10;
-                _RubberModel.WorkOrderNo = "3";
-                _RubberModel.Batch = 10;
-                _RubberModel.FormulaName = "原料";
-                _RubberModel.FormulaNo = "8";
+                _RubberModel.CurrentBatch = MixerMachine.CurrentWorkOrder.CurrentBatch;
+                _RubberModel.CurrentSection = MixerMachine.MixerRealTimeProcess.SN;
+                _RubberModel.WorkOrderNo = MixerMachine.CurrentWorkOrder.WorkOrderNo;
+                _RubberModel.Batch = MixerMachine.CurrentWorkOrder.Batch;
+                _RubberModel.FormulaName = MixerMachine.CurrentWorkOrder.FormulaName;
+                _RubberModel.FormulaNo = MixerMachine.CurrentWorkOrder.FormulaNo;
                 string msg = Newtonsoft.Json.JsonConvert.SerializeObject(_RubberModel);
-                #endregion
                 icmqttRealTime.Publish(topic, msg, MQTTnet.Protocol.MqttQualityOfServiceLevel.AtMostOnce);
 
             }
@@ -548,13 +543,11 @@ namespace ControllerLib.Business.Component
             {
                 if (icmqttRealTime == null) return;
                 string topic = string.Format("monitor/json/M/{0}/MixerState", MachineAttribute.MachineID);
-                #region 模拟数据 
                 MonitorJsonFormat.MixerState _MixerState = new MonitorJsonFormat.MixerState();
-                _MixerState.TopRamUpEnough = true;
-                _MixerState.FeedingDoorOpenEnough = true;
-                _MixerState.OpenDischargeDoorEnough = true;
+                _MixerState.TopRamUpEnough = MixerMachine.MixerValveState.TopRamUpEnough;
+                _MixerState.FeedingDoorOpenEnough = MixerMachine.MixerValveState.FeedingDoorOpenEnough;
+                _MixerState.OpenDischargeDoorEnough = MixerMachine.MixerValveState.OpenDischargeDoorEnough;
                 string msg = Newtonsoft.Json.JsonConvert.SerializeObject(_MixerState);
-                #endregion
 
                 icmqttRealTime.Publish(topic, msg, MQTTnet.Protocol.MqttQualityOfServiceLevel.AtMostOnce);
             }
