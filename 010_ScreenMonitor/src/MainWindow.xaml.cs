@@ -114,6 +114,34 @@ namespace ScreenMonitor
                     mainGrid.Children.Add(gcutline2);
                     Grid.SetRow(gcutline2, 0);
                     Grid.SetColumn(gcutline2, 1);
+
+                    ms = getProValue(1);
+                    mainGrid.Children.Add(ms);
+                    Grid.SetRow(ms, 0);
+                    Grid.SetColumn(ms, 2);
+
+                    // The 5-pixel row is one black line across all three columns.
+                    Grid gcutline3 = new Grid();
+                    gcutline3.Background = new SolidColorBrush(Colors.Black);
+                    mainGrid.Children.Add(gcutline3);
+                    Grid.SetRow(gcutline3, 1);
+                    Grid.SetColumnSpan(gcutline3, 3);
+
+                    ms = getProValue(2);
+                    mainGrid.Children.Add(ms);
+                    Grid.SetRow(ms, 2);
+                    Grid.SetColumn(ms, 0);
+
+                    Grid gcutline4 = new Grid();
+                    gcutline4.Background = new SolidColorBrush(Colors.Black);
+                    mainGrid.Children.Add(gcutline4);
+                    Grid.SetRow(gcutline4, 2);
+                    Grid.SetColumn(gcutline4, 1);
+
+                    ms = getProValue(3);
+                    mainGrid.Children.Add(ms);
+                    Grid.SetRow(ms, 2);
+                    Grid.SetColumn(ms, 2);
                     break;
             }
         }
