@@ -147,14 +147,14 @@ namespace AutoScale.Forms.ScaleConfig
                         OpcServer = OPCServers.opcServices.Where(g => g.Name == "1" && g.CommType == this.CommType && g.Num == 2).FirstOrDefault();
                         // The control shares this form's session and gets the Num 2 server entry
                         // and scale number "2".
-                        this.DeputyScalepanel.Controls.Add(new UCChannelSwitchEnable(this.OpcuaSession, OpcServer, dicConfig, dicLanguages, "2"));
+                        this.DeputyScalepanel.Controls.Add(new UCChannelSwitchEnable(this.OpcuaSession, OpcServer, dicConfig, dicLanguages, "2") { Dock = DockStyle.Fill });
                     }
                 }
 
                 // Runs whether or not the secondary branch ran, so OpcServer always ends as the
                 // Num 1 entry.
                 OpcServer = OPCServers.opcServices.Where(g => g.Name == "1" && g.CommType == this.CommType && g.Num == 1).FirstOrDefault();
-                this.HostScalepanel.Controls.Add(new UCChannelSwitchEnable(this.OpcuaSession, OpcServer, dicConfig, dicLanguages, "1"));
+                this.HostScalepanel.Controls.Add(new UCChannelSwitchEnable(this.OpcuaSession, OpcServer, dicConfig, dicLanguages, "1") { Dock = DockStyle.Fill });
             }
             catch (Exception) { throw; }
         }
