@@ -189,9 +189,9 @@ namespace Tests.Main
         [Fact]
         public void OPCServersLoadsTheServersMqttAndRedisFiles()
         {
-            Server line = OPCServers.opcServices.Single(s => s.Num == 100);
+            Server line = OPCServers.opcServices.Single(s => s.Num == 100 && s.CommType == 0);
             Assert.Equal("101", line.Groups.Single(g => g.Name == "FactoryParameter").Items[0].NodeId);
-            Assert.Equal(1, OPCServers.opcServices.Single(s => s.Num == 1).Groups.Single(g => g.Name == "FeedingMotorParameter").Items[0].DecimalDigit);
+            Assert.Equal(1, OPCServers.opcServices.Single(s => s.Num == 1 && s.CommType == 0).Groups.Single(g => g.Name == "FeedingMotorParameter").Items[0].DecimalDigit);
             Assert.Equal("127.0.0.1", MQTTSetting.IP);
             Assert.Equal(1883, MQTTSetting.port);
             Assert.Equal("Scale_1", OPCServers.RedisServices[0].Groups[0].Items[0].Key);
