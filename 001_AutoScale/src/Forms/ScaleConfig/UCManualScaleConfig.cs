@@ -13,7 +13,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml;
-using AutoScale.CommonClass;
+using ComponentParts;
 using FilesOperation;
 using System.Data;
 
@@ -38,15 +38,20 @@ namespace AutoScale.Forms.ScaleConfig
         /// </summary>
         protected Dictionary<string, Hashtable> dicLanguages = new Dictionary<string, Hashtable>();
         /// <summary>
+        /// 全局事件(部件容器导出的GlobalEvent)
+        /// </summary>
+        protected DictionaryEx<string, Hashtable> dicGlobalEvent = new DictionaryEx<string, Hashtable>();
+        /// <summary>
         /// 初始化（加载数据配置，和多语言）
         /// </summary>
         /// <param name="dicConfig"></param>
         /// <param name="dicLanguages"></param>
-        public UCManualScaleConfig(Dictionary<string, string> dicConfig, Dictionary<string, Hashtable> dicLanguages)
+        public UCManualScaleConfig(Dictionary<string, string> dicConfig, Dictionary<string, Hashtable> dicLanguages, DictionaryEx<string, Hashtable> dicGlobalEvent)
         {
             InitializeComponent();
             this.dicConfig = dicConfig;
             this.dicLanguages = dicLanguages;
+            this.dicGlobalEvent = dicGlobalEvent;
             // Translation needs InitializeComponent and the fields assigned above. OnRefresh runs
             // after it and only sets the input boxes and the check state, so it does not undo
             // translated captions.
@@ -145,10 +150,10 @@ namespace AutoScale.Forms.ScaleConfig
                 // The indexer then replaces the old entry, where Add would throw on the duplicate
                 // key.
                 htbl.Add("Refresh", DateTime.Now);
-                if (GlobalParams.dicGlobalEvent.ContainsKey("RefreshManualScaleConfig"))
-                    GlobalParams.dicGlobalEvent["RefreshManualScaleConfig"] = htbl;
+                if (dicGlobalEvent.ContainsKey("RefreshManualScaleConfig"))
+                    dicGlobalEvent["RefreshManualScaleConfig"] = htbl;
                 else
-                    GlobalParams.dicGlobalEvent.Add("RefreshManualScaleConfig", htbl);
+                    dicGlobalEvent.Add("RefreshManualScaleConfig", htbl);
             }
             catch (Exception ex)
             {
