@@ -162,7 +162,7 @@ namespace AutoScale.ComposeParts
 
         private void Machine_ManualWinShow(IOpcuaConfig OpcuaConfig, ScaleChannel ScaleChannelController)
         {
-            Dispatcher.BeginInvoke(new Action(() => new winManual(GlobalParams.dicConfig, OpcuaConfig, ScaleChannelController).ShowDialog()));
+            Dispatcher.BeginInvoke(new Action(() => new winManual(GlobalParams.dicConfig, OpcuaConfig, ScaleChannelController, machine.HostScales.Select(s => s == null ? null : s.ScaleProperty).ToArray()).ShowDialog()));
         }
 
         private void btnManual_Click(object sender, RoutedEventArgs e)

@@ -37,6 +37,10 @@ namespace AutoScale.Forms.Manual
         private ucBaseManual[] ucBaseManuals;
 
         private Dictionary<string, string> sysConfig;
+        /// <summary>
+        /// 机台各主磅的磅秤属性(其重量由机台的订阅刷新),按HostScaleType排列
+        /// </summary>
+        private ControllerLib.Business.Scales.ScaleAttribute[] ScaleProperties;
 
         /// <summary>
         /// These defaults stay in effect only if the constructor fails before recomputing them;
@@ -45,7 +49,7 @@ namespace AutoScale.Forms.Manual
         private double scaleWidth = 900;
         private double scaleHeight = 700;
 
-        public winManual(Dictionary<string, string> sysConfig, IOpcuaConfig OpcuaConfig, ControllerLib.Business.Scales.ScaleChannel ScaleChannelController)
+        public winManual(Dictionary<string, string> sysConfig, IOpcuaConfig OpcuaConfig, ControllerLib.Business.Scales.ScaleChannel ScaleChannelController, ControllerLib.Business.Scales.ScaleAttribute[] ScaleProperties)
         {
             this.InitializeComponent();
 
@@ -54,6 +58,7 @@ namespace AutoScale.Forms.Manual
                 this.OpcuaConfig = OpcuaConfig;
                 this.sysConfig = sysConfig;
                 this.ScaleChannelController = ScaleChannelController;
+                this.ScaleProperties = ScaleProperties;
 
                 // Window width grows by a third of the screen per scale, minus a 100-pixel margin.
                 // Example: a 1920-wide screen with 2 scales gives 1920*2/3-100 = 1180. Counts
@@ -110,27 +115,16 @@ namespace AutoScale.Forms.Manual
                         {
                             if (ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].MiddleBucket)
                             {
-                                // ScaleType is the enum value i+1, so the first configured scale
-                                // maps to value 1 and the second to 2. SharedPipeline comes from
-                                // the scale's SamePipeline flag, and DecimalDigit is copied as is.
-                                ucBaseManuals[i] = new ucManualPSM(sysConfig, new ControllerLib.Business.Scales.ScaleAttribute()
-                                {
-                                    ScaleType = (ControllerLib.Business.Enum.ScaleTypeEnum)(i + 1),
-                                    SharedPipeline = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].SamePipeline,
-                                    DecimalDigit = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].DecimalDigit
-                                }, OpcuaConfig, ScaleChannelController);
+                                // Each panel gets the machine's attribute of scale i (ScaleType
+                                // i+1), whose weight the machine's subscription keeps current.
+                                ucBaseManuals[i] = new ucManualPSM(sysConfig, ScaleProperties[i], OpcuaConfig, ScaleChannelController);
                                 ucBaseManuals[i].Width = scaleWidth;
                                 ucBaseManuals[i].Height = scaleHeight;
 
                             }
                             else
                             {
-                                ucBaseManuals[i] = new ucManualPS(sysConfig, new ControllerLib.Business.Scales.ScaleAttribute()
-                                {
-                                    ScaleType = (ControllerLib.Business.Enum.ScaleTypeEnum)(i + 1),
-                                    SharedPipeline = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].SamePipeline,
-                                    DecimalDigit = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].DecimalDigit
-                                }, OpcuaConfig, ScaleChannelController);
+                                ucBaseManuals[i] = new ucManualPS(sysConfig, ScaleProperties[i], OpcuaConfig, ScaleChannelController);
                                 ucBaseManuals[i].Width = scaleWidth;
                                 ucBaseManuals[i].Height = scaleHeight;
                             }
@@ -139,24 +133,14 @@ namespace AutoScale.Forms.Manual
                         {
                             if (ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].MiddleBucket)
                             {
-                                ucBaseManuals[i] = new ucManualPM(sysConfig, new ControllerLib.Business.Scales.ScaleAttribute()
-                                {
-                                    ScaleType = (ControllerLib.Business.Enum.ScaleTypeEnum)(i + 1),
-                                    SharedPipeline = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].SamePipeline,
-                                    DecimalDigit = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].DecimalDigit
-                                }, OpcuaConfig, ScaleChannelController);
+                                ucBaseManuals[i] = new ucManualPM(sysConfig, ScaleProperties[i], OpcuaConfig, ScaleChannelController);
                                 ucBaseManuals[i].Width = scaleWidth;
                                 ucBaseManuals[i].Height = scaleHeight;
 
                             }
                             else
                             {
-                                ucBaseManuals[i] = new ucManualP(sysConfig, new ControllerLib.Business.Scales.ScaleAttribute()
-                                {
-                                    ScaleType = (ControllerLib.Business.Enum.ScaleTypeEnum)(i + 1),
-                                    SharedPipeline = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].SamePipeline,
-                                    DecimalDigit = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].DecimalDigit
-                                }, OpcuaConfig, ScaleChannelController);
+                                ucBaseManuals[i] = new ucManualP(sysConfig, ScaleProperties[i], OpcuaConfig, ScaleChannelController);
                                 ucBaseManuals[i].Width = scaleWidth;
                                 ucBaseManuals[i].Height = scaleHeight;
                             }
@@ -166,12 +150,7 @@ namespace AutoScale.Forms.Manual
                     {
                         if (ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].MiddleBucket)
                         {
-                            ucBaseManuals[i] = new ucManualLM(sysConfig, new ControllerLib.Business.Scales.ScaleAttribute()
-                            {
-                                ScaleType = (ControllerLib.Business.Enum.ScaleTypeEnum)(i + 1),
-                                SharedPipeline = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].SamePipeline,
-                                DecimalDigit = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].DecimalDigit
-                            }, OpcuaConfig, ScaleChannelController);
+                            ucBaseManuals[i] = new ucManualLM(sysConfig, ScaleProperties[i], OpcuaConfig, ScaleChannelController);
                             ucBaseManuals[i].Width = scaleWidth;
                             ucBaseManuals[i].Height = scaleHeight;
                         }
@@ -179,12 +158,7 @@ namespace AutoScale.Forms.Manual
                         {
                             // Reached only when the MachineType test passes; otherwise this slot
                             // stays null and the column added below remains empty.
-                            ucBaseManuals[i] = new ucManualL(sysConfig, new ControllerLib.Business.Scales.ScaleAttribute()
-                            {
-                                ScaleType = (ControllerLib.Business.Enum.ScaleTypeEnum)(i + 1),
-                                SharedPipeline = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].SamePipeline,
-                                DecimalDigit = ControllerLib.Business.Component.MachineAttribute.HostScaleType[i].DecimalDigit
-                            }, OpcuaConfig, ScaleChannelController);
+                            ucBaseManuals[i] = new ucManualL(sysConfig, ScaleProperties[i], OpcuaConfig, ScaleChannelController);
                             ucBaseManuals[i].Width = scaleWidth;
                             ucBaseManuals[i].Height = scaleHeight;
                         }
