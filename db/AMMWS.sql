@@ -33,7 +33,7 @@ CREATE TABLE [dbo].[t_BAS_BucketStock] (
 GO
 CREATE TABLE [dbo].[t_BAS_BucketStockAdjustment] (
     [AdjustFlag] int,
-    [AdjustTime] datetime,
+    [AdjustTime] datetime DEFAULT (getdate()),
     [AreaNo] int,
     [BucketNo] nvarchar(50),
     [MachineID] int,
@@ -288,7 +288,7 @@ GO
 CREATE TABLE [dbo].[t_MFG_ProcessConfig] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
     [ConfigCode] nvarchar(50),
-    [ConfigGroup] int,
+    [ConfigGroup] nvarchar(50),
     [ConfigSN] int,
     [LanguageWordCode] nvarchar(50),
     [zh-CN] nvarchar(max)
@@ -635,7 +635,8 @@ CREATE TABLE [dbo].[t_SYS_IOConfig] (
     [IOGroup1] nvarchar(50),
     [IOGroup2] nvarchar(50),
     [IOGroup3] nvarchar(50),
-    [IOLength] int
+    [IOLength] int,
+    [zh-CN] nvarchar(max)
 )
 GO
 CREATE TABLE [dbo].[t_SYS_MenuLevel] (
@@ -649,7 +650,14 @@ CREATE TABLE [dbo].[t_SYS_MultiLanguageWords] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
     [LanguageCode] nvarchar(50),
     [LanguageText] nvarchar(max),
-    [WordCode] nvarchar(50)
+    [WordCode] nvarchar(50),
+    [zh-CN] nvarchar(max),
+    [vi-VN] nvarchar(max),
+    [en-US] nvarchar(max),
+    [ja-JP] nvarchar(max),
+    [zh-TW] nvarchar(max),
+    [th-TH] nvarchar(max),
+    [tr-TR] nvarchar(max)
 )
 GO
 CREATE TABLE [dbo].[t_SYS_OperationLog] (

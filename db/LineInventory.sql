@@ -28,7 +28,7 @@ CREATE TABLE [dbo].[t_BAS_BucketStock] (
 GO
 CREATE TABLE [dbo].[t_BAS_BucketStockAdjustment] (
     [AdjustFlag] int,
-    [AdjustTime] datetime,
+    [AdjustTime] datetime DEFAULT (getdate()),
     [AreaNo] int,
     [BucketNo] nvarchar(50),
     [MachineID] int,

@@ -142,8 +142,8 @@ namespace ControllerDAL
                 {
                     stringBuilder.Clear();
 
-                    stringBuilder.AppendLine("insert into Tanks.LineInventory.dbo.t_BAS_BucketStock(MaterialNo,BucketNo,Qty,SignedQty,Barcode,op1) select t1.MaterialNo,t2.BucketNo,UnitBarcodeWeight,UnitBarcodeWeight,Barcode,");
-                    stringBuilder.AppendLine(string.Format("'{0}' from Tanks.LineInventory.dbo.t_BAS_MaterialBarcode t1 left join t_BAS_Buckets t2 on t1.MaterialNo=t2.MaterialNo  where Barcode='{2}' and BeUsed=0 and BucketNo='{3}'", SqlText(mbm.op1), MachineID, SqlText(mbm.Barcode), SqlText(mbm.BucketNo)));
+                    stringBuilder.AppendLine("insert into Tanks.LineInventory.dbo.t_BAS_BucketStock(MaterialNo,BucketNo,Qty,SignedQty,Barcode,op1,MachineID,AreaNo) select t1.MaterialNo,t2.BucketNo,UnitBarcodeWeight,UnitBarcodeWeight,Barcode,");
+                    stringBuilder.AppendLine(string.Format("'{0}',{1},t2.AreaNo from Tanks.LineInventory.dbo.t_BAS_MaterialBarcode t1 left join t_BAS_Buckets t2 on t1.MaterialNo=t2.MaterialNo  where Barcode='{2}' and BeUsed=0 and BucketNo='{3}'", SqlText(mbm.op1), MachineID, SqlText(mbm.Barcode), SqlText(mbm.BucketNo)));
 
                     this.dbo.ExecuteNonQuery(stringBuilder.ToString());
 

@@ -159,8 +159,8 @@ namespace FormSystem.DAL {
                 List<string> tranSqlArray = new List<string>();
                 if (link==0) {
                     sb.Clear();
-                    sb.AppendLine("insert into Tanks.LineInventory.dbo.t_BAS_BucketStock(MaterialNo,BucketNo,Qty,SignedQty,Barcode,op1) select t1.MaterialNo,t2.BucketNo,UnitBarcodeWeight,UnitBarcodeWeight,Barcode,");
-                    sb.AppendLine(string.Format("'{0}' from Tanks.LineInventory.dbo.t_BAS_MaterialBarcode t1 left join t_BAS_Buckets t2 on t1.MaterialNo=t2.MaterialNo  where Barcode='{2}' and BeUsed=0 and BucketNo='{3}'",
+                    sb.AppendLine("insert into Tanks.LineInventory.dbo.t_BAS_BucketStock(MaterialNo,BucketNo,Qty,SignedQty,Barcode,op1,MachineID,AreaNo) select t1.MaterialNo,t2.BucketNo,UnitBarcodeWeight,UnitBarcodeWeight,Barcode,");
+                    sb.AppendLine(string.Format("'{0}',{1},t2.AreaNo from Tanks.LineInventory.dbo.t_BAS_MaterialBarcode t1 left join t_BAS_Buckets t2 on t1.MaterialNo=t2.MaterialNo  where Barcode='{2}' and BeUsed=0 and BucketNo='{3}'",
                         SqlText(mbm.op1), Veltevex.MachineID, SqlText(mbm.Barcode), SqlText(mbm.BucketNo)));
                     _db.ExecuteNonQuery(sb.ToString());
 

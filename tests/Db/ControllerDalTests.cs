@@ -117,6 +117,15 @@ namespace Tests.Db
         }
 
         [Fact]
+        public void AddBarcodeToBucketBooksTheBarcodeIntoItsTank()
+        {
+            new D_BarcodeScanning(cs).AddBarcodeToBucket(new MaterialBarcodeModel { Barcode = "GOOD", BucketNo = "B1", op1 = "op" }, 1);
+            DataRow tank = Assert.Single(new BucketStock(cs).GetTanksAndQty(1, 2).Rows.Cast<DataRow>());
+            Assert.Equal("1-B1 30", tank["AreaNoBucketNo"] + " " + Convert.ToInt32(tank["Qty"]));
+            Assert.Equal("1", Convert.ToString(db.ExecuteScalar("select MachineID from LineInventory.dbo.t_BAS_BucketStock where Barcode='GOOD'")));
+        }
+
+        [Fact]
         public void GetBucketStockSumsTheValidStockOfEachBucket()
         {
             DataRow r = Assert.Single(new BucketStock(cs).GetBucketStock().Rows.Cast<DataRow>());

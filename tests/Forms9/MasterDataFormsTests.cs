@@ -172,19 +172,25 @@ namespace Tests.Forms9
             Get<TextBox>(f, "txtBarcode").Text = "BC1";
             Assert.Empty(Click(f, "btnAdd_Click"));
             Assert.Equal("B1", Scalar("select BucketNo from LineInventory.dbo.t_BAS_BucketStock where Barcode='BC1'"));
+            Assert.Equal(25m, Convert.ToDecimal(Get<DataTable>(f, "dtTanks").Select("AreaNoBucketNo='1-B1'")[0]["Qty"]));   // the tank shows its stock
             Assert.Equal(new[] { "BucketStock" }, raised);
             f.Close();
         }
 
         [Fact]
-        public void BucketStockAdjust_DifferenceRecorded()
+        public void BucketStockAdjust_DifferenceRecordedAndStockMoved()
         {
             SeedBuckets();
-            db.ExecuteNonQuery("insert into LineInventory.dbo.t_BAS_BucketStock(MaterialNo,AreaNo,BucketNo,Qty,SignedQty,Validflag) values('M1',1,'B1',10,10,1)");
+            db.ExecuteNonQuery("insert into LineInventory.dbo.t_BAS_BucketStock(MaterialNo,AreaNo,BucketNo,Qty,SignedQty,Validflag) values('M1',1,'B1',10,10,1),('M1',1,'B2',10,10,1)");
             var f = Show(new frm_BucketStockAdjust(cfg, langs, langs, user, events));
             Get<DataTable>(f, "dtStock").Select("BucketNo='B1'")[0]["Qty"] = 15;
+            Get<DataTable>(f, "dtStock").Select("BucketNo='B2'")[0]["Qty"] = 4;
             Assert.Empty(Click(f, "tsmiSave_Click"));
-            Assert.Equal("M1 B1 5 1 1", Scalar("select MaterialNo+' '+BucketNo+' '+cast(cast(Qty as int) as varchar)+' '+cast(AdjustFlag as varchar)+' '+cast(AreaNo as varchar) from LineInventory.dbo.t_BAS_BucketStockAdjustment"));
+            Assert.Equal("M1 B1 5 1 1", Scalar("select MaterialNo+' '+BucketNo+' '+cast(cast(Qty as int) as varchar)+' '+cast(AdjustFlag as varchar)+' '+cast(AreaNo as varchar) from LineInventory.dbo.t_BAS_BucketStockAdjustment where BucketNo='B1'"));
+            Assert.Equal("0", Scalar("select count(*) from LineInventory.dbo.t_BAS_BucketStockAdjustment where AdjustTime is null"));
+            // the stock the forms read moves: 10 -> 15 and 10 -> 4, as the reloaded grid and tank list show
+            Assert.Equal(new[] { 15m, 4m }, Get<DataTable>(f, "dtStock").Select("BucketNo in ('B1','B2')", "BucketNo").Select(r => Convert.ToDecimal(r["Qty"])));
+            Assert.Equal(15m, Convert.ToDecimal(new FormSystem.BLL.AWS.B_TanksConfig(string.Format(ConnStr, "127.0.0.1", 15)).GetTanksAndQty().Select("BucketNo='B1'")[0]["Qty"]));
             Assert.Equal(new[] { "BucketStock" }, raised);
             f.Close();
         }

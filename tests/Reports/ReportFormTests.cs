@@ -96,6 +96,15 @@ insert into t_SYS_OperationLog(OperatingForm,OperatingType,Operator,OperatingTim
         }
 
         [Fact]
+        public void ErrorLog_without_a_language_database_reads_the_words_of_this_database()
+        {
+            Common.Veltevex.LanguageDB = ""; Common.Veltevex.Language = "zh-CN";
+            new dbHelper.DB(string.Format(cfg["connstring"], cfg["DBIP"], 15)).ExecuteNonQuery("insert into t_SYS_MultiLanguageWords(WordCode,[zh-CN]) values('m1','投错料')");
+            DataTable dt = Query(new frm_Rpt_ErrorLog(cfg, langs, langs), "txtAlarmGroup", "G1");
+            Assert.Equal("A1 投错料", Assert.Single(dt.Select())["AlarmCode"] + " " + dt.Rows[0]["AlarmMsg"]);
+        }
+
+        [Fact]
         public void WeighingRecheckRecord_lists_the_work_order()
         {
             DataTable dt = Query(new frm_Rpt_WeighingRecheckRecord(cfg, langs, langs), "txtWorkOrderNo", "WO2");

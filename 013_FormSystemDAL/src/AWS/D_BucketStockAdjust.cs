@@ -79,6 +79,9 @@ namespace FormSystem.DAL.AWS
                     }
                     _db.ExecuteNonQuery(strSql.ToString());
                     strSql.Clear();
+                    //调整记入料桶库存（增加为正、减少为负）：库存即有效库存行 SignedQty 之和
+                    _db.ExecuteNonQuery(string.Format("Insert into {0}LineInventory.dbo.t_BAS_BucketStock(MachineID,MaterialNo,BucketNo,Qty,SignedQty,AreaNo) VALUES(@p0,@p1,@p2,@p3,@p4,@p5)", Veltevex.IntegratedDbMode ? string.Empty : "Tanks."),
+                        Veltevex.IntegratedDbMode ? (object)0 : null, model.MaterialNo, model.BucketNo, model.Qty, model.AdjustFlag == 1 ? model.Qty : -model.Qty, model.AreaNo);
                 }
             }
             catch
