@@ -346,6 +346,15 @@ namespace AutoScale
         }
 
         /// <summary>
+        /// 数据库容量监控(MI9904):首次登录后启动一次,启动时已按VerifyCapacity启动的除外
+        /// </summary>
+        private void StartDataClear()
+        {
+            if (dataClear == null && !GlobalParams.EquipmentComposes.Any(c => c.Key == "MI9904"))
+                EquipmentLogin(new MenuControl.MenuItemTag() { MenuNo = "MI9904" });
+        }
+
+        /// <summary>
         /// 权限验证
         /// </summary>
         private void Validation(MenuControl.MenuItemTag menuItem)
@@ -556,8 +565,9 @@ namespace AutoScale
                         case "MI0516"://称重桶参数
                             IFormManageCompose frm42 = new frm_BucketParamSetting(GlobalParams.dicConfig, GlobalParams.dicLanguages, GlobalParams.dicFormLanguages); ((System.Windows.Forms.Form)frm42).ShowDialog(); break;
                         case "MI0517"://机台配置
-                            // The one system settings form of both shells (MenuRole).
-                            System.Windows.Forms.Form frm43 = new AppConfig(GlobalParams.dicConfig, GlobalParams.dicLoginUser, GlobalParams.dicLanguages); frm43.ShowDialog(); break;
+                            // AppConfig is created and shown as a plain Form, without going
+                            // through IFormManageCompose.
+                            System.Windows.Forms.Form frm43 = new AutoScale.Forms.MachineConfig.AppConfig(); frm43.ShowDialog(); break;
                         case "MI0518"://投料流程设置
                             IFormManageCompose frm44 = new AutoScale.Forms.ScaleConfig.frm_FeedingParameterSetting(GlobalParams.dicConfig, GlobalParams.dicLanguages, GlobalParams.dicFormLanguages); ((System.Windows.Forms.Form)frm44).ShowDialog(); break;
                         case "MI0519":
@@ -687,6 +697,7 @@ namespace AutoScale
                             {
                                 AutoScaleCompose.Action("Login");
                             }
+                            StartDataClear();
                             break;
                     }
                 }
@@ -767,6 +778,7 @@ namespace AutoScale
                                     {
                                         AutoScaleCompose.Action("Login");
                                     }
+                                    StartDataClear();
                                 }
                                 catch (Exception ex)
                                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -180,6 +181,74 @@ namespace Tests.Main
                 Assert.Equal("127.0.0.2", ((XmlElement)doc.SelectSingleNode("//Device[@DeviceNo='2']")).GetAttribute("RemoteIP"));
             }
             finally { File.WriteAllText(path, original); }
+        }
+    }
+
+    /// <summary>
+    /// 001's machine configuration (MI0517) hosting both pages: what they save is read back by a new dialog
+    /// on the settings reloaded from the program's .config.
+    /// </summary>
+    [Collection("Main")]
+    public class AppConfigTests
+    {
+        /// <summary>
+        /// Selects the page's tab, as a user does (the page loads when first shown), and returns the page.
+        /// </summary>
+        static Form Page(AppConfig form, int index)
+        {
+            TabControl tab = (TabControl)form.Controls[0];
+            tab.SelectedIndex = index;
+            Application.DoEvents();
+            return (Form)tab.TabPages[index].Controls[0];
+        }
+
+        /// <summary>
+        /// The appSettings saved in the program's .config file.
+        /// </summary>
+        static Dictionary<string, string> Saved()
+        {
+            var map = new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
+            var settings = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).AppSettings.Settings;
+            return settings.AllKeys.ToDictionary(k => k, k => settings[k].Value);
+        }
+
+        [Fact]
+        public void AppConfigSavesAPlcIpAndAStationOptionAndReadsThemBack()
+        {
+            string subView = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SubView.xml");
+            string config = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            string subViewText = File.ReadAllText(subView), configText = File.ReadAllText(config);
+            try
+            {
+                // the settings as the shell loads them (connstring decrypted)
+                var cfg = new global::MenuRole.Config.ConfigSetting().GetAppSettings();
+                cfg["MachineID"] = "1";
+                cfg["LEDboard"] = "N";
+                var form = new AppConfig(cfg);
+                form.Show();
+                ParameterDialogTests.Get<TextBox>(Page(form, 0), "txtHostIP").Text = "127.0.0.3";
+                ParameterDialogTests.Call(Page(form, 0), "btnSave_Click", null, EventArgs.Empty);
+                Assert.True(form.IsDisposed || !form.Visible, "closed");
+
+                form = new AppConfig(cfg);
+                form.Show();
+                ParameterDialogTests.Get<CheckBox>(Page(form, 1), "cbLEDboard").Checked = true;
+                ParameterDialogTests.Call(Page(form, 1), "btnSave_Click", null, EventArgs.Empty);
+
+                form = new AppConfig(Saved());
+                form.Show();
+                Assert.Equal("127.0.0.3", ParameterDialogTests.Get<TextBox>(Page(form, 0), "txtHostIP").Text);
+                Assert.True(ParameterDialogTests.Get<CheckBox>(Page(form, 1), "cbLEDboard").Checked, "LEDboard");
+                form.Close();
+                // only what the pages changed is written: connstring stays encrypted
+                Assert.Equal(ConfigurationManager.AppSettings["connstring"], Saved()["connstring"]);
+            }
+            finally
+            {
+                File.WriteAllText(subView, subViewText);
+                File.WriteAllText(config, configText);
+                ConfigurationManager.RefreshSection("appSettings");
+            }
         }
     }
 

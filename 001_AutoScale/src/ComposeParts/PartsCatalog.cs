@@ -1,7 +1,8 @@
 /*
- * Composes the MEF parts of the menu's part assemblies: a catalog of the MenuPath assemblies of one
- * menu type, the shell's shared values exported under the contract names the parts import, and the
- * parts imported into the given container object. An assembly whose types do not all load (WPF
+ * Composes the MEF parts of the menu's part assemblies: a catalog of the MenuPath assemblies of any
+ * menu type (the card/face login and DB-size parts MI9901/9902/9904 have no menu row), the shell's
+ * shared values exported under the contract names the parts import, and the parts imported into
+ * the given container object. An assembly whose types do not all load (WPF
  * types under Mono) contributes the types that do.
  */
 using System;
@@ -19,13 +20,13 @@ namespace AutoScale.ComposeParts
 {
     internal static class PartsCatalog
     {
-        public static void Compose(object parts, List<KeyValuePair<string, int>> partPathList, int type,
+        public static void Compose(object parts, List<KeyValuePair<string, int>> partPathList,
             Dictionary<string, string> dicConfig, Dictionary<string, Hashtable> dicLanguages, Dictionary<string, Hashtable> dicFormLanguages,
             Dictionary<string, string> dicLoginUser, List<MenuParamModel> authList, ActionParamsEventArgs backEvent,
             DictionaryEx<string, Hashtable> globalEvent, ActionReturnEventArgs getExpiryDateDog)
         {
             AggregateCatalog catalog = new AggregateCatalog();
-            foreach (string path in partPathList.Where(p => p.Value == type).Select(p => p.Key).Distinct())
+            foreach (string path in partPathList.Select(p => p.Key).Distinct())
             {
                 string file = Path.IsPathRooted(path) ? path : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path);
                 if (!File.Exists(file)) continue;
@@ -75,7 +76,7 @@ namespace AutoScale.ComposeParts
             Dictionary<string, Hashtable> dicFormLanguages, Dictionary<string, string> dicLoginUser, List<MenuParamModel> authList,
             ActionParamsEventArgs backEvent, DictionaryEx<string, Hashtable> globalEvent, ActionReturnEventArgs getExpiryDateDog)
         {
-            PartsCatalog.Compose(this, partPathList, (int)MenuType.FormsPart, dicConfig, dicLanguages, dicFormLanguages, dicLoginUser, authList, backEvent, globalEvent, getExpiryDateDog);
+            PartsCatalog.Compose(this, partPathList, dicConfig, dicLanguages, dicFormLanguages, dicLoginUser, authList, backEvent, globalEvent, getExpiryDateDog);
         }
     }
 
@@ -91,7 +92,7 @@ namespace AutoScale.ComposeParts
             Dictionary<string, Hashtable> dicFormLanguages, Dictionary<string, string> dicLoginUser, List<MenuParamModel> authList,
             ActionParamsEventArgs backEvent, DictionaryEx<string, Hashtable> globalEvent)
         {
-            PartsCatalog.Compose(this, partPathList, (int)MenuType.Window, dicConfig, dicLanguages, dicFormLanguages, dicLoginUser, authList, backEvent, globalEvent, null);
+            PartsCatalog.Compose(this, partPathList, dicConfig, dicLanguages, dicFormLanguages, dicLoginUser, authList, backEvent, globalEvent, null);
         }
     }
 
@@ -107,7 +108,7 @@ namespace AutoScale.ComposeParts
             Dictionary<string, Hashtable> dicFormLanguages, Dictionary<string, string> dicLoginUser, List<MenuParamModel> authList,
             ActionParamsEventArgs backEvent, DictionaryEx<string, Hashtable> globalEvent)
         {
-            PartsCatalog.Compose(this, partPathList, (int)MenuType.ClassPart, dicConfig, dicLanguages, dicFormLanguages, dicLoginUser, authList, backEvent, globalEvent, null);
+            PartsCatalog.Compose(this, partPathList, dicConfig, dicLanguages, dicFormLanguages, dicLoginUser, authList, backEvent, globalEvent, null);
         }
     }
 }
