@@ -1,9 +1,10 @@
 /*
  * Example host: the WPF shell's part (001 App and MainWindow) under Mono, for one menu entry. It loads the
  * settings, languages and menu through MenuRole's classes, logs in through the login form (MI0106), composes
- * the parts with AutoScale.ComposeParts and opens the part whose menu number is its argument: type 1 the
- * form (modal), type 2 the action part's Action. Menu.xml names no MenuPath, so the part assemblies are
- * the ones beside the host.
+ * the parts of the menu's MenuPath assemblies with AutoScale.ComposeParts, as MainWindow does, and opens the
+ * part whose menu number is its argument: type 1 the form (modal), type 2 the action part's Action. An
+ * argument naming a form class of AutoScale.exe (AutoScale.Forms.MachineConfig.AppConfig, 001's MI0517,
+ * which the shell creates itself) opens that form on the settings.
  */
 using System;
 using System.Collections;
@@ -34,9 +35,10 @@ namespace PartHost
             Dictionary<string, Hashtable> dicFormLanguages = (Dictionary<string, Hashtable>)multilingual.Action("");
             List<MenuParamModel> menu = (List<MenuParamModel>)new MenuData(dicConfig).Action("");
             MenuParamModel item = Flatten(menu).FirstOrDefault(m => args.Length > 0 && m.MenuNo == args[0]);
-            if (item == null || ((int)item.Type != 1 && (int)item.Type != 2))
+            Type shellForm = args.Length > 0 ? typeof(AddInFormParts).Assembly.GetType(args[0]) : null;
+            if (shellForm == null && (item == null || ((int)item.Type != 1 && (int)item.Type != 2)))
             {
-                Console.Error.WriteLine("usage: PartHost.exe <menu number of type 1 or 2 in Xml\\menu.xml>");
+                Console.Error.WriteLine("usage: PartHost.exe <menu number of type 1 or 2 in Xml\\menu.xml | form class of AutoScale.exe>");
                 return 2;
             }
             Dictionary<string, string> dicLoginUser = new Dictionary<string, string>();
@@ -45,9 +47,13 @@ namespace PartHost
             new frm_LoginComboBox(dicConfig, dicLanguages, dicLoginUser, new ActionParamsEventArgs(Complete)).ShowDialog();
             if (!dicLoginUser.ContainsKey("UserName")) return 1;
 
-            List<KeyValuePair<string, int>> partPathList = new[] { "FormSystem.Forms.dll", "MenuRole.exe", "SystemSettings.exe", "AutoScale.exe" }
-                .SelectMany(p => new[] { new KeyValuePair<string, int>(p, 1), new KeyValuePair<string, int>(p, 2) }).ToList();
-            if ((int)item.Type == 1)
+            List<KeyValuePair<string, int>> partPathList = Flatten(menu).Where(m => !string.IsNullOrEmpty(m.MenuPath))
+                .Select(m => new KeyValuePair<string, int>(m.MenuPath, (int)m.Type)).Distinct().ToList();
+            if (shellForm != null)
+            {
+                ((Form)Activator.CreateInstance(shellForm, dicConfig)).ShowDialog();
+            }
+            else if ((int)item.Type == 1)
             {
                 AddInFormParts parts = new AddInFormParts(partPathList, dicConfig, dicLanguages, dicFormLanguages, dicLoginUser, authList, new ActionParamsEventArgs(Complete), dicGlobalEvent, GetExpiryDateDog);
                 ((Form)parts.ext_FormPartLists.First(p => IsPart(p.Metadata, item.MenuNo)).Value).ShowDialog();

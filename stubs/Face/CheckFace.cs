@@ -1,6 +1,7 @@
 // Stand-in for the face-recognition device client (FaceLoginFunc.CheckFace): no face device here.
 // It listens on the given UDP port of this machine and raises ReceiveMsg with each datagram's
-// text ("imagePath|userNo"), which is what EquipmentLogin expects from the device.
+// text ("faceNo|userNo": the face number recognised, which CheckFaceIfMatch compares with the
+// user's FaceNo, and the user), which is what EquipmentLogin reads from the device.
 using System;
 using System.Net;
 using System.Net.Sockets;

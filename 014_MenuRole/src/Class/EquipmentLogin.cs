@@ -214,15 +214,15 @@ namespace MenuRole.Class
         {
             try
             {
-                // The expected message form is imagePath|userNo. Anything without exactly one
-                // separator is ignored and shows no message.
+                // The expected message form is faceNo|userNo (the first part is compared with the
+                // user's FaceNo). Anything without exactly one separator is ignored and shows no message.
                 string[] faceMsgs = msg.Split('|');
                 if (faceMsgs != null && faceMsgs.Count() == 2)
                 {
                     string imgPath = faceMsgs[0];
                     string userNo = faceMsgs[1];
                     B_Login loginService = new B_Login(SystemConfig);
-                    // The face check uses both the user number and the captured image path. On
+                    // The face check uses both the user number and the face number. On
                     // success the same menu loading and login steps as the card path follow.
                     if (loginService.CheckFaceIfMatch(userNo, imgPath))
                     {

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using AutoScale.CommonClass;
 
 namespace AutoScale.Forms.MachineConfig
@@ -39,6 +40,14 @@ namespace AutoScale.Forms.MachineConfig
             Text = "机台配置";
             Name = "AppConfig";
             StartPosition = FormStartPosition.CenterScreen;
+            Load += AppConfig_Load;
+        }
+
+        /// <summary>
+        /// 加载页面(对话框打开后,页面不随模态对话框以外的窗体禁用)
+        /// </summary>
+        private void AppConfig_Load(object sender, EventArgs e)
+        {
             TabControl tabConfig = new TabControl() { Name = "tabConfig", Dock = DockStyle.Fill };
             Controls.Add(tabConfig);
             AddPage(tabConfig, new PLCConfig(dicConfig, ConfigModel));
@@ -51,12 +60,12 @@ namespace AutoScale.Forms.MachineConfig
         private void AddPage(TabControl tabConfig, Form page)
         {
             TabPage tabPage = new TabPage(page.Text) { Name = "tab" + page.Name };
+            ClientSize = new System.Drawing.Size(Math.Max(ClientSize.Width, page.Width + 10), Math.Max(ClientSize.Height, page.Height + 40));
             page.TopLevel = false;
             page.FormBorderStyle = FormBorderStyle.None;
             page.Dock = DockStyle.Fill;
             tabPage.Controls.Add(page);
             tabConfig.TabPages.Add(tabPage);
-            ClientSize = new System.Drawing.Size(Math.Max(ClientSize.Width, page.Width + 10), Math.Max(ClientSize.Height, page.Height + 30));
             page.FormClosed += Page_FormClosed;
             page.Show();
         }
@@ -82,16 +91,21 @@ namespace AutoScale.Forms.MachineConfig
         /// </summary>
         private void SaveAppSettings()
         {
-            Configuration config = ConfigurationManager.OpenMappedExeConfiguration(
-                new ExeConfigurationFileMap() { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile }, ConfigurationUserLevel.None);
+            string configFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            XmlDocument doc = new XmlDocument();
+            doc.Load(configFile);
+            XmlElement appSettings = (XmlElement)doc.DocumentElement.SelectSingleNode("appSettings");
             foreach (string key in dicConfig.Keys.Where(k => !dicOriginal.ContainsKey(k) || dicOriginal[k] != dicConfig[k]))
             {
-                if (config.AppSettings.Settings[key] == null)
-                    config.AppSettings.Settings.Add(key, dicConfig[key]);
-                else
-                    config.AppSettings.Settings[key].Value = dicConfig[key];
+                XmlElement add = appSettings.SelectNodes("add").Cast<XmlElement>().FirstOrDefault(x => x.GetAttribute("key") == key);
+                if (add == null)
+                {
+                    add = (XmlElement)appSettings.AppendChild(doc.CreateElement("add"));
+                    add.SetAttribute("key", key);
+                }
+                add.SetAttribute("value", dicConfig[key]);
             }
-            config.Save(ConfigurationSaveMode.Modified);
+            doc.Save(configFile);
             ConfigurationManager.RefreshSection("appSettings");
             ConfigModel.IsSave = false;
             dicOriginal = new Dictionary<string, string>(dicConfig);
