@@ -274,5 +274,16 @@ namespace Tests.Main
                 new List<MenuParamModel>(), null, new DictionaryEx<string, Hashtable>(), null);
             Assert.Contains(parts.ext_FormPartLists, p => Equals(p.Metadata["name"], "MI0519"));
         }
+
+        [Fact]
+        public void AddInClassPartsFindsTheLoginAndDbSizePartsInAssembliesOfFormRows()
+        {
+            // MI9901/MI9902 and MI9904 have no menu row: the menu names their assemblies for its forms (type 1)
+            var parts = new AddInClassParts(new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("MenuRole.exe", 1), new KeyValuePair<string, int>("SystemSettings.exe", 1) },
+                new Dictionary<string, string>(), new Dictionary<string, Hashtable>(), new Dictionary<string, Hashtable>(), new Dictionary<string, string>(),
+                new List<MenuParamModel>(), null, new DictionaryEx<string, Hashtable>());
+            Assert.Contains(parts.ext_ConfigPartLists, p => Equals(p.Metadata["name"], "MI9904"));
+            Assert.Contains(parts.ext_ConfigPartLists, p => p.Metadata["name"] is string[] && ((string[])p.Metadata["name"]).Contains("MI9902"));
+        }
     }
 }
