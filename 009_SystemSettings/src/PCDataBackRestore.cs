@@ -127,6 +127,7 @@ namespace SystemSettings
                 DeleteFileWeeks = (int)numDeleteFileWeeks.Value
             };
             int result = configId > 0 ? bll.UptDBBackupConfig(model) : bll.AddDBBackupConfig(model);
+            if (result > 0 && configId == 0) configId = Convert.ToInt32(bll.GetDBBackupConfig().Rows[0]["id"]);
             MessageBox.Show(result > 0 ? "保存成功" : "保存失败");
         }
     }

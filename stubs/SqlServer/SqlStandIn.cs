@@ -1,7 +1,9 @@
 // Stand-in for Microsoft SQL Server (which can't be had here): an ADO.NET provider (DbProviderFactory)
 // that keeps one SQLite file per catalog (Mono.Data.Sqlite), creates a missing catalog from the T-SQL
 // schema db/<Catalog>.sql, ATTACHes the other catalogs under their own names and runs each T-SQL batch
-// through TSqlBatch (translation to SQLite plus variables, IF/WHILE blocks and stored procedures).
+// through TSqlBatch (translation to SQLite plus variables, IF/WHILE blocks and stored procedures). The
+// server's catalog views are temporary views of each connection: sysobjects/syscolumns/sysfiles of each
+// catalog, master's sysdatabases (one row per catalog file) and sysprocesses (no other sessions: empty).
 // Settings (appSettings): SqlStandInData = folder of the catalog files, SqlStandInSchema = folder of the
 // db/*.sql scripts (both default to folders "data" and "db" beside the program).
 using System;
@@ -10,6 +12,7 @@ using System.Configuration;
 using System.Data;
 using System.Data.Common;
 using System.IO;
+using System.Linq;
 using Mono.Data.Sqlite;
 
 namespace SqlServerStandIn
@@ -48,6 +51,24 @@ namespace SqlServerStandIn
             if (!Directory.Exists(SchemaFolder)) yield break;
             foreach (string f in Directory.GetFiles(SchemaFolder, "*.sql"))
                 yield return Path.GetFileNameWithoutExtension(f);
+        }
+
+        /// <summary>Catalogs the stand-in holds: the catalog files in its data folder (master.dbo.sysdatabases).</summary>
+        public static List<string> HeldCatalogs()
+        {
+            var names = new List<string>();
+            if (Directory.Exists(DataFolder))
+                foreach (string f in Directory.GetFiles(DataFolder, "*.db")) names.Add(Path.GetFileNameWithoutExtension(f));
+            names.Sort(StringComparer.OrdinalIgnoreCase);
+            return names;
+        }
+
+        /// <summary>The file of a catalog that BACKUP or DBCC names: one the stand-in holds or has a schema script for.</summary>
+        public static string HeldCatalogFile(string catalog)
+        {
+            if (!HeldCatalogs().Contains(catalog, StringComparer.OrdinalIgnoreCase) && !Catalogs().Contains(catalog, StringComparer.OrdinalIgnoreCase))
+                throw new InvalidOperationException("Database '" + catalog + "' does not exist.");
+            return CatalogFile(catalog);
         }
 
         /// <summary>The file of a catalog, created from its schema script when missing.</summary>
@@ -110,12 +131,33 @@ namespace SqlServerStandIn
                     cmd.ExecuteNonQuery();
                     cmd.CommandText = "CREATE TEMP VIEW [" + other + "_syscolumns] AS SELECT m.name AS id, p.name FROM [" + other + "].sqlite_master m, pragma_table_info(m.name, '" + other + "') p WHERE m.type='table'";
                     cmd.ExecuteNonQuery();
+                    cmd.CommandText = "CREATE TEMP VIEW [" + other + "_sysfiles] AS " + Files(other);
+                    cmd.ExecuteNonQuery();
                 }
             cmd.Parameters.Clear();
             cmd.CommandText = "CREATE TEMP VIEW sysobjects AS SELECT name AS id, name, CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE type END AS xtype FROM sqlite_master";
             cmd.ExecuteNonQuery();
             cmd.CommandText = "CREATE TEMP VIEW syscolumns AS SELECT m.name AS id, p.name FROM sqlite_master m, pragma_table_info(m.name) p WHERE m.type='table'";
             cmd.ExecuteNonQuery();
+            cmd.CommandText = "CREATE TEMP VIEW sysfiles AS " + Files(catalog);
+            cmd.ExecuteNonQuery();
+            // the server's catalog (master): one database per catalog file, with a Windows-style path; no other sessions
+            var held = new System.Text.StringBuilder("CREATE TEMP VIEW sysdatabases AS SELECT NULL AS dbid, NULL AS name, NULL AS filename WHERE 0");
+            int dbid = 0;
+            foreach (string name in SqlStandInFactory.HeldCatalogs())
+                held.Append(" UNION ALL SELECT " + ++dbid + ", " + Text(name) + ", " + Text(Path.GetFullPath(Path.Combine(SqlStandInFactory.DataFolder, name + ".db")).Replace(Path.DirectorySeparatorChar, '\\')));
+            cmd.CommandText = held.ToString();
+            cmd.ExecuteNonQuery();
+            cmd.CommandText = "CREATE TEMP VIEW sysprocesses AS SELECT NULL AS spid, NULL AS dbid WHERE 0";
+            cmd.ExecuteNonQuery();
+        }
+
+        private static string Text(string s) { return "'" + s.Replace("'", "''") + "'"; }
+
+        /// <summary>sysfiles of a catalog: its file, size in 8 KB pages.</summary>
+        private static string Files(string catalog)
+        {
+            return "SELECT " + Text(catalog) + " AS name, " + new FileInfo(SqlStandInFactory.CatalogFile(catalog)).Length / 8192 + " AS size";
         }
 
         public override void Close()

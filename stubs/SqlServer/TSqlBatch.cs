@@ -1,12 +1,15 @@
 // Part of the SQL Server stand-in: runs one T-SQL batch on SQLite. Statements are split the way
 // SQL Server reads them (no ';' needed), DECLARE/SET/SELECT @v= keep variables, IF/WHILE/BEGIN..END
 // run here, EXEC runs a procedure stored from the schema, SET NOCOUNT/XACT_ABORT and BEGIN TRAN/COMMIT
-// are accepted (the caller's ADO.NET transaction is the only one). Every other statement is translated
+// are accepted (the caller's ADO.NET transaction is the only one), as is USE master; cursors (DECLARE .. CURSOR
+// FOR, OPEN, FETCH NEXT .. INTO, CLOSE, DEALLOCATE) run here, and BACKUP/RESTORE DATABASE and DBCC
+// SHRINKDATABASE work on the catalog files. Every other statement is translated
 // to SQLite (TSqlTranslator) and run with the variables bound as parameters.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.IO;
 using System.Linq;
 using Mono.Data.Sqlite;
 
@@ -17,7 +20,8 @@ namespace SqlServerStandIn
         private static readonly HashSet<string> Starts = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
             "SELECT", "INSERT", "UPDATE", "DELETE", "DECLARE", "SET", "IF", "WHILE", "BEGIN", "END", "ELSE", "EXEC", "EXECUTE",
-            "WITH", "CREATE", "ALTER", "DROP", "TRUNCATE", "USE", "COMMIT", "ROLLBACK", "PRINT", "RETURN", "GO", "BREAK", "CONTINUE"
+            "WITH", "CREATE", "ALTER", "DROP", "TRUNCATE", "USE", "COMMIT", "ROLLBACK", "PRINT", "RETURN", "GO", "BREAK", "CONTINUE",
+            "OPEN", "FETCH", "CLOSE", "DEALLOCATE", "BACKUP", "RESTORE", "DBCC"
         };
 
         private readonly SqliteConnection conn;
@@ -28,6 +32,9 @@ namespace SqlServerStandIn
         private int pos;
         private bool nocount, returned, breaking;
         private long lastCount;
+        private int fetchStatus = -1;
+        private readonly Dictionary<string, List<Token>> cursorQueries = new Dictionary<string, List<Token>>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, Queue<DataRow>> cursors = new Dictionary<string, Queue<DataRow>>(StringComparer.OrdinalIgnoreCase);
 
         public readonly List<DataTable> Results = new List<DataTable>();
         public int RowsAffected = -1;
@@ -110,7 +117,7 @@ namespace SqlServerStandIn
         {
             string first = t[i].Text.ToUpperInvariant();
             int depth = 0, cases = 0;
-            bool setSeen = false, selectSeen = first == "SELECT", valuesSeen = false, mainSeen = false;
+            bool setSeen = false, selectSeen = first == "SELECT", valuesSeen = false, mainSeen = false, cursor = first == "DECLARE" && Is(i + 2, "CURSOR");
             if (Is(i + 1, "TRAN") || Is(i + 1, "TRANSACTION")) i++;
             for (i++; i < t.Count; i++)
             {
@@ -128,7 +135,8 @@ namespace SqlServerStandIn
                 if (!Starts.Contains(w)) continue;
                 string prev = t[i - 1].Text.ToUpperInvariant();
                 if (w == "SELECT" && (prev == "UNION" || prev == "ALL" || prev == "EXCEPT" || prev == "INTERSECT")) continue;
-                if (w == "SELECT" && first == "INSERT" && !valuesSeen && !selectSeen) { selectSeen = true; continue; }
+                if (w == "SELECT" && (first == "INSERT" && !valuesSeen || cursor) && !selectSeen) { selectSeen = true; continue; }
+                if (w == "WITH" && (first == "BACKUP" || first == "RESTORE")) continue;
                 if (w == "SET" && first == "UPDATE" && !setSeen) { setSeen = true; continue; }
                 if (first == "WITH" && !mainSeen && (w == "SELECT" || w == "INSERT" || w == "UPDATE" || w == "DELETE")) { mainSeen = true; first = w; continue; }
                 if (w == "WITH" && i + 1 < t.Count && t[i + 1].Text == "(") continue;
@@ -160,6 +168,7 @@ namespace SqlServerStandIn
             switch (w)
             {
                 case "DECLARE":
+                    if (s.Count > 2 && s[2].Is("CURSOR")) { cursorQueries[s[1].Text] = s.Skip(s.FindIndex(x => x.Is("FOR")) + 1).ToList(); return; }
                     foreach (var part in SplitTop(s.Skip(1).ToList(), ","))
                     {
                         string name = part[0].Text;
@@ -175,8 +184,24 @@ namespace SqlServerStandIn
                     }
                     else if (s[1].Is("NOCOUNT")) nocount = s[2].Is("ON");
                     return;
-                case "BEGIN": case "COMMIT": case "ROLLBACK": case "PRINT": case "GO": case "USE" when s.Count > 1 && s[1].Value.Equals(catalog, StringComparison.OrdinalIgnoreCase):
+                case "BEGIN": case "COMMIT": case "ROLLBACK": case "PRINT": case "GO":
+                case "USE" when s.Count > 1 && (s[1].Value.Equals(catalog, StringComparison.OrdinalIgnoreCase) || s[1].Value.Equals("master", StringComparison.OrdinalIgnoreCase)):
                     return;
+                case "OPEN": cursors[s[1].Text] = new Queue<DataRow>(Query(cursorQueries[s[1].Text]).Rows.Cast<DataRow>()); return;
+                case "FETCH":
+                    int into = s.FindIndex(x => x.Is("INTO"));
+                    var rows = cursors[s[into - 1].Text];
+                    fetchStatus = rows.Count > 0 ? 0 : -1;
+                    if (rows.Count > 0)
+                    {
+                        DataRow row = rows.Dequeue();
+                        var targets = s.Skip(into + 1).Where(x => x.Kind == TokenKind.Var).ToList();
+                        for (int i = 0; i < targets.Count; i++) vars[targets[i].Text] = row[i];
+                    }
+                    return;
+                case "CLOSE": cursors.Remove(s[1].Text); return;
+                case "DEALLOCATE": cursorQueries.Remove(s[1].Text); return;
+                case "BACKUP": case "RESTORE": case "DBCC": Admin(s); return;
                 case "RETURN": returned = true; return;
                 case "BREAK": breaking = true; return;
                 case "EXEC": case "EXECUTE": Procedure(s); return;
@@ -227,6 +252,33 @@ namespace SqlServerStandIn
             foreach (DataRow row in table.Rows)
                 for (int i = 0; i < names.Count; i++) vars[names[i]] = row[i];
             lastCount = table.Rows.Count;
+        }
+
+        /// <summary>
+        /// BACKUP DATABASE [X] TO DISK = 'f': a copy of X's catalog at f. RESTORE DATABASE [X] FROM DISK = 'f' (WITH
+        /// REPLACE, MOVE ...: the stand-in keeps its catalogs in its own folder): f copied back as catalog X, a new catalog
+        /// under a new name. DBCC SHRINKDATABASE([X]): X vacuumed. SQLite writes the copies (VACUUM INTO) and opens f
+        /// itself, so f is the path as the server is given it, where the program's own folder calls put it.
+        /// </summary>
+        private void Admin(List<Token> s)
+        {
+            bool shrink = s[0].Is("DBCC") && s[1].Is("SHRINKDATABASE"), restore = s[0].Is("RESTORE");
+            if (!shrink && !s[1].Is("DATABASE")) throw new NotSupportedException(s[0].Text + " " + s[1].Text);
+            string name = shrink ? s[3].Value : s[2].Value;
+            string disk = shrink ? null : Convert.ToString(Eval(s.GetRange(s.FindIndex(x => x.Is("DISK")) + 2, 1)));
+            string file = restore ? Path.Combine(SqlStandInFactory.DataFolder, name + ".db") : SqlStandInFactory.HeldCatalogFile(name);
+            using (var c = new SqliteConnection("Data Source=" + (restore ? disk + ";FailIfMissing=True;Read Only=True" : file)))
+            {
+                c.Open();
+                var cmd = new SqliteCommand(shrink ? "VACUUM" : "VACUUM INTO @f", c);
+                cmd.Parameters.AddWithValue("@f", restore ? file : disk);
+                if (restore)
+                {
+                    new SqliteCommand("SELECT count(*) FROM sqlite_master", c).ExecuteScalar();   // a backup, before X is replaced
+                    File.Delete(file);
+                }
+                cmd.ExecuteNonQuery();
+            }
         }
 
         private static string t0(List<Token> s, int i) { return i >= 0 && i < s.Count ? s[i].Text.ToUpperInvariant() : ""; }
@@ -367,7 +419,7 @@ namespace SqlServerStandIn
 
         private SqliteCommand Command(List<Token> s)
         {
-            var cmd = new SqliteCommand(TSqlTranslator.Translate(s, catalog, lastCount), conn, tran);
+            var cmd = new SqliteCommand(TSqlTranslator.Translate(s, catalog, lastCount, fetchStatus), conn, tran);
             foreach (var v in s.Where(x => x.Kind == TokenKind.Var && !x.Text.StartsWith("@@")).Select(x => x.Text).Distinct(StringComparer.OrdinalIgnoreCase))
             {
                 object value;

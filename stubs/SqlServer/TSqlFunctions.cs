@@ -1,5 +1,6 @@
 // Part of the SQL Server stand-in: the T-SQL functions the statements use, registered as SQLite
-// functions (dates are kept as text "yyyy-MM-dd HH:mm:ss.fff", as the stand-in writes GETDATE()).
+// functions (dates are kept as text "yyyy-MM-dd HH:mm:ss.fff", as the stand-in writes GETDATE() and as the
+// triggers of the DATETIME columns store every value).
 using System;
 using System.Globalization;
 using Mono.Data.Sqlite;
@@ -24,6 +25,7 @@ namespace SqlServerStandIn
         {
             if (v is DateTime) return (DateTime)v;
             if (v is long || v is double) return new DateTime(1900, 1, 1).AddDays(Convert.ToDouble(v));
+            if (Convert.ToString(v, CultureInfo.InvariantCulture).Trim().Length == 0) return new DateTime(1900, 1, 1);   // '' as SQL Server reads it
             return DateTime.Parse(Convert.ToString(v, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
         }
 
@@ -149,6 +151,13 @@ namespace SqlServerStandIn
                 int open = type.IndexOf('(');
                 string baseType = open < 0 ? type : type.Substring(0, open);
                 if (baseType.Contains("date")) { DateTime d = Date(v); return baseType == "date" ? d.ToString("yyyy-MM-dd") : Text(d); }
+                if (baseType == "decimal" || baseType == "numeric")
+                {
+                    // s places of decimal(p,s) (none when not given), rounded half away from zero
+                    int comma = type.IndexOf(',');
+                    int scale = comma < 0 ? 0 : int.Parse(type.Substring(comma + 1).TrimEnd(')').Trim());
+                    return (double)Math.Round(Convert.ToDecimal(v, CultureInfo.InvariantCulture), scale, MidpointRounding.AwayFromZero);
+                }
                 if (baseType == "bit") return Convert.ToDouble(v, CultureInfo.InvariantCulture) != 0 ? "True" : "False";   // read back as a boolean
                 if (baseType.Contains("int")) return Convert.ToInt64(Math.Round(Convert.ToDouble(v, CultureInfo.InvariantCulture)));
                 if (!baseType.Contains("char")) return Convert.ToDouble(v, CultureInfo.InvariantCulture);
@@ -222,6 +231,17 @@ namespace SqlServerStandIn
 
         [SqliteFunction(Name = "tsql_floor", Arguments = 1, FuncType = FunctionType.Scalar)]
         public class Floor : SqliteFunction { public override object Invoke(object[] a) { return Null(a) ? null : (object)Math.Floor(Convert.ToDouble(a[0])); } }
+
+        /// <summary>DB_ID('name'): the dbid of the catalog in master's sysdatabases, NULL when the stand-in holds none of that name.</summary>
+        [SqliteFunction(Name = "tsql_db_id", Arguments = 1, FuncType = FunctionType.Scalar)]
+        public class DbId : SqliteFunction
+        {
+            public override object Invoke(object[] a)
+            {
+                int i = Null(a) ? -1 : SqlStandInFactory.HeldCatalogs().FindIndex(x => x.Equals(a[0].ToString(), StringComparison.OrdinalIgnoreCase));
+                return i < 0 ? null : (object)(long)(i + 1);
+            }
+        }
 
         /// <summary>OBJECT_ID('dbo.t'): the bare name, which sysobjects.id holds in the stand-in.</summary>
         [SqliteFunction(Name = "tsql_object_id", Arguments = -1, FuncType = FunctionType.Scalar)]

@@ -84,7 +84,7 @@ namespace SqlServerStandIn
             { "ISNULL", "ifnull" }, { "LEN", "length" }, { "SUBSTRING", "substr" }, { "NEWID", "tsql_newid" }, { "CHARINDEX", "tsql_charindex" },
             { "LEFT", "tsql_left" }, { "RIGHT", "tsql_right" }, { "YEAR", "tsql_year" }, { "MONTH", "tsql_month" }, { "DAY", "tsql_day" },
             { "OBJECT_ID", "tsql_object_id" }, { "SCOPE_IDENTITY", "last_insert_rowid" }, { "CEILING", "tsql_ceiling" }, { "FLOOR", "tsql_floor" },
-            { "DATEADD", "tsql_dateadd" }, { "DATEDIFF", "tsql_datediff" }, { "DATEPART", "tsql_datepart" }, { "CONVERT", "tsql_convert" }
+            { "DATEADD", "tsql_dateadd" }, { "DATEDIFF", "tsql_datediff" }, { "DATEPART", "tsql_datepart" }, { "CONVERT", "tsql_convert" }, { "DB_ID", "tsql_db_id" }
         };
 
         private static readonly HashSet<string> StringFunctions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
@@ -106,7 +106,7 @@ namespace SqlServerStandIn
             return s[0].Is("INSERT") || s[0].Is("UPDATE") || s[0].Is("DELETE") || s[0].Is("TRUNCATE") || s[0].Is("WITH") || s[0].Is("MERGE");
         }
 
-        public static string Translate(List<Token> stmt, string catalog, long lastCount)
+        public static string Translate(List<Token> stmt, string catalog, long lastCount, int fetchStatus)
         {
             var s = Names(stmt, catalog);
             if (s.Count > 1 && s[0].Is("INSERT") && !s[1].Is("INTO")) s.Insert(1, new Token(TokenKind.Word, "INTO"));   // T-SQL's INSERT without INTO
@@ -122,6 +122,7 @@ namespace SqlServerStandIn
                 if (k.Text == "(" && i + 2 < s.Count && s[i + 1].Is("NOLOCK") && s[i + 2].Text == ")") { i += 2; continue; }
                 if (k.Is("max") && !call && i > 0 && s[i - 1].Text == "(") { o.Add(new Token(TokenKind.Number, "2147483647")); continue; }
                 if (k.Text.Equals("@@ROWCOUNT", StringComparison.OrdinalIgnoreCase)) { o.Add(new Token(TokenKind.Number, lastCount.ToString())); continue; }
+                if (k.Text.Equals("@@FETCH_STATUS", StringComparison.OrdinalIgnoreCase)) { o.Add(new Token(TokenKind.Number, fetchStatus.ToString())); continue; }
                 if (k.Text.Equals("@@IDENTITY", StringComparison.OrdinalIgnoreCase)) { o.AddRange(Token.Split("last_insert_rowid()")); continue; }
                 if (k.Is("GETDATE") && call) { o.AddRange(Token.Split("strftime('%Y-%m-%d %H:%M:%f','now','localtime')")); i += 2; continue; }
                 if (k.Kind == TokenKind.Word && call && k.Text[0] != '[' && Renames.ContainsKey(k.Text))
@@ -145,14 +146,18 @@ namespace SqlServerStandIn
                 }
                 if (k.Is("CAST") && call)
                 {
-                    int close = Close(s, i + 1);
-                    Token type = s.Skip(i + 2).Take(close - i - 2).LastOrDefault(x => x.Is("datetime") || x.Is("date") || x.Is("smalldatetime") || x.Is("datetime2") || x.Is("bit"));
-                    if (type != null && s[s.IndexOf(type, i) - 1].Is("AS"))
+                    int close = Close(s, i + 1), at = close;
+                    for (int j = i + 2, depth = 0; j < close; j++)
                     {
-                        int at = s.IndexOf(type, i);
+                        depth += s[j].Text == "(" ? 1 : s[j].Text == ")" ? -1 : 0;
+                        if (depth == 0 && s[j].Is("AS")) at = j + 1;
+                    }
+                    if (at < close && new[] { "datetime", "date", "smalldatetime", "datetime2", "bit", "decimal", "numeric" }.Any(x => s[at].Value.Equals(x, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        string type = string.Concat(s.GetRange(at, close - at).Select(x => x.Value));
                         var inner = s.GetRange(i + 2, at - 1 - (i + 2));
                         var rewritten = new List<Token>(s.Take(i));
-                        rewritten.AddRange(Token.Split("tsql_convert('" + type.Value + "', "));
+                        rewritten.AddRange(Token.Split("tsql_convert('" + type + "', "));
                         rewritten.AddRange(inner);
                         rewritten.AddRange(s.Skip(close));
                         s = rewritten;
@@ -231,9 +236,9 @@ namespace SqlServerStandIn
                     i = j - 1;
                     continue;
                 }
-                if (db != null && !db.Equals(catalog, StringComparison.OrdinalIgnoreCase) && (obj.Is("SYSOBJECTS") || obj.Is("SYSCOLUMNS")))
+                if (db != null && !db.Equals(catalog, StringComparison.OrdinalIgnoreCase) && (obj.Is("SYSOBJECTS") || obj.Is("SYSCOLUMNS") || obj.Is("SYSFILES")))
                     obj = new Token(TokenKind.Word, "[" + db + "_" + obj.Value.ToLowerInvariant() + "]");   // the other catalog's views (StandInConnection.Open)
-                else if (db != null && !db.Equals(catalog, StringComparison.OrdinalIgnoreCase))
+                else if (db != null && !db.Equals(catalog, StringComparison.OrdinalIgnoreCase) && !obj.Is("SYSDATABASES") && !obj.Is("SYSPROCESSES"))
                 {
                     o.Add(new Token(TokenKind.Word, "[" + db + "]", db));
                     o.Add(new Token(TokenKind.Punct, "."));
@@ -281,7 +286,15 @@ namespace SqlServerStandIn
                     else if (j < s.Count && s[j].Text == ")" && depth > 0) { depth--; continue; }
                     if (end || (depth == 0 && s[j].Text == ","))
                     {
-                        if (j - start == 3 && s[start].Kind == TokenKind.Word && s[start + 1].Text == "." && s[start + 2].Kind == TokenKind.Word)
+                        if (j - start > 2 && s[start].Kind == TokenKind.Word && s[start + 1].Text == "=")
+                        {
+                            // T-SQL's item "name = expr" is "expr AS name"
+                            Token name = s[start];
+                            s.RemoveRange(start, 2);
+                            s.Insert(j - 2, new Token(TokenKind.Word, "AS"));
+                            s.Insert(j - 1, name);
+                        }
+                        else if (j - start == 3 && s[start].Kind == TokenKind.Word && s[start + 1].Text == "." && s[start + 2].Kind == TokenKind.Word)
                         {
                             s.Insert(j, new Token(TokenKind.Word, "AS"));
                             s.Insert(j + 1, new Token(TokenKind.Word, "[" + s[start + 2].Value + "]", s[start + 2].Value));
@@ -511,12 +524,21 @@ namespace SqlServerStandIn
                 }
                 o.Add(s[i]);
             }
-            // SQL Server stores '' in an int or bit column as 0; triggers do the same here
+            // SQL Server stores '' in an int or bit column as 0, and a datetime by its value whatever literal it came as
+            // (one text form here, which compares and sorts by value); triggers do the same here
             string table = s[s.FindIndex(t => t.Text == "(") - 1].Text;
-            var ints = s.Where((t, i) => i > 0 && (s[i - 1].Text == "(" || s[i - 1].Text == ",") && i + 1 < s.Count && new[] { "int", "bigint", "smallint", "tinyint", "bit" }.Any(x => s[i + 1].Is(x))).Select(t => t.Text).ToList();
-            foreach (string ev in ints.Count > 0 ? new[] { "INSERT", "UPDATE" } : new string[0])
+            var fixes = new List<string>();
+            for (int i = 1; i + 1 < s.Count; i++)
+            {
+                if (s[i - 1].Text != "(" && s[i - 1].Text != ",") continue;
+                string c = s[i].Text, type = s[i + 1].Value.ToLowerInvariant();
+                if (new[] { "int", "bigint", "smallint", "tinyint", "bit" }.Contains(type)) fixes.Add(c + " = 0 WHERE rowid = new.rowid AND " + c + " = ''");
+                else if (new[] { "datetime", "smalldatetime", "datetime2", "date" }.Contains(type))
+                    fixes.Add(c + " = tsql_convert('" + type + "', " + c + ") WHERE rowid = new.rowid AND " + c + " IS NOT tsql_convert('" + type + "', " + c + ")");
+            }
+            foreach (string ev in fixes.Count > 0 ? new[] { "INSERT", "UPDATE" } : new string[0])
                 o.AddRange(Token.Split("; CREATE TRIGGER [" + table.Trim('[', ']') + "_" + ev + "] AFTER " + ev + " ON " + table + " BEGIN "
-                    + string.Concat(ints.Select(c => "UPDATE " + table + " SET " + c + " = 0 WHERE rowid = new.rowid AND " + c + " = ''; ")) + "END"));
+                    + string.Concat(fixes.Select(f => "UPDATE " + table + " SET " + f + "; ")) + "END"));
             return o;
         }
 

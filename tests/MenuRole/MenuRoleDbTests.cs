@@ -155,17 +155,86 @@ namespace Tests.MenuRole
             main.Close();
         }
 
-        [Fact]
-        public void DataClearingDeletesOnlyRowsOlderThanTheKeptMonths()
+        /// <summary>009's data maintenance as MI0508/MI0509 join it: SystemSettings' DB on the code's connection string, no catalog chosen yet.</summary>
+        static void UseSystemSettingsDb(Dictionary<string, string> cfg)
         {
             SystemSettings.Common.Veltevex.ConnString = cfg["connstring"];
             SystemSettings.Common.Veltevex.DBIP = "127.0.0.1";
-            var db = new SystemSettings.dbHelper.DB();
-            SystemSettings.dbHelper.DB.DBName = "AWS_V5";
-            db.ExecuteNonQuery("insert into t_SYS_AlarmLog (AlarmTime) values ('2000-01-01'); insert into t_SYS_AlarmLog (AlarmTime) values (getdate())");
-            Assert.True(new B_DBDataClear().DBDataClear(new ArrayList { "AWS_V5" }, 3));
-            SystemSettings.dbHelper.DB.DBName = "AWS_V5";
-            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("select count(*) from t_SYS_AlarmLog")));
+            SystemSettings.dbHelper.DB.DBIP = null;
+            SystemSettings.dbHelper.DB.DBName = null;
+        }
+
+        [Fact]
+        public void DataClearingBacksUpThenDeletesOnlyRowsOlderThanTheKeptMonths()
+        {
+            UseSystemSettingsDb(cfg);
+            var db = new dbHelper.DB(Tests.Db.Catalog.Fresh());
+            db.ExecuteNonQuery(@"insert into AWS_V5.dbo.t_MFG_WorkOrder (WorkOrderNo, CreateTime) values ('OLD', '2000-01-01 08:00:00'), ('NEW', getdate())
+                insert into AWS_V5.dbo.t_MFG_WeighingRecord (WorkOrderNo, WeighingValue) values ('OLD', 1), ('NEW', 2)
+                insert into AWS_V5.dbo.t_SYS_AlarmLog (AlarmTime) values ('2000-01-01'), (dateadd(month, -2, getdate()))");
+            const string backups = @"D:\Program Files\DataAndDebugBackup";
+            var before = System.IO.Directory.Exists(backups) ? System.IO.Directory.GetFiles(backups, "AWS_V5_*.BAK") : new string[0];
+            var form = new DBDataClear(cfg, user, langs);
+            form.Show();
+            var grid = Dialogs.Get<DataGridView>(form, "dgvClearDataBase");
+            var aws = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["DBName"].Value.ToString() == "AWS_V5");
+            Assert.Contains("\\", aws.Cells["DBFileName"].Value.ToString());
+            aws.Cells["chkChoose"].Value = true;
+            Dialogs.Get<ComboBox>(form, "cmbClearDate").SelectedValue = "03";
+            var messages = Dialogs.Run(() => Dialogs.Call(form, "btnClear_Click", null, EventArgs.Empty));
+            form.Close();
+            Assert.Contains(messages, m => m.Contains("执行成功"));
+            var made = System.IO.Directory.GetFiles(backups, "AWS_V5_*.BAK").Except(before).Single();
+            System.IO.File.Delete(made);
+            Func<string, string> left = table => string.Join(",", db.ExecuteDataTable("select WorkOrderNo from AWS_V5.dbo." + table).Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            Assert.Equal("NEW", left("t_MFG_WorkOrder"));
+            Assert.Equal("NEW", left("t_MFG_WeighingRecord"));
+            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("select count(*) from AWS_V5.dbo.t_SYS_AlarmLog")));
+        }
+
+        [Fact]
+        public void BackupThenRestoreUnderANewNameGivesACatalogWithTheRows()
+        {
+            UseSystemSettingsDb(cfg);
+            string cs = Tests.Db.Catalog.Fresh();
+            new dbHelper.DB(cs).ExecuteNonQuery("insert into t_SYS_AlarmLog (AlarmCode) values ('BACKED-UP')");
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "bak" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            var form = new PCDataBackRestore(cfg, user, langs);
+            form.Show();
+            var list = Dialogs.Get<CheckedListBox>(form, "clbDataBase");
+            list.SetItemChecked(list.Items.IndexOf("AMMWS"), true);
+            Dialogs.Get<TextBox>(form, "txtBackupPath").Text = folder + System.IO.Path.DirectorySeparatorChar;
+            Assert.Contains(Dialogs.Run(() => Dialogs.Call(form, "btnBackup_Click", null, EventArgs.Empty)), m => m.Contains("备份成功"));
+            new dbHelper.DB(cs).ExecuteNonQuery("insert into t_SYS_AlarmLog (AlarmCode) values ('LATER')");
+            Dialogs.Get<TextBox>(form, "txtBakFile").Text = System.IO.Directory.GetFiles(folder, "AMMWS_*.BAK").Single();
+            Dialogs.Get<TextBox>(form, "txtRestoreDB").Text = "AMMWS_Copy";
+            Dialogs.Get<TextBox>(form, "txtRestorePath").Text = folder + System.IO.Path.DirectorySeparatorChar;
+            Assert.Contains(Dialogs.Run(() => Dialogs.Call(form, "btnRestore_Click", null, EventArgs.Empty)), m => m.Contains("还原成功"));
+            form.Close();
+            Assert.Contains(new B_PCDataBackRestore().GetSysDataBase().Rows.Cast<DataRow>(), r => r["DBName"].ToString() == "AMMWS_Copy");
+            var copy = new dbHelper.DB(cs.Replace("Initial Catalog=AMMWS", "Initial Catalog=AMMWS_Copy"));
+            Assert.Equal(new[] { "BACKED-UP" }, copy.ExecuteDataTable("select AlarmCode from t_SYS_AlarmLog").Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            System.IO.Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void AutoBackupSettingsSavedTwiceStayOneRowAndReopenWithTheLastValues()
+        {
+            UseSystemSettingsDb(cfg);
+            Tests.Db.Catalog.Fresh();
+            var form = new PCDataBackRestore(cfg, user, langs);
+            form.Show();
+            Dialogs.Get<TextBox>(form, "txtBackupPath").Text = @"D:\Bak1\";
+            Assert.Contains(Dialogs.Run(() => Dialogs.Call(form, "btnSaveConfig_Click", null, EventArgs.Empty)), m => m.Contains("保存成功"));
+            Dialogs.Get<TextBox>(form, "txtBackupPath").Text = @"D:\Bak2\";
+            Assert.Contains(Dialogs.Run(() => Dialogs.Call(form, "btnSaveConfig_Click", null, EventArgs.Empty)), m => m.Contains("保存成功"));
+            form.Close();
+            Assert.Equal(1, new B_PCDataBackRestore().GetDBBackupConfig().Rows.Count);
+            var reopened = new PCDataBackRestore(cfg, user, langs);
+            reopened.Show();
+            Assert.Equal(@"D:\Bak2\", Dialogs.Get<TextBox>(reopened, "txtBackupPath").Text);
+            reopened.Close();
         }
     }
 }
