@@ -48,6 +48,9 @@ namespace SystemSettings
             _languageDic = languages;
             Controls.Add(clbDataBase);
             Controls.Add(fields);
+            // docked from the last child on: the base form's tool strip on top, then the fields, the list fills the rest
+            Controls.SetChildIndex(clbDataBase, 0);
+            Controls.SetChildIndex(fields, 1);
             AddRow("lblBackupPath", "备份目录", txtBackupPath, "btnBackup", "备份", btnBackup_Click);
             AddRow("lblBakFile", "备份文件", txtBakFile, null, null, null);
             AddRow("lblRestoreDB", "还原数据库", txtRestoreDB, null, null, null);
