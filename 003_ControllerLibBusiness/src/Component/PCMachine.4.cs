@@ -167,7 +167,7 @@ namespace ControllerLib.Business.Component
 
                             if (MachineAttribute.Lines.Count() > 1)
                             {
-                                foreach (ScaleFormulaModel scaleFormula in workOrderModel.ScaleFormulaModels.Where(st => st.ScaleType != ScaleTypeEnum.RubberScale))
+                                foreach (ScaleFormulaModel scaleFormula in workOrderModel.ScaleFormulaModels.Where(st => st.ScaleType != ScaleTypeEnum.AllPool))
                                 {
                                     if (scaleFormula.SectionFormulaModels != null)
                                     {
@@ -187,7 +187,7 @@ namespace ControllerLib.Business.Component
                                 if (MachineAttribute.IsContinuousBatch == false)
                                 {
                                     //还原备妥状态
-                                    foreach (ScaleFormulaModel scaleFormula in workOrderModel.ScaleFormulaModels.Where(st => st.ScaleType != ScaleTypeEnum.RubberScale))
+                                    foreach (ScaleFormulaModel scaleFormula in workOrderModel.ScaleFormulaModels.Where(st => st.ScaleType != ScaleTypeEnum.AllPool))
                                     {
                                         if (scaleFormula.SectionFormulaModels != null)
                                         {

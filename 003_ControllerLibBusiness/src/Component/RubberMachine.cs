@@ -105,7 +105,7 @@ namespace ControllerLib.Business.Component
                             sectionFormulaModel.CurrentBatch = currentScaleModel.CurrentBatch;
                             sectionFormulaModel.SectionProductionEnum = SectionProductionEnum.InMeasurement;
                             //计量下一段料后检查旧料完成批次与当前批次
-                            if (currentWordOrder.ScaleFormulaModels.Count(ft => ft.ScaleType > ScaleTypeEnum.RubberScale) > 0)
+                            if (currentWordOrder.ScaleFormulaModels.Count(ft => ft.ScaleType > ScaleTypeEnum.None) > 0)
                             {
                                 //有胶料、补充胶料料，两种秤（按胶补秤批次） 
                                 if (currentScaleModel.CurrentBatch > currentWordOrder.CurrentBatch)
@@ -537,7 +537,7 @@ namespace ControllerLib.Business.Component
                     {
                         foreach (ScaleFormulaModel scaleFormulaModel in currentWordOrder.ScaleFormulaModels)
                         {
-                            if (scaleFormulaModel.ScaleType != ScaleTypeEnum.RubberScale)
+                            if (scaleFormulaModel.ScaleType != ScaleTypeEnum.None)
                             {
                                 scaleFormulaModel.MeteringEnd = true;
                             }
@@ -604,7 +604,7 @@ namespace ControllerLib.Business.Component
                         }
                     }
 
-                    if (currentWordOrder != null && currentWordOrder.ScaleFormulaModels != null && currentWordOrder.ScaleFormulaModels.Count(st => st.ScaleType != ScaleTypeEnum.RubberScale) > 0)
+                    if (currentWordOrder != null && currentWordOrder.ScaleFormulaModels != null && currentWordOrder.ScaleFormulaModels.Count(st => st.ScaleType != ScaleTypeEnum.None) > 0)
                     {
                         if (currentWordOrder.CurrentBatch >= currentWordOrder.TargetBatch)
                         {

@@ -89,6 +89,8 @@ namespace ControllerLib.Business.Enum
         HostScale,//主炭黑秤
         DeputyScale,//副炭黑秤
         LiquidScale,//液体秤
+        AllPool,//全部料仓（不属于某一台秤）
+        None = -1,//无
     }
 
     /// <summary>

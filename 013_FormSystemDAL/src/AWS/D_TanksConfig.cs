@@ -270,19 +270,19 @@ namespace FormSystem.DAL.AWS
         {
             try
             {
-                string Nowdbs = Veltevex.IntegratedDbMode ? "LineInventory.dbo." : string.Empty;
-                _db.SaveDgvChg(string.Format("select id,ChannelType,ChannelNo,BucketID,EditTime,SmallFlag,BucketChannel,SharedPipeline from {0}t_BAS_MachineChannels", Nowdbs), dt, dgv);
+                string Nowdbs = Veltevex.IntegratedDbMode ? string.Empty : "Tanks.";
+                _db.SaveDgvChg(string.Format("select id,ChannelType,ChannelNo,BucketID,EditTime,SmallFlag,BucketChannel,SharedPipeline from t_BAS_MachineChannels", Nowdbs), dt, dgv);
 
                 StringBuilder sqlb = new StringBuilder();
                 //将启用状态重置
-                sqlb.AppendFormat("update {1}t_BAS_MachineChannels set IsEnabled=0 where MachineID={0}", Veltevex.MachineID, Nowdbs);
+                sqlb.AppendFormat("update t_BAS_MachineChannels set IsEnabled=0 where MachineID={0}", Veltevex.MachineID);
                 if (Common.Veltevex.IntegratedDbMode)
                     sqlb.AppendLine(string.Format(" and Corp='{0}'", Common.Veltevex.BU_Code));
                 _db.ExecuteNonQuery(sqlb.ToString());
 
                 sqlb.Clear();
-                sqlb.AppendFormat("update {0}t_BAS_MachineChannels set IsEnabled=1 from ", Nowdbs);
-                sqlb.AppendLine(string.Format("(select ChannelType ct,MIN(ChannelNo) cn from {0}t_BAS_MachineChannels t1 left join {0}t_BAS_Buckets t2 on t1.BucketID=t2.id ", Nowdbs));
+                sqlb.AppendFormat("update t_BAS_MachineChannels set IsEnabled=1 from ", Nowdbs);
+                sqlb.AppendLine(string.Format("(select ChannelType ct,MIN(ChannelNo) cn from t_BAS_MachineChannels t1 left join t_BAS_Buckets t2 on t1.BucketID=t2.id ", Nowdbs));
                 sqlb.AppendFormat("where MachineID={0} and ISNULL(MaterialNo,'')<>'' ", Veltevex.MachineID);
                 if (Common.Veltevex.IntegratedDbMode)
                     sqlb.AppendLine(string.Format(" and t1.Corp='{0}'", Common.Veltevex.BU_Code));
