@@ -3,9 +3,6 @@ using System.Collections;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
-using System.IO;
-using System.Security.Cryptography;
-using System.Text;
 using System.Windows.Forms;
 
 namespace dbHelper
@@ -36,19 +33,11 @@ namespace dbHelper
         }
 
         /// <summary>
-        /// appSettings 的 connstring（DES 加密，与 ComponentParts.CryptionCommon 相同的密钥；解密后 {0}=服务器，{1}=超时）按给定服务器格式化
+        /// appSettings 的 connstring（由 ComponentParts.CryptionCommon 以 ConfigSetting 的密钥加密；解密后 {0}=服务器，{1}=超时）按给定服务器格式化
         /// </summary>
         public static string DefaultConnectionString(string server)
         {
-            byte[] data = Convert.FromBase64String(ConfigurationManager.AppSettings["connstring"]);
-            using (var des = new DESCryptoServiceProvider())
-            using (var ms = new MemoryStream())
-            using (var cs = new CryptoStream(ms, des.CreateDecryptor(Encoding.UTF8.GetBytes("AWSKEY26"), new byte[] { 0x12, 0x34, 0x56, 0x78, 0x90, 0xAB, 0xCD, 0xEF }), CryptoStreamMode.Write))
-            {
-                cs.Write(data, 0, data.Length);
-                cs.FlushFinalBlock();
-                return string.Format(Encoding.UTF8.GetString(ms.ToArray()), server, 15);
-            }
+            return string.Format(ComponentParts.CryptionCommon.Decrypt("AWSKEY26", ConfigurationManager.AppSettings["connstring"]), server, 15);
         }
 
         /// <summary>打开一个新连接</summary>
