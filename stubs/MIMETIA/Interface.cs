@@ -52,8 +52,12 @@ namespace MIMETIA.Interface
         public object Value { get; set; }
         public TypeCode DataType { get; set; }
         public bool Read { get; set; }
-        public bool Write { get; set; }
-        public object WriteValue { get; set; }
+        private volatile bool write, writeValueSet;
+        private object writeValue;
+        public bool Write { get { return write; } set { if (value) writeValueSet = false; write = value; } }
+        public object WriteValue { get { return writeValue; } set { writeValue = value; writeValueSet = true; } }
+        /// <summary>WriteValue was put after Write was last set: the write request is complete</summary>
+        public bool WriteValueSet { get { return writeValueSet; } }
         public long WritePriority { get; set; }
         public long ReadTimeSpan { get; set; }
         public long WriteTimeSpan { get; set; }
@@ -84,8 +88,8 @@ namespace MIMETIA.Interface
     /// Simulated device: its nodes, Timeout and ScanRate come from the device's own element in
     /// SubView.xml (&lt;Device DeviceNo=".." Timeout="ms" ScanRate="ms"&gt;&lt;Node NodeId=".."
     /// DataType="Int16" Value=".."/&gt;...). While OperationFlag[0] is set, a thread serves the
-    /// flags every 10 ms (Write: Value = WriteValue, then Write off, on the pass after the one that
-    /// saw it, as callers set WriteValue after Write; Read: Read off, Value being the device memory)
+    /// flags every 10 ms (Write: Value = WriteValue, then Write off, once the caller has put
+    /// WriteValue, which it does after setting Write; Read: Read off, Value being the device memory)
     /// and stamps the system nodes with the time (ms since 1970, local).
     /// </summary>
     public abstract class SubServer : IDisposable
@@ -117,7 +121,6 @@ namespace MIMETIA.Interface
 
         private void Serve()
         {
-            HashSet<ISubNode> seen = new HashSet<ISubNode>();
             while (!disposed)
             {
                 if (device.OperationFlag[0])
@@ -127,7 +130,7 @@ namespace MIMETIA.Interface
                         long now = (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalMilliseconds;
                         foreach (ISubNode node in device.Nodes)
                         {
-                            if (node.Write && !seen.Add(node)) { node.Value = node.WriteValue; node.Write = false; seen.Remove(node); }
+                            if (node.Write && ((SubNode)node).WriteValueSet) { node.Value = node.WriteValue; node.Write = false; }
                             if (node.Read) node.Read = false;
                             if (node.NodeId >= 65501) node.Timestamp = now;
                         }
