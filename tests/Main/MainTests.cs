@@ -56,7 +56,17 @@ namespace Tests.Main
         internal static void Call(object o, string name, params object[] args) =>
             o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
-        class PoolContext : SynchronizationContext { }
+        /// <summary>
+        /// Posts to the message loop of the thread that made it (pumped by Pump), as the program's
+        /// WinForms context posts the ZJ completions to its UI thread. Mono's own context posts to the
+        /// first thread that used WinForms, another test's thread here.
+        /// </summary>
+        class UiContext : SynchronizationContext
+        {
+            readonly Control marshal = new Control();
+            public UiContext() { marshal.CreateControl(); }
+            public override void Post(SendOrPostCallback d, object state) => marshal.BeginInvoke(d, state);
+        }
 
         static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 
@@ -66,13 +76,7 @@ namespace Tests.Main
         /// </summary>
         static void SavesToThePlc<TPanel>(Form form, object value, object expected, Action<object> save = null) where TPanel : Control
         {
-            // The ZJ group completes on the caller's context; Mono's WinForms context posts to the first
-            // thread that used WinForms, so completions go to the pool and reach the grids through Invoke.
-            SynchronizationContext context = SynchronizationContext.Current;
-            WindowsFormsSynchronizationContext.AutoInstall = false;
-            SynchronizationContext.SetSynchronizationContext(new PoolContext());
-            form.Show();
-            try
+            OnUiThread(form, () =>
             {
                 object panel = null;
                 Pump(() => (panel = typeof(TPanel) == form.GetType() ? form : All(form).OfType<TPanel>().FirstOrDefault()) != null, "panel");
@@ -89,7 +93,19 @@ namespace Tests.Main
                     check.AsyncRead(new[] { new Item { NodeId = node.NodeId, ClientHandle = node.ClientHandle } }, 0);
                     return Equals(expected, read);
                 }, "read");
-            }
+            });
+        }
+
+        /// <summary>
+        /// Shows the dialog and runs body with the ZJ group completions on this thread.
+        /// </summary>
+        static void OnUiThread(Form form, Action body)
+        {
+            SynchronizationContext context = SynchronizationContext.Current;
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            SynchronizationContext.SetSynchronizationContext(new UiContext());
+            form.Show();
+            try { body(); }
             finally
             {
                 form.Close();
@@ -142,6 +158,37 @@ namespace Tests.Main
         public void ScrewParametersMI0515()
         {
             SavesToThePlc<UCScrewScale>(new frm_ScrewParameterSetting(cfg, langs, langs), "7.5", (short)75);
+        }
+
+        [Fact]
+        public void CheckScaleMI0514ShowsEachScalesWeight()
+        {
+            // the program's settings with two scales (a main and a deputy powder scale)
+            Tests.Db.Catalog.Fresh();
+            Dictionary<string, string> settings = Tests.Forms.FormsTestBase.Settings();
+            settings["ScaleType"] = "PP";
+            var form = new frmCheckScale(settings);
+            OnUiThread(form, () =>
+            {
+                // the PLC holds the check weights of scales 1 and 2 (nodes 231 and 331, two decimals)
+                IOpcuaGroup plc = Get<IOpcuaSession>(form, "OpcuaSession").CreateGroup(new List<Item>(), "PLC");
+                bool written = false;
+                plc.AsyncWriteComplete += (values, handle) => written = values.All(v => v.ResultID);
+                plc.AsyncWrite(new[] { new Item { NodeId = "231", ClientHandle = 1, Value = 1234 }, new Item { NodeId = "331", ClientHandle = 2, Value = 5678 } }, 0);
+                Pump(() => written, "write");
+                TabControl tabs = Get<TabControl>(form, "tabControl1");
+                foreach (var scale in new[] { Tuple.Create(0, 12.34), Tuple.Create(1, 56.78) })
+                {
+                    tabs.SelectedIndex = scale.Item1;
+                    var panel = (UCTemp)tabs.SelectedTab.Controls[0];
+                    DataGridView dgv = Get<DataGridView>(panel, "dgv");
+                    Pump(() =>
+                    {
+                        panel.OnRefresh();
+                        return dgv.Rows.Count == 1 && Equals(scale.Item2, dgv.Rows[0].Cells["Value"].Value);
+                    }, "scale " + (scale.Item1 + 1));
+                }
+            });
         }
     }
 
