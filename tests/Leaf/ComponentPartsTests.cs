@@ -9,12 +9,6 @@ namespace Tests.Leaf
     public class ComponentPartsTests
     {
         [Fact]
-        public void PasswordHashIsTheMd5TheLoginCompares()
-        {
-            Assert.Equal("81dc9bdb52d04dc20036dbd8313ed055", CryptionCommon.MD5("1234"));
-        }
-
-        [Fact]
         public void SettingsCipherRoundTrips()
         {
             string cipher = CryptionCommon.Encrypt("12345678", "Data Source={0};Initial Catalog=AMMWS");

@@ -135,6 +135,21 @@ namespace Tests.MenuRole
         }
 
         [Fact]
+        public void AppConfigSavesAChangedValue()
+        {
+            var db = new global::MenuRole.DBHelper.DB(cfg["connstring"], cfg["DBIP"]);
+            db.ExecuteNonQuery("insert into t_SYS_AppConfig(GroupCode,ConfigItem,ConfigValue,ConfigTitle,SerialNumber) values('System','LEDboard','N','LED',1)");
+            var form = new AppConfig(cfg, user, langs);
+            form.Show();
+            Dialogs.Get<DataGridView>(form, "dgvConfig").Rows[0].Cells["ConfigValue"].Value = "Y";
+            var save = form.Controls.Find("btnSave", true).Single();
+            var messages = Dialogs.Run(() => ((Button)save).PerformClick());
+            form.Close();
+            Assert.Contains(messages, m => m.Contains("保存成功"));
+            Assert.Equal("Y", db.ExecuteScalar("select ConfigValue from t_SYS_AppConfig where ConfigItem='LEDboard'"));
+        }
+
+        [Fact]
         public void LogOutGivesTheDefaultGroupsMenu()
         {
             List<MenuParamModel> menus = null;

@@ -56,6 +56,14 @@ namespace Tests.MenuRole
             Assert.Equal("MultilingualSettings", called);
         }
 
+        [Fact]
+        public void ExitHandsExitToTheShell()
+        {
+            string called = null;
+            new SignOutParts(args => called = (string)args[0]).Action();
+            Assert.Equal("Exit", called);
+        }
+
         static IEnumerable<TreeListViewItemModel> Flatten(TreeListViewItemModel i) =>
             new[] { i }.Concat(i.Items.Cast<TreeListViewItemModel>().SelectMany(Flatten));
 

@@ -24,6 +24,7 @@ namespace Tests.Opc
         {
             config = new ZJConfig(server);
             session = new ZJSession(config, server);
+            Connect(session);
         }
 
         public void Dispose()
@@ -59,12 +60,6 @@ namespace Tests.Opc
             session.ConnectComplete += status => connected.TrySetResult(status);
             session.Create();
             Assert.True(connected.Task.Wait(5000) && connected.Task.Result);
-        }
-
-        [Fact]
-        public void SessionCreateReportsTheConnection()
-        {
-            Connect(session);
         }
 
         [Fact]
