@@ -138,10 +138,12 @@ namespace Tests.MenuRole
         public void AppConfigSavesAChangedValue()
         {
             var db = new global::MenuRole.DBHelper.DB(cfg["connstring"], cfg["DBIP"]);
-            db.ExecuteNonQuery("insert into t_SYS_AppConfig(GroupCode,ConfigItem,ConfigValue,ConfigTitle,SerialNumber) values('System','LEDboard','N','LED',1)");
+            db.ExecuteNonQuery("insert into t_SYS_AppConfig(GroupCode,ConfigItem,ConfigValue,ConfigTitle,SerialNumber) values('System','LEDboard','N','LED',1),('System','MESExist','N','MES',2)");
             var form = new AppConfig(cfg, user, langs);
             form.Show();
-            Dialogs.Get<DataGridView>(form, "dgvConfig").Rows[0].Cells["ConfigValue"].Value = "Y";
+            var grid = Dialogs.Get<DataGridView>(form, "dgvConfig");
+            grid.Rows[0].Cells["ConfigValue"].Value = "Y";
+            grid.CurrentCell = grid.Rows[1].Cells["ConfigValue"];   // the user leaves the edited row
             var save = form.Controls.Find("btnSave", true).Single();
             var messages = Dialogs.Run(() => ((Button)save).PerformClick());
             form.Close();

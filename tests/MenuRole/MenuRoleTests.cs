@@ -60,7 +60,7 @@ namespace Tests.MenuRole
         public void ExitHandsExitToTheShell()
         {
             string called = null;
-            new SignOutParts(args => called = (string)args[0]).Action();
+            new SignOutParts(args => called = (string)args[0]).Action("Exit");   // as 001's shell calls it
             Assert.Equal("Exit", called);
         }
 
