@@ -162,7 +162,7 @@ namespace Tests.Main
             Common.XMLHelper.ConfigFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Config.xml");
             SynchronizationContext context = SynchronizationContext.Current;
             WindowsFormsSynchronizationContext.AutoInstall = false;
-            SynchronizationContext.SetSynchronizationContext(new PoolContext());
+            SynchronizationContext.SetSynchronizationContext(new UiContext());
             var events = new DictionaryEx<string, Hashtable>();
             Form form = new frm_DeviceParameterSetting(cfg, langs, langs, events);
             form.Show();
