@@ -61,6 +61,7 @@ namespace FormSystem.Forms
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(800, 450);
             this.Controls.Add(this.dgvParameter);
+            this.Controls.SetChildIndex(this.dgvParameter, 0);   // docked last: below the inherited A+/A- toolstrip
             this.Name = "frm_BucketParamSetting";
             this.ShowIcon = false;
             this.Text = "称重桶参数";

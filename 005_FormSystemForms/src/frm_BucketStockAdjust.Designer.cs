@@ -61,6 +61,7 @@ namespace FormSystem.Forms
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(800, 450);
             this.Controls.Add(this.dgvStock);
+            this.Controls.SetChildIndex(this.dgvStock, 0);   // docked last: below the inherited A+/A- toolstrip
             this.Name = "frm_BucketStockAdjust";
             this.ShowIcon = false;
             this.Text = "称重桶库存调整";

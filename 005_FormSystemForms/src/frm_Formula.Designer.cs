@@ -440,6 +440,7 @@ namespace FormSystem.Forms
             this.ClientSize = new System.Drawing.Size(900, 600);
             this.Controls.Add(this.scMain);
             this.Controls.Add(this.pnlTop);
+            this.Controls.SetChildIndex(this.scMain, 0);   // docked last: below the inherited A+/A- toolstrip
             this.Name = "frm_Formula";
             this.ShowIcon = false;
             this.Text = "配方设置";

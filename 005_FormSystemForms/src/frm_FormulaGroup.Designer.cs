@@ -141,6 +141,7 @@ namespace FormSystem.Forms
             this.ClientSize = new System.Drawing.Size(800, 450);
             this.Controls.Add(this.scMain);
             this.Controls.Add(this.pnlTop);
+            this.Controls.SetChildIndex(this.scMain, 0);   // docked last: below the inherited A+/A- toolstrip
             this.Name = "frm_FormulaGroup";
             this.ShowIcon = false;
             this.Text = "配方组设置";

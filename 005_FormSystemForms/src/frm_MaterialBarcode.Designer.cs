@@ -36,13 +36,13 @@ namespace FormSystem.Forms
             // lblBarcode
             // 
             this.lblBarcode.AutoSize = true;
-            this.lblBarcode.Location = new System.Drawing.Point(20, 23);
+            this.lblBarcode.Location = new System.Drawing.Point(20, 58);
             this.lblBarcode.Name = "lblBarcode";
             this.lblBarcode.Text = "条码";
             // 
             // txtBarcode
             // 
-            this.txtBarcode.Location = new System.Drawing.Point(80, 20);
+            this.txtBarcode.Location = new System.Drawing.Point(80, 55);
             this.txtBarcode.Name = "txtBarcode";
             this.txtBarcode.Size = new System.Drawing.Size(220, 21);
             this.txtBarcode.TabIndex = 0;
@@ -50,21 +50,21 @@ namespace FormSystem.Forms
             // lblBucketNo
             // 
             this.lblBucketNo.AutoSize = true;
-            this.lblBucketNo.Location = new System.Drawing.Point(20, 58);
+            this.lblBucketNo.Location = new System.Drawing.Point(20, 93);
             this.lblBucketNo.Name = "lblBucketNo";
             this.lblBucketNo.Text = "桶号";
             // 
             // cboBucketNo
             // 
             this.cboBucketNo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.cboBucketNo.Location = new System.Drawing.Point(80, 55);
+            this.cboBucketNo.Location = new System.Drawing.Point(80, 90);
             this.cboBucketNo.Name = "cboBucketNo";
             this.cboBucketNo.Size = new System.Drawing.Size(220, 20);
             this.cboBucketNo.TabIndex = 1;
             // 
             // btnCheck
             // 
-            this.btnCheck.Location = new System.Drawing.Point(80, 90);
+            this.btnCheck.Location = new System.Drawing.Point(80, 125);
             this.btnCheck.Name = "btnCheck";
             this.btnCheck.Size = new System.Drawing.Size(100, 28);
             this.btnCheck.TabIndex = 2;
@@ -73,7 +73,7 @@ namespace FormSystem.Forms
             // 
             // btnAdd
             // 
-            this.btnAdd.Location = new System.Drawing.Point(200, 90);
+            this.btnAdd.Location = new System.Drawing.Point(200, 125);
             this.btnAdd.Name = "btnAdd";
             this.btnAdd.Size = new System.Drawing.Size(100, 28);
             this.btnAdd.TabIndex = 3;
@@ -83,14 +83,14 @@ namespace FormSystem.Forms
             // lblResult
             // 
             this.lblResult.AutoSize = true;
-            this.lblResult.Location = new System.Drawing.Point(20, 135);
+            this.lblResult.Location = new System.Drawing.Point(20, 170);
             this.lblResult.Name = "lblResult";
             // 
             // frm_MaterialBarcode
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(340, 170);
+            this.ClientSize = new System.Drawing.Size(340, 205);
             this.Controls.Add(this.lblBarcode);
             this.Controls.Add(this.txtBarcode);
             this.Controls.Add(this.lblBucketNo);

@@ -83,6 +83,7 @@ namespace FormSystem.Forms
             this.ClientSize = new System.Drawing.Size(800, 450);
             this.Controls.Add(this.dgvTanks);
             this.Controls.Add(this.pnlTop);
+            this.Controls.SetChildIndex(this.dgvTanks, 0);   // docked last: below the inherited A+/A- toolstrip
             this.Name = "frm_TankStorageAdd";
             this.ShowIcon = false;
             this.Text = "入库处理";

@@ -32,6 +32,7 @@ namespace FormSystem.Forms
             buttons.Controls.Add(btnOK);
             Controls.Add(fields);
             Controls.Add(buttons);
+            Controls.SetChildIndex(fields, 0);   // docked last: below the inherited A+/A- toolstrip
             btnOK.Click += (s, e) => { try { if (Save()) DialogResult = DialogResult.OK; } catch (Exception ex) { MessageBox.Show(ex.Message); } };
             btnCancel.Click += (s, e) => Close();
         }

@@ -38,7 +38,7 @@ namespace FormSystem.Forms.frmTemplates
         public static string path = AppDomain.CurrentDomain.BaseDirectory + "Setting.ini";
         protected IComposeEvent.ActionParamsEventArgs backEvent = null;
         /// <summary>
-        /// Keys read here are "connstring", "DBIP" and "Language". It starts empty, so whatever
+        /// Keys read here are "connstring", "DBIP", "Language" and those of FrmTemp4.LoadSettings. It starts empty, so whatever
         /// fills it must do so before Load fires; otherwise the default constructors of the
         /// business classes are used and no translation happens.
         /// </summary>
@@ -94,6 +94,8 @@ namespace FormSystem.Forms.frmTemplates
         {
             try
             {
+                // The settings FrmTemp4 forms load (decimal digits, export path, flags, language).
+                if (dicConfig != null && dicConfig.Count > 0) FrmTemp4.LoadSettings(dicConfig);
                 // The application configuration list is shared, so only the first form to load
                 // fetches it; later forms skip the query.
                 if (Common.Veltevex.AppConfigList.Count <= 0)

@@ -430,208 +430,7 @@ namespace FormSystem.Forms.frmTemplates
                 // 登录用户信息
                 if (dicConfig != null && dicConfig.Count > 0)
                 {
-                    if (KeyTips(dicConfig, "LineNo")) { Common.Veltevex.LineNo = dicConfig["LineNo"]; }
-                    // The first character selects the master scale and the second the assistant
-                    // scale. For example, "PL" gives master "P" and assistant "L". Characters
-                    // after the second are not split out, but the whole text is kept in ScaleType.
-                    if (KeyTips(dicConfig, "ScaleType"))
-                    {
-                        string value = dicConfig["ScaleType"];
-                        if (value.Length == 1)
-                            Common.Veltevex.MasterScaleType = value.Substring(0, 1).ToString();
-                        else
-                        {
-                            Common.Veltevex.MasterScaleType = value.Substring(0, 1).ToString();
-                            Common.Veltevex.AssistantScaleType = value.Substring(1, 1).ToString();
-                        }
-                        Common.Veltevex.ScaleType = value;
-                    }
-                    if (KeyTips(dicConfig, "UseAutomaticControl"))
-                    {
-                        // Every Y/N flag in this block is true only for an exact, case-sensitive
-                        // "Y"; "y", "Yes" or a blank value all give false.
-                        bool isAuto = dicConfig["UseAutomaticControl"] == "Y";
-                        Common.Veltevex.UseAutomaticControl = isAuto;
-                    }
-                    if (KeyTips(dicConfig, "CommType")) { Common.Veltevex.CommType = dicConfig["CommType"]; }
-                    if (KeyTips(dicConfig, "Language")) { Common.Veltevex.Language = dicConfig["Language"]; }
-                    // A blank BU_Code falls back to "A1", and a blank MachineID falls back to "1".
-                    // Both keys must still be present, or KeyTips skips them.
-                    if (KeyTips(dicConfig, "BU_Code")) { Common.Veltevex.BU_Code = string.IsNullOrWhiteSpace(dicConfig["BU_Code"]) ? "A1" : dicConfig["BU_Code"]; }
-                    if (KeyTips(dicConfig, "MachineID")) { Common.Veltevex.MachineID = string.IsNullOrWhiteSpace(dicConfig["MachineID"]) ? "1" : dicConfig["MachineID"]; }
-                    if (KeyTips(dicConfig, "PackingScaleExist")) { Common.Veltevex.PackingScaleExist = dicConfig["PackingScaleExist"] == "Y"; }
-                    if (KeyTips(dicConfig, "RubberScaleExist")) { Common.Veltevex.RubberScaleExist = dicConfig["RubberScaleExist"] == "Y"; }
-                    if (KeyTips(dicConfig, "MESExist")) { Common.Veltevex.MESExist = dicConfig["MESExist"] == "Y"; }
-                    if (KeyTips(dicConfig, "FormulaNeedVerify")) { Common.Veltevex.FormulaNeedVerify = dicConfig["FormulaNeedVerify"] == "Y"; }
-                    if (KeyTips(dicConfig, "TransferDataToERP")) { Common.Veltevex.TransferDataToERP = dicConfig["TransferDataToERP"] == "Y"; }
-                    if (KeyTips(dicConfig, "DataCollectionUseMysql")) { Common.Veltevex.DataCollectionUseMysql = dicConfig["DataCollectionUseMysql"] == "Y"; }
-                    if (KeyTips(dicConfig, "ScaleType")) { Common.Veltevex.ScaleType = dicConfig["ScaleType"]; }
-                    if (KeyTips(dicConfig, "AllowDeleteFormula")) { Common.Veltevex.AllowDeleteFormula = dicConfig["AllowDeleteFormula"]; }
-                    if (KeyTips(dicConfig, "UseConstantTempMixing")) { Common.Veltevex.UseConstantTempMixing = dicConfig["UseConstantTempMixing"] == "Y"; }
-                    // int.Parse throws on non-numeric text. The exception reaches the outer catch
-                    // in AfterLoad, which skips every later setting as well as SetLanguage and
-                    // SetAuth.
-                    if (KeyTips(dicConfig, "HighMixerORBanburyMixer")) { Common.Veltevex.HighMixerORBanburyMixer = int.Parse(dicConfig["HighMixerORBanburyMixer"]); }
-                    if (KeyTips(dicConfig, "IntegratedDbMode")) { Common.Veltevex.IntegratedDbMode = dicConfig["IntegratedDbMode"] == "Y"; }
-                    // A missing, null or blank WorkOrderCompletionPath falls back to the literal
-                    // "D\\File". A present value is trimmed before use.
-                    Common.Veltevex.ImportPath = KeyTips(dicConfig, "WorkOrderCompletionPath") && dicConfig["WorkOrderCompletionPath"] != null && !string.IsNullOrWhiteSpace(dicConfig["WorkOrderCompletionPath"]) ? dicConfig["WorkOrderCompletionPath"].Trim() : "D\\File";
-                    if (KeyTips(dicConfig, "UseElectValvePosit")) { Common.Veltevex.UseElectValvePosit = dicConfig["UseElectValvePosit"] == "Y"; }
-
-                    if (KeyTips(dicConfig, "FoolProofing"))
-                    {
-                        if (dicConfig["FoolProofing"] != null)
-                        {
-                            // Only the first dash-separated part is read here. The later
-                            // FoolProofing block reads all parts and sets the same flag again.
-                            string[] FoolProofing = dicConfig["FoolProofing"].Split('-');
-                            Common.Veltevex.FoolProofing = FoolProofing[0] == "Y";
-                        }
-                    }
-                    if (KeyTips(dicConfig, "UseModbusInterface"))
-                    {
-                        if (dicConfig["UseModbusInterface"] != null)
-                        {
-                            Common.Veltevex.UseModbusInterface = dicConfig["UseModbusInterface"] == "Y";
-                        }
-                    }
-
-                    if (KeyTips(dicConfig, "HighLowMixerConfig"))
-                    {
-                        if (dicConfig["HighLowMixerConfig"] != null)
-                        {
-                            // The value is expected as four dash-separated parts: high mixer flag,
-                            // low mixer flag, low mixer batch count and high-speed flag. For
-                            // example, "Y-N-3-Y" gives true, false, 3 and true. Fewer parts throw
-                            // into the outer catch.
-                            string[] TowHighMixer = dicConfig["HighLowMixerConfig"].Split('-');
-                            if (TowHighMixer.Count() > 0)
-                            {
-                                Common.Veltevex.UseHighMixerControl = TowHighMixer[0] == "Y";
-                                Common.Veltevex.UseLowMixerControl = TowHighMixer[1] == "Y";
-                                Common.Veltevex.LowMixerBatch = Convert.ToInt32(TowHighMixer[2]);
-                                Common.Veltevex.isHighMixerSpeed = TowHighMixer[3] == "Y";
-                            }
-                        }
-                    }
-                    if (KeyTips(dicConfig, "BasicInfoStoragePC"))
-                    {
-                        if (dicConfig["BasicInfoStoragePC"] != null)
-                        {
-                            Common.Veltevex.BasicInfoStoragePC = dicConfig["BasicInfoStoragePC"] == "Y";
-                        }
-                    }
-                    if (KeyTips(dicConfig, "AutoCheckScaleParam"))
-                    {
-                        if (dicConfig["AutoCheckScaleParam"] != null)
-                        {
-                            // The value is expected as "flag-powder,liquid-tolerance". For
-                            // example, "Y-20,10-0.5" sets isAutoCheckScale true, the powder weight
-                            // to 20, the liquid weight to 10 and the tolerance to 0.5. A weight
-                            // list with only one number leaves the liquid weight unchanged.
-                            List<string> ScaleParam = dicConfig["AutoCheckScaleParam"].Split('-').ToList();
-                            Common.Veltevex.isAutoCheckScale = ScaleParam[0] == "Y";
-                            string[] CalibrationWeight = ScaleParam[1].Split(',');
-                            if (CalibrationWeight.Length > 0)
-                                Common.Veltevex.PowderScaleCalibrationWeight = decimal.Parse(CalibrationWeight[0]);
-                            if (CalibrationWeight.Length > 1)
-                                Common.Veltevex.LiquidScaleCalibrationWeight = decimal.Parse(CalibrationWeight[1]);
-                            Common.Veltevex.AutoCheckScaleTolerance = Convert.ToDecimal(ScaleParam[2]);
-                        }
-                    }
-                    if (KeyTips(dicConfig, "FingerConfig"))
-                    {
-                        if (dicConfig["FingerConfig"] != null)
-                        {
-                            // This inner try shows a message for a bad value and lets loading
-                            // continue. The value is applied only with exactly two parts: "Y-N"
-                            // turns finger use on and finger login off.
-                            try
-                            {
-                                List<string> FingerConfigList = dicConfig["FingerConfig"].Split('-').ToList();
-                                if (FingerConfigList.Count == 2)
-                                {
-                                    Common.Veltevex.IsUseFinger = FingerConfigList[0] == "Y";
-                                    Common.Veltevex.IsFingerLogin = FingerConfigList[1] == "Y";
-                                }
-                            }
-                            catch
-                            {
-                                MessageBox.Show("AppConfig->FingerConfig Error!");
-                            }
-                        }
-                    }
-                    if (KeyTips(dicConfig, "ShowFormulaName")) { Common.Veltevex.ShowFormulaName = dicConfig["ShowFormulaName"] == "Y"; }
-                    if (KeyTips(dicConfig, "ShowPartName")) { Common.Veltevex.ShowPartName = dicConfig["ShowPartName"] == "Y"; }
-                    if (KeyTips(dicConfig, "FanSupplySystem")) { Common.Veltevex.FanSupplySystem = dicConfig["FanSupplySystem"] == "Y"; }
-                    if (KeyTips(dicConfig, "LEDboard")) { Common.Veltevex.LEDboard = dicConfig["LEDboard"] == "Y"; }
-                    if (KeyTips(dicConfig, "LEDboardIP")) { Common.Veltevex.LEDboardIP = dicConfig["LEDboardIP"]; }
-                    if (KeyTips(dicConfig, "FoolProofing"))
-                    {
-                        if (dicConfig["FoolProofing"] != null)
-                        {
-                            try
-                            {
-                                // Exactly five parts are required, though only the first four are
-                                // used. The fourth part goes through TryParse, so text that is not
-                                // a number sets BucketLowGaugeValue to 0 instead of failing.
-                                List<string> FoolProofingList = dicConfig["FoolProofing"].Split('-').ToList();
-                                if (FoolProofingList.Count == 5)
-                                {
-                                    Common.Veltevex.FoolProofing = FoolProofingList[0] == "Y";
-                                    Common.Veltevex.BarcodeCheckingType = FoolProofingList[1].ToString();
-                                    Common.Veltevex.MaterialNeedExpDate = FoolProofingList[2] == "Y";
-                                    int Classificat = 0;
-                                    int.TryParse(FoolProofingList[3].ToString(), out Classificat);
-                                    Common.Veltevex.BucketLowGaugeValue = Classificat;
-                                }
-                            }
-                            catch
-                            {
-                                MessageBox.Show("AppConfig->FoolProofing Error!");
-                            }
-                        }
-                    }
-                    if (KeyTips(dicConfig, "DecimalDigit"))
-                    {
-                        if (dicConfig["DecimalDigit"] != null)
-                        {
-                            try
-                            {
-                                // Four dash-separated digit counts, in the order H, D, L, J. For
-                                // example, "2-3-1-4" sets DecimalDigit_J to 4. A bad part throws
-                                // only after the earlier parts were assigned, so the value is
-                                // applied partially before the message appears.
-                                List<string> DecimalDigitList = dicConfig["DecimalDigit"].Split('-').ToList();
-                                if (DecimalDigitList.Count == 4)
-                                {
-                                    Common.Veltevex.DecimalDigit_H = int.Parse(DecimalDigitList[0]);
-                                    Common.Veltevex.DecimalDigit_D = int.Parse(DecimalDigitList[1]);
-                                    Common.Veltevex.DecimalDigit_L = int.Parse(DecimalDigitList[2]);
-                                    Common.Veltevex.DecimalDigit_J = int.Parse(DecimalDigitList[3]);
-                                }
-                            }
-                            catch (Exception)
-                            {
-                                MessageBox.Show("AppConfig->DecimalDigit Error!");
-                            }
-                        }
-                    }
-                    if (KeyTips(dicConfig, "LanguageDB"))
-                    {
-                        if (dicConfig["LanguageDB"] != null)
-                        {
-                            Common.Veltevex.LanguageDB = dicConfig["LanguageDB"];
-                        }
-                    }
-                    if (KeyTips(dicConfig, "WeighingType"))
-                    {
-                        if (dicConfig["WeighingType"] != null)
-                        {
-                            Common.Veltevex.WeighingType = dicConfig["WeighingType"];
-                        }
-                    }
-                    if (KeyTips(dicConfig, "MultiLanguageUseXml")) { Common.Veltevex.MultiLanguageUseXml = dicConfig["MultiLanguageUseXml"] == "Y"; }
+                    LoadSettings(dicConfig);
 
                     // The application configuration list is loaded only while
                     // Common.Veltevex.AppConfigList is empty, so it is fetched once per process rather
@@ -689,11 +488,219 @@ namespace FormSystem.Forms.frmTemplates
         }
         #region 初始化参数处理方法
         /// <summary>
+        /// Sets Common.Veltevex from the settings; both templates call it when a form loads.
+        /// </summary>
+        internal static void LoadSettings(Dictionary<string, string> dicConfig)
+        {
+            if (KeyTips(dicConfig, "LineNo")) { Common.Veltevex.LineNo = dicConfig["LineNo"]; }
+            // The first character selects the master scale and the second the assistant
+            // scale. For example, "PL" gives master "P" and assistant "L". Characters
+            // after the second are not split out, but the whole text is kept in ScaleType.
+            if (KeyTips(dicConfig, "ScaleType"))
+            {
+                string value = dicConfig["ScaleType"];
+                if (value.Length == 1)
+                    Common.Veltevex.MasterScaleType = value.Substring(0, 1).ToString();
+                else
+                {
+                    Common.Veltevex.MasterScaleType = value.Substring(0, 1).ToString();
+                    Common.Veltevex.AssistantScaleType = value.Substring(1, 1).ToString();
+                }
+                Common.Veltevex.ScaleType = value;
+            }
+            if (KeyTips(dicConfig, "UseAutomaticControl"))
+            {
+                // Every Y/N flag in this block is true only for an exact, case-sensitive
+                // "Y"; "y", "Yes" or a blank value all give false.
+                bool isAuto = dicConfig["UseAutomaticControl"] == "Y";
+                Common.Veltevex.UseAutomaticControl = isAuto;
+            }
+            if (KeyTips(dicConfig, "CommType")) { Common.Veltevex.CommType = dicConfig["CommType"]; }
+            if (KeyTips(dicConfig, "Language")) { Common.Veltevex.Language = dicConfig["Language"]; }
+            // A blank BU_Code falls back to "A1", and a blank MachineID falls back to "1".
+            // Both keys must still be present, or KeyTips skips them.
+            if (KeyTips(dicConfig, "BU_Code")) { Common.Veltevex.BU_Code = string.IsNullOrWhiteSpace(dicConfig["BU_Code"]) ? "A1" : dicConfig["BU_Code"]; }
+            if (KeyTips(dicConfig, "MachineID")) { Common.Veltevex.MachineID = string.IsNullOrWhiteSpace(dicConfig["MachineID"]) ? "1" : dicConfig["MachineID"]; }
+            if (KeyTips(dicConfig, "PackingScaleExist")) { Common.Veltevex.PackingScaleExist = dicConfig["PackingScaleExist"] == "Y"; }
+            if (KeyTips(dicConfig, "RubberScaleExist")) { Common.Veltevex.RubberScaleExist = dicConfig["RubberScaleExist"] == "Y"; }
+            if (KeyTips(dicConfig, "MESExist")) { Common.Veltevex.MESExist = dicConfig["MESExist"] == "Y"; }
+            if (KeyTips(dicConfig, "FormulaNeedVerify")) { Common.Veltevex.FormulaNeedVerify = dicConfig["FormulaNeedVerify"] == "Y"; }
+            if (KeyTips(dicConfig, "TransferDataToERP")) { Common.Veltevex.TransferDataToERP = dicConfig["TransferDataToERP"] == "Y"; }
+            if (KeyTips(dicConfig, "DataCollectionUseMysql")) { Common.Veltevex.DataCollectionUseMysql = dicConfig["DataCollectionUseMysql"] == "Y"; }
+            if (KeyTips(dicConfig, "ScaleType")) { Common.Veltevex.ScaleType = dicConfig["ScaleType"]; }
+            if (KeyTips(dicConfig, "AllowDeleteFormula")) { Common.Veltevex.AllowDeleteFormula = dicConfig["AllowDeleteFormula"]; }
+            if (KeyTips(dicConfig, "UseConstantTempMixing")) { Common.Veltevex.UseConstantTempMixing = dicConfig["UseConstantTempMixing"] == "Y"; }
+            // int.Parse throws on non-numeric text. The exception reaches the outer catch
+            // in AfterLoad, which skips every later setting as well as SetLanguage and
+            // SetAuth.
+            if (KeyTips(dicConfig, "HighMixerORBanburyMixer")) { Common.Veltevex.HighMixerORBanburyMixer = int.Parse(dicConfig["HighMixerORBanburyMixer"]); }
+            if (KeyTips(dicConfig, "IntegratedDbMode")) { Common.Veltevex.IntegratedDbMode = dicConfig["IntegratedDbMode"] == "Y"; }
+            // A missing, null or blank WorkOrderCompletionPath falls back to the literal
+            // "D\\File". A present value is trimmed before use.
+            Common.Veltevex.ImportPath = KeyTips(dicConfig, "WorkOrderCompletionPath") && dicConfig["WorkOrderCompletionPath"] != null && !string.IsNullOrWhiteSpace(dicConfig["WorkOrderCompletionPath"]) ? dicConfig["WorkOrderCompletionPath"].Trim() : "D\\File";
+            if (KeyTips(dicConfig, "UseElectValvePosit")) { Common.Veltevex.UseElectValvePosit = dicConfig["UseElectValvePosit"] == "Y"; }
+
+            if (KeyTips(dicConfig, "FoolProofing"))
+            {
+                if (dicConfig["FoolProofing"] != null)
+                {
+                    // Only the first dash-separated part is read here. The later
+                    // FoolProofing block reads all parts and sets the same flag again.
+                    string[] FoolProofing = dicConfig["FoolProofing"].Split('-');
+                    Common.Veltevex.FoolProofing = FoolProofing[0] == "Y";
+                }
+            }
+            if (KeyTips(dicConfig, "UseModbusInterface"))
+            {
+                if (dicConfig["UseModbusInterface"] != null)
+                {
+                    Common.Veltevex.UseModbusInterface = dicConfig["UseModbusInterface"] == "Y";
+                }
+            }
+
+            if (KeyTips(dicConfig, "HighLowMixerConfig"))
+            {
+                if (dicConfig["HighLowMixerConfig"] != null)
+                {
+                    // The value is expected as four dash-separated parts: high mixer flag,
+                    // low mixer flag, low mixer batch count and high-speed flag. For
+                    // example, "Y-N-3-Y" gives true, false, 3 and true. Fewer parts throw
+                    // into the outer catch.
+                    string[] TowHighMixer = dicConfig["HighLowMixerConfig"].Split('-');
+                    if (TowHighMixer.Count() > 0)
+                    {
+                        Common.Veltevex.UseHighMixerControl = TowHighMixer[0] == "Y";
+                        Common.Veltevex.UseLowMixerControl = TowHighMixer[1] == "Y";
+                        Common.Veltevex.LowMixerBatch = Convert.ToInt32(TowHighMixer[2]);
+                        Common.Veltevex.isHighMixerSpeed = TowHighMixer[3] == "Y";
+                    }
+                }
+            }
+            if (KeyTips(dicConfig, "BasicInfoStoragePC"))
+            {
+                if (dicConfig["BasicInfoStoragePC"] != null)
+                {
+                    Common.Veltevex.BasicInfoStoragePC = dicConfig["BasicInfoStoragePC"] == "Y";
+                }
+            }
+            if (KeyTips(dicConfig, "AutoCheckScaleParam"))
+            {
+                if (dicConfig["AutoCheckScaleParam"] != null)
+                {
+                    // The value is expected as "flag-powder,liquid-tolerance". For
+                    // example, "Y-20,10-0.5" sets isAutoCheckScale true, the powder weight
+                    // to 20, the liquid weight to 10 and the tolerance to 0.5. A weight
+                    // list with only one number leaves the liquid weight unchanged.
+                    List<string> ScaleParam = dicConfig["AutoCheckScaleParam"].Split('-').ToList();
+                    Common.Veltevex.isAutoCheckScale = ScaleParam[0] == "Y";
+                    string[] CalibrationWeight = ScaleParam[1].Split(',');
+                    if (CalibrationWeight.Length > 0)
+                        Common.Veltevex.PowderScaleCalibrationWeight = decimal.Parse(CalibrationWeight[0]);
+                    if (CalibrationWeight.Length > 1)
+                        Common.Veltevex.LiquidScaleCalibrationWeight = decimal.Parse(CalibrationWeight[1]);
+                    Common.Veltevex.AutoCheckScaleTolerance = Convert.ToDecimal(ScaleParam[2]);
+                }
+            }
+            if (KeyTips(dicConfig, "FingerConfig"))
+            {
+                if (dicConfig["FingerConfig"] != null)
+                {
+                    // This inner try shows a message for a bad value and lets loading
+                    // continue. The value is applied only with exactly two parts: "Y-N"
+                    // turns finger use on and finger login off.
+                    try
+                    {
+                        List<string> FingerConfigList = dicConfig["FingerConfig"].Split('-').ToList();
+                        if (FingerConfigList.Count == 2)
+                        {
+                            Common.Veltevex.IsUseFinger = FingerConfigList[0] == "Y";
+                            Common.Veltevex.IsFingerLogin = FingerConfigList[1] == "Y";
+                        }
+                    }
+                    catch
+                    {
+                        MessageBox.Show("AppConfig->FingerConfig Error!");
+                    }
+                }
+            }
+            if (KeyTips(dicConfig, "ShowFormulaName")) { Common.Veltevex.ShowFormulaName = dicConfig["ShowFormulaName"] == "Y"; }
+            if (KeyTips(dicConfig, "ShowPartName")) { Common.Veltevex.ShowPartName = dicConfig["ShowPartName"] == "Y"; }
+            if (KeyTips(dicConfig, "FanSupplySystem")) { Common.Veltevex.FanSupplySystem = dicConfig["FanSupplySystem"] == "Y"; }
+            if (KeyTips(dicConfig, "LEDboard")) { Common.Veltevex.LEDboard = dicConfig["LEDboard"] == "Y"; }
+            if (KeyTips(dicConfig, "LEDboardIP")) { Common.Veltevex.LEDboardIP = dicConfig["LEDboardIP"]; }
+            if (KeyTips(dicConfig, "FoolProofing"))
+            {
+                if (dicConfig["FoolProofing"] != null)
+                {
+                    try
+                    {
+                        // Exactly five parts are required, though only the first four are
+                        // used. The fourth part goes through TryParse, so text that is not
+                        // a number sets BucketLowGaugeValue to 0 instead of failing.
+                        List<string> FoolProofingList = dicConfig["FoolProofing"].Split('-').ToList();
+                        if (FoolProofingList.Count == 5)
+                        {
+                            Common.Veltevex.FoolProofing = FoolProofingList[0] == "Y";
+                            Common.Veltevex.BarcodeCheckingType = FoolProofingList[1].ToString();
+                            Common.Veltevex.MaterialNeedExpDate = FoolProofingList[2] == "Y";
+                            int Classificat = 0;
+                            int.TryParse(FoolProofingList[3].ToString(), out Classificat);
+                            Common.Veltevex.BucketLowGaugeValue = Classificat;
+                        }
+                    }
+                    catch
+                    {
+                        MessageBox.Show("AppConfig->FoolProofing Error!");
+                    }
+                }
+            }
+            if (KeyTips(dicConfig, "DecimalDigit"))
+            {
+                if (dicConfig["DecimalDigit"] != null)
+                {
+                    try
+                    {
+                        // Four dash-separated digit counts, in the order H, D, L, J. For
+                        // example, "2-3-1-4" sets DecimalDigit_J to 4. A bad part throws
+                        // only after the earlier parts were assigned, so the value is
+                        // applied partially before the message appears.
+                        List<string> DecimalDigitList = dicConfig["DecimalDigit"].Split('-').ToList();
+                        if (DecimalDigitList.Count == 4)
+                        {
+                            Common.Veltevex.DecimalDigit_H = int.Parse(DecimalDigitList[0]);
+                            Common.Veltevex.DecimalDigit_D = int.Parse(DecimalDigitList[1]);
+                            Common.Veltevex.DecimalDigit_L = int.Parse(DecimalDigitList[2]);
+                            Common.Veltevex.DecimalDigit_J = int.Parse(DecimalDigitList[3]);
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        MessageBox.Show("AppConfig->DecimalDigit Error!");
+                    }
+                }
+            }
+            if (KeyTips(dicConfig, "LanguageDB"))
+            {
+                if (dicConfig["LanguageDB"] != null)
+                {
+                    Common.Veltevex.LanguageDB = dicConfig["LanguageDB"];
+                }
+            }
+            if (KeyTips(dicConfig, "WeighingType"))
+            {
+                if (dicConfig["WeighingType"] != null)
+                {
+                    Common.Veltevex.WeighingType = dicConfig["WeighingType"];
+                }
+            }
+            if (KeyTips(dicConfig, "MultiLanguageUseXml")) { Common.Veltevex.MultiLanguageUseXml = dicConfig["MultiLanguageUseXml"] == "Y"; }
+        }
+        /// <summary>
         /// 检查公共配置文件是否有值，如果没有则提示
         /// </summary>
         /// <param name="keyValues"></param>
         /// <param name="key"></param>
-        private bool KeyTips(Dictionary<string, string> keyValues, string key)
+        private static bool KeyTips(Dictionary<string, string> keyValues, string key)
         {
             // Returns false for an absent key and shows one dialog per missing key, so a sparse
             // configuration can raise several dialogs while the window loads.
