@@ -45,6 +45,7 @@ namespace FormSystem.Forms
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle21 = new System.Windows.Forms.DataGridViewCellStyle();
             this.panel1 = new System.Windows.Forms.Panel();
             this.btnPrint = new System.Windows.Forms.Button();
+            this.btnExport = new System.Windows.Forms.Button();
             this.dgvMaterialStoring = new System.Windows.Forms.DataGridView();
             this.MaterialNo = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.MaterialName = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -63,6 +64,7 @@ namespace FormSystem.Forms
             // 
             this.panel1.AutoSize = true;
             this.panel1.Controls.Add(this.btnPrint);
+            this.panel1.Controls.Add(this.btnExport);
             this.panel1.Dock = System.Windows.Forms.DockStyle.Top;
             this.panel1.Location = new System.Drawing.Point(0, 25);
             this.panel1.Name = "panel1";
@@ -79,6 +81,17 @@ namespace FormSystem.Forms
             this.btnPrint.Text = "Print";
             this.btnPrint.UseVisualStyleBackColor = true;
             this.btnPrint.Click += new System.EventHandler(this.btnPrint_Click);
+            // 
+            // btnExport
+            // 
+            this.btnExport.AutoSize = true;
+            this.btnExport.Location = new System.Drawing.Point(110, 10);
+            this.btnExport.Name = "btnExport";
+            this.btnExport.Size = new System.Drawing.Size(75, 23);
+            this.btnExport.TabIndex = 5;
+            this.btnExport.Text = "Export";
+            this.btnExport.UseVisualStyleBackColor = true;
+            this.btnExport.Click += new System.EventHandler(this.btnExport_Click);
             // 
             // dgvMaterialStoring
             // 
@@ -236,6 +249,7 @@ namespace FormSystem.Forms
 
         private Panel panel1;
         private Button btnPrint;
+        private Button btnExport;
         private System.Windows.Forms.DataGridView dgvMaterialStoring;
         private DataGridViewTextBoxColumn MaterialNo;
         private DataGridViewTextBoxColumn MaterialName;

@@ -92,7 +92,7 @@ namespace FormSystem.Forms
                     {
                         foreach (string sLang in dicFormLanguages["rdlc_NoData"].Keys)
                         {
-                            ReportParameter rptPar = new ReportParameter(sLang, LanguageTips("rdlc_WorkOrderBatchWeighingRecord", sLang, sLang));
+                            ReportParameter rptPar = new ReportParameter(sLang, LanguageTips("rdlc_NoData", sLang, sLang));
                             reportViewer1.LocalReport.SetParameters(rptPar);
 
                         }

@@ -44,6 +44,14 @@ namespace Tests.Forms
             Veltevex.AppConfigList = new List<object>();
         }
 
+        /// <summary>Loads the shipped word tables and form-word mapping (Xml\) as the shell does.</summary>
+        protected static void Shipped(Dictionary<string, Hashtable> words, Dictionary<string, Hashtable> mapping)
+        {
+            var ml = new global::MenuRole.MultiLanguage.MultilingualSetting();
+            foreach (var kv in ml.GetMultilingual()) words[kv.Key] = kv.Value;
+            foreach (var kv in (Dictionary<string, Hashtable>)ml.Action("")) mapping[kv.Key] = kv.Value;
+        }
+
         /// <summary>Shows the form (its Load runs) and keeps it open for the test.</summary>
         protected T Open<T>(T form) where T : Form
         {

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using FormSystem.Forms;
@@ -17,8 +18,10 @@ namespace Tests.Forms
             string saved = File.ReadAllText(file);
             try
             {
-                formLangs["frm_ReportView"] = new Hashtable { { "frm_Rpt_MaterialStoringdgvMaterialStoring", "W1" } };
+                Shipped(langs, formLangs);
                 var view = Open(new frm_ReportView(cfg, langs, formLangs));
+                // the shipped mapping lists each report grid of ReportColumnDisplay.xml under its word
+                Assert.Equal(new[] { "物料入库管理" }, ((ComboBox)view.Controls.Find("cmbReportNames", true)[0]).Items.Cast<System.Data.DataRowView>().Select(r => (string)r["ReportName"]));
                 var dgv = Grid(view, "dgvReportColumnVisible");
                 Assert.Equal("Weight", dgv.Rows[3].Cells["ColumnName"].Value);
                 typeof(frm_ReportView).GetMethod("dgvReportColumnVisible_CellClick", BindingFlags.Instance | BindingFlags.NonPublic)

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using FormSystem.Forms;
 using Xunit;
@@ -15,18 +16,16 @@ namespace Tests.Reports
     [Collection("Db")]
     public class ReportFormTests
     {
-        static readonly Dictionary<string, string> cfg = new Dictionary<string, string>
-        {
-            { "connstring", "Data Source={0};Initial Catalog=AMMWS;Connect Timeout={1}" }, { "DBIP", "127.0.0.1" }
-        };
+        /// <summary>The program's settings (DecimalDigit 2-2-2-2): the forms load them when they open.</summary>
+        static readonly Dictionary<string, string> cfg = Tests.Forms.FormsTestBase.Settings();
         static readonly Dictionary<string, Hashtable> langs = new Dictionary<string, Hashtable>();
         static readonly Dictionary<string, string> user = new Dictionary<string, string> { { "UserName", "admin" } };
 
         public ReportFormTests()
         {
             if (Common.Veltevex.AppConfigList.Count == 0) Common.Veltevex.AppConfigList.Add(new object());
-            Common.Veltevex.LanguageDB = "AMMWS_Language";
-            Common.Veltevex.DecimalDigit_J = 2;
+            cfg["LanguageDB"] = "AMMWS_Language";
+            Common.Veltevex.DecimalDigit_J = 0;
             new dbHelper.DB(Db.Catalog.Fresh()).ExecuteNonQuery(@"
 insert into t_MFG_Formula([GUID],FormulaCode,FormulaName) values('g1','F1','Red'),('g2','F2','Blue')
 insert into t_MFG_WorkOrder(WorkOrderNo,LineID,FormulaGUID) values('WO1','L1','g1'),('WO2','L1','g2')
@@ -35,7 +34,7 @@ insert into t_MFG_WeighingRecord(WorkOrderNo,ScaleNo,StepNo,Batch,MaterialNo,Wei
  ('WO1','1',1,1,'M1',10.1,0,1,'2026-03-10 08:00:00'),('WO1','1',2,1,'M2',4.9,0,1,'2026-03-10 08:01:00'),
  ('WO1','1',1,2,'M1',9.9,1,1,'2026-03-10 09:00:00'),('WO2','1',1,1,'M3',7,0,1,'2026-03-10 10:00:00'),('WO2','1',1,2,'M3',6,0,1,'2026-01-05 10:00:00')
 insert into t_MFG_WorkOrderCompletionBarcode(WorkOrderNo,Batch,CreateTime) values('WO1',1,'2026-03-10 08:05:00'),('WO2',1,'2026-03-10 10:05:00')
-insert into t_SYS_AlarmLog(AlarmGroup,AlarmTime,AlarmCode,AlarmMsg) values('G1','2026-03-10 08:00:00','A1','m1'),('G2','2026-03-10 08:00:00','A2','m2'),('G1','2026-01-05 08:00:00','A3','m3')
+insert into t_SYS_AlarmLog(AlarmGroup,AlarmTime,AlarmCode,AlarmMsg,WorkOrderNo,Batch) values('G1','2026-03-10 08:00:00','A1','m1','WO1',1),('G2','2026-03-10 08:00:00','A2','m2',null,null),('G1','2026-01-05 08:00:00','A3','m3',null,null)
 insert into t_MFG_WeighingRecheckRecord(WorkOrderNo,Batch,ScaleNo,StepNo,RecheckingValue,RecheckingTime,IsValid) values('WO1',1,1,1,10,'2026-03-10 08:10:00',1),('WO2',1,1,1,7,'2026-03-10 10:10:00',1)
 insert into t_MFG_AutoCheckScaleRecord(MachineID,CalibrateType,ScaleNo,StandardValue,RealValue,StartTime,EndTime,IsError) values(1,1,1,5,5.01,'2026-03-10 07:00:00','2026-03-10 07:01:00',0),(1,2,1,5,5.2,'2026-03-10 07:02:00','2026-03-10 07:03:00',1)
 insert into t_SYS_OperationLog(OperatingForm,OperatingType,Operator,OperatingTime) values('frm_Materials','Add','zhang','2026-03-10 08:00:00'),('frm_Shifts','Delete','li','2026-03-10 08:00:00')");
@@ -50,9 +49,46 @@ insert into t_SYS_OperationLog(OperatingForm,OperatingType,Operator,OperatingTim
                 Set(f, "dtpFrom", new DateTime(2026, 3, 10), "dtpTo", new DateTime(2026, 3, 10, 23, 59, 59));
                 Set(f, fields);
                 ((Button)f.Controls.Find("btnQuery", true)[0]).PerformClick();
-                return (DataTable)((DataGridView)f.Controls.Find("dgv" + f.Name.Substring(8), true)[0]).DataSource;
+                DataGridView g = (DataGridView)f.Controls.Find("dgv" + f.Name.Substring(8), true)[0];
+                shown = g.Rows.Cast<DataGridViewRow>().Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.FormattedValue)).ToArray()).ToArray();
+                return (DataTable)g.DataSource;
             }
             finally { f.Close(); }
+        }
+
+        /// <summary>The grid's cells as shown at the last query.</summary>
+        static string[][] shown;
+
+        /// <summary>Clicks the button while a timer closes the dialog it opens (and any message box), and returns the dialog.</summary>
+        static Form Viewer(Form f, string button)
+        {
+            Form d = null;
+            var before = Application.OpenForms.Cast<Form>().ToList();
+            Timer t = new Timer { Interval = 100 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form o in Application.OpenForms.Cast<Form>().Where(o => o.Modal && !before.Contains(o)).Reverse().ToList())
+                {
+                    if (o.GetType().Name != "MessageBoxForm") d = d ?? o;
+                    before.Add(o);
+                    o.Close();
+                }
+            };
+            t.Start();
+            ((Button)f.Controls.Find(button, true)[0]).PerformClick();
+            t.Dispose();
+            return d;
+        }
+
+        /// <summary>The rows the dialog's report viewer shows of the named data source.</summary>
+        static DataTable Shown(Form d, string source)
+        {
+            return (DataTable)All(d).OfType<DataGridView>().Single(g => g.Name == source).DataSource;
+        }
+
+        static IEnumerable<Control> All(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
         }
 
         static void Set(Form f, params object[] fields)
@@ -74,6 +110,7 @@ insert into t_SYS_OperationLog(OperatingForm,OperatingType,Operator,OperatingTim
         {
             DataTable dt = Query(new frm_Rpt_WeighingRecord(cfg, langs, langs), "txtWorkOrderNo", "WO1");
             Assert.Equal(new[] { "1:15:15", "2:9.9:15" }, Array.ConvertAll(dt.Select(), r => r["Batch"] + ":" + Convert.ToDecimal(r["WeighingValue"]) + ":" + Convert.ToDecimal(r["SettingValue"])));
+            Assert.Contains("9.90", shown[1]);   // shown with the settings' decimals
             Assert.Empty(Query(new frm_Rpt_WeighingRecord(cfg, langs, langs), "dtpFrom", empty, "dtpTo", empty).Rows);
             Assert.Equal(3, Query(new frm_Rpt_WeighingRecord(cfg, langs, langs), "txtWorkOrderNo", "WO1", "chkFractional", true).Rows.Count);
         }
@@ -86,6 +123,26 @@ insert into t_SYS_OperationLog(OperatingForm,OperatingType,Operator,OperatingTim
             Assert.Equal(24.9m, Convert.ToDecimal(dt.Rows[0]["FinishWeight"]));
             Assert.Equal(15m, Convert.ToDecimal(dt.Rows[0]["MaterialTotalWeight"]));
             Assert.Empty(Query(new frm_Rpt_WorkOrderBatch(cfg, langs, langs, user), "dtpFrom", empty, "dtpTo", empty).Rows);
+        }
+
+        [Fact]
+        public void WorkOrderBatch_prints_the_batch_and_opens_its_process_and_alarms()
+        {
+            cfg["LanguageDB"] = "";   // the shipped setting: the viewers' captions come from AMMWS
+            var f = new frm_Rpt_WorkOrderBatch(cfg, langs, langs, user);
+            f.Show();
+            try
+            {
+                Set(f, "dtpFrom", new DateTime(2026, 3, 10), "dtpTo", new DateTime(2026, 3, 10, 23, 59, 59), "txtWorkOrderNo", "WO1");
+                ((Button)f.Controls.Find("btnQuery", true)[0]).PerformClick();
+                new dbHelper.DB(string.Format(cfg["connstring"], cfg["DBIP"], 15)).ExecuteNonQuery(@"insert into t_SYS_WordBank(AlarmGroup,LanguageWordCode) values('G1','WG1')
+insert into AMMWS_Language.dbo.t_SYS_MultiLanguageWords(WordCode,LanguageCode,LanguageText) values('m1','zh-CN','Overweight'),('WG1','zh-CN','Scale')");
+                DataTable rows = Shown(Viewer(f, "btnPrint"), "DataSet1");
+                Assert.Equal(new[] { "M1:10.1", "M2:4.9", "Sub SUM:15", "Total SUM:15" }, Array.ConvertAll(rows.Select("", "MaterialNo"), r => r["MaterialNo"] + ":" + Convert.ToDecimal(r["WeighingValue"])));
+                Assert.Equal("Overweight", Assert.Single(Shown(Viewer(f, "btnAlarm"), "DataSet1").Select())["AlarmMsg"]);
+                Assert.IsType<frm_Rpt_WorkOrderBatchProcess>(Viewer(f, "btnProcess"));
+            }
+            finally { f.Close(); }
         }
 
         [Fact]
@@ -117,6 +174,8 @@ insert into t_SYS_OperationLog(OperatingForm,OperatingType,Operator,OperatingTim
         {
             DataTable dt = Query(new frm_Rpt_DataAnalyse(cfg, langs, langs));
             Assert.Equal(22m, Convert.ToDecimal(Assert.Single(dt.Select())["Weight"]));
+            // the material view leaves out the error record, as the day view does
+            Assert.Equal(22m, Query(new frm_Rpt_DataAnalyse(cfg, langs, langs), "cboType", 2).Select().Sum(r => Convert.ToDecimal(r["Weight"])));
         }
 
         [Fact]

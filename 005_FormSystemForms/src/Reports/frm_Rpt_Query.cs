@@ -125,7 +125,7 @@ namespace FormSystem.Forms
             return cbo;
         }
 
-        private Button AddButton(string name, string text, EventHandler click)
+        protected Button AddButton(string name, string text, EventHandler click)
         {
             Button btn = new Button { Name = name, Text = text, AutoSize = true };
             btn.Click += click;

@@ -314,7 +314,7 @@ namespace FormSystem.DAL.Forms
                     // ascending (smallest share first) with MaterialNo breaking ties. Otherwise
                     // rows are ordered by MaterialNo alone.
                     string order = SortByPercent ? " order by Weight,MaterialNo" : " order by MaterialNo";
-                    // @sum is computed first, over the same range and IsValid filter as the
+                    // @sum is computed first, over the same range and IsError/IsValid filter as the
                     // grouped rows, so the per-material percents add up to about 100. isnull
                     // counts missing weights as 0. For example, a material with 250 out of a total
                     // of 1000 gets Percent 25.00 and text 'M1     25.00%'. The LEFT JOIN to
@@ -325,7 +325,7 @@ namespace FormSystem.DAL.Forms
                                 set @startTime='{0}'
                                 set @finishTime='{1}'
                                 select @sum = sum(isnull(WeighingValue,0)) from t_MFG_WeighingRecord
-                                where IsValid=1 
+                                where IsError=0 and IsValid=1 
                                 and WeighTime>=@startTime and WeighTime<=@finishTime
 
                                 select MaterialNo,PartName,Weight,MaterialNo + '     ' + (case @sum when 0 then '' else 
@@ -335,7 +335,7 @@ namespace FormSystem.DAL.Forms
                                     select MaterialNo ,r.[PartName],sum(isnull(WeighingValue,0)) Weight from t_MFG_WeighingRecord l
                                     left join [dbo].[t_BAS_Parts] r
                                     on l.MaterialNo=r.PartNo
-                                    where IsValid=1 
+                                    where IsError=0 and IsValid=1 
                                     and WeighTime>=@startTime and WeighTime<=@finishTime
                                     group by MaterialNo,r.PartName
                                 ) t
