@@ -12,8 +12,12 @@ namespace Tests.Forms
         [Fact]
         public void MI0101_AddsAPartRefusesDeletingOneInAFormulaAndSavesEdits()
         {
+            Common.Veltevex.BasicInfoStoragePC = false;   // as before any form loaded the settings (BasicInfoStoragePC=Y)
             var frm = Open(new frm_Materials(cfg, langs, formLangs, user));
+            Assert.False(frm.Controls.Find("dgvPN", true).OfType<DataGridView>().Single().ReadOnly);
             var add = new frm_MaterialsAdd(frm.Text, "新增", cfg, formLangs, langs, user);
+            Open(add);   // its first field is laid out below the A+/A- toolstrip
+            Assert.True(add.Controls.Find("toolStrip1", true)[0].Bottom <= add.txtPartNo.Parent.Top);
             string added = null;
             add.EndAddPart += p => added = p;
             add.txtPartNo.Text = "M1"; add.txtPartName.Text = "Carbon black"; add.txtUnits.Text = "KG";
