@@ -623,10 +623,7 @@ CREATE TABLE [dbo].[t_SYS_FormWordMapping] (
     [id] bigint IDENTITY(1,1) PRIMARY KEY,
     [WordCode] nvarchar(50),
     [FormName] nvarchar(50),
-    [ControlName] nvarchar(50),
-    [LanguageText] nvarchar(max),
-    [zh-CN] nvarchar(max),
-    [en-US] nvarchar(max)
+    [ControlName] nvarchar(50)
 )
 GO
 CREATE TABLE [dbo].[t_SYS_IOConfig] (

@@ -6,3 +6,11 @@ CREATE TABLE [dbo].[t_SYS_MultiLanguageWords] (
     [WordCode] nvarchar(50)
 )
 GO
+CREATE TABLE [dbo].[t_SYS_FormWordMapping] (
+    [id] bigint IDENTITY(1,1) PRIMARY KEY,
+    [WordCode] nvarchar(50),
+    [FormName] nvarchar(50),
+    [ControlName] nvarchar(50),
+    [WeighingType] nvarchar(50)
+)
+GO

@@ -155,7 +155,7 @@ insert into AMMWS_Language.dbo.t_SYS_MultiLanguageWords(WordCode,LanguageCode,La
         [Fact]
         public void ErrorLog_without_a_language_database_reads_the_words_of_this_database()
         {
-            Common.Veltevex.LanguageDB = ""; Common.Veltevex.Language = "zh-CN";
+            cfg["LanguageDB"] = "";   // the form loads its settings when it opens
             new dbHelper.DB(string.Format(cfg["connstring"], cfg["DBIP"], 15)).ExecuteNonQuery("insert into t_SYS_MultiLanguageWords(WordCode,[zh-CN]) values('m1','投错料')");
             DataTable dt = Query(new frm_Rpt_ErrorLog(cfg, langs, langs), "txtAlarmGroup", "G1");
             Assert.Equal("A1 投错料", Assert.Single(dt.Select())["AlarmCode"] + " " + dt.Rows[0]["AlarmMsg"]);
