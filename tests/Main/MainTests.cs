@@ -160,35 +160,31 @@ namespace Tests.Main
         {
             string file = Common.XMLHelper.ConfigFile;
             Common.XMLHelper.ConfigFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Config.xml");
-            SynchronizationContext context = SynchronizationContext.Current;
-            WindowsFormsSynchronizationContext.AutoInstall = false;
-            SynchronizationContext.SetSynchronizationContext(new UiContext());
             var events = new DictionaryEx<string, Hashtable>();
             Form form = new frm_DeviceParameterSetting(cfg, langs, langs, events);
-            form.Show();
             try
             {
-                UCManualScaleConfig panel = null;
-                Pump(() => (panel = All(form).OfType<UCManualScaleConfig>().FirstOrDefault()) != null, "panel");
-                TextBox[] boxes = new[] { "tbZeroUpperlimit", "tbZeroLowerlimit", "tbZeroStableTimes", "tbWeightStableTimes" }.Select(n => Get<TextBox>(panel, n)).ToArray();
-                boxes[0].Text = "0.5"; boxes[1].Text = " "; boxes[2].Text = "3"; boxes[3].Text = "4";
-                Get<CheckBox>(panel, "ManualTareCheckBox").Checked = true;
-                Assert.Single(Tests.MenuRole.Dialogs.Run(() => Call(panel, "tsmiSave_Click", panel, EventArgs.Empty)));
-                Assert.False(File.Exists(Common.XMLHelper.ConfigFile));
-                Assert.False(events.ContainsKey("RefreshManualScaleConfig"));
+                OnUiThread(form, () =>
+                {
+                    UCManualScaleConfig panel = null;
+                    Pump(() => (panel = All(form).OfType<UCManualScaleConfig>().FirstOrDefault()) != null, "panel");
+                    TextBox[] boxes = new[] { "tbZeroUpperlimit", "tbZeroLowerlimit", "tbZeroStableTimes", "tbWeightStableTimes" }.Select(n => Get<TextBox>(panel, n)).ToArray();
+                    boxes[0].Text = "0.5"; boxes[1].Text = " "; boxes[2].Text = "3"; boxes[3].Text = "4";
+                    Get<CheckBox>(panel, "ManualTareCheckBox").Checked = true;
+                    Assert.Single(Tests.MenuRole.Dialogs.Run(() => Call(panel, "tsmiSave_Click", panel, EventArgs.Empty)));
+                    Assert.False(File.Exists(Common.XMLHelper.ConfigFile));
+                    Assert.False(events.ContainsKey("RefreshManualScaleConfig"));
 
-                boxes[1].Text = "-0.5";
-                Tests.MenuRole.Dialogs.Run(() => Call(panel, "tsmiSave_Click", panel, EventArgs.Empty));
-                Assert.True(events.ContainsKey("RefreshManualScaleConfig"));
-                var reread = new UCManualScaleConfig(cfg, langs, events);
-                Assert.Equal(new[] { "0.5", "-0.5", "3", "4" }, new[] { "tbZeroUpperlimit", "tbZeroLowerlimit", "tbZeroStableTimes", "tbWeightStableTimes" }.Select(n => Get<TextBox>(reread, n).Text));
-                Assert.True(Get<CheckBox>(reread, "ManualTareCheckBox").Checked);
+                    boxes[1].Text = "-0.5";
+                    Tests.MenuRole.Dialogs.Run(() => Call(panel, "tsmiSave_Click", panel, EventArgs.Empty));
+                    Assert.True(events.ContainsKey("RefreshManualScaleConfig"));
+                    var reread = new UCManualScaleConfig(cfg, langs, events);
+                    Assert.Equal(new[] { "0.5", "-0.5", "3", "4" }, new[] { "tbZeroUpperlimit", "tbZeroLowerlimit", "tbZeroStableTimes", "tbWeightStableTimes" }.Select(n => Get<TextBox>(reread, n).Text));
+                    Assert.True(Get<CheckBox>(reread, "ManualTareCheckBox").Checked);
+                });
             }
             finally
             {
-                form.Close();
-                SynchronizationContext.SetSynchronizationContext(context);
-                WindowsFormsSynchronizationContext.AutoInstall = true;
                 Common.XMLHelper.ConfigFile = file;
             }
         }
