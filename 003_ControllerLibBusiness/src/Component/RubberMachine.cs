@@ -1038,7 +1038,7 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                if (icmqttRealTime == null || this.RubberScale == null) return;
+                if (icmqttRealTime == null || this.RubberScale == null || this.RubberScale.MeasuringSection == null) return;
                 string Topic = string.Format("monitor/json/M/{0}/CurrentProductionR", MachineAttribute.MachineID);
                 MonitorJsonFormat.CurrentProductionR payload = new MonitorJsonFormat.CurrentProductionR();
                 payload.WorkOrderNo = this.RubberScale.MeasuringSection.WorkOrderNo;
