@@ -116,6 +116,22 @@ insert into t_SYS_OperationLog(OperatingForm,OperatingType,Operator,OperatingTim
         }
 
         [Fact]
+        public void WeighingRecord_prints_the_rows_queried()
+        {
+            var f = new frm_Rpt_WeighingRecord(cfg, langs, langs);
+            f.Show();
+            try
+            {
+                Set(f, "dtpFrom", new DateTime(2026, 3, 10), "dtpTo", new DateTime(2026, 3, 10, 23, 59, 59), "txtWorkOrderNo", "WO1");
+                ((Button)f.Controls.Find("btnQuery", true)[0]).PerformClick();
+                DataTable rows = Shown(Viewer(f, "btnPrint"), "WeighingRecord");
+                DataColumn batch = rows.Columns.Cast<DataColumn>().Single(c => c.Caption == "Batch");
+                Assert.Equal(new[] { "1", "2" }, Array.ConvertAll(rows.Select("", batch.ColumnName), r => r[batch].ToString()));
+            }
+            finally { f.Close(); }
+        }
+
+        [Fact]
         public void WorkOrderBatch_gives_planned_and_weighed_totals()
         {
             DataTable dt = Query(new frm_Rpt_WorkOrderBatch(cfg, langs, langs, user), "txtFormulaCode", "F1");
