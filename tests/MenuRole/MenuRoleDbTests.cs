@@ -182,6 +182,18 @@ namespace Tests.MenuRole
         }
 
         [Fact]
+        public void DbSizeWatchComposedWithOnlyItsSettingsReadsTheCatalogSize()
+        {
+            SystemSettings.Common.Veltevex.ConnString = SystemSettings.Common.Veltevex.DBIP = null;
+            SystemSettings.dbHelper.DB.DBIP = SystemSettings.dbHelper.DB.DBName = null;
+            // MI9904 as the 001 shell composes it after login (StartDataClear), no 009 form opened before
+            var parts = new AutoScale.ComposeParts.AddInClassParts(new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("SystemSettings.exe", 1) },
+                cfg, langs, langs, user, new List<MenuParamModel>(), null, new DictionaryEx<string, Hashtable>());
+            Assert.NotNull(parts.ext_ConfigPartLists.Single(p => Equals(p.Metadata["name"], "MI9904")).Value);
+            Assert.Contains(new B_DBDataClear().getAMMWSSize().Rows.Cast<DataRow>(), r => r["name"].ToString() == "AMMWS");
+        }
+
+        [Fact]
         public void DataClearingBacksUpThenDeletesOnlyRowsOlderThanTheKeptMonths()
         {
             UseSystemSettingsDb(cfg);

@@ -8,6 +8,7 @@
 using ComponentParts;
 using FilesOperation;
 using SystemSettings.BLL;
+using SystemSettings.Common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,6 +60,9 @@ namespace SystemSettings.Class
             this.SystemConfig = SystemConfig;
             this.dicLoginUser = dicLoginUser;
             this.dicLanguages = dicLanguages;
+            // 009's DB connects on these; set here as FrmTemp.fromInitialize does, since the shell opens no 009 form first
+            if (SystemConfig.ContainsKey("connstring")) Veltevex.ConnString = SystemConfig["connstring"];
+            if (SystemConfig.ContainsKey("DBIP")) Veltevex.DBIP = SystemConfig["DBIP"];
         }
 
         #endregion 构造函数
