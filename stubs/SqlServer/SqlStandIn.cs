@@ -119,7 +119,7 @@ namespace SqlServerStandIn
             Inner = new SqliteConnection("Data Source=" + SqlStandInFactory.CatalogFile(catalog) + ";Default Timeout=30");
             Inner.Open();
             var cmd = Inner.CreateCommand();
-            foreach (string other in SqlStandInFactory.Catalogs())
+            foreach (string other in SqlStandInFactory.Catalogs().Union(SqlStandInFactory.HeldCatalogs(), StringComparer.OrdinalIgnoreCase))
                 if (!other.Equals(catalog, StringComparison.OrdinalIgnoreCase))
                 {
                     cmd.CommandText = "ATTACH DATABASE @f AS [" + other + "]";

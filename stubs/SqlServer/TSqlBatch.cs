@@ -3,7 +3,8 @@
 // run here, EXEC runs a procedure stored from the schema, SET NOCOUNT/XACT_ABORT and BEGIN TRAN/COMMIT
 // are accepted (the caller's ADO.NET transaction is the only one), as is USE master; cursors (DECLARE .. CURSOR
 // FOR, OPEN, FETCH NEXT .. INTO, CLOSE, DEALLOCATE) run here, and BACKUP/RESTORE DATABASE and DBCC
-// SHRINKDATABASE work on the catalog files. Every other statement is translated
+// SHRINKDATABASE work on the catalog files, SELECT .. INTO #t makes #t with the selected columns' declared
+// types. Every other statement is translated
 // to SQLite (TSqlTranslator) and run with the variables bound as parameters.
 using System;
 using System.Collections.Generic;
@@ -212,6 +213,7 @@ namespace SqlServerStandIn
                     int a = 1;
                     if (s[a].Is("TOP")) a += s[a + 1].Text == "(" ? 4 : 2;
                     if (a + 1 < s.Count && s[a].Kind == TokenKind.Var && s[a + 1].Text == "=") { Assign(s); return; }
+                    if (TSqlTranslator.TopLevel(s, "INTO", 1) > 0) { SelectInto(s, TSqlTranslator.TopLevel(s, "INTO", 1)); return; }
                     break;
             }
             Exec(s, true);
@@ -252,6 +254,18 @@ namespace SqlServerStandIn
             foreach (DataRow row in table.Rows)
                 for (int i = 0; i < names.Count; i++) vars[names[i]] = row[i];
             lastCount = table.Rows.Count;
+        }
+
+        /// <summary>SELECT .. INTO #t ..: #t a temporary table whose columns take the declared types of the selected columns (an expression's none, so its values keep theirs).</summary>
+        private void SelectInto(List<Token> s, int into)
+        {
+            var select = s.Take(into).Concat(s.Skip(into + 2)).ToList();
+            var columns = new List<string>();
+            using (var cmd = Command(select))
+            using (var r = cmd.ExecuteReader(CommandBehavior.SchemaOnly))
+                for (int i = 0; i < r.FieldCount; i++) columns.Add("[" + r.GetName(i).Replace("]", "]]") + "] " + r.GetDataTypeName(i));
+            new SqliteCommand("CREATE TEMP TABLE " + s[into + 1].Text + " (" + string.Join(", ", columns) + ")", conn, tran).ExecuteNonQuery();
+            Exec(Token.Split("INSERT INTO " + s[into + 1].Text).Concat(select).ToList(), false);
         }
 
         /// <summary>

@@ -1,8 +1,8 @@
 // Part of the SQL Server stand-in: turns one T-SQL statement into SQLite. Names lose "dbo" and the
 // linked-server part (a catalog other than the connection's is the ATTACHed file of that name), TOP n
 // becomes LIMIT n, + between strings becomes ||, T-SQL functions become SQLite ones or the functions of
-// TSqlFunctions, UPDATE/DELETE ... FROM joins become SQLite forms, SELECT INTO #t and #t tables become
-// temporary tables.
+// TSqlFunctions, UPDATE/DELETE ... FROM joins become SQLite forms, #t tables become temporary tables
+// (TSqlBatch makes those of SELECT INTO #t).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -212,7 +212,7 @@ namespace SqlServerStandIn
             return s.Count - 1;
         }
 
-        /// <summary>dbo.x, db.dbo.x, db..x, server.db.dbo.x: x in the main file or in the ATTACHed catalog db.</summary>
+        /// <summary>dbo.x, db.dbo.x, db..x, server.db.dbo.x: x in the main file or in the ATTACHed catalog db; sys.x (the catalog views): x.</summary>
         private static List<Token> Names(List<Token> s, string catalog)
         {
             var o = new List<Token>();
@@ -230,7 +230,7 @@ namespace SqlServerStandIn
                 Token obj = segs.Last();
                 if (segs.Count == 4) db = segs[1].Value;
                 else if (segs.Count == 3 && (segs[1] == null || segs[1].Value.Equals("dbo", StringComparison.OrdinalIgnoreCase))) db = segs[0].Value;
-                else if (!(segs.Count == 2 && segs[0].Value.Equals("dbo", StringComparison.OrdinalIgnoreCase)) || obj == null)
+                else if (!(segs.Count == 2 && (segs[0].Value.Equals("dbo", StringComparison.OrdinalIgnoreCase) || segs[0].Value.Equals("sys", StringComparison.OrdinalIgnoreCase))) || obj == null)
                 {
                     o.AddRange(s.GetRange(i, j - i));
                     i = j - 1;
@@ -335,7 +335,7 @@ namespace SqlServerStandIn
             return items;
         }
 
-        private static int TopLevel(List<Token> s, string word, int from)
+        internal static int TopLevel(List<Token> s, string word, int from)
         {
             int depth = 0;
             for (int i = from; i < s.Count; i++)
@@ -408,15 +408,7 @@ namespace SqlServerStandIn
             if (s[0].Is("CREATE") && s[1].Is("TABLE")) return Identity(s);
             if (s[0].Is("SELECT"))
             {
-                s = Pivot(s);
-                int into = TopLevel(s, "INTO", 1);
-                if (into < 0) return s;
-                var create = Token.Split("CREATE TEMP TABLE");
-                create.Add(s[into + 1]);
-                create.Add(new Token(TokenKind.Word, "AS"));
-                create.AddRange(s.Take(into));
-                create.AddRange(s.Skip(into + 2));
-                return create;
+                return Pivot(s);
             }
             if (s[0].Is("DELETE"))
             {
