@@ -325,7 +325,7 @@ CREATE TABLE [dbo].[t_MFG_ProcessEntry] (
 )
 GO
 CREATE TABLE [dbo].[t_MFG_ProcessTypeRecord] (
-    [AttributeGroup] int,
+    [AttributeGroup] nvarchar(50),
     [AttributeID] nvarchar(50),
     [AttributeName] nvarchar(50),
     [AttributeTime] datetime,

@@ -1,6 +1,6 @@
 -- Catalog PMS: the tables the code reads and writes (plainest form).
 CREATE TABLE [dbo].[t_MFG_ProcessTypeRecord] (
-    [AttributeGroup] int,
+    [AttributeGroup] nvarchar(50),
     [AttributeID] nvarchar(50),
     [AttributeName] nvarchar(50),
     [AttributeTime] datetime,
