@@ -374,6 +374,7 @@ namespace FormSystem.Forms
             this.dgvReportColumnVisible.RowTemplate.Height = 23;
             this.dgvReportColumnVisible.Size = new System.Drawing.Size(517, 617);
             this.dgvReportColumnVisible.TabIndex = 6;
+            this.dgvReportColumnVisible.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvReportColumnVisible_CellClick);
             // 
             // ColumnName
             // 

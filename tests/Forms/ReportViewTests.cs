@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
@@ -24,8 +25,11 @@ namespace Tests.Forms
                 Assert.Equal(new[] { "物料入库管理" }, ((ComboBox)view.Controls.Find("cmbReportNames", true)[0]).Items.Cast<System.Data.DataRowView>().Select(r => (string)r["ReportName"]));
                 var dgv = Grid(view, "dgvReportColumnVisible");
                 Assert.Equal("Weight", dgv.Rows[3].Cells["ColumnName"].Value);
-                typeof(frm_ReportView).GetMethod("dgvReportColumnVisible_CellClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(view, new object[] { dgv, new DataGridViewCellEventArgs(dgv.Columns["ColumnVisible"].Index, 3) });
+                // the user's click on the tick: mouse button down and up at the cell's centre
+                var cell = dgv.GetCellDisplayRectangle(dgv.Columns["ColumnVisible"].Index, 3, false);
+                var at = (IntPtr)((cell.Y + cell.Height / 2) << 16 | (cell.X + cell.Width / 2));
+                foreach (int msg in new[] { 0x201, 0x202 })
+                    typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dgv, new object[] { Message.Create(dgv.Handle, msg, (IntPtr)(msg == 0x201 ? 1 : 0), at) });
                 Assert.False((bool)dgv.Rows[3].Cells["ColumnVisible"].Value);
 
                 var report = Grid(Open(new frm_Rpt_MaterialStoring(cfg, langs, formLangs)), "dgvMaterialStoring");
