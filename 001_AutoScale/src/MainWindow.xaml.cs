@@ -450,7 +450,7 @@ namespace AutoScale
                             IFormManageCompose frm7 = new frm_LoginComboBox(GlobalParams.dicConfig, GlobalParams.dicLanguages, GlobalParams.dicLoginUser, new ActionParamsEventArgs(FormPartsComplete)); ((System.Windows.Forms.Form)frm7).ShowDialog(); break;
                         case "MI0201":
                             //物料条码打印
-                            IFormManageCompose frm8 = new frm_MaterialBarcode(GlobalParams.dicConfig, GlobalParams.dicLanguages, GlobalParams.dicFormLanguages); ((System.Windows.Forms.Form)frm8).ShowDialog(); break;
+                            IFormManageCompose frm8 = new frm_MaterialBarcode(GlobalParams.dicConfig, GlobalParams.dicLanguages, GlobalParams.dicFormLanguages, GlobalParams.dicLoginUser); ((System.Windows.Forms.Form)frm8).ShowDialog(); break;
                         // The stock dialogs also receive GlobalParams.dicGlobalEvent, the same
                         // object whose ValueChanged event this window subscribed to in the
                         // constructor.

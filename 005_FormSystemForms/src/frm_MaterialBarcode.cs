@@ -23,7 +23,7 @@ namespace FormSystem.Forms
         private B_TanksConfig bt;
 
         [ImportingConstructor]
-        public frm_MaterialBarcode([Import("SystemConfig")] Dictionary<string, string> dicConfig, [Import("Languages")] Dictionary<string, Hashtable> dicLanguages, [Import("FormLanguages")] Dictionary<string, Hashtable> dicFormLanguages)
+        public frm_MaterialBarcode([Import("SystemConfig")] Dictionary<string, string> dicConfig, [Import("Languages")] Dictionary<string, Hashtable> dicLanguages, [Import("FormLanguages")] Dictionary<string, Hashtable> dicFormLanguages, [Import("LoginUser")] Dictionary<string, string> dicLoginUser)
         {
             try
             {
@@ -31,6 +31,7 @@ namespace FormSystem.Forms
                 this.dicConfig = dicConfig;
                 this.dicLanguages = dicLanguages;
                 this.dicFormLanguages = dicFormLanguages;
+                this.dicLoginUser = dicLoginUser;
                 SetFormSize();
             }
             catch (Exception ex)

@@ -152,7 +152,7 @@ namespace Tests.Forms9
         public void MaterialBarcode_BookedIntoBucket()
         {
             SeedBuckets();
-            var f = Show(new frm_MaterialBarcode(cfg, langs, langs));
+            var f = Show(new frm_MaterialBarcode(cfg, langs, langs, user));
             Get<TextBox>(f, "txtBarcode").Text = "BC1";
             Get<ComboBox>(f, "cboBucketNo").SelectedValue = "B1";
             Assert.Empty(Click(f, "btnAdd_Click"));
