@@ -68,6 +68,12 @@ namespace Tests.Forms
             Run(() => Call(form, handler), onDialog);
         }
 
+        /// <summary>Clicks the named button of the form, as Click calls a handler.</summary>
+        protected void Press(Form form, string button, Action<Form> onDialog = null)
+        {
+            Run(() => form.Controls.Find(button, true).OfType<Button>().Single().PerformClick(), onDialog);
+        }
+
         /// <summary>Calls a handler of the form directly (inside a dialog handler, where message boxes are already closed).</summary>
         protected static void Call(object form, string handler)
         {
