@@ -466,7 +466,7 @@ CREATE TABLE [dbo].[t_MFG_WorkOrder] (
     [FormDate] datetime,
     [FormulaGUID] nvarchar(50),
     [IsJump] bit DEFAULT 0,
-    [LineID] int,
+    [LineID] nvarchar(50),
     [MachineID] int,
     [OrderBatchNum] int,
     [OrderState] int,

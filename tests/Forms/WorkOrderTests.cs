@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -42,9 +43,16 @@ namespace Tests.Forms
             Click(frm, "tsmiModifyBatch_Click", d => { ((frm_WorkOrderModBatch)d).numTarget.Value = 5; Ok(d); });
             Assert.Equal(5, Convert.ToInt32(db.ExecuteScalar("select TargetBatchNum from t_MFG_WorkOrder where WorkOrderNo='WO-IMP'")));
 
-            var before = db.ExecuteDataTable("select WorkOrderNo from t_MFG_WorkOrder order by SortID,id").Rows[1][0];
+            // the engine (002 WorkOrder.GetWorkOrder) takes the first open order of the shipped Lines: either order, as sorted
+            var map = new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AutoScale.exe.config") };
+            string[] lines = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).AppSettings.Settings["Lines"].Value.Split(',');
+            Func<object> engineOrder = () => new ControllerDAL.WorkOrder(cs).GetWorkOrder(lines, 1).Tables[0].Rows[0]["WorkOrderNo"];
+            var sorted = db.ExecuteDataTable("select WorkOrderNo from t_MFG_WorkOrder order by SortID,id");
+            var before = sorted.Rows[1][0];
+            Assert.Equal(sorted.Rows[0][0], engineOrder());
             Click(frm, "tsmiSort_Click", d => { var sort = (frm_WorkOrderModSort)d; sort.dgvSort.CurrentCell = sort.dgvSort.Rows[1].Cells[0]; sort.Move(-1); d.Close(); });
             Assert.Equal(before, db.ExecuteDataTable("select WorkOrderNo from t_MFG_WorkOrder order by SortID,id").Rows[0][0]);
+            Assert.Equal(before, engineOrder());
 
             Click(frm, "BindWorkOrder");
             imported = dgv.Rows.Cast<DataGridViewRow>().First(r => r.Cells["WorkOrderNo"].Value.ToString() == "WO-IMP").Index;

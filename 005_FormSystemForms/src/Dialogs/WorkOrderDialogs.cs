@@ -25,7 +25,7 @@ namespace FormSystem.Forms
             cmbFormula = AddField("配方", new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList });
             txtProductNo = AddField("产品", new TextBox());
             numBatch = AddField("批数", new NumericUpDown { Minimum = 1, Maximum = 9999 });
-            txtLineID = AddField("线别", new TextBox { Text = "1" });
+            txtLineID = AddField("线别", new TextBox { Text = "A" });
             dtpFormDate = AddField("日期", new DateTimePicker());
             DataTable dt = new B_Formula(ConnectionString).GetFormula();
             cmbFormula.DisplayMember = "FormulaCode";
