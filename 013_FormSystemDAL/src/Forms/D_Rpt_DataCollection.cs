@@ -160,11 +160,11 @@ namespace FormSystem.DAL.Forms
                                   select new { p, w };
                         var res2 = res.Select(a => new
                         {
-                            ConfigSN = a.p.Field<string>("ConfigSN"),
+                            ConfigSN = a.p.Field<int>("ConfigSN"),
                             LanguageText = a.w.Field<string>("LanguageText"),
                         });
                         dt = new DataTable();
-                        dt.Columns.Add("ConfigSN");
+                        dt.Columns.Add("ConfigSN", typeof(int));
                         dt.Columns.Add("LanguageText");
                         res2.ToList().ForEach(q => { dt.Rows.Add(q.ConfigSN, q.LanguageText); });
                     }
@@ -187,6 +187,7 @@ namespace FormSystem.DAL.Forms
                     var iCount = query.ToList().Count;
 
                     var dt3 = new DataTable();
+                    dt3.Columns.Add("ValueIndex", typeof(int));
                     dt3.Columns.Add("XValues", typeof(int));
                     dt3.Columns.Add("YValues", typeof(decimal));
                     dt3.Columns.Add("XTimes", typeof(DateTime));
@@ -197,6 +198,7 @@ namespace FormSystem.DAL.Forms
                         foreach (var q in query.ToList())
                         {
                             var dr = dt3.NewRow();
+                            dr["ValueIndex"] = i;
                             dr["XValues"] = i;
                             dr["YValues"] = decimal.Parse(q.YValues);
                             dr["XTimes"] = q.XTimes;
