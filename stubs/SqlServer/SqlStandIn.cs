@@ -71,6 +71,14 @@ namespace SqlServerStandIn
             return CatalogFile(catalog);
         }
 
+        /// <summary>CREATE DATABASE: a new empty catalog file, for a name the stand-in neither holds nor has a schema script for.</summary>
+        public static void CreateCatalog(string catalog)
+        {
+            if (HeldCatalogs().Contains(catalog, StringComparer.OrdinalIgnoreCase) || Catalogs().Contains(catalog, StringComparer.OrdinalIgnoreCase))
+                throw new InvalidOperationException("Database '" + catalog + "' already exists. Choose a different database name.");
+            CatalogFile(catalog);
+        }
+
         /// <summary>The file of a catalog, created from its schema script when missing.</summary>
         public static string CatalogFile(string catalog)
         {
@@ -107,7 +115,14 @@ namespace SqlServerStandIn
         public override string DataSource { get { return "127.0.0.1"; } }
         public override string ServerVersion { get { return "11.0"; } }
         public override ConnectionState State { get { return Inner == null ? ConnectionState.Closed : Inner.State; } }
-        public override void ChangeDatabase(string databaseName) { throw new NotSupportedException("ChangeDatabase"); }
+        /// <summary>USE [X] of a catalog the stand-in holds: the connection reopened on X's file.</summary>
+        public override void ChangeDatabase(string databaseName)
+        {
+            SqlStandInFactory.HeldCatalogFile(databaseName);
+            Close();
+            catalog = databaseName;
+            Attach();
+        }
         /// <summary>No schema collections: a command builder then names its parameters by position.</summary>
         public override DataTable GetSchema(string collectionName) { return new DataTable(collectionName); }
 
@@ -116,6 +131,11 @@ namespace SqlServerStandIn
             var csb = new DbConnectionStringBuilder { ConnectionString = ConnectionString };
             object c;
             if (csb.TryGetValue("Initial Catalog", out c) || csb.TryGetValue("Database", out c)) catalog = c.ToString();
+            Attach();
+        }
+
+        private void Attach()
+        {
             Inner = new SqliteConnection("Data Source=" + SqlStandInFactory.CatalogFile(catalog) + ";Default Timeout=30");
             Inner.Open();
             var cmd = Inner.CreateCommand();
@@ -211,7 +231,7 @@ namespace SqlServerStandIn
         {
             var conn = (StandInConnection)Connection;
             var tran = (StandInTransaction)Transaction;
-            var batch = new TSqlBatch(conn.Inner, tran == null ? null : tran.Inner, conn.Database);
+            var batch = new TSqlBatch(conn.Inner, tran == null ? null : tran.Inner, conn.Database, conn);
             string sql = CommandType == CommandType.StoredProcedure ? "EXEC " + CommandText : CommandText;
             batch.Run(sql, parameterHolder.Parameters);
             return batch;

@@ -2,9 +2,10 @@
 // SQL Server reads them (no ';' needed), DECLARE/SET/SELECT @v= keep variables, IF/WHILE/BEGIN..END
 // run here, EXEC runs a procedure stored from the schema, SET NOCOUNT/XACT_ABORT and BEGIN TRAN/COMMIT
 // are accepted (the caller's ADO.NET transaction is the only one), as is USE master; cursors (DECLARE .. CURSOR
-// FOR, OPEN, FETCH NEXT .. INTO, CLOSE, DEALLOCATE) run here, and BACKUP/RESTORE DATABASE and DBCC
-// SHRINKDATABASE work on the catalog files, SELECT .. INTO #t makes #t with the selected columns' declared
-// types. Every other statement is translated
+// FOR, OPEN, FETCH NEXT .. INTO, CLOSE, DEALLOCATE) run here, and CREATE/BACKUP/RESTORE DATABASE and DBCC
+// SHRINKDATABASE work on the catalog files (ALTER DATABASE .. SET is accepted), USE [X] reopens the connection
+// on catalog X, ALTER TABLE .. ADD DEFAULT .. FOR writes the default into the table's definition, SELECT .. INTO #t
+// makes #t with the selected columns' declared types. Every other statement is translated
 // to SQLite (TSqlTranslator) and run with the variables bound as parameters.
 using System;
 using System.Collections.Generic;
@@ -25,9 +26,10 @@ namespace SqlServerStandIn
             "OPEN", "FETCH", "CLOSE", "DEALLOCATE", "BACKUP", "RESTORE", "DBCC"
         };
 
-        private readonly SqliteConnection conn;
+        private SqliteConnection conn;
         private readonly SqliteTransaction tran;
-        private readonly string catalog;
+        private string catalog;
+        private readonly StandInConnection owner;
         private Dictionary<string, object> vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private List<Token> t;
         private int pos;
@@ -40,8 +42,9 @@ namespace SqlServerStandIn
         public readonly List<DataTable> Results = new List<DataTable>();
         public int RowsAffected = -1;
 
-        public TSqlBatch(SqliteConnection conn, SqliteTransaction tran, string catalog)
+        public TSqlBatch(SqliteConnection conn, SqliteTransaction tran, string catalog, StandInConnection owner = null)
         {
+            this.owner = owner;
             this.conn = conn;
             this.tran = tran;
             this.catalog = catalog;
@@ -138,7 +141,7 @@ namespace SqlServerStandIn
                 if (w == "SELECT" && (prev == "UNION" || prev == "ALL" || prev == "EXCEPT" || prev == "INTERSECT")) continue;
                 if (w == "SELECT" && (first == "INSERT" && !valuesSeen || cursor) && !selectSeen) { selectSeen = true; continue; }
                 if (w == "WITH" && (first == "BACKUP" || first == "RESTORE")) continue;
-                if (w == "SET" && first == "UPDATE" && !setSeen) { setSeen = true; continue; }
+                if (w == "SET" && (first == "UPDATE" || first == "ALTER") && !setSeen) { setSeen = true; continue; }
                 if (first == "WITH" && !mainSeen && (w == "SELECT" || w == "INSERT" || w == "UPDATE" || w == "DELETE")) { mainSeen = true; first = w; continue; }
                 if (w == "WITH" && i + 1 < t.Count && t[i + 1].Text == "(") continue;
                 if (w == "EXEC" || w == "EXECUTE") { if (first == "INSERT" && !valuesSeen && !selectSeen) continue; }
@@ -188,6 +191,13 @@ namespace SqlServerStandIn
                 case "BEGIN": case "COMMIT": case "ROLLBACK": case "PRINT": case "GO":
                 case "USE" when s.Count > 1 && (s[1].Value.Equals(catalog, StringComparison.OrdinalIgnoreCase) || s[1].Value.Equals("master", StringComparison.OrdinalIgnoreCase)):
                     return;
+                case "USE" when owner != null && tran == null:
+                    owner.ChangeDatabase(s[1].Value);
+                    conn = owner.Inner;
+                    catalog = owner.Database;
+                    return;
+                case "ALTER" when s[1].Is("DATABASE"): SqlStandInFactory.HeldCatalogFile(s[2].Value); return;
+                case "ALTER" when s[1].Is("TABLE") && TSqlTranslator.TopLevel(s, "DEFAULT", 2) > 0: AddDefault(s); return;
                 case "OPEN": cursors[s[1].Text] = new Queue<DataRow>(Query(cursorQueries[s[1].Text]).Rows.Cast<DataRow>()); return;
                 case "FETCH":
                     int into = s.FindIndex(x => x.Is("INTO"));
@@ -208,6 +218,7 @@ namespace SqlServerStandIn
                 case "EXEC": case "EXECUTE": Procedure(s); return;
                 case "CREATE":
                     if (s[1].Is("PROC") || s[1].Is("PROCEDURE")) { StoreProcedure(s); return; }
+                    if (s[1].Is("DATABASE")) { SqlStandInFactory.CreateCatalog(s[2].Value); return; }   // ON/LOG ON files ignored, as RESTORE's MOVE
                     break;
                 case "SELECT":
                     int a = 1;
@@ -293,6 +304,36 @@ namespace SqlServerStandIn
                 }
                 cmd.ExecuteNonQuery();
             }
+        }
+
+        /// <summary>
+        /// ALTER TABLE t ADD [CONSTRAINT c] DEFAULT (x) FOR col: SQLite keeps a default only in the table's CREATE text, so x
+        /// is written into col's definition there (writable_schema and schema_version + 1, as SQLite's ALTER TABLE page does it).
+        /// </summary>
+        private void AddDefault(List<Token> s)
+        {
+            int d = TSqlTranslator.TopLevel(s, "DEFAULT", 2), f = TSqlTranslator.TopLevel(s, "FOR", d);
+            var segs = Segments(s, 2, NameEnd(s, 2));
+            string schema = segs.Count >= 3 ? TSqlTranslator.MapCatalog(segs[segs.Count - 3], catalog) : "main";
+            var get = new SqliteCommand("SELECT sql FROM " + schema + ".sqlite_master WHERE type='table' AND name=@t COLLATE NOCASE", conn, tran);
+            get.Parameters.AddWithValue("@t", segs.Last());
+            var def = Token.Split(Convert.ToString(get.ExecuteScalar()));
+            int col = 0, depth = 0;
+            for (int i = 0; i < def.Count; i++)
+            {
+                depth += def[i].Text == "(" ? 1 : def[i].Text == ")" ? -1 : 0;
+                if (depth == 1 && (def[i - 1].Text == "(" || def[i - 1].Text == ",") && def[i].Value.Equals(s[f + 1].Value, StringComparison.OrdinalIgnoreCase)) col = i;
+                if (col > 0 && (depth == 0 || depth == 1 && def[i].Text == ",")) { col = i; break; }
+            }
+            if (col == 0) throw new InvalidOperationException("Invalid column name '" + s[f + 1].Value + "'.");
+            def.InsertRange(col, Token.Split("DEFAULT " + TSqlTranslator.Translate(s.GetRange(d + 1, f - d - 1), catalog, lastCount, fetchStatus)));
+            long version = (long)new SqliteCommand("PRAGMA " + schema + ".schema_version", conn, tran).ExecuteScalar();
+            new SqliteCommand("PRAGMA writable_schema=ON", conn, tran).ExecuteNonQuery();
+            var set = new SqliteCommand("UPDATE " + schema + ".sqlite_master SET sql=@s WHERE type='table' AND name=@t COLLATE NOCASE", conn, tran);
+            set.Parameters.AddWithValue("@s", string.Join(" ", def.Select(x => x.Text)));
+            set.Parameters.AddWithValue("@t", segs.Last());
+            set.ExecuteNonQuery();
+            new SqliteCommand("PRAGMA " + schema + ".schema_version=" + (version + 1) + "; PRAGMA writable_schema=OFF", conn, tran).ExecuteNonQuery();
         }
 
         private static string t0(List<Token> s, int i) { return i >= 0 && i < s.Count ? s[i].Text.ToUpperInvariant() : ""; }

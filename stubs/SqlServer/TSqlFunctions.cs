@@ -243,6 +243,10 @@ namespace SqlServerStandIn
             }
         }
 
+        /// <summary>FULLTEXTSERVICEPROPERTY('IsFullTextInstalled'): 0, the stand-in has no full-text search.</summary>
+        [SqliteFunction(Name = "fulltextserviceproperty", Arguments = 1, FuncType = FunctionType.Scalar)]
+        public class FullTextServiceProperty : SqliteFunction { public override object Invoke(object[] a) { return 0L; } }
+
         /// <summary>OBJECT_ID('dbo.t'): the bare name, which sysobjects.id holds in the stand-in.</summary>
         [SqliteFunction(Name = "tsql_object_id", Arguments = -1, FuncType = FunctionType.Scalar)]
         public class ObjectId : SqliteFunction

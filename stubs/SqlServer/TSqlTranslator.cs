@@ -403,6 +403,7 @@ namespace SqlServerStandIn
         {
             var o = new List<Token>();
             if (s[0].Is("TRUNCATE")) return Token.Split("DELETE FROM").Concat(s.Skip(2)).ToList();
+            if (s[0].Is("CREATE")) s = Storage(s);
             if (s[0].Is("CREATE") && s.Count > 2 && s[1].Is("TABLE") && s[2].Value.StartsWith("#"))
                 return Token.Split("CREATE TEMP TABLE").Concat(s.Skip(2)).ToList();
             if (s[0].Is("CREATE") && s[1].Is("TABLE")) return Identity(s);
@@ -500,14 +501,44 @@ namespace SqlServerStandIn
             return o;
         }
 
-        /// <summary>CREATE TABLE: "bigint IDENTITY(1,1) PRIMARY KEY" becomes SQLite's INTEGER PRIMARY KEY AUTOINCREMENT.</summary>
-        private static List<Token> Identity(List<Token> s)
+        /// <summary>CREATE TABLE/INDEX: the storage clauses CLUSTERED, NONCLUSTERED, WITH (..) and ON [PRIMARY] dropped.</summary>
+        private static List<Token> Storage(List<Token> s)
         {
             var o = new List<Token>();
             for (int i = 0; i < s.Count; i++)
             {
+                if (s[i].Is("CLUSTERED") || s[i].Is("NONCLUSTERED")) continue;
+                if (s[i].Is("WITH") && i + 1 < s.Count && s[i + 1].Text == "(") { i = Close(s, i + 1); continue; }
+                if (s[i].Is("ON") && i + 1 < s.Count && s[i + 1].Text.Equals("[PRIMARY]", StringComparison.OrdinalIgnoreCase)) { i++; continue; }
+                o.Add(s[i]);
+            }
+            return o;
+        }
+
+        /// <summary>
+        /// CREATE TABLE: "bigint IDENTITY(1,1) PRIMARY KEY" becomes SQLite's INTEGER PRIMARY KEY AUTOINCREMENT (a CONSTRAINT ..
+        /// PRIMARY KEY (..) beside it, on that column, is dropped); a type in brackets ([int]) loses them.
+        /// </summary>
+        private static List<Token> Identity(List<Token> s)
+        {
+            var o = new List<Token>();
+            bool identity = false;
+            for (int i = 0; i < s.Count; i++)
+            {
+                if (identity && s[i].Is("CONSTRAINT") && i + 4 < s.Count && s[i + 2].Is("PRIMARY") && s[i + 4].Text == "(")
+                {
+                    o.RemoveAt(o.Count - 1);
+                    i = Close(s, i + 4);
+                    continue;
+                }
+                if (i > 1 && (s[i - 2].Text == "(" || s[i - 2].Text == ",") && s[i].Kind == TokenKind.Word && s[i].Text[0] == '[' && !s[i - 1].Is("CONSTRAINT"))
+                {
+                    o.Add(new Token(TokenKind.Word, s[i].Value));
+                    continue;
+                }
                 if (s[i].Is("IDENTITY"))
                 {
+                    identity = true;
                     o.RemoveAt(o.Count - 1);
                     o.AddRange(Token.Split("INTEGER PRIMARY KEY AUTOINCREMENT"));
                     i = s[i + 1].Text == "(" ? Close(s, i + 1) : i;

@@ -153,6 +153,21 @@ namespace Tests.Db
         }
 
         [Fact]
+        public void CreateProcessDataBaseMakesTheHalfYearCatalogThatTheMixerPointsGoIntoAndTheCurveReads()
+        {
+            Assert.True(new D_Common(cs).CreateProcessDataBase(Common.Veltevex.DbName));
+            Assert.False(new D_Common(cs).CreateProcessDataBase(Common.Veltevex.DbName));   // already there
+            DateTime t = DateTime.Now.AddSeconds(-10);
+            var points = new[] { "1.5", "2.5" }.Select((v, i) => new ProcessDataCollectionModel { WorkOrderNo = "WO1", Batch = 1, MachineID = 1, MachineType = 1, ProcessType = 1,
+                AttributeID = "Pressure", AttributeName = "P", AttributeValue = v, StrCreateTime = t.AddSeconds(5 * i).ToString("yyyy-MM-dd HH:mm:ss") }).ToList();
+            Assert.True(new WorkOrderProcess(cs).AddProcessDataCollection(points));
+            db.ExecuteNonQuery("insert into t_MFG_WorkOrderCompletionBarcode(WorkOrderNo,Batch) values('WO1',1)");
+            Common.Veltevex.MultiLanguageUseXml = true;   // the shipped setting: the curve reads the half-year catalogs
+            DataTable curve = new FormSystem.DAL.Forms.D_Rpt_DataCollection(cs).GetCurveValues("Pressure", "WO1", "1");
+            Assert.Equal(new[] { "0 1.5", "5 2.5" }, curve.Rows.Cast<DataRow>().Select(r => r["XValues"] + " " + r["YValues"]));
+        }
+
+        [Fact]
         public void ExecuteSqlTran_1LeavesNothingBehindWhenOneStatementFails()
         {
             var sqls = new ArrayList { "insert into t_SYS_AlarmLog(AlarmCode) values('A')", "insert into t_NoSuchTable(x) values(1)" };
