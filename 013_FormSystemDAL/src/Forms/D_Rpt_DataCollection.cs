@@ -182,7 +182,8 @@ namespace FormSystem.DAL.Forms
                                 {
                                     YValues = L.Field<string>("AttributeValue"),
                                     XTimes = L.Field<DateTime>("CreateTime"),
-                                    ProcessName = R.Field<string>("LanguageText")
+                                    ProcessName = R.Field<string>("LanguageText"),
+                                    ProcessType = L.Field<int>("ProcessType")
                                 };
                     var iCount = query.ToList().Count;
 
@@ -192,6 +193,7 @@ namespace FormSystem.DAL.Forms
                     dt3.Columns.Add("YValues", typeof(decimal));
                     dt3.Columns.Add("XTimes", typeof(DateTime));
                     dt3.Columns.Add("ProcessName", typeof(string));
+                    dt3.Columns.Add("ProcessType", typeof(int));
                     if (query.ToList().Count > 0)
                     {
                         int i = 0;
@@ -203,6 +205,7 @@ namespace FormSystem.DAL.Forms
                             dr["YValues"] = decimal.Parse(q.YValues);
                             dr["XTimes"] = q.XTimes;
                             dr["ProcessName"] = q.ProcessName;
+                            dr["ProcessType"] = q.ProcessType;
                             dt3.Rows.Add(dr);
                             i++;
                         }
