@@ -63,10 +63,16 @@ namespace SqlServerStandIn
             return names;
         }
 
+        /// <summary>Whether the stand-in holds the catalog or has a schema script for it.</summary>
+        private static bool Exists(string catalog)
+        {
+            return HeldCatalogs().Contains(catalog, StringComparer.OrdinalIgnoreCase) || Catalogs().Contains(catalog, StringComparer.OrdinalIgnoreCase);
+        }
+
         /// <summary>The file of a catalog that BACKUP or DBCC names: one the stand-in holds or has a schema script for.</summary>
         public static string HeldCatalogFile(string catalog)
         {
-            if (!HeldCatalogs().Contains(catalog, StringComparer.OrdinalIgnoreCase) && !Catalogs().Contains(catalog, StringComparer.OrdinalIgnoreCase))
+            if (!Exists(catalog))
                 throw new InvalidOperationException("Database '" + catalog + "' does not exist.");
             return CatalogFile(catalog);
         }
@@ -74,7 +80,7 @@ namespace SqlServerStandIn
         /// <summary>CREATE DATABASE: a new empty catalog file, for a name the stand-in neither holds nor has a schema script for.</summary>
         public static void CreateCatalog(string catalog)
         {
-            if (HeldCatalogs().Contains(catalog, StringComparer.OrdinalIgnoreCase) || Catalogs().Contains(catalog, StringComparer.OrdinalIgnoreCase))
+            if (Exists(catalog))
                 throw new InvalidOperationException("Database '" + catalog + "' already exists. Choose a different database name.");
             CatalogFile(catalog);
         }
