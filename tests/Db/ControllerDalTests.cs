@@ -168,6 +168,25 @@ namespace Tests.Db
         }
 
         [Fact]
+        public void WithoutTheXmlWordBankTheCurveReadsThePointsOfAmmwsItself()
+        {
+            db.ExecuteNonQuery(@"insert into t_MFG_WorkOrderCompletionBarcode(WorkOrderNo,Batch) values('WO2',1)
+                insert into t_MFG_ProcessDataCollection(WorkOrderNo,Batch,AttributeID,AttributeValue,ProcessType,CreateTime) values('WO2',1,'Pressure','3.5',1,dateadd(second,-10,getdate()))
+                insert into t_MFG_ProcessDataCollection(WorkOrderNo,Batch,AttributeID,AttributeValue,ProcessType,CreateTime) values('WO2',1,'Pressure','4.5',1,dateadd(second,-6,getdate()))");
+            bool xml = Common.Veltevex.MultiLanguageUseXml;
+            try
+            {
+                Common.Veltevex.MultiLanguageUseXml = false;
+                DataTable curve = new FormSystem.DAL.Forms.D_Rpt_DataCollection(cs).GetCurveValues("Pressure", "WO2", "1");
+                Assert.Equal(new[] { "0 0 3.5", "1 4 4.5" }, curve.Rows.Cast<DataRow>().Select(r => r["ValueIndex"] + " " + r["XValues"] + " " + r["YValues"]));
+            }
+            finally
+            {
+                Common.Veltevex.MultiLanguageUseXml = xml;
+            }
+        }
+
+        [Fact]
         public void ExecuteSqlTran_1LeavesNothingBehindWhenOneStatementFails()
         {
             var sqls = new ArrayList { "insert into t_SYS_AlarmLog(AlarmCode) values('A')", "insert into t_NoSuchTable(x) values(1)" };

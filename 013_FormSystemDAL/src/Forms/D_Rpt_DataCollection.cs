@@ -278,6 +278,7 @@ namespace FormSystem.DAL.Forms
                         }
                         else
                         {
+                            sbSql.Clear();
                             sbSql.Append(" declare @startTime as datetime ");
                             sbSql.Append(" select @startTime=min([CreateTime]) from [AMMWS].[dbo].[t_MFG_ProcessDataCollection] ");
                             sbSql.AppendFormat(" WHERE [WorkOrderNo]='{0}' and [Batch]={1} and [AttributeID]='{2}' ", WorkOrderNo, Batch, sAttributeID);
