@@ -3,7 +3,8 @@
  * that the configuration names (ProcessMachine when the mixer is under automatic control,
  * RubberMachine when a rubber scale exists, PCMachine otherwise) on the servers of OPCServers, and
  * binds its state, current work order, schedule, stock and alarms (texts in the current language).
- * The run-state tile starts and pauses the machine, its buttons switch auto/manual and reset it; the
+ * The run-state tile starts and pauses the machine, its buttons switch auto/manual and reset it (and,
+ * on a ProcessMachine, start the mixer on the order in production and reset it); the
  * current work order is published as global event RealTimeWorkOrder. It answers the shell's actions
  * and the global events by calling the machine, and opens the manual, rubber and monitor windows.
  */
@@ -127,6 +128,7 @@ namespace AutoScale.ComposeParts
                         MachineAttribute.UserName = login && GlobalParams.dicLoginUser.ContainsKey("UserName") ? GlobalParams.dicLoginUser["UserName"] : null;
                         sRun.IsEnabled = btnAM.IsEnabled = btnReset.IsEnabled = btnManual.IsEnabled = btnMonitor.IsEnabled = login;
                         btnRubber.IsEnabled = login && machine != null && machine.RubberScale != null;
+                        btnMixerStart.IsEnabled = btnMixerReset.IsEnabled = login && machine is ProcessMachine;
                         break;
                     case "Exit":
                         PCMachine pc = machine as PCMachine;
@@ -274,6 +276,22 @@ namespace AutoScale.ComposeParts
         private void btnReset_Click(object sender, RoutedEventArgs e)
         {
             if (machine != null) machine.Restart();
+        }
+
+        /// <summary>
+        /// 配料完成开始混炼
+        /// </summary>
+        private void btnMixerStart_Click(object sender, RoutedEventArgs e)
+        {
+            if (machine != null) machine.MixerStart();
+        }
+
+        /// <summary>
+        /// 复位条件
+        /// </summary>
+        private void btnMixerReset_Click(object sender, RoutedEventArgs e)
+        {
+            if (machine != null) machine.MixerReset();
         }
 
         private void Machine_ManualWinShow(IOpcuaConfig OpcuaConfig, ScaleChannel ScaleChannelController)
