@@ -18,7 +18,7 @@ namespace Tests.Machine
             var items = new List<Item>();
             foreach (string name in new[] { "Scale_1", "Scale_2", "Scale_3", "SystemRun", "RedisOKItem" })
                 items.Add(new Item { Name = name, Key = run + name });
-            return new DeviceService { IP = "127.0.0.1:6379", Groups = new List<Group> { new Group { Num = 1, Items = items } } };
+            return new DeviceService { IP = "127.0.0.1", Groups = new List<Group> { new Group { Num = 1, Items = items } } };
         }
 
         [Fact]
