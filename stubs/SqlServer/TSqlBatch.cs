@@ -224,7 +224,8 @@ namespace SqlServerStandIn
                     int a = 1;
                     if (s[a].Is("TOP")) a += s[a + 1].Text == "(" ? 4 : 2;
                     if (a + 1 < s.Count && s[a].Kind == TokenKind.Var && s[a + 1].Text == "=") { Assign(s); return; }
-                    if (TSqlTranslator.TopLevel(s, "INTO", 1) > 0) { SelectInto(s, TSqlTranslator.TopLevel(s, "INTO", 1)); return; }
+                    int selectInto = TSqlTranslator.TopLevel(s, "INTO", 1);
+                    if (selectInto > 0) { SelectInto(s, selectInto); return; }
                     break;
             }
             Exec(s, true);
