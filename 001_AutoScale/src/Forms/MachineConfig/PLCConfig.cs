@@ -58,7 +58,7 @@ namespace AutoScale.Forms.MachineConfig
                 settings.IgnoreComments = true;
 
                 XmlReader reader = XmlReader.Create(AppDomain.CurrentDomain.BaseDirectory + "\\SubView.xml", settings);
-                doc.Load(reader);
+                using (reader) doc.Load(reader);
                 XmlElement root = doc.DocumentElement;
                 XmlNodeList Devicelist = root.GetElementsByTagName("Device");
                 // The document is already fully loaded, so closing the reader here leaves the
@@ -112,7 +112,7 @@ namespace AutoScale.Forms.MachineConfig
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.IgnoreComments = true;
                 XmlReader reader = XmlReader.Create(AppDomain.CurrentDomain.BaseDirectory + "\\SubView.xml", settings);
-                doc.Load(reader);
+                using (reader) doc.Load(reader);
                 XmlElement root = doc.DocumentElement;
                 XmlNodeList Devicelist = root.GetElementsByTagName("Device");
                 reader.Close();
