@@ -671,7 +671,7 @@ namespace ControllerLib.Business.Scales
                                 switch (item.Name)
                                 {
                                     case "SetValue":
-                                        item.Value = (int)Math.Floor(rubberFormulaDetailModel.SetValue * Math.Pow(10, item.DecimalDigit));
+                                        item.Value = (int)Math.Floor((decimal)rubberFormulaDetailModel.SetValue * (decimal)Math.Pow(10, item.DecimalDigit));
                                         break;
                                     case "Flag":
                                         if (item.Byte == 2)
@@ -684,13 +684,13 @@ namespace ControllerLib.Business.Scales
                                         }
                                         break;
                                     case "Drop":
-                                        item.Value = (int)Math.Floor(rubberFormulaDetailModel.Drop * Math.Pow(10, item.DecimalDigit));
+                                        item.Value = (int)Math.Floor((decimal)rubberFormulaDetailModel.Drop * (decimal)Math.Pow(10, item.DecimalDigit));
                                         break;
                                     case "OverproofDown":
-                                        item.Value = (int)Math.Floor(rubberFormulaDetailModel.OverproofDown * Math.Pow(10, item.DecimalDigit));
+                                        item.Value = (int)Math.Floor((decimal)rubberFormulaDetailModel.OverproofDown * (decimal)Math.Pow(10, item.DecimalDigit));
                                         break;
                                     case "OverproofUp":
-                                        item.Value = (int)Math.Floor(rubberFormulaDetailModel.OverproofUp * Math.Pow(10, item.DecimalDigit));
+                                        item.Value = (int)Math.Floor((decimal)rubberFormulaDetailModel.OverproofUp * (decimal)Math.Pow(10, item.DecimalDigit));
                                         break;
                                 }
                             }

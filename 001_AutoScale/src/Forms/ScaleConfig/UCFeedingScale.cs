@@ -251,8 +251,8 @@ namespace AutoScale.Forms.ScaleConfig
                             // Reverses the display scaling: 2.5 with DecimalDigit 1 becomes 25.0,
                             // then 25. Math.Floor drops any fraction toward negative infinity. An
                             // empty cell is written as 0, and text that does not parse throws, so
-                            // nothing is written.
-                            item.Value = (Int16)Math.Floor(double.Parse(row.Cells["IOValue"].Value == null ? "0" : row.Cells["IOValue"].Value.ToString()) * Math.Pow(10, item.DecimalDigit));
+                            // nothing is written. A scaled figure outside the Int16 range throws too.
+                            item.Value = (Int16)Math.Floor((decimal)double.Parse(row.Cells["IOValue"].Value == null ? "0" : row.Cells["IOValue"].Value.ToString()) * (decimal)Math.Pow(10, item.DecimalDigit));
                         }
                     }
                 }
