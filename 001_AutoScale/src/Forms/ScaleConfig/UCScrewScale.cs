@@ -266,7 +266,7 @@ namespace AutoScale.Forms.ScaleConfig
                             // 12.57 becomes 125 as well. An empty cell writes 0. The raw value
                             // must fit Int16, -32768 to 32767, so with 2 digits the range is
                             // -327.68 to 327.67.
-                            item.Value = (Int16)Math.Floor(double.Parse(Row.Cells["IOValue"].Value == null ? "0" : Row.Cells["IOValue"].Value.ToString()) * Math.Pow(10,item.DecimalDigit));
+                            item.Value = (Int16)Math.Floor((decimal)double.Parse(Row.Cells["IOValue"].Value == null ? "0" : Row.Cells["IOValue"].Value.ToString()) * (decimal)Math.Pow(10,item.DecimalDigit));
                         }
                     }
                 }
