@@ -169,6 +169,7 @@ namespace AutoScale.Forms.ScaleConfig
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.FormScaleSet);
+                MessageBox.Show(ex.Message);
             }
 
         }
