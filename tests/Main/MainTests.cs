@@ -75,7 +75,7 @@ namespace Tests.Main
         /// Opens the dialog, enters value in the first row of the panel's grid, saves through the
         /// panel and reads the PLC node back on the dialog's own session until it holds expected.
         /// </summary>
-        static void SavesToThePlc<TPanel>(Form form, object value, object expected, Action<object> save = null) where TPanel : Control
+        static void SavesToThePlc<TPanel>(Form form, object value, object expected, Action<object> save = null, int row = 0) where TPanel : Control
         {
             OnUiThread(form, () =>
             {
@@ -83,9 +83,9 @@ namespace Tests.Main
                 Pump(() => (panel = typeof(TPanel) == form.GetType() ? form : All(form).OfType<TPanel>().FirstOrDefault()) != null, "panel");
                 DataGridView dgv = Get<DataGridView>(panel, "dgv");
                 Pump(() => dgv.Rows.Count > 0, "rows");
-                dgv.Rows[0].Cells["IOValue"].Value = value;
+                dgv.Rows[row].Cells["IOValue"].Value = value;
                 if (save != null) save(panel); else Call(panel, "SaveSystemParameter");
-                Item node = Get<IOpcuaGroup>(panel, "OpcGroup").Items[0];
+                Item node = Get<IOpcuaGroup>(panel, "OpcGroup").Items[row];
                 IOpcuaGroup check = Get<IOpcuaSession>(form, "OpcuaSession").CreateGroup(new List<Item> { node }, "Check");
                 object read = null;
                 check.AsyncReadComplete += (values, handle) => read = values.Single().Value;
@@ -144,6 +144,12 @@ namespace Tests.Main
         public void DeviceParametersMI0503()
         {
             SavesToThePlc<UCDeviceOther>(new frm_DeviceParameterSetting(cfg, langs, langs, new DictionaryEx<string, Hashtable>()), "4.5", (short)45);
+        }
+
+        [Fact]
+        public void DeviceParametersMI0503TwoDigitsWriteTheValueEntered()
+        {
+            SavesToThePlc<UCDeviceOther>(new frm_DeviceParameterSetting(cfg, langs, langs, new DictionaryEx<string, Hashtable>()), "0.29", 29, row: 1);
         }
 
         [Fact]

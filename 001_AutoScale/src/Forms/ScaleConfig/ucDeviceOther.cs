@@ -307,9 +307,9 @@ namespace AutoScale.Forms.ScaleConfig
                             // with DecimalDigit 2 gives 1234.5, stored as 1234; -1.5 with 0 digits
                             // gives -2. An empty cell is written as 0.
                             if (item.Byte == 2)
-                                item.Value = Convert.ToInt32(Math.Floor(double.Parse(row.Cells["IOValue"].Value == null ? "0" : row.Cells["IOValue"].Value.ToString()) * Math.Pow(10, item.DecimalDigit)));
+                                item.Value = Convert.ToInt32(Math.Floor(Convert.ToDecimal(double.Parse(row.Cells["IOValue"].Value == null ? "0" : row.Cells["IOValue"].Value.ToString())) * (decimal)Math.Pow(10, item.DecimalDigit)));
                             else
-                                item.Value = Convert.ToInt16(Math.Floor(double.Parse(row.Cells["IOValue"].Value == null ? "0" : row.Cells["IOValue"].Value.ToString()) * Math.Pow(10, item.DecimalDigit)));
+                                item.Value = Convert.ToInt16(Math.Floor(Convert.ToDecimal(double.Parse(row.Cells["IOValue"].Value == null ? "0" : row.Cells["IOValue"].Value.ToString())) * (decimal)Math.Pow(10, item.DecimalDigit)));
                         }
                     }
                 }
