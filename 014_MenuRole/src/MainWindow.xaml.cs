@@ -298,6 +298,9 @@ namespace MenuRole {
 		/// forms open modally.
 		/// </summary>
 		private void MenuItemTag_Click(object sender, System.Windows.RoutedEventArgs e) {
+			// Click bubbles up from nested items; only the item that was clicked acts.
+			if (!ReferenceEquals(e.OriginalSource, sender))
+				return;
 			System.Windows.Controls.MenuItem menuItem = sender as System.Windows.Controls.MenuItem;
 			switch (menuItem.Name) {
 				case "MI0106": // 登錄用戶

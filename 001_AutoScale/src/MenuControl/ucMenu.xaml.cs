@@ -209,6 +209,9 @@ namespace AutoScale.MenuControl
         /// <param name="e"></param>
         private void MenuItemTag_Click(object sender, RoutedEventArgs e)
         {
+            // Click bubbles up from nested items; only the item that was clicked raises MenuClick.
+            if (!ReferenceEquals(e.OriginalSource, sender))
+                return;
             MenuItemTag menuItem = sender as MenuItemTag;
             // MenuClick is optional; with no subscriber a click does nothing.
             MenuClick?.Invoke(menuItem);
