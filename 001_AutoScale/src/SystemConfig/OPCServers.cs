@@ -43,7 +43,7 @@ namespace AutoScale.SystemConfig
                 // Comment nodes would otherwise appear in ChildNodes and be treated as groups or
                 // items, which would fail because they carry no attributes.
                 settings.IgnoreComments = true;//忽略文档里面的注释　　　　　　
-                XmlReader reader = XmlReader.Create(Common.FilesOperation.AssemblyDirectory + "\\OPCUADeviceService.xml", settings);
+                using (XmlReader reader = XmlReader.Create(Common.FilesOperation.AssemblyDirectory + "\\OPCUADeviceService.xml", settings))
                 xmldoc.Load(reader);
                 XmlElement xmlele = xmldoc.DocumentElement;
                 // Matches Server elements at any depth below the root, not only direct children.
@@ -140,7 +140,7 @@ namespace AutoScale.SystemConfig
                 XmlDocument xmldoc = new XmlDocument();
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.IgnoreComments = true;//忽略文档里面的注释　　　　　　
-                XmlReader reader = XmlReader.Create(Common.FilesOperation.AssemblyDirectory + "\\BucketService.xml", settings);
+                using (XmlReader reader = XmlReader.Create(Common.FilesOperation.AssemblyDirectory + "\\BucketService.xml", settings))
                 xmldoc.Load(reader);
                 XmlElement xmlele = xmldoc.DocumentElement;
                 XmlNodeList xmllist = xmlele.GetElementsByTagName("DeviceService");
