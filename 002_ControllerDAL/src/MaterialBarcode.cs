@@ -73,7 +73,7 @@ namespace ControllerDAL
             }
             catch
             {
-                return false;
+                throw;
             }
         }
 
