@@ -51,7 +51,7 @@ namespace ControllerDAL
                     sb.AppendLine(@"   on l.WorkOrderNo=r.WorkOrderNo ");
                     sb.AppendLine(@"   where r.OrderState=2 ");
                     sb.AppendLine(@"   and l.Batch>r.FinishBatchNum ");
-                    SqlArray.Add(sb.ToString());
+                    SqlArray.Insert(0, sb.ToString());
                 }
 
                 bool result = dbo.ExecuteSqlTran_1(SqlArray);
