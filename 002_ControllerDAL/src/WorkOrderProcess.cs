@@ -174,10 +174,10 @@ namespace ControllerDAL
                 try
                 {
                     DateTime n = DateTime.Now;
-                    _DbName = "AMMWS" + DateTime.Now.Year + "0101";
+                    _DbName = "AMMWS" + n.Year + "0101";
                     if (n >= new DateTime(n.Year, 7, 1))
                     {
-                        _DbName = "AMMWS" + DateTime.Now.Year + "0701";
+                        _DbName = "AMMWS" + n.Year + "0701";
                     }
                     return _DbName;
                 }
