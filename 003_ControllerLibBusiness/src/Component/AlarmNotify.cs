@@ -77,10 +77,10 @@ namespace ControllerLib.Business.Component
                     if (systemConfig.ContainsKey("AlarmInitialPosition") && systemConfig.ContainsKey("AlarmMovingSpeed"))
                     {
                         double Position = 1920;
-                        double.TryParse(systemConfig["AlarmInitialPosition"].ToString(), out Position);
+                        if (!double.TryParse(systemConfig["AlarmInitialPosition"].ToString(), out Position)) Position = 1920;
                         this.FromStation = Position;
                         int Speed = 96;
-                        int.TryParse(systemConfig["AlarmMovingSpeed"].ToString(), out Speed);
+                        if (!int.TryParse(systemConfig["AlarmMovingSpeed"].ToString(), out Speed)) Speed = 96;
                         this.WidthSpeed = Speed;
                     }
                 }
