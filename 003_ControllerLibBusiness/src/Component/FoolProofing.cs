@@ -554,6 +554,12 @@ namespace ControllerLib.Business.Component
                         dic.Add("BarcodeScanningOK", 0);
                         BarcodeCodeScanningWrite(dic);
                     }
+                    else if (iType == 3)
+                    {
+                        arrLog = new ArrayList();
+                        arrLog.Add("桶号写入失败");
+                        Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Work, LogName);
+                    }
                     else
                     {
                         Dictionary<string, int> dic = new Dictionary<string, int>();
@@ -1078,13 +1084,17 @@ namespace ControllerLib.Business.Component
                         catch(Exception e)
                         {
                             Log.GetIns().WriteErrorLog(e, Log.LogType.jktRMPrintLog); 
+                            throw;
                         }
                     };
                     bg.RunWorkerCompleted += (object send, RunWorkerCompletedEventArgs args) => {
-                        BarcodeScanning_AddBarcodeComplete("", BucketNo, null);
-                        arrLog = new ArrayList();
-                        arrLog.Add(string.Format(" 料桶{0}入料成功", BucketNo));
-                        Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Work, LogName);
+                        if (args.Error == null)
+                        {
+                            BarcodeScanning_AddBarcodeComplete("", BucketNo, null);
+                            arrLog = new ArrayList();
+                            arrLog.Add(string.Format(" 料桶{0}入料成功", BucketNo));
+                            Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Work, LogName);
+                        }
                         bg.Dispose(); 
                     };
                     bg.RunWorkerAsync();
