@@ -310,7 +310,7 @@ namespace ControllerLib.Business.Component
                         {
                             if (HostScales.Count() > 0)
                             {
-                                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                Application.Current.Dispatcher.Invoke(new Action(() =>
                                 {
                                     try
                                     {
@@ -335,7 +335,7 @@ namespace ControllerLib.Business.Component
                         {
                             if (HostScales.Count() > 1)
                             {
-                                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                Application.Current.Dispatcher.Invoke(new Action(() =>
                                 {
                                     try
                                     {
@@ -361,7 +361,7 @@ namespace ControllerLib.Business.Component
                         {
                             if (HostScales.Count() > 2)
                             {
-                                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                Application.Current.Dispatcher.Invoke(new Action(() =>
                                 {
                                     try
                                     {
