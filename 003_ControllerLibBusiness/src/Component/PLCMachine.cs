@@ -64,7 +64,11 @@ namespace ControllerLib.Business.Component
             {
                 //初始化当前配置
                 MachineOpcServer = OpcServers.Where(nn => nn.CommType == MachineAttribute.CommType && nn.Num == 100).FirstOrDefault();
-                if (MachineOpcServer.CommType == 0)
+                if (MachineOpcServer == null)
+                {
+                    OpcuaConfig = null;
+                }
+                else if (MachineOpcServer.CommType == 0)
                 {
                     OpcuaConfig = new ZJConfig(MachineOpcServer);
                 }
