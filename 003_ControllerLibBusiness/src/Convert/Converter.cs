@@ -169,8 +169,8 @@ namespace ControllerLib.Business.Convert
         public new void Remove(T item)
         {
             int index = base.IndexOf(item);
-            base.Remove(item);
-            if (OnDelete != null)
+            bool removed = base.Remove(item);
+            if (removed && OnDelete != null)
             {
                 OnDelete(this, new NListEventArgs<T>(item, index));
             }
@@ -238,6 +238,7 @@ namespace ControllerLib.Business.Convert
         public new void AddRange(IEnumerable<T> collection)
         {
             int index = this.Count;
+            collection = collection.ToList();
             base.AddRange(collection);
             foreach (T item in collection)
             {
@@ -257,6 +258,7 @@ namespace ControllerLib.Business.Convert
         /// <param name="collection">范围对象</param>
         public new void InsertRange(int index, IEnumerable<T> collection)
         {
+            collection = collection.ToList();
             base.InsertRange(index, collection);
 
             foreach (T item in collection)
@@ -349,11 +351,12 @@ namespace ControllerLib.Business.Convert
         {
             XmlSerializer Serializer = new XmlSerializer(typeof(T));
 
-            Stream TestFileStream = new FileStream(Path, FileMode.Create);
+            using (Stream TestFileStream = new FileStream(Path, FileMode.Create))
+            {
+                Serializer.Serialize(TestFileStream, obj);
 
-            Serializer.Serialize(TestFileStream, obj);
-
-            TestFileStream.Close();
+                TestFileStream.Close();
+            }
         }
 
         public static T XMLFileConvertClass<T>(string Path)
