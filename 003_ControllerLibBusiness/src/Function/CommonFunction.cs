@@ -42,7 +42,8 @@ namespace ControllerLib.Business.Function
                 if (!string.IsNullOrWhiteSpace(PCIP))
                 {
                     //创建一个ping对象
-                    System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
+                    using (System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping())
+                    {
                     System.Net.NetworkInformation.PingOptions pingOption = new System.Net.NetworkInformation.PingOptions();
 
                     //设置值大小
@@ -61,6 +62,7 @@ namespace ControllerLib.Business.Function
 
                     bool flag = pingReply.Status == System.Net.NetworkInformation.IPStatus.Success;
                     return flag;
+                    }
 
                 }
                 else
