@@ -57,6 +57,8 @@ namespace ControllerLib.Business.Scales
         private Dountdown DountdownMeteringFlag;
 
         private bool isMeasuringFlag = true;
+        private readonly object meteringFlagLock = new object();
+        private short? pendingMeteringFlag;
 
         private decimal _PreSumWeight = 0;
         private decimal PreSumWeight
@@ -513,7 +515,17 @@ namespace ControllerLib.Business.Scales
         {
             try
             {
-                if (!isMeasuringFlag)
+                bool busy;
+                lock (meteringFlagLock)
+                {
+                    busy = !isMeasuringFlag;
+                    if (busy)
+                    {
+                        pendingMeteringFlag = value;
+                    }
+                    isMeasuringFlag = false;
+                }
+                if (busy)
                 {
                     arrLog = new ArrayList();
                     arrLog.Add("写入计量旗标过程中........");
@@ -530,7 +542,6 @@ namespace ControllerLib.Business.Scales
                         arrLog.Add(string.Format("PC 开始写入计量旗标值{0}", value));
                         Log.GetIns().WriteReadmeLog(arrLog, LogType.BARCODE, ScaleProperty.ScaleType.ToString());
 
-                        isMeasuringFlag = false;
                         DountdownMeteringFlag.Start(value);
 
                         foreach (Item v in OpcuaGroupMeteringFlag.Items)
@@ -576,6 +587,17 @@ namespace ControllerLib.Business.Scales
                     arrLog = new ArrayList();
                     arrLog.Add("PC 写入计量旗标完成");
                     Log.GetIns().WriteReadmeLog(arrLog, LogType.BARCODE, ScaleProperty.ScaleType.ToString());
+
+                    short? next;
+                    lock (meteringFlagLock)
+                    {
+                        next = pendingMeteringFlag;
+                        pendingMeteringFlag = null;
+                    }
+                    if (next.HasValue)
+                    {
+                        WriteMeteringFlag(next.Value);
+                    }
                 }
                 else
                 {
@@ -1059,7 +1081,7 @@ namespace ControllerLib.Business.Scales
                                 {
                                     DateTime Starttime = model.StartTime;
 
-                                    model.HighSpeedTime = ((DateTime.Now.Hour - Starttime.Hour) * 3600) + ((DateTime.Now.Minute - Starttime.Minute) * 60 + (DateTime.Now.Second - Starttime.Second));
+                                    model.HighSpeedTime = (int)(DateTime.Now - Starttime).TotalSeconds;
                                     model.LowSpeedTime = 0;
 
                                     model.MeteringEnum = MeteringEnum.MeteringComplete;
@@ -1325,7 +1347,7 @@ namespace ControllerLib.Business.Scales
                                     {
                                         DateTime Starttime = model.StartTime;
 
-                                        model.HighSpeedTime = ((DateTime.Now.Hour - Starttime.Hour) * 3600) + ((DateTime.Now.Minute - Starttime.Minute) * 60 + (DateTime.Now.Second - Starttime.Second));
+                                        model.HighSpeedTime = (int)(DateTime.Now - Starttime).TotalSeconds;
                                         model.LowSpeedTime = 0;
                                         model.RubberBarcodeScanEnum = RubberBarcodeScanEnum.ScanComplete;
                                         model.MaterialBarcode = Barcode[0];
@@ -1351,7 +1373,7 @@ namespace ControllerLib.Business.Scales
                                             {
                                                 DateTime Starttime = model.StartTime;
 
-                                                model.HighSpeedTime = ((DateTime.Now.Hour - Starttime.Hour) * 3600) + ((DateTime.Now.Minute - Starttime.Minute) * 60 + (DateTime.Now.Second - Starttime.Second));
+                                                model.HighSpeedTime = (int)(DateTime.Now - Starttime).TotalSeconds;
                                                 model.LowSpeedTime = 0;
                                                 model.RubberBarcodeScanEnum = RubberBarcodeScanEnum.ScanComplete;
                                                 model.MaterialBarcode = Barcode[0];
@@ -1390,7 +1412,7 @@ namespace ControllerLib.Business.Scales
                                                 {
                                                     DateTime Starttime = model.StartTime;
 
-                                                    model.HighSpeedTime = ((DateTime.Now.Hour - Starttime.Hour) * 3600) + ((DateTime.Now.Minute - Starttime.Minute) * 60 + (DateTime.Now.Second - Starttime.Second));
+                                                    model.HighSpeedTime = (int)(DateTime.Now - Starttime).TotalSeconds;
                                                     model.LowSpeedTime = 0;
                                                     model.RubberBarcodeScanEnum = RubberBarcodeScanEnum.ScanComplete;
                                                     model.MaterialBarcode = Barcode[0];
