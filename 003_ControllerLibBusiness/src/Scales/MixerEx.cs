@@ -107,6 +107,8 @@ namespace ControllerLib.Business.Scales
 
         private bool isProcessWrite = true;
 
+        private readonly object processWriteLock = new object();
+
         private bool isNextFlagWrite = true;
 
         private Thread ThreadRealChart;
@@ -153,6 +155,7 @@ namespace ControllerLib.Business.Scales
                 }
                 
                 ThreadRealChart = new Thread(ChartThread);
+                ThreadRealChart.IsBackground = true;
                 ThreadRealChart.Start();
 
                 mixerPasuse = new MsgBox.MixerPause();
@@ -907,14 +910,20 @@ namespace ControllerLib.Business.Scales
         /// </summary>
         public void ProcessWrite()
         {
+            bool isClaimed = false;
             try
             {
-                if (!isProcessWrite)
+                lock (processWriteLock)
                 {
-                    arrLog = new ArrayList();
-                    arrLog.Add("写入工艺过程中........");
-                    Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.Warning, "Mixer");
-                    return;
+                    if (!isProcessWrite)
+                    {
+                        arrLog = new ArrayList();
+                        arrLog.Add("写入工艺过程中........");
+                        Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.Warning, "Mixer");
+                        return;
+                    }
+                    isProcessWrite = false;
+                    isClaimed = true;
                 }
                 short s1 = 0;
                 int s2 = 0;
@@ -937,18 +946,18 @@ namespace ControllerLib.Business.Scales
                     {
                         try
                         {
-                            arrLog = new ArrayList();
-                            arrLog.Add("开始写入工艺数据");
-                            Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.Warning, "Mixer");
+                            var processLog = new ArrayList();
+                            processLog.Add("开始写入工艺数据");
+                            Common.Log.GetIns().WriteReadmeLog(processLog, Common.Log.LogType.Warning, "Mixer");
                             isProcessWrite = false;
 
                             DountdownProcess.Start();
 
                             OpcuaGroupProcess.AsyncWrite(OpcuaGroupProcess.Items.ToArray(), (object)0);
 
-                            arrLog = new ArrayList();
-                            arrLog.Add("写入工艺数据结束");
-                            Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.Warning, "Mixer");
+                            processLog = new ArrayList();
+                            processLog.Add("写入工艺数据结束");
+                            Common.Log.GetIns().WriteReadmeLog(processLog, Common.Log.LogType.Warning, "Mixer");
                         }
                         catch (Exception ex)
                         {
@@ -1077,9 +1086,14 @@ namespace ControllerLib.Business.Scales
                     }
                     ProcessWriteTask.Start();
                 }
+                else
+                {
+                    isProcessWrite = true;
+                }
             }
             catch (Exception ex)
             {
+                if (isClaimed) isProcessWrite = true;
                 Common.Log.GetIns().WriteErrorLog(ex, Common.Log.LogType.Read);
             }
         }
@@ -1107,6 +1121,8 @@ namespace ControllerLib.Business.Scales
                     arrLog = new ArrayList();
                     arrLog.Add("PC 写入工艺详细资料失败,重写写工艺");
                     Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.Warning, "Mixer");
+                    isProcessWrite = true;
+                    DountdownProcess.Stop();
                     ProcessWrite();
                 }
             }
