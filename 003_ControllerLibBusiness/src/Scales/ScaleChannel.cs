@@ -269,6 +269,7 @@ namespace ControllerLib.Business.Scales
             catch
             {
                 AreaErrorNum = 0;
+                SystemState.AreaOk = false;
             }
         }
         #endregion
@@ -280,7 +281,8 @@ namespace ControllerLib.Business.Scales
             {
                 if (!string.IsNullOrWhiteSpace(PCIP))
                 {
-                    Ping pingSend = new Ping();
+                    using (Ping pingSend = new Ping())
+                    {
                     PingOptions po2 = new PingOptions();
                     po2.DontFragment = true;
                     string data = "Test Data! Test Data! Test Data!";
@@ -291,6 +293,7 @@ namespace ControllerLib.Business.Scales
                         return true;
                     else
                         return false;
+                    }
 
                 }
                 else
