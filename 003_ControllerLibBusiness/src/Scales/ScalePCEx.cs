@@ -391,17 +391,22 @@ namespace ControllerLib.Business.Scales
         }
 
         private bool isMeasurementFlag = true;
+        private readonly object measurementFlagLock = new object();
         public override void MeasurementStart(short value)
         {
             try
             {
-                if (!isMeasurementFlag)
+                lock (measurementFlagLock)
                 {
+                    if (!isMeasurementFlag)
+                    {
 
-                    arrLog = new ArrayList();
-                    arrLog.Add("写入计量旗标过程中........");
-                    Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.SCALE, ScaleProperty.ScaleType.ToString());
-                    return;
+                        arrLog = new ArrayList();
+                        arrLog.Add("写入计量旗标过程中........");
+                        Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.SCALE, ScaleProperty.ScaleType.ToString());
+                        return;
+                    }
+                    isMeasurementFlag = false;
                 }
                 Task task = new Task(() =>
                 {
@@ -1136,11 +1141,11 @@ namespace ControllerLib.Business.Scales
                                 {
                                     if (item.Byte == 2)
                                     {
-                                        formulaDetailModel.HighSpeedTime = int.Parse(((int)item.Value / Math.Pow(10, item.DecimalDigit)).ToString());
+                                        formulaDetailModel.HighSpeedTime = (int)((int)item.Value / Math.Pow(10, item.DecimalDigit));
                                     }
                                     else
                                     {
-                                        formulaDetailModel.HighSpeedTime = int.Parse(((short)item.Value / Math.Pow(10, item.DecimalDigit)).ToString());
+                                        formulaDetailModel.HighSpeedTime = (int)((short)item.Value / Math.Pow(10, item.DecimalDigit));
                                     }
                                     break;
                                 }
@@ -1152,11 +1157,11 @@ namespace ControllerLib.Business.Scales
                                 {
                                     if (item.Byte == 2)
                                     {
-                                        formulaDetailModel.LowSpeedTime = int.Parse(((int)item.Value / Math.Pow(10, item.DecimalDigit)).ToString());
+                                        formulaDetailModel.LowSpeedTime = (int)((int)item.Value / Math.Pow(10, item.DecimalDigit));
                                     }
                                     else
                                     {
-                                        formulaDetailModel.LowSpeedTime = int.Parse(((short)item.Value / Math.Pow(10, item.DecimalDigit)).ToString());
+                                        formulaDetailModel.LowSpeedTime = (int)((short)item.Value / Math.Pow(10, item.DecimalDigit));
                                     }
                                     break;
                                 }
