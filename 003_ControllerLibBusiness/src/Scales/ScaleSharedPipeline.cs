@@ -221,6 +221,7 @@ namespace ControllerLib.Business.Scales
                     Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.Machine, ScaleProperty.ScaleType.ToString() + "Shared");
                     return;
                 }
+                isScaleAskPLCBucket = false;
 
                 Task Task = new Task(() =>
                 {
@@ -276,11 +277,11 @@ namespace ControllerLib.Business.Scales
                     {
                         if (_Item.Byte == (int)Model.PubEnum.Byte.DInt)
                         {
-                            PlcBucketNo = (int)ItemValues[0].Value;
+                            PlcBucketNo = (int)_Item.Value;
                         }
                         else
                         {
-                            PlcBucketNo = (Int16)ItemValues[0].Value;
+                            PlcBucketNo = (Int16)_Item.Value;
                         }
                     }
 
