@@ -32,7 +32,7 @@ namespace ComponentParts
             get { return base[Key]; }
             set
             {
-                if (!object.Equals(base[Key], value))
+                if (!base.ContainsKey(Key) || !object.Equals(base[Key], value))
                 {
                     base[Key] = value;
                     OnValueChanged(Key, EventArgs.Empty);
