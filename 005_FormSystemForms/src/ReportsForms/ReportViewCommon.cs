@@ -55,13 +55,13 @@ namespace FormSystem.Forms.ReportsForms
                 {
                     rand = new Random(temp * i * ((int)DateTime.Now.Ticks));
                 }
-                // Next(25) yields an index from 0 to 24. The while loop redraws whenever the index
+                // Next(26) yields an index from 0 to 25. The while loop redraws whenever the index
                 // equals the previous one, so no letter follows itself: kqdk can come out, but
                 // kqqd cannot.
-                int t = rand.Next(allArr.Length - 1);
+                int t = rand.Next(allArr.Length);
                 while (temp == t)
                 {
-                    t = rand.Next(allArr.Length - 1);
+                    t = rand.Next(allArr.Length);
                 }
                 temp = t;
                 RandomCode += allArr[t];
