@@ -282,7 +282,7 @@ namespace FormSystem.Forms.frmTemplates
                         ContextMenuStrip cms = (ContextMenuStrip)fields[i].GetValue(this);
                         // Only the top-level items of each context menu are translated; submenu
                         // items are not visited.
-                        foreach (ToolStripMenuItem item in cms.Items)
+                        foreach (ToolStripMenuItem item in cms.Items.OfType<ToolStripMenuItem>())
                         {
                             msg = GetWordTextByFormControlName(Name, item.Name);
                             if (!string.IsNullOrEmpty(msg))
@@ -514,7 +514,7 @@ namespace FormSystem.Forms.frmTemplates
                     {
                         case "ContextMenuStrip":
                             ContextMenuStrip cms = (ContextMenuStrip)fields[i].GetValue(this);
-                            foreach (ToolStripMenuItem item in cms.Items)
+                            foreach (ToolStripMenuItem item in cms.Items.OfType<ToolStripMenuItem>())
                             {
                                 // Items with no Tag or a blank Tag are not permission-controlled
                                 // and keep their current visibility.

@@ -175,7 +175,7 @@ namespace FormSystem.Forms.frmTemplates
                     {
                         case "ContextMenuStrip":
                             ContextMenuStrip menus = (ContextMenuStrip)fieldList[i].GetValue(this);
-                            foreach (ToolStripMenuItem val in menus.Items)
+                            foreach (ToolStripMenuItem val in menus.Items.OfType<ToolStripMenuItem>())
                             {
                                 // Items without a Tag, or with a blank one, are left untouched.
                                 // Tags and AuthNo values are compared after trimming and are
@@ -838,7 +838,7 @@ namespace FormSystem.Forms.frmTemplates
                 {
                     case "ContextMenuStrip":
                         ContextMenuStrip menus = (ContextMenuStrip)fieldList[i].GetValue(this);
-                        foreach (ToolStripMenuItem tsm in menus.Items)
+                        foreach (ToolStripMenuItem tsm in menus.Items.OfType<ToolStripMenuItem>())
                         {
                             //判断是否需要国际化
                             if (tsm.Tag != null && tsm.Tag.ToString().Trim() != "")
