@@ -392,7 +392,7 @@ namespace FormSystem.Forms
                     string filterString3 = "XValues>" + xValue.ToString();
                     DataRow[] dr2 = dtMaxData.Select(filterString2, "XValues desc");
                     DataRow[] dr3 = dtMaxData.Select(filterString3);
-                    int temp2 = int.Parse(dr2[0]["XValues"].ToString());
+                    int temp2 = dr2.Length > 0 ? int.Parse(dr2[0]["XValues"].ToString()) : int.Parse(dr3[0]["XValues"].ToString());
                     int temp3 = int.Parse(dr3[0]["XValues"].ToString());
 
                     if (Math.Abs(xValue - temp2) < Math.Abs(xValue - temp3))
