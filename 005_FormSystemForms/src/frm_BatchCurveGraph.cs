@@ -603,37 +603,37 @@ namespace FormSystem.Forms
                         return false;
                     }
 
-                    // Max needs at least one row in the table and an int XValues column. It throws
-                    // on an empty table even when another table has rows.
-                    this.MaxXValue = dtPressure.AsEnumerable().Max(r => r.Field<int>("XValues"));
+                    // Max needs an int XValues column. An empty table gives int.MinValue, so any
+                    // table with rows replaces it.
+                    this.MaxXValue = dtPressure.AsEnumerable().Max(r => (int?)r.Field<int>("XValues")) ?? int.MinValue;
                     // Pressure is the first candidate. A later table replaces it only with a
                     // strictly larger X, so ties keep the earlier table in the order pressure,
                     // speed, temperature, power, current.
                     dtMaxData = dtPressure;
                     MaxDataSeriesName = sPressure;
 
-                    int c_MaxXValue = dtSpeed.AsEnumerable().Max(r => r.Field<int>("XValues"));
+                    int c_MaxXValue = dtSpeed.AsEnumerable().Max(r => (int?)r.Field<int>("XValues")) ?? int.MinValue;
                     if (this.MaxXValue < c_MaxXValue)
                     {
                         this.MaxXValue = c_MaxXValue;
                         dtMaxData = dtSpeed;
                         MaxDataSeriesName = sSpeed;
                     }
-                    c_MaxXValue = dtTemperature.AsEnumerable().Max(r => r.Field<int>("XValues"));
+                    c_MaxXValue = dtTemperature.AsEnumerable().Max(r => (int?)r.Field<int>("XValues")) ?? int.MinValue;
                     if (this.MaxXValue < c_MaxXValue)
                     {
                         this.MaxXValue = c_MaxXValue;
                         dtMaxData = dtTemperature;
                         MaxDataSeriesName = sTemperature;
                     }
-                    c_MaxXValue = dtPower.AsEnumerable().Max(r => r.Field<int>("XValues"));
+                    c_MaxXValue = dtPower.AsEnumerable().Max(r => (int?)r.Field<int>("XValues")) ?? int.MinValue;
                     if (this.MaxXValue < c_MaxXValue)
                     {
                         this.MaxXValue = c_MaxXValue;
                         dtMaxData = dtPower;
                         MaxDataSeriesName = sPower;
                     }
-                    c_MaxXValue = dtCurrent.AsEnumerable().Max(r => r.Field<int>("XValues"));
+                    c_MaxXValue = dtCurrent.AsEnumerable().Max(r => (int?)r.Field<int>("XValues")) ?? int.MinValue;
                     if (this.MaxXValue < c_MaxXValue)
                     {
                         this.MaxXValue = c_MaxXValue;
@@ -654,11 +654,11 @@ namespace FormSystem.Forms
                     }
 
                     // Temperature is the first candidate, so it wins a tie with current.
-                    this.MaxXValue = dtTemperature.AsEnumerable().Max(r => r.Field<int>("XValues"));
+                    this.MaxXValue = dtTemperature.AsEnumerable().Max(r => (int?)r.Field<int>("XValues")) ?? int.MinValue;
                     dtMaxData = dtTemperature;
                     MaxDataSeriesName = sTemperature;
 
-                    int c_MaxXValue = dtCurrent.AsEnumerable().Max(r => r.Field<int>("XValues"));
+                    int c_MaxXValue = dtCurrent.AsEnumerable().Max(r => (int?)r.Field<int>("XValues")) ?? int.MinValue;
                     if (this.MaxXValue < c_MaxXValue)
                     {
                         this.MaxXValue = c_MaxXValue;
@@ -781,13 +781,13 @@ namespace FormSystem.Forms
                     if (!Common.Veltevex.UseHighMixerControl)
                     {
                         // Marks the last sample of each process stage. For ProcessName values
-                        // A,A,B,B,B with iCount 5, i=1 adds X[1]→A at the change, and i=3
-                        // (iCount-2) adds X[3]→B for the final stage. Add throws if an X key
+                        // A,A,B,B,B in 5 rows, i=1 adds X[1]→A at the change, and i=3
+                        // (rows-2) adds X[3]→B for the final stage. Add throws if an X key
                         // repeats.
-                        for (int i = 0; i < iCount - 1; i++)
+                        for (int i = 0; i < dtPressure.Rows.Count - 1; i++)
                         {
                             if ((dtPressure.Rows[i]["ProcessName"].ToString() != dtPressure.Rows[i + 1]["ProcessName"].ToString())
-                                || i == iCount - 2)
+                                || i == dtPressure.Rows.Count - 2)
                             {
                                 DicStripLine.Add(int.Parse(dtPressure.Rows[i]["XValues"].ToString()), dtPressure.Rows[i]["ProcessName"].ToString());
                             }
@@ -796,21 +796,21 @@ namespace FormSystem.Forms
                         // The Y grid spacing is 5 * ceil(maxY/100) over all curves: a maximum of
                         // 237.5 gives ceil(2.375)=3 and a spacing of 15. Field<decimal> needs
                         // YValues to be a decimal column.
-                        maxYValue = dtPressure.AsEnumerable().Max(r => r.Field<decimal>("YValues"));
+                        maxYValue = dtPressure.AsEnumerable().Max(r => (decimal?)r.Field<decimal>("YValues")) ?? 0;
                         decimal tempYValues=1;
-                        tempYValues = dtSpeed.AsEnumerable().Max(r => r.Field<decimal>("YValues"));
+                        tempYValues = dtSpeed.AsEnumerable().Max(r => (decimal?)r.Field<decimal>("YValues")) ?? 0;
                         if (maxYValue < tempYValues)
                             maxYValue = tempYValues;
 
-                        tempYValues = dtTemperature.AsEnumerable().Max(r => r.Field<decimal>("YValues"));
+                        tempYValues = dtTemperature.AsEnumerable().Max(r => (decimal?)r.Field<decimal>("YValues")) ?? 0;
                         if (maxYValue < tempYValues)
                             maxYValue = tempYValues;
 
-                        tempYValues = dtPower.AsEnumerable().Max(r => r.Field<decimal>("YValues"));
+                        tempYValues = dtPower.AsEnumerable().Max(r => (decimal?)r.Field<decimal>("YValues")) ?? 0;
                         if (maxYValue < tempYValues)
                             maxYValue = tempYValues;
 
-                        tempYValues = dtCurrent.AsEnumerable().Max(r => r.Field<decimal>("YValues"));
+                        tempYValues = dtCurrent.AsEnumerable().Max(r => (decimal?)r.Field<decimal>("YValues")) ?? 0;
                         if (maxYValue < tempYValues)
                             maxYValue = tempYValues;
 
@@ -820,20 +820,20 @@ namespace FormSystem.Forms
                     {
                         // The same stage scan runs over the temperature table, since pressure is
                         // not plotted in this layout.
-                        for (int i = 0; i < iCount - 1; i++)
+                        for (int i = 0; i < dtTemperature.Rows.Count - 1; i++)
                         {
                             if ((dtTemperature.Rows[i]["ProcessName"].ToString() != dtTemperature.Rows[i + 1]["ProcessName"].ToString())
-                                || i == iCount - 2)
+                                || i == dtTemperature.Rows.Count - 2)
                             {
                                 DicStripLine.Add(int.Parse(dtTemperature.Rows[i]["XValues"].ToString()), dtTemperature.Rows[i]["ProcessName"].ToString());
                             }
                         }
 
-                        maxYValue = dtTemperature.AsEnumerable().Max(r => r.Field<decimal>("YValues"));
+                        maxYValue = dtTemperature.AsEnumerable().Max(r => (decimal?)r.Field<decimal>("YValues")) ?? 0;
                         decimal tempYValues = 1;
                         
 
-                        tempYValues = dtCurrent.AsEnumerable().Max(r => r.Field<decimal>("YValues"));
+                        tempYValues = dtCurrent.AsEnumerable().Max(r => (decimal?)r.Field<decimal>("YValues")) ?? 0;
                         if (maxYValue < tempYValues)
                             maxYValue = tempYValues;
 
