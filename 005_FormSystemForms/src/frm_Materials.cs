@@ -160,7 +160,7 @@ namespace FormSystem.Forms
                         {
                             dr["PartClassName"] = GetWordByCode(dicFormLanguages[Name]["W0984"].ToString(), dicFormLanguages[Name]["W0984"].ToString()); //"半成品";
                         }
-                        else if(dicFormLanguages.ContainsKey(Name) && dicFormLanguages[Name]["W0983"] != null && GetWordByCode(dicFormLanguages[Name]["W0983"].ToString(), dicFormLanguages[Name]["W0983"].ToString()) != null)
+                        else if(dr["PartClass"].ToString() != "2" && dicFormLanguages.ContainsKey(Name) && dicFormLanguages[Name]["W0983"] != null && GetWordByCode(dicFormLanguages[Name]["W0983"].ToString(), dicFormLanguages[Name]["W0983"].ToString()) != null)
                         {
                             dr["PartClassName"] = GetWordByCode(dicFormLanguages[Name]["W0983"].ToString(), dicFormLanguages[Name]["W0983"].ToString());
                         }
