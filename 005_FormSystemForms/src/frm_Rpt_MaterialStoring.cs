@@ -240,8 +240,10 @@ namespace FormSystem.Forms
                     // The report form receives the reshaped table rather than the grid's source.
                     // The dictionaries are passed through so the report form can look up texts.
                     // ShowDialog blocks until the report closes.
-                    frm_Rpt_RdlcMaterialStoring frm = new frm_Rpt_RdlcMaterialStoring(dtTempModel, dicConfig, dicLanguages, dicFormLanguages);
-                    frm.ShowDialog();
+                    using (frm_Rpt_RdlcMaterialStoring frm = new frm_Rpt_RdlcMaterialStoring(dtTempModel, dicConfig, dicLanguages, dicFormLanguages))
+                    {
+                        frm.ShowDialog();
+                    }
                 }
                 else
                 {
