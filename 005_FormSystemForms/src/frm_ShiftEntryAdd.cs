@@ -306,8 +306,7 @@ namespace FormSystem.Forms
                     {
                         StartTimeMi = 24 * 60 + StartTimeMi;
                     }
-                    if (EndTimeMi != 24 * 60)
-                        EndTimeMi = 24 * 60 + EndTimeMi;
+                    EndTimeMi = 24 * 60 + EndTimeMi;
                 }
 
                 // Zero-length and reversed slots get the overlap message too, for example 09:00 to
@@ -340,13 +339,14 @@ namespace FormSystem.Forms
                 }
 
                 // The guard keeps Min from running on an empty sequence, which would throw. The
-                // new end may lie at most 1440 minutes after the earliest existing start: with
-                // that start at 480, a next-day 06:00 to 09:00 slot (1800 to 1980) gives 1500 and
-                // is rejected.
+                // latest end may lie at most 1440 minutes after the earliest start, counting the
+                // new slot: with the earliest start at 480, a next-day 06:00 to 09:00 slot (1800
+                // to 1980) gives 1500 and is rejected.
                 if (dtShiftEntrys.Rows.Count > 0)
                 {
-                    var MinS = dtShiftEntrys.AsEnumerable().Min(a => a.Field<int>("StartTimeMinutes"));
-                    if (EndTimeM - Convert.ToInt32(MinS) > 1440)
+                    var MinS = Math.Min(StartTimeM, dtShiftEntrys.AsEnumerable().Min(a => a.Field<int>("StartTimeMinutes")));
+                    var MaxE = Math.Max(EndTimeM, dtShiftEntrys.AsEnumerable().Max(a => a.Field<int>("EndTimeMinutes")));
+                    if (MaxE - Convert.ToInt32(MinS) > 1440)
                     {
                         msg = "班次时间段已超出24小时";
                         if (this.dicFormLanguages.ContainsKey(this.Name) && this.dicFormLanguages[this.Name].ContainsKey("W0924") && this.dicFormLanguages[this.Name]["W0924"] != null && GetWordByCode(this.dicFormLanguages[this.Name]["W0924"].ToString(), "班次时间段已超出24小时") != null)
