@@ -237,6 +237,7 @@ namespace FormSystem.Forms
                     BindShifts(ShiftNo);
                 };
                 fsA.ShowDialog();
+                fsA.Dispose();
             }
             catch (Exception ex)
             {
@@ -454,6 +455,7 @@ namespace FormSystem.Forms
                     BindShifts(sShiftNo);
                 };
                 fsEAdd.ShowDialog();
+                fsEAdd.Dispose();
             }
             catch (Exception ex)
             {
