@@ -232,6 +232,7 @@ namespace FormSystem.Forms
                     b_Common.UpdateBasicDataChange();
                 };
                 frm.ShowDialog();
+                frm.Dispose();
             }
             catch (Exception ee)
             {
@@ -310,9 +311,9 @@ namespace FormSystem.Forms
                         MessageBox.Show(sMessage);
                         return;
                     }
-                    // Keys with BucketID "0" are never stored, so any number of unassigned
+                    // Keys with BucketID "0" or an empty (null) BucketID are never stored, so any number of unassigned
                     // pipelines can share a type without tripping the duplicate check.
-                    if (dgvr.Cells["BucketID"].Value.ToString() != "0")
+                    if (dgvr.Cells["BucketID"].Value.ToString() != "0" && dgvr.Cells["BucketID"].Value.ToString() != "")
                         listB.Add(string.Format("{0}-{1}", dgvr.Cells["ChannelType"].Value.ToString(), dgvr.Cells["BucketID"].Value.ToString()));
                 }
                 // Receives both the bound table and the grid; AfterModify fires only if this call
@@ -368,6 +369,7 @@ namespace FormSystem.Forms
                             dgvChannels.SelectedRows[0].Cells["BucketChannel"].Value = ChannelNo;
                         };
                         frm.ShowDialog();
+                        frm.Dispose();
                     }
                 }
             }

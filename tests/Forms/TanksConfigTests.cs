@@ -30,5 +30,14 @@ namespace Tests.Forms
             Assert.Contains("该桶号已关联机台管道,无法删除", messages);
             Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("select COUNT(*) from t_BAS_Buckets")));
         }
+
+        [Fact]
+        public void MI0512_SavesPipelinesWithoutATank()
+        {
+            db.ExecuteNonQuery("insert into t_BAS_MachineChannels(MachineID,ChannelType,ChannelNo,BucketID,SmallFlag) values(1,1,1,NULL,0),(1,1,2,NULL,0)");
+            var frm = Open(new frm_TanksConfig(cfg, langs, formLangs));
+            Click(frm, "tsmiSave_Click");
+            Assert.Empty(messages);
+        }
     }
 }
