@@ -298,6 +298,7 @@ namespace FormSystem.Forms
                     }
                 };
                 frm_WorkOrderAdd.ShowDialog();
+                frm_WorkOrderAdd.Dispose();
             }
             catch (Exception ex)
             {
@@ -390,6 +391,7 @@ namespace FormSystem.Forms
                     this.BindWorkOrder();
                 };
                 frm_WorkOrderQuery.ShowDialog();
+                frm_WorkOrderQuery.Dispose();
             }
             catch (Exception ex)
             {
@@ -539,6 +541,7 @@ namespace FormSystem.Forms
                         };
 
                         frm_WorkOrderModBatch.ShowDialog();
+                        frm_WorkOrderModBatch.Dispose();
                     }
                     else
                     {
@@ -595,6 +598,7 @@ namespace FormSystem.Forms
                      }
                  };
             frm_WorkOrderModSort.ShowDialog();
+            frm_WorkOrderModSort.Dispose();
         }
 
         /// <summary>
@@ -609,6 +613,7 @@ namespace FormSystem.Forms
             {
                 frm_WorkOrderFormula frm_WorkOrderFormula = new frm_WorkOrderFormula(workOrderNo, dicConfig, dicLanguages, dicFormLanguages);
                 frm_WorkOrderFormula.ShowDialog();
+                frm_WorkOrderFormula.Dispose();
             }
             catch (Exception ex)
             {
@@ -762,6 +767,7 @@ namespace FormSystem.Forms
             {
                 frm_WorkOrderProcess frm_WorkOrderProcess = new frm_WorkOrderProcess(workOrderNo, dicConfig, dicFormLanguages, dicLanguages);
                 frm_WorkOrderProcess.ShowDialog();
+                frm_WorkOrderProcess.Dispose();
             }
             catch (Exception ex)
             {
