@@ -104,7 +104,7 @@ namespace FormSystem.Forms
                     this.tabLProcess.Parent = null;
                 }
 
-                if (!Common.Veltevex.UseHighMixerControl)
+                if (Common.Veltevex.UseAutomaticControl || !Common.Veltevex.UseHighMixerControl)
                 {
                     DataTable dtBatchProcess_New = this.b_Formula.GetProcessEntryByFormula(this.WorkOrderNo, "");
                     SetLang(dtBatchProcess_New);
