@@ -154,13 +154,14 @@ namespace FormSystem.Forms
                         FormulaEntryModel model = new FormulaEntryModel();
                         // The Parse calls throw on blank or non-numeric text. CellValidating
                         // blocks blanks only for Speed1, DropDiff and Tolerance, so an empty Inch
-                        // value ends in the outer catch and nothing is sent.
+                        // value is not parsed and the model keeps its default Inch.
                         model.id = int.Parse(row["id"].ToString());
                         model.MFormulaGUID = row["FormulaGUID"].ToString();
                         model.Speed1 = decimal.Parse(row["Speed1"].ToString());
                         model.DropDiff = decimal.Parse(row["DropDiff"].ToString());
                         model.Tolerance = decimal.Parse(row["Tolerance"].ToString());
-                        model.Inch = decimal.Parse(row["Inch"].ToString());
+                        if (!string.IsNullOrWhiteSpace(row["Inch"].ToString()))
+                            model.Inch = decimal.Parse(row["Inch"].ToString());
                         model.MaterialNo = row["MaterialNo"].ToString();
                         model.StepNo = int.Parse(row["StepNo"].ToString());
 
