@@ -58,9 +58,9 @@ namespace CommonControl
             base.OnApplyTemplate();
             try
             {
-                p_Motor = (System.Windows.Media.ImageDrawing)GetTemplateChild("PART_Motor");
-                p_ConveyorManual = (System.Windows.Media.ImageDrawing)GetTemplateChild("PART_ConveyorManual");
-                p_GridBody = (System.Windows.Controls.Border)GetTemplateChild("PART_GridBody");
+                p_Motor = GetTemplateChild("PART_Motor") as System.Windows.Media.ImageDrawing;
+                p_ConveyorManual = GetTemplateChild("PART_ConveyorManual") as System.Windows.Media.ImageDrawing;
+                p_GridBody = GetTemplateChild("PART_GridBody") as System.Windows.Controls.Border;
                 System.Windows.Data.MultiBinding multiBinding = new System.Windows.Data.MultiBinding()
                 {
                     Mode = System.Windows.Data.BindingMode.OneWay,
@@ -81,13 +81,13 @@ namespace CommonControl
                 multiBinding.Bindings.Add(bingding2);
                 multiBinding.Bindings.Add(bingding3);
                 multiBinding.Converter = new UserClass.BoolMultiConvertImage();
-                System.Windows.Data.BindingOperations.SetBinding(p_Motor, System.Windows.Media.ImageDrawing.ImageSourceProperty, multiBinding);
+                if (p_Motor != null) System.Windows.Data.BindingOperations.SetBinding(p_Motor, System.Windows.Media.ImageDrawing.ImageSourceProperty, multiBinding);
 
                 System.Windows.Data.Binding binding = new System.Windows.Data.Binding("ConveyorForManualMode")
                 {
                     Source = this,
                 };
-                System.Windows.Data.BindingOperations.SetBinding(p_ConveyorManual, System.Windows.Media.ImageDrawing.ImageSourceProperty, binding);
+                if (p_ConveyorManual != null) System.Windows.Data.BindingOperations.SetBinding(p_ConveyorManual, System.Windows.Media.ImageDrawing.ImageSourceProperty, binding);
 
                 if (p_GridBody != null)
                 {
@@ -95,8 +95,9 @@ namespace CommonControl
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Debug.WriteLine(ex);
 
 
             }
