@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -9,6 +10,7 @@ namespace CommonControl
     public class ccTime : Control, INotifyPropertyChanged
     {
         private string _EquipDate;
+        private CancellationTokenSource _clockCts;
         public event PropertyChangedEventHandler PropertyChanged;
 
         private void OnPropertyChanged(string propertyName)
@@ -33,29 +35,49 @@ namespace CommonControl
                 {
                     this.DataContext = this;
 
-                    Task Tasktimer = new Task(() =>
-                    {
-                        try
-                        {
-                            while (true)
-                            {
-                                DateTime _time = DateTime.Now;
-                                EquipDate = _time.ToString("yyyy/MM/dd");
-                                EquipTime = _time.ToString("HH:mm:ss");
-                                System.Threading.Thread.Sleep(1000);
-                            }
-                        }
-                        catch
-                        { }
-
-                    });
-
-                    Tasktimer.Start();
+                    this.Loaded += (s, args) => StartClock();
+                    this.Unloaded += (s, args) => StopClock();
                 }
                 catch
                 {
 
                 }
+            }
+        }
+
+        private void StartClock()
+        {
+            StopClock();
+            CancellationTokenSource cts = new CancellationTokenSource();
+            _clockCts = cts;
+            CancellationToken token = cts.Token;
+
+            Task Tasktimer = new Task(() =>
+            {
+                try
+                {
+                    while (!token.IsCancellationRequested)
+                    {
+                        DateTime _time = DateTime.Now;
+                        EquipDate = _time.ToString("yyyy/MM/dd");
+                        EquipTime = _time.ToString("HH:mm:ss");
+                        System.Threading.Thread.Sleep(1000);
+                    }
+                }
+                catch
+                { }
+
+            });
+
+            Tasktimer.Start();
+        }
+
+        private void StopClock()
+        {
+            if (_clockCts != null)
+            {
+                _clockCts.Cancel();
+                _clockCts = null;
             }
         }
         #endregion
