@@ -264,6 +264,7 @@ namespace SystemSettings.BLL
             catch (Exception exp)
             {
                 Log.GetIns().WriteErrorLog(exp, Log.LogType.管理);
+                checkResult = exp.Message;
             }
             return checkResult;
         }
@@ -367,8 +368,9 @@ namespace SystemSettings.BLL
                 }
                 isSuc = true;
             }
-            catch (Exception)
+            catch (Exception exp)
             {
+                Log.GetIns().WriteErrorLog(exp, Log.LogType.管理);
                 isSuc = false;
             }
             return isSuc;
