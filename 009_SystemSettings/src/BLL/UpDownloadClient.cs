@@ -16,11 +16,12 @@ namespace SystemSettings.BLL
         /// </summary>
         public static string UploadFile(string svrTag,string LocalFileName)
         {
+            FileStream fs = null;
             try
             {
                 string strResult = string.Empty;
                 string serverFileName = System.IO.Path.GetFileName(LocalFileName);
-                FileStream fs = new FileStream(LocalFileName, FileMode.Open);
+                fs = new FileStream(LocalFileName, FileMode.Open);
                 int fileSize = (int)fs.Length;
 
                 oaWS.CreateBlankFile(svrTag, serverFileName, fileSize);
@@ -33,23 +34,26 @@ namespace SystemSettings.BLL
             }
             catch (Exception ex)
             {
+                if (fs != null) fs.Close();
                 return ex.Message;
             }
         }
 
         public static string UploadFileChunks(string svrTag, string LocalFileName, int ChunkSize, ref decimal FileSize)
         {
+            FileStream fs = null;
             try
             {
                 string strResult =string.Empty;
                 string serverFileName = System.IO.Path.GetFileName(LocalFileName);
-                FileStream fs = new FileStream(LocalFileName, FileMode.Open);
+                fs = new FileStream(LocalFileName, FileMode.Open);
                 int fileSize = (int)fs.Length;
                 FileSize = (decimal)fileSize;
                 strResult = oaWS.CreateBlankFile(svrTag, serverFileName, fileSize);
 
                 if(strResult.ToUpper()!= "SUC")
                 {
+                    fs.Close();
                     return strResult;
                 }
 
@@ -78,6 +82,7 @@ namespace SystemSettings.BLL
 
                 if (strResult.ToUpper() != "SUC")
                 {
+                    fs.Close();
                     return strResult;
                 }
 
@@ -95,6 +100,7 @@ namespace SystemSettings.BLL
             }
             catch (Exception ex)
             {
+                if (fs != null) fs.Close();
                 return ex.Message;
             }
         }
@@ -151,18 +157,20 @@ namespace SystemSettings.BLL
         /// </summary>
         public static string UploadFileChunks(string LocalFileName)
         {
+            FileStream fs = null;
             try
             {
                 int chunkSizes = 1024;
                 string strResult = string.Empty;
                 string serverFileName = System.IO.Path.GetFileName(LocalFileName);
                 //创建文件流
-                FileStream fs = new FileStream(LocalFileName, FileMode.Open);
+                fs = new FileStream(LocalFileName, FileMode.Open);
                 int fileSizes = (int)fs.Length;
 
                 strResult = oaWS.CreatePhysicalPathBlankFile(serverFileName, fileSizes);
                 if (strResult.ToUpper() != "SUC")
                 {
+                    fs.Close();
                     return strResult; //未成功则退出函数
                 }
                 int offSets = chunkSizes * 1024;
@@ -189,6 +197,7 @@ namespace SystemSettings.BLL
                 //提交未成功则退出处理
                 if (strResult.ToUpper() != "SUC")
                 {
+                    fs.Close();
                     return strResult;
                 }
 
@@ -207,6 +216,7 @@ namespace SystemSettings.BLL
             }
             catch (Exception ex)
             {
+                if (fs != null) fs.Close();
                 return ex.Message;
             }
         }
