@@ -30,7 +30,13 @@ namespace SystemSettings.BLL
                     {
                         //修改后重启服务
                         this.StopService(serviceName);
-                        System.Threading.Thread.Sleep(1000);
+                        using (ServiceController control = new ServiceController(serviceName))
+                        {
+                            if (control.Status == ServiceControllerStatus.StopPending)
+                            {
+                                control.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30));
+                            }
+                        }
                         this.StartService(serviceName);
                     }
                 }
