@@ -80,22 +80,24 @@ namespace SystemSettings.Class
             try
             {
                 // The loop runs on a task so that Action returns at once. The surrounding
-                // try/catch only covers creating and starting the task, so an exception thrown
-                // inside the loop ends the task instead of reaching that catch.
+                // try/catch only covers creating and starting the task; an exception thrown
+                // inside one pass of the loop is logged there and the loop carries on.
                 Task t = new Task(() =>
                 {
                     // Never exits on its own; each pass queries the size, may prompt, then waits.
                     while (true)
                     {
+                        try
+                        {
                         dtSize = new B_DBDataClear().getAMMWSSize();
 
                         if (dtSize.Rows.Count > 0)
                         {
                             // Picks the row whose name is exactly "AMMWS" and reads its second
-                            // column, the size in MB. First throws when no such row exists, which
-                            // stops the loop.
-                            var dr = dtSize.AsEnumerable().Where(w => w.Field<string>("name") == "AMMWS").First();
-                            var size = decimal.Parse(dr[1].ToString());
+                            // column, the size in MB. When no such row exists, the size counts as
+                            // 0 for this pass.
+                            var dr = dtSize.AsEnumerable().Where(w => w.Field<string>("name") == "AMMWS").FirstOrDefault();
+                            var size = dr == null ? 0 : decimal.Parse(dr[1].ToString());
                             // Example: a file of 1,048,576 pages gives 1,048,576 × 8192 / 1024 /
                             // 1024 = 8192 MB, which reaches the threshold and shows the prompt.
                             if (size >= 8192)
@@ -110,6 +112,12 @@ namespace SystemSettings.Class
                                 }
                             }
 
+                        }
+
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.GetIns().WriteErrorLog(ex, Log.LogType.Error);
                         }
 
                         Thread.Sleep(1800000); //半个小时
