@@ -266,6 +266,7 @@ namespace SystemSettings
 
 		private void dgvClearDataBaseBind()
 		{
+			var oldDBIP = DB.DBIP;
 			try
 			{
                 // A blank server name leaves the current grid unchanged.
@@ -281,7 +282,9 @@ namespace SystemSettings
 			}
 			catch (Exception ex)
 			{
+				DB.DBIP = oldDBIP;
 				Log.GetIns().WriteErrorLog(ex, Log.LogType.System);
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -361,8 +364,9 @@ namespace SystemSettings
 			}
 			catch (Exception ex)
 			{
-				// Keeps the exception text in msg and reports failure.
+				// Keeps the exception text in msg, logs it, and reports failure.
 				msg = ex.Message;
+				Log.GetIns().WriteErrorLog(ex, Log.LogType.System);
 				return false;
 			}
 		}
