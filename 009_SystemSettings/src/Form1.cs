@@ -80,15 +80,15 @@ namespace SystemSettings
 
         private void toolStripMenuItem1_Click(object sender, EventArgs e)
         {
-            PCDataBackRestore pCDataBackRestore = new PCDataBackRestore(_systemConfig, _loginUser, _languageDic);
-            pCDataBackRestore.ShowDialog();
+            using (PCDataBackRestore pCDataBackRestore = new PCDataBackRestore(_systemConfig, _loginUser, _languageDic))
+                pCDataBackRestore.ShowDialog();
         }
 
         private void toolStripMenuItem2_Click(object sender, EventArgs e)
         {
             // The dialog receives references to this form's dictionaries, not copies.
-            DBDataClear dBDataClear = new DBDataClear(_systemConfig, _loginUser, _languageDic);
-            dBDataClear.ShowDialog();
+            using (DBDataClear dBDataClear = new DBDataClear(_systemConfig, _loginUser, _languageDic))
+                dBDataClear.ShowDialog();
         }
     }
 }
