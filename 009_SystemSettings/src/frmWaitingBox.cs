@@ -23,6 +23,10 @@ namespace SystemSettings
         {
             Initialize(method);
             ShowDialog();
+            if (_Exception != null)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(_Exception).Throw();
+            }
         }
 
         private void Initialize(EventHandler<EventArgs> method)
@@ -37,6 +41,7 @@ namespace SystemSettings
 
         IAsyncResult _AsyncResult;
         EventHandler<EventArgs> _Method;
+        Exception _Exception;
         private void timer1_Tick(object sender, EventArgs e)
         {
             if (_AsyncResult != null)
@@ -44,6 +49,14 @@ namespace SystemSettings
                 if (_AsyncResult.IsCompleted)
                 {
                     timer1.Stop();
+                    try
+                    {
+                        _Method.EndInvoke(_AsyncResult);
+                    }
+                    catch (Exception ex)
+                    {
+                        _Exception = ex;
+                    }
                     Close();
                 }
             }

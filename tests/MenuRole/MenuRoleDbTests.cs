@@ -194,6 +194,13 @@ namespace Tests.MenuRole
         }
 
         [Fact]
+        public void WaitingBoxHandsTheJobsFailureToItsCaller()
+        {
+            var ex = Assert.Throws<InvalidOperationException>(() => new frmWaitingBox((o, a) => { throw new InvalidOperationException("job failed"); }));
+            Assert.Equal("job failed", ex.Message);
+        }
+
+        [Fact]
         public void DataClearingBacksUpThenDeletesOnlyRowsOlderThanTheKeptMonths()
         {
             UseSystemSettingsDb(cfg);
