@@ -158,7 +158,7 @@ namespace ScreenMonitor.MModule.cControl
 
         /// <summary>
         /// Notifying properties raise one event each as they are reset, and the auto-properties
-        /// change with no event. FormulaName is not reset here.
+        /// change with no event.
         /// </summary>
         public void Dispose()
         {
@@ -170,6 +170,7 @@ namespace ScreenMonitor.MModule.cControl
             CurrentRubberBatch = 0;
             FinishBatch = 0;
             FormulaNo = "";
+            FormulaName = "";
             isComplete = false;
             LineNo = "";
             StartBatch = 0;
