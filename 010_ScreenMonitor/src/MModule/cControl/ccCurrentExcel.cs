@@ -252,6 +252,7 @@ namespace ScreenMonitor.MModule.cControl
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
+            ReleaseClient();
 
             if (!DesignerProperties.GetIsInDesignMode(this))
             {
@@ -280,6 +281,32 @@ namespace ScreenMonitor.MModule.cControl
         protected override void OnInitialized(EventArgs e)
         {
             base.OnInitialized(e);
+            Loaded += ccCurrentProduction_Loaded;
+            Unloaded += ccCurrentProduction_Unloaded;
+        }
+
+        private void ccCurrentProduction_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (icmqttRealTime == null && Template != null)
+                OnApplyTemplate();
+        }
+
+        private void ccCurrentProduction_Unloaded(object sender, RoutedEventArgs e)
+        {
+            ReleaseClient();
+        }
+
+        private void ReleaseClient()
+        {
+            if (icmqttRealTime == null)
+                return;
+            icmqttRealTime.MessageReceived -= icmqttSystem_MessageReceived;
+            icmqttRealTime.Disconnected -= icmqttSystem_Disconnected;
+            icmqttRealTime.Connected -= icmqttSystem_Connected;
+            IDisposable disposable = (object)icmqttRealTime as IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
+            icmqttRealTime = null;
         }
 
         private void icmqttSystem_Connected()
