@@ -117,6 +117,45 @@ namespace ScreenMonitor.MModule.cControl
         /// application replaces it with a new client.
         /// </summary>
         ICClient icmqttRealTime;
+        bool releasedOnUnload;
+
+        public ccMixer()
+        {
+            Loaded += ccMixer_Loaded;
+            Unloaded += ccMixer_Unloaded;
+        }
+
+        private void ccMixer_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (icmqttRealTime != null)
+            {
+                ReleaseClient();
+                releasedOnUnload = true;
+            }
+        }
+
+        private void ccMixer_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (releasedOnUnload)
+            {
+                releasedOnUnload = false;
+                OnApplyTemplate();
+            }
+        }
+
+        private void ReleaseClient()
+        {
+            if (icmqttRealTime == null)
+                return;
+            icmqttRealTime.MessageReceived -= icmqttSystem_MessageReceived;
+            icmqttRealTime.Disconnected -= icmqttSystem_Disconnected;
+            icmqttRealTime.Connected -= icmqttSystem_Connected;
+            IDisposable disposable = (object)icmqttRealTime as IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
+            icmqttRealTime = null;
+        }
+
         public override void OnApplyTemplate()
         {
            
@@ -130,6 +169,7 @@ namespace ScreenMonitor.MModule.cControl
                     // Binds the template against this control, which is where the M_ properties
                     // below live.
                     this.DataContext = this;
+                    ReleaseClient();
                     // A fresh GUID client id is made on every call. The topic is built from
                     // LineNo, so LineNo 3 gives "monitor/json/M/3/MixerState".
                     icmqttRealTime = new ICClient(new ClientOptions()
