@@ -15,7 +15,7 @@ namespace ScreenMonitor.MModule.cControl
     public class ccTime : Control, INotifyPropertyChanged
     {
         #region Fields
-
+        private System.Threading.CancellationTokenSource _cts;
         #endregion
 
         #region DependencyProperty
@@ -82,13 +82,17 @@ namespace ScreenMonitor.MModule.cControl
                     // DataContext is set to this control so that bindings naming EquipDate and
                     // EquipTime resolve against it.
                     this.DataContext = this;
+                    Action startClock = () =>
+                    {
+                    System.Threading.CancellationTokenSource cts = new System.Threading.CancellationTokenSource();
+                    _cts = cts;
                     Task task = new Task(() =>
                     {
                         try
                         {
-                            // Runs until an exception leaves the loop, and the empty catch below
-                            // then ends the task without logging.
-                            while (true)
+                            // Runs until the control is unloaded or an exception leaves the loop,
+                            // and the empty catch below then ends the task without logging.
+                            while (!cts.IsCancellationRequested)
                             {
                                 DateTime time = DateTime.Now;
 
@@ -108,6 +112,10 @@ namespace ScreenMonitor.MModule.cControl
                         }
                     });
                     task.Start();
+                    };
+                    startClock();
+                    this.Unloaded += (s, args) => _cts.Cancel();
+                    this.Loaded += (s, args) => { if (_cts.IsCancellationRequested) startClock(); };
                 }
                 catch (Exception er)
                 {
