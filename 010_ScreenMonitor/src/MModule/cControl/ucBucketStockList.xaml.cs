@@ -136,6 +136,30 @@ namespace ScreenMonitor.MModule.cControl
         public ucBucketStockList()
         {
             InitializeComponent();
+            this.Unloaded += (s, e) => ReleaseClient();
+            this.Loaded += (s, e) =>
+            {
+                if (icmqttRealTime == null && DesignerProperties.GetIsInDesignMode(this) == false)
+                    OnApplyTemplate();
+            };
+        }
+        private void ReleaseClient()
+        {
+            ICMQTT.ICClient oldClient = icmqttRealTime;
+            icmqttRealTime = null;
+            if (oldClient == null) return;
+            try
+            {
+                oldClient.MessageReceived -= new ICMQTT.ICClient.AsyncCompleteEventHandler(icmqttSystem_MessageReceived);
+                oldClient.Disconnected -= new ICMQTT.ICClient.DisconnectedEventHandler(icmqttSystem_Disconnected);
+                oldClient.Connected -= new ICMQTT.ICClient.DisconnectedEventHandler(icmqttSystem_Connected);
+                IDisposable disposable = oldClient as IDisposable;
+                if (disposable != null) disposable.Dispose();
+            }
+            catch (Exception er)
+            {
+                Common.Log.GetIns().WriteErrorLog(er, Common.Log.LogType.Common);
+            }
         }
         /// <summary>
         /// Skipped in the designer; the grid's data source is set before the client is created, so
@@ -147,6 +171,7 @@ namespace ScreenMonitor.MModule.cControl
             if (DesignerProperties.GetIsInDesignMode(this) == false)
             {
                 this.dgBucketStocklist.DataContext = this.ListBucketStockModel;
+                ReleaseClient();
                 try
                 {
                     // With LineNo 1 the topic becomes monitor/json/M/1/BucketStockList; each
