@@ -282,9 +282,11 @@ namespace RedisService.Redis
         /// </summary>
         public void RemoveAllKey(string IP, int Index)
         {
-            ConnectionMultiplexer client = ConnectionMultiplexer.Connect(string.Format("{0},allowAdmin=true", IP));
-            IServer server = client.GetServer(IP, 6379);
-            server.FlushDatabase(Index);
+            using (ConnectionMultiplexer client = ConnectionMultiplexer.Connect(string.Format("{0},allowAdmin=true", IP)))
+            {
+                IServer server = client.GetServer(IP, 6379);
+                server.FlushDatabase(Index);
+            }
         }
 
     }
