@@ -68,7 +68,7 @@ namespace Common
         {
             try
             {
-                return Convert.ToString(intValue, 2);
+                return Convert.ToString(intValue, 2).PadLeft(Length, '0');
             }
             catch (Exception ex)
             {
@@ -387,10 +387,14 @@ namespace Common
             //创建其支持存储区为内存的流
             MemoryStream ms = new MemoryStream();
             //创建加密流
-            CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write);
+            ICryptoTransform transform = des.CreateEncryptor();
+            CryptoStream cs = new CryptoStream(ms, transform, CryptoStreamMode.Write);
             //向流中写入数据
             cs.Write(inputByteArray, 0, inputByteArray.Length);
             cs.FlushFinalBlock();
+            cs.Dispose();
+            transform.Dispose();
+            des.Dispose();
             //获取加密后的字符串
             StringBuilder ret = new StringBuilder();
             foreach (byte b in ms.ToArray())
@@ -421,10 +425,14 @@ namespace Common
             //创建其支持存储区为内存的流
             MemoryStream ms = new MemoryStream();
             //创建解密流
-            CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(), CryptoStreamMode.Write);
+            ICryptoTransform transform = des.CreateDecryptor();
+            CryptoStream cs = new CryptoStream(ms, transform, CryptoStreamMode.Write);
             //向流中写入数据
             cs.Write(inputByteArray, 0, inputByteArray.Length);
             cs.FlushFinalBlock();
+            cs.Dispose();
+            transform.Dispose();
+            des.Dispose();
             return System.Text.Encoding.Default.GetString(ms.ToArray());
         }
 
@@ -558,8 +566,9 @@ namespace Common
                         strHightStr = (IntSum % 16).ToString("X");
                     }
                 }
-                CheckLRC[0, 0] = strHightStr.ToCharArray().Last();
-                CheckLRC[0, 1] = strLowStr.ToCharArray().Last();
+                int IntLRC = (~int.Parse(strHightStr + strLowStr, System.Globalization.NumberStyles.HexNumber) + 1) & 0xFF;
+                CheckLRC[0, 0] = IntLRC.ToString("X2")[0];
+                CheckLRC[0, 1] = IntLRC.ToString("X2")[1];
             }
             return CheckLRC;
         }
