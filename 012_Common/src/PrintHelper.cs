@@ -181,7 +181,7 @@ namespace Common
 
         private void printDocument_BeginPrint(object sender, PrintEventArgs e)
         {
-            printDocument.DefaultPageSettings.Landscape = false;
+            printDocument.DefaultPageSettings.Landscape = Landscape;
 
             PrintDialog printDialog = new PrintDialog();
             printDialog.Document = printDocument;
@@ -195,7 +195,7 @@ namespace Common
 
             printPreviewControl = new PrintPreviewControl();
             printPreviewControl.Document = printDocument;
-            printDocument.OriginAtMargins = true;
+            printDocument.OriginAtMargins = false;
             pageSetupDialog = new PageSetupDialog();
             pageSetupDialog.Document = printDocument;
             pageSetupDialog.EnableMetric = true;
@@ -207,7 +207,7 @@ namespace Common
             int topMargin = Convert.ToInt32(e.MarginBounds.Top);
             DrawHeader(e);
             DrawFooter(e);
-            int bottomMargin = e.MarginBounds.Height;
+            int bottomMargin = e.MarginBounds.Bottom;
 
             if (HeaderRows != null)
             {
@@ -354,7 +354,7 @@ namespace Common
                                     }
                                     else
                                     {
-                                        int nEW = int.Parse(Math.Floor(double.Parse(nWidth.ToString()) / double.Parse("2")).ToString());
+                                        int nEW = int.Parse(Math.Floor(double.Parse((column.Width - nWidth).ToString()) / double.Parse("2")).ToString());
                                         e.Graphics.DrawString(column.Value, column.Font, column.Brush, thisLeftMargin + nEW, topMargin, new StringFormat());
                                     }
                                     break;
@@ -366,12 +366,12 @@ namespace Common
                         }
                         else
                         {
-                            //1个字的高度除以2（即建行的中线），列高度减去字的高度除以2（相当于要打印的文本在列中需要的间隔即：空格的高度），把相加后的值给打印上
-                            int nEH = int.Parse(Math.Floor(double.Parse(nHeight.ToString()) / double.Parse("2")).ToString());
+                            //列高度减去字的高度除以2（相当于要打印的文本在列中需要的间隔即：空格的高度），把该值给打印上
+                            int nEH = int.Parse(Math.Floor(double.Parse((Rows[linesPrinted].Height - nHeight).ToString()) / double.Parse("2")).ToString());
 
                             switch (column.TextAlignment)
                             {
-                                //1个字的高度除以2（即建行的中线），列高度减去字的高度除以2（相当于要打印的文本在列中需要的间隔即：空格的高度），把相加后的值给打印上
+                                //列高度减去字的高度除以2（相当于要打印的文本在列中需要的间隔即：空格的高度），把该值给打印上
                                 case TextAlignment.Left: e.Graphics.DrawString(column.Value, column.Font, column.Brush, thisLeftMargin, topMargin + nEH, new StringFormat());
                                     break;
                                 case TextAlignment.Center:
@@ -507,7 +507,7 @@ namespace Common
                 topMargin = topMargin + Rows[linesPrinted++].Height;
 
                 //当页面的高度即纸张的高度 减去 行的高度即 打印主体里的高度
-                if (topMargin >= bottomMargin)
+                if (linesPrinted < Rows.Count && topMargin + Rows[linesPrinted].Height > bottomMargin)
                 {
                     //当有多页时
                     e.HasMorePages = true;
@@ -664,7 +664,7 @@ namespace Common
                                 }
                                 else
                                 {
-                                    int nEW = int.Parse(Math.Floor(double.Parse(nWidth.ToString()) / double.Parse("2")).ToString());
+                                    int nEW = int.Parse(Math.Floor(double.Parse((column.Width - nWidth).ToString()) / double.Parse("2")).ToString());
                                     e.Graphics.DrawString(column.Value, column.Font, column.Brush, thisLeftMargin + nEW, topMargin, new StringFormat());
                                 }
                                 break;
@@ -677,7 +677,7 @@ namespace Common
                     else
                     {
                         //1個字的高度除以2（即建行的中線），列高度減去字的高度除以2（相當於要列印的文本在列中的時候需要的間隔即：空格的高度），把相加後的值給列印上
-                        int nEH = int.Parse(Math.Floor(double.Parse(nHeight.ToString()) / double.Parse("2")).ToString());
+                        int nEH = int.Parse(Math.Floor(double.Parse((header.Height - nHeight).ToString()) / double.Parse("2")).ToString());
 
                         switch (column.TextAlignment)
                         {
@@ -953,7 +953,7 @@ namespace Common
                                 }
                                 else
                                 {
-                                    int nEW = int.Parse(Math.Floor(double.Parse(nWidth.ToString()) / double.Parse("2")).ToString());
+                                    int nEW = int.Parse(Math.Floor(double.Parse((column.Width - nWidth).ToString()) / double.Parse("2")).ToString());
                                     e.Graphics.DrawString(column.Value, column.Font, column.Brush, thisLeftMargin + nEW, topMargin - FooterRows[i].Height, new StringFormat());
                                 }
                                 break;
@@ -966,7 +966,7 @@ namespace Common
                     else
                     {
                         //1個字的高度除以2（即建行的中線），列高度減去字的高度除以2（相當於要列印的文本在列中的時候需要的間隔即：空格的高度），把相加後的值給列印上
-                        int nEH = int.Parse(Math.Floor(double.Parse(nHeight.ToString()) / double.Parse("2")).ToString());
+                        int nEH = int.Parse(Math.Floor(double.Parse((FooterRows[i].Height - nHeight).ToString()) / double.Parse("2")).ToString());
 
                         switch (column.TextAlignment)
                         {
