@@ -1012,11 +1012,11 @@ namespace FormSystem.DAL.AWS
                 XmlNode ele = xmlDoc.CreateNode(XmlNodeType.Element, "Address", null);
                 for (int i = 0; i < pDt.Rows.Count; i++)
                 {
-                    if (pDt.Rows[i][3].ToString() == address)
+                    if (pDt.Rows[i][Veltevex.CommType == "0" ? 3 : 2].ToString() == address)
                     {
                         ((XmlElement)ele).SetAttribute("IOName", pDt.Rows[i][0].ToString());//设置Element.IOName
-                        ((XmlElement)ele).SetAttribute("IOAddress", pDt.Rows[i][1].ToString());//设置Element.IOAddress
-                        ((XmlElement)ele).SetAttribute("IOValue", pDt.Rows[i][3].ToString());//设置Element.IOValue
+                        ((XmlElement)ele).SetAttribute(Veltevex.CommType == "0" ? "IOAddress" : "ClientHandle", address);//设置Element.IOAddress
+                        ((XmlElement)ele).SetAttribute("IOValue", pDt.Rows[i][Veltevex.CommType == "0" ? "IOValue" : "Value"].ToString());//设置Element.IOValue
                         node.AppendChild(ele);//添加子节点Element到节点IOGroup中
                     }
                 }
@@ -1075,6 +1075,7 @@ namespace FormSystem.DAL.AWS
                     XmlDocument xmlDoc = new XmlDocument();
                     xmlDoc.Load(pFilePath);
                     XmlNode node = xmlDoc.SelectSingleNode("//IOGroup[@Name = '" + IOGroup + "']");//查IOGroup
+                    if (node == null) return;
                     foreach (XmlNode n in node)
                     {
                         for (int i = 0; i < dgv.Rows.Count; i++)
