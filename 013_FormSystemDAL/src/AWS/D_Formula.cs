@@ -144,10 +144,10 @@ namespace FormSystem.DAL.AWS
                                 if (arrScaleType[0] == "P") return 2;
                                 break;
                             case "2":
-                                if (arrScaleType[0] == "P") return 2;
+                                if (arrScaleType[1] == "P") return 2;
                                 break;
                             case "3":
-                                if (arrScaleType[0] == "P") return 2;
+                                if (arrScaleType[2] == "P") return 2;
                                 break;
                         }
                     }
@@ -576,7 +576,7 @@ namespace FormSystem.DAL.AWS
 
 
                 //生成blowdown路由
-                sbSql.AppendFormat("exec p_CreateFormulaBlowdownRouting '{0}'", SqlText(fem.MFormulaGUID));
+                sbSql.AppendFormat(Veltevex.UseHighMixerControl ? "exec p_CreateHighFormulaBlowdownRouting '{0}'" : "exec p_CreateFormulaBlowdownRouting '{0}'", SqlText(fem.MFormulaGUID));
                 strSqlList.Add(sbSql.ToString());
                 sbSql.Clear();
                 //更新总重量
@@ -801,7 +801,7 @@ namespace FormSystem.DAL.AWS
                 }
                 //生成blowdown路由
                 sbSql.Clear();
-                sbSql.AppendFormat("exec p_CreateFormulaBlowdownRouting '{0}'",SqlText(fm.GUID));
+                sbSql.AppendFormat(Veltevex.UseHighMixerControl ? "exec p_CreateHighFormulaBlowdownRouting '{0}'" : "exec p_CreateFormulaBlowdownRouting '{0}'",SqlText(fm.GUID));
                 arr.Add(sbSql.ToString());
             }
             catch
