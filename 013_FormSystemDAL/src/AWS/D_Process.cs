@@ -93,7 +93,7 @@ namespace FormSystem.DAL.AWS
                 sqlStr.AppendFormat("delete from t_MFG_Process where id={0}", pm.id);
                 sqlList.Add(sqlStr.ToString());
                 sqlStr.Clear();
-                sqlStr.AppendFormat("delete from t_MFG_FormulaEntry where ProcID={0}", pm.id);
+                sqlStr.AppendFormat("delete from t_MFG_ProcessEntry where ProcID={0}", pm.id);
                 sqlList.Add(sqlStr.ToString());
                 sqlStr.Clear();
                 dbHelper.DB db_Meas = new dbHelper.DB();
@@ -258,7 +258,7 @@ namespace FormSystem.DAL.AWS
                 sqlStr.AppendLine(" FROM  [dbo].[t_MFG_ProcessConfig] l    ");
                 sqlStr.AppendLine(" left join [AMMWS_Language].[dbo].[t_SYS_MultiLanguageWords] r  ");
                 sqlStr.AppendLine(" on l.LanguageWordCode=r.WordCode  ");
-                sqlStr.AppendLine(string.Format("   where r.LanguageCode='{0}') ", SqlEscape(LanguageCode)));
+                sqlStr.AppendLine(string.Format("   and r.LanguageCode='{0}') ", SqlEscape(LanguageCode)));
                 sqlStr.AppendLine(" SELECT l.[WorkOrderNo] ");
                 sqlStr.AppendLine(" ,cast(l.[SN] as int) as [SN]     ");
                 sqlStr.AppendLine(" ,cast(ISNULL(l.[StepNo],0) as int) as [StepNo]  ");
