@@ -308,10 +308,10 @@ namespace FormSystem.DAL.AWS
                 StringBuilder sb = new StringBuilder();
                 if (!Common.Veltevex.IntegratedDbMode)
                 {
-                    sb.AppendLine(" DECLARE @ColName varchar(4000) ");
-                    sb.AppendLine(" DECLARE @ColNames varchar(4000) ");
-                    sb.AppendLine(" DECLARE @ColNameAdd varchar(4000) ");
-                    sb.AppendLine(" DECLARE @selectSQL nvarchar(4000) ");
+                    sb.AppendLine(" DECLARE @ColName varchar(max) ");
+                    sb.AppendLine(" DECLARE @ColNames varchar(max) ");
+                    sb.AppendLine(" DECLARE @ColNameAdd varchar(max) ");
+                    sb.AppendLine(" DECLARE @selectSQL nvarchar(max) ");
                     sb.AppendLine(" DECLARE @dtFrom varchar(20) ");
                     sb.AppendLine(" DECLARE @dtTo varchar(20) ");
                     sb.AppendLine(" DECLARE @MaterialNo nvarchar(50) ");
@@ -357,10 +357,10 @@ namespace FormSystem.DAL.AWS
                     sb.AppendLine(" END ");
                 }
                 else {
-                    sb.AppendLine(" DECLARE @ColName varchar(4000) ");
-                    sb.AppendLine(" DECLARE @ColNames varchar(4000) ");
-                    sb.AppendLine(" DECLARE @ColNameAdd varchar(4000) ");
-                    sb.AppendLine(" DECLARE @selectSQL nvarchar(4000) ");
+                    sb.AppendLine(" DECLARE @ColName varchar(max) ");
+                    sb.AppendLine(" DECLARE @ColNames varchar(max) ");
+                    sb.AppendLine(" DECLARE @ColNameAdd varchar(max) ");
+                    sb.AppendLine(" DECLARE @selectSQL nvarchar(max) ");
                     sb.AppendLine(" DECLARE @dtFrom varchar(20) ");
                     sb.AppendLine(" DECLARE @dtTo varchar(20) ");
                     sb.AppendLine(" DECLARE @MaterialNo nvarchar(50) ");
