@@ -165,6 +165,8 @@ namespace FormSystem.DAL.AWS
                     sqlb.AppendLine(" update t_BAS_Shifts  ");
                     sqlb.AppendLine(" set IsDefault= 0 ");
                     sqlb.AppendLine(string.Format(" where [GUID] != '{0}'", SqlText(ShiftGuid)));
+                    if (Common.Veltevex.IntegratedDbMode)
+                        sqlb.AppendLine(string.Format(" and Corp='{0}' and MachineID={1}", Common.Veltevex.BU_Code, Common.Veltevex.MachineID));
                     List.Add(sqlb.ToString());
                     _db.ExecuteSqlTran_1(List);
                 }
@@ -351,12 +353,16 @@ namespace FormSystem.DAL.AWS
                 sqlb.AppendLine("	  ,(cast(substring(convert(varchar(20),getdate(),24),0,charindex(':',left(convert(varchar(20),getdate(),24),3))) as int)*60");
                 sqlb.AppendLine("	  +cast(substring(right(convert(varchar(20),getdate(),24),5),0,charindex(':',right(convert(varchar(20),getdate(),24),5))) as int) ) ShiftTime ");
                 sqlb.AppendLine("	  from [t_BAS_Shifts] t1 ");
+                sqlb.AppendLine("	  where t1.IsEffect=1");
+                if (Common.Veltevex.IntegratedDbMode)
+                    sqlb.AppendLine(string.Format(" and t1.Corp='{0}' and t1.MachineID={1}", Common.Veltevex.BU_Code, Common.Veltevex.MachineID));
                 sqlb.AppendLine("	) t1");
                 sqlb.AppendLine("	left join [t_BAS_ShiftsEntryHistory] t2");
-                sqlb.AppendLine("	on t2.ShiftGuid =t1.[Guid] and    t2.StartTimeMinutes < t1.ShiftTime and t1.ShiftTime < t2.EndTimeMinutes");
+                sqlb.AppendLine("	on t2.ShiftGuid =t1.[Guid] and    t2.StartTimeMinutes <= t1.ShiftTime and t1.ShiftTime < t2.EndTimeMinutes");
                 sqlb.AppendLine(" left join [t_BAS_ShiftsEntryHistory] t3");
-                sqlb.AppendLine(" on t3.ShiftGuid =t1.[Guid] and t3.StartTimeMinutes < t1.ShiftTime+1440 and t1.ShiftTime+1440 < t3.EndTimeMinutes");
-                return _db.ExecuteScalar(sqlb.ToString()).ToString();
+                sqlb.AppendLine(" on t3.ShiftGuid =t1.[Guid] and t3.StartTimeMinutes <= t1.ShiftTime+1440 and t1.ShiftTime+1440 < t3.EndTimeMinutes");
+                sqlb.AppendLine(" order by case when ISNULL(t2.ShiftName,t3.ShiftName) is null then 1 else 0 end");
+                return Convert.ToString(_db.ExecuteScalar(sqlb.ToString()));
             }
             catch
             {
