@@ -610,7 +610,7 @@ namespace FormSystem.DAL.AWS
                 }
 
                 int i = dbo.ExecuteNonQuery(sb.ToString());
-                if (i > 0) return true;
+                if (i != 0) return true;
                 else return false;
             }
             catch (Exception ex)
