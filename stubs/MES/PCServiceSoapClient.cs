@@ -18,5 +18,11 @@ namespace FormSystem.DAL.MESService
                 return Issued.Count.ToString();
             }
         }
+
+        public System.ServiceModel.CommunicationState State { get; private set; } = System.ServiceModel.CommunicationState.Opened;
+
+        public void Close() { State = System.ServiceModel.CommunicationState.Closed; }
+
+        public void Abort() { State = System.ServiceModel.CommunicationState.Closed; }
     }
 }

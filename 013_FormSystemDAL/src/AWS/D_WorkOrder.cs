@@ -1196,7 +1196,16 @@ namespace FormSystem.DAL.AWS
                 object o = _db.ExecuteScalar("select ISNULL(BU_Code,'') Corp from t_MFG_WorkOrder where WorkOrderNo='" + EscapeSql(WorkOrderNo) + "'");
                 string Corp = o != null ? o.ToString() : "";
                 FormSystem.DAL.MESService.PCServiceSoapClient ws = new MESService.PCServiceSoapClient();
-                string result = ws.CreateWorkOrderIssue(Corp, WorkOrderNo);
+                string result;
+                try
+                {
+                    result = ws.CreateWorkOrderIssue(Corp, WorkOrderNo);
+                }
+                finally
+                {
+                    if (ws.State == System.ServiceModel.CommunicationState.Faulted) ws.Abort();
+                    else ws.Close();
+                }
                 StringBuilder sb = new StringBuilder();
                 sb.Append("insert into t_SYS_UploadTasks(TaskCode,Parameter1,Parameter2,IsFinished,FinishTime) values");
                 sb.AppendFormat("('CreateWorkOrderIssue','{0}','{1}',1,GETDATE())", EscapeSql(WorkOrderNo), EscapeSql(result));
@@ -1238,7 +1247,6 @@ namespace FormSystem.DAL.AWS
                 sb.AppendFormat("INSERT INTO t_SYS_UploadTasks(TaskCode,Parameter1,Parameter2,Parameter3) VALUES('p_UpdateWorkOrderStateToMES','{0}',{1},{2})", EscapeSql(WorkOrderNo), OrderState,Common.Veltevex.MachineID);
                 _db.ExecuteNonQuery(sb.ToString());
                 DAL.CommonClass.D_Veltevex.ExecuteUploadTasks();
-                throw;
             }
         }
 
@@ -1332,7 +1340,7 @@ namespace FormSystem.DAL.AWS
         {
             try
             {
-                _db.ExecuteNonQuery("Update t_MFG_WorkOrder set OrderState=3 where WorkOrderNo='" + EscapeSql(strWorkOrderNo) + "'");
+                _db.ExecuteNonQuery("Update t_MFG_WorkOrder set OrderState=3,FinishTime=getdate() where WorkOrderNo='" + EscapeSql(strWorkOrderNo) + "'");
                 if (Common.Veltevex.MESExist)
                 {
                     UpdateWorkOrderStateToMES(strWorkOrderNo, 3);
@@ -1486,7 +1494,7 @@ namespace FormSystem.DAL.AWS
         /// </summary>
         public string GetWorkOrderNo()
         {
-            return _db.ExecuteScalar("select WorkOrderNo from t_MFG_WorkOrder  order by WorkOrderNo desc").ToString();
+            return Convert.ToString(_db.ExecuteScalar("select WorkOrderNo from t_MFG_WorkOrder  order by WorkOrderNo desc"));
         }
 		#endregion
 
