@@ -65,6 +65,7 @@ namespace ControllerDAL
                         {
                             bcm = new BarcodeScanningModel();
                             int ChannelType = int.Parse(dr["ChannelType"].ToString());
+                            if (ChannelType == 0) continue;
                             ChannelType = ScaleType.Substring(ChannelType - 1, 1) == "P" ? 1 : 3;
 
                             bcm.ChannelType = ChannelType;
@@ -83,6 +84,7 @@ namespace ControllerDAL
                         {
                             bcm = new BarcodeScanningModel();
                             int ChannelType = int.Parse(dr["ChannelType"].ToString());
+                            if (ChannelType == 0) continue;
                             ChannelType = ScaleType.Substring(ChannelType - 1, 1) == "P" ? 1 : 3;
                             bcm.ChannelType = ChannelType;
                             bcm.BucketNo = int.Parse(dr["BucketNo"].ToString());
@@ -98,6 +100,7 @@ namespace ControllerDAL
                     {
                         bcm = new BarcodeScanningModel();
                         int ChannelType = int.Parse(dr["ChannelType"].ToString());
+                        if (ChannelType == 0) continue;
                         ChannelType = ScaleType.Substring(ChannelType - 1, 1) == "P" ? 1 : 3;
                         bcm.ChannelType = ChannelType;
                         bcm.BucketNo = int.Parse(dr["BucketNo"].ToString());

@@ -92,6 +92,7 @@ namespace FormSystem.DAL {
                         foreach (DataRow dr in dt.Rows) {
                             bsm = new BarcodeScanningModel();
                             int ct = int.Parse(dr["ChannelType"].ToString());
+                            if (ct == 0) continue;
                             ct = Veltevex.ScaleType.Substring(ct-1, 1) == "P" ? 1 : 3;
                             bsm.ChannelType = ct;
                             bsm.BucketNo = int.Parse(dr["BucketNo"].ToString());
@@ -105,6 +106,7 @@ namespace FormSystem.DAL {
                         foreach (DataRow dr in dt.Rows) {
                             bsm = new BarcodeScanningModel();
                             int ct = int.Parse(dr["ChannelType"].ToString());
+                            if (ct == 0) continue;
                             ct = Veltevex.ScaleType.Substring(ct - 1, 1) == "P" ? 1 : 3;
                             bsm.ChannelType = ct;
                             bsm.BucketNo = int.Parse(dr["BucketNo"].ToString());
@@ -117,6 +119,7 @@ namespace FormSystem.DAL {
                     foreach (DataRow dr in dt.Rows) {
                         bsm = new BarcodeScanningModel();
                         int ct = int.Parse(dr["ChannelType"].ToString());
+                        if (ct == 0) continue;
                         ct = Veltevex.ScaleType.Substring(ct - 1, 1) == "P" ? 1 : 3;
                         bsm.ChannelType = ct;
                         bsm.BucketNo = int.Parse(dr["BucketNo"].ToString());

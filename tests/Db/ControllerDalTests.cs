@@ -106,6 +106,16 @@ namespace Tests.Db
         }
 
         [Fact]
+        public void IsValidBarcodeSkipsABucketOfTheMaterialOnAnotherMachine()
+        {
+            db.ExecuteNonQuery(@"insert into t_BAS_Buckets(AreaNo,BucketGroup,BucketNo,PlcBucketNo,MaterialNo) values(1,'G2','B2',6,'M1')
+                insert into t_BAS_MachineChannels(MachineID,ChannelType,ChannelNo,BucketID,IsEnabled) values(2,1,4,2,1)");
+            int err = -1;
+            BarcodeScanningModel b = Assert.Single(new D_BarcodeScanning(cs).IsValidBarcode("GOOD", ref err, 1, "PL", "1", true));
+            Assert.Equal(new object[] { 0, 5, "B1" }, new object[] { err, b.BucketNo, b.BucketNo2 });
+        }
+
+        [Fact]
         public void CheckRubberScaleBarcodeRejectsUsedAndExpiredBarcodes()
         {
             var mb = new MaterialBarcode(cs);
