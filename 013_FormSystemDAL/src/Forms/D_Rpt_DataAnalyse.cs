@@ -330,7 +330,7 @@ namespace FormSystem.DAL.Forms
 
                                 select MaterialNo,PartName,Weight,MaterialNo + '     ' + (case @sum when 0 then '' else 
                                 convert(varchar(100),Convert(decimal(18,2),Weight * 100.0/@sum)) + '%' end) [text] 
-                                ,Convert(decimal(18,2),Weight * 100.0/@sum) [Percent]
+                                ,(case @sum when 0 then 0 else Convert(decimal(18,2),Weight * 100.0/@sum) end) [Percent]
                                 from (
                                     select MaterialNo ,r.[PartName],sum(isnull(WeighingValue,0)) Weight from t_MFG_WeighingRecord l
                                     left join [dbo].[t_BAS_Parts] r
@@ -360,7 +360,7 @@ namespace FormSystem.DAL.Forms
                                  -- select MaterialNo,Weight,'[Material NO.]' +MaterialNo + '-[weight]' + convert(varchar(100),Weight) + '-[percent]' + (case @sum when 0 then '' else 
                                 select MaterialNo,Weight,MaterialNo + '     ' + (case @sum when 0 then '' else 
 	                                convert(varchar(100),Convert(decimal(18,2),Weight * 100.0/@sum)) + '%' end) [text] 
-                                    ,Convert(decimal(18,2),Weight * 100.0/@sum) [Percent]
+                                    ,(case @sum when 0 then 0 else Convert(decimal(18,2),Weight * 100.0/@sum) end) [Percent]
                                 from (
                                 select MaterialNo ,sum(isnull(WeighingValue,0)) Weight from [PMS].[dbo].[t_MFG_ZWeighingRecord]
                                  where Corp='{4}' and MachineID={3} and IsValid=1 
