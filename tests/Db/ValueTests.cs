@@ -41,5 +41,15 @@ namespace Tests.Db
             DataRow row = new D_Rpt_WeighingRecord(cs).GetProductionStatistics(new DateTime(2026, 3, 10), new DateTime(2026, 3, 10)).Rows[0];
             Assert.Equal(33.33, Convert.ToDouble(row["NGRate"]));
         }
+
+        [Fact]
+        public void NgBatchesOfTwoWorkOrdersOfOneFormulaAreBothCounted()
+        {
+            new dbHelper.DB(cs).ExecuteNonQuery(@"insert into t_MFG_Formula([GUID],FormulaCode,FormulaName) values('g1','F1','Red')
+                insert into t_MFG_WorkOrder(WorkOrderNo,FormulaGUID) values('WO1','g1'),('WO2','g1')
+                insert into t_MFG_WeighingRecord(WorkOrderNo,Batch,IsError,IsValid,WeighTime) values('WO1',1,1,1,'2026-03-10 08:00:00'),('WO1',2,0,1,'2026-03-10 08:10:00'),('WO2',1,1,1,'2026-03-10 09:00:00'),('WO2',2,0,1,'2026-03-10 09:10:00')");
+            DataRow row = new D_Rpt_WeighingRecord(cs).GetProductionStatistics(new DateTime(2026, 3, 10), new DateTime(2026, 3, 10)).Rows[0];
+            Assert.Equal(new[] { 4, 2 }, new[] { Convert.ToInt32(row["TotalBatch"]), Convert.ToInt32(row["NGBatch"]) });
+        }
     }
 }

@@ -46,7 +46,7 @@ namespace FormSystem.DAL.Forms
                 sbSql.AppendLine("group by WorkOrderNo)  t6 on  t6.WorkOrderNo =  t1.WorkOrderNo ");
                 sbSql.AppendLine("left join  t_MFG_WorkOrder t2 on t2.WorkOrderNo = t1.WorkOrderNo ");
                 sbSql.AppendLine("left join t_MFG_Formula t3 on t3.GUID = t2.FormulaGUID ");
-                sbSql.AppendLine("group by t3.FormulaCode,t3.FormulaName ,t6.NGBatch ");
+                sbSql.AppendLine("group by t1.WorkOrderNo,t3.FormulaCode,t3.FormulaName ,t6.NGBatch ");
                 sbSql.AppendLine(") tt group by  FormulaCode,FormulaName)tn ");
                 
                 return db.ExecuteDataTable(sbSql.ToString());
