@@ -99,7 +99,7 @@ namespace FormSystem.DAL.Forms
                     sb.AppendLine("     select distinct WorkOrderNo ");
                     sb.AppendLine("     from [PMS].[dbo].[t_MFG_ZWorkOrderCompletionBarcode] ");
                     sb.AppendLine(string.Format("     where Corp='{0}' and MachineID={1}",Common.Veltevex.BU_Code ,Common.Veltevex.MachineID ));
-                    if(string.IsNullOrWhiteSpace(WorkOrderNo) && string.IsNullOrWhiteSpace(FormulaCode))
+                    if(string.IsNullOrWhiteSpace(WorkOrderNo) && string.IsNullOrWhiteSpace(FormulaCode) && string.IsNullOrWhiteSpace(FormulaName))
                         sb.AppendLine(string.Format("   and CreateTime >= '{0}' and CreateTime <= '{1}'", strFrom.ToString(), strTo.ToString()));
                     sb.AppendLine(" ) t1");
                     sb.AppendLine(" left join t_MFG_WorkOrder t2 on t1.WorkOrderNo = t2.WorkOrderNo ");
@@ -120,10 +120,22 @@ namespace FormSystem.DAL.Forms
                         {
                             sb.AppendFormat(" and t3.FormulaCode like '%{0}%'", FormulaCode);
                         }
+                        if (!string.IsNullOrWhiteSpace(FormulaName))
+                        {
+                            sb.AppendFormat(" and t3.FormulaName like '%{0}%'", FormulaName);
+                        }
                     }
                     else if (!string.IsNullOrWhiteSpace(FormulaCode))
                     {
                         sb.AppendFormat(" where t3.FormulaCode like '%{0}%'", FormulaCode);
+                        if (!string.IsNullOrWhiteSpace(FormulaName))
+                        {
+                            sb.AppendFormat(" and t3.FormulaName like '%{0}%'", FormulaName);
+                        }
+                    }
+                    else if (!string.IsNullOrWhiteSpace(FormulaName))
+                    {
+                        sb.AppendFormat(" where t3.FormulaName like '%{0}%'", FormulaName);
                     }
                 }
 
@@ -660,7 +672,7 @@ namespace FormSystem.DAL.Forms
                     var dtCondition = db.ExecuteDataTable(sb.ToString());
                     foreach (DataRow dr in dtRetval.Rows)
                     {
-                        var dr2 = dtCondition.Select(string.Format("ConfigSN={0}",dr["Condition"].ToString()));
+                        var dr2 = string.IsNullOrWhiteSpace(dr["Condition"].ToString()) ? new DataRow[0] : dtCondition.Select(string.Format("ConfigSN={0}",dr["Condition"].ToString()));
                         if (dr2.Length > 0)
                         {
                             dr["Condition"] = dr2[0]["LanguageWordCode"].ToString();
@@ -971,7 +983,7 @@ namespace FormSystem.DAL.Forms
                 var dtCondition = db.ExecuteDataTable(sb.ToString());
                 foreach (DataRow dr in dtRetval.Rows)
                 {
-                    var dr2 = dtCondition.Select(string.Format("ConfigSN={0}", dr["Condition"].ToString()));
+                    var dr2 = string.IsNullOrWhiteSpace(dr["Condition"].ToString()) ? new DataRow[0] : dtCondition.Select(string.Format("ConfigSN={0}", dr["Condition"].ToString()));
                     if (dr2.Length > 0)
                     {
                         dr["Condition"] = dr2[0]["LanguageWordCode"].ToString();
@@ -1178,10 +1190,12 @@ namespace FormSystem.DAL.Forms
                                     SELECT top(1) [AttributeTime]
                                     FROM [PMS].[dbo].[t_MFG_ProcessTypeRecord]
                                     where Corp='{2}' and  MachineID={3} and  WorkOrderNo='{0}' and Batch={1}
-                                    and AttributeGroup='ProcessTime' and AttributeID='Start'
+                                    and AttributeID='End'
                                     ", pWorkOrderNo, pBatch,Common.Veltevex.BU_Code,Common.Veltevex.MachineID);
                         if (Veltevex.UseHighMixerControl)
-                            sb.AppendLine(" and ProcessType not in (select ConfigSN from t_MFG_ProcessConfig where ConfigGroup='H' and ConfigCode in ('L0','L1'))");
+                            sb.AppendLine(" and ProcessType in (24)");
+                        else
+                            sb.AppendLine(" and ProcessType in (4,5,6)");
                         sb.AppendLine(" order by ProcessSN desc,AttributeTime desc");
                     }
                     dtT3 = db.ExecuteDataTable(sb.ToString());
@@ -1238,7 +1252,7 @@ namespace FormSystem.DAL.Forms
                     sb.AppendFormat(@"
                               select t1.WorkOrderNo,t1.LineID,t5.FormulaCode,t5.FormulaName,t4.Batch
 	                            ,t2.MaterialNo,t3.PartName MaterialName,t2.MaterialWeight SettingValue,t4.WeighingValue,
-	                            (t4.WeighingValue-t2.MaterialWeight) ErrorValue,(t4.WeighingValue-t2.MaterialWeight)/t2.MaterialWeight * 100 ErrorRate,t4.WeighTime
+	                            (t4.WeighingValue-t2.MaterialWeight) ErrorValue,(case t2.MaterialWeight when 0 then null else (t4.WeighingValue-t2.MaterialWeight)/t2.MaterialWeight * 100 end) ErrorRate,t4.WeighTime
 	                            ,t4.ScaleNo,t4.StartTime,t4.HighSpeedTime,t4.LowSpeedTime 
 	                            from t_MFG_WorkOrder t1
 	                            left join t_MFG_WorkOrderFormula t2
@@ -1257,7 +1271,7 @@ namespace FormSystem.DAL.Forms
                     sb.AppendFormat(@"
                               select t1.WorkOrderNo,t1.LineID,t5.FormulaCode,t5.FormulaName,t4.Batch
 	                            ,t2.MaterialNo,t3.PartName MaterialName,t2.MaterialWeight SettingValue,t4.WeighingValue,
-	                            (t4.WeighingValue-t2.MaterialWeight) ErrorValue,(t4.WeighingValue-t2.MaterialWeight)/t2.MaterialWeight * 100 ErrorRate,t4.WeighTime
+	                            (t4.WeighingValue-t2.MaterialWeight) ErrorValue,(case t2.MaterialWeight when 0 then null else (t4.WeighingValue-t2.MaterialWeight)/t2.MaterialWeight * 100 end) ErrorRate,t4.WeighTime
 	                            ,t4.ScaleNo,t4.StartTime,t4.HighSpeedTime,t4.LowSpeedTime 
 	                            from t_MFG_WorkOrder t1
 	                            left join t_MFG_WorkOrderFormula t2
@@ -1309,14 +1323,14 @@ namespace FormSystem.DAL.Forms
 	                          set @wo = '{0}'
 	                          select t5.WorkOrderNo,t5.LineID,t6.FormulaCode,t6.FormulaName,t1.Batch
 	                        ,t1.[AlarmTime] ,t1.AlarmMsg ,t2.LanguageWordCode AlarmGroup
-                              FROM (select * from [PMS].[dbo].[t_SYS_ZAlarmLog] where MachineID={1} and WorkOrderNo=@wo) t1
+                              FROM (select * from [PMS].[dbo].[t_SYS_ZAlarmLog] where Corp='{2}' and MachineID={1} and WorkOrderNo=@wo) t1
                               left join (select WordCode,LanguageWordCode from [t_SYS_WordBank] where WordGroup='AlarmGroup')
 	                           t2 on t1.AlarmGroup=t2.WordCode
 	                          left join (select WorkOrderNo,LineID,FormulaGUID from t_MFG_WorkOrder where WorkOrderNo=@wo
 	                          ) t5 on t1.WorkOrderNo=t5.WorkOrderNo
 	                          left join t_MFG_Formula t6 on t5.FormulaGUID=t6.GUID
                               where t1.WorkOrderNo = @wo
-                        ", pWorkOrderNo,Common.Veltevex.MachineID);
+                        ", pWorkOrderNo,Common.Veltevex.MachineID,Common.Veltevex.BU_Code);
                 }
 
                 var dtMultiLanguageWordBank = Common.Veltevex.dtMultiLanguageWordBank;
@@ -1684,7 +1698,7 @@ namespace FormSystem.DAL.Forms
                 foreach (DataRow dr in dtRetval.Rows)
                 {
                     //处理工序操作项名
-                    var dr2 = dtOpItemDetail.Select(string.Format("ConfigSN={0}", dr["Condition"].ToString()));
+                    var dr2 = string.IsNullOrWhiteSpace(dr["Condition"].ToString()) ? new DataRow[0] : dtOpItemDetail.Select(string.Format("ConfigSN={0}", dr["Condition"].ToString()));
 
                     if (dr2.Length > 0)
                     {
