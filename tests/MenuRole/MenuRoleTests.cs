@@ -64,6 +64,20 @@ namespace Tests.MenuRole
             Assert.Equal("Exit", called);
         }
 
+        [Fact]
+        public void LogCleaningDeletesOldFilesAndEmptyFoldersButKeepsTheLogRoot()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory + "LogsClean";
+            string old = Path.Combine(root, "2026-01", "old.log");
+            Directory.CreateDirectory(Path.GetDirectoryName(old));
+            File.WriteAllText(old, "x");
+            File.SetLastWriteTime(old, DateTime.Now.AddDays(-40));
+            new global::MenuRole.Config.ConfigSetting().ClearLogs(new Dictionary<string, string> { { "Log", "30,LogsClean" } });
+            Assert.False(Directory.Exists(Path.GetDirectoryName(old)));
+            Assert.True(Directory.Exists(root));
+            Directory.Delete(root, true);
+        }
+
         static IEnumerable<TreeListViewItemModel> Flatten(TreeListViewItemModel i) =>
             new[] { i }.Concat(i.Items.Cast<TreeListViewItemModel>().SelectMany(Flatten));
 

@@ -146,13 +146,14 @@ namespace MenuRole.Config
                     // and the pruning; the exception is logged.
                     File.Delete(strFileName);
                 }
-                // Each listed entry is checked as written, without the base-directory prefix used
-                // above. Each existing one is pruned with the whole list passed along, so the
-                // listed roots can be recognised.
-                foreach (string p in lstDirs)
+                // Each listed entry is resolved with the base-directory prefix used above. Each
+                // existing one is pruned with the whole resolved list passed along, so the listed
+                // roots can be recognised.
+                List<string> lstFullDirs = lstDirs.Where(o => !string.IsNullOrEmpty(o) && o != clearDays).Select(o => AppDomain.CurrentDomain.BaseDirectory + o).ToList();
+                foreach (string p in lstFullDirs)
                 {
                     if (Directory.Exists(p))
-                        DeleteEmptyDir(p, lstDirs);
+                        DeleteEmptyDir(p, lstFullDirs);
                 }
             }
             catch (Exception e)
@@ -169,14 +170,13 @@ namespace MenuRole.Config
         {
             try
             {
-                // Reaching Directory.Delete means the folder had subfolders or is not a listed
-                // root. Children are handled first; each recursive call catches its own errors, so
+                // Reaching Directory.Delete means the folder is not a listed root. Children are
+                // handled first; each recursive call catches its own errors, so
                 // siblings still get processed.
                 string[] dirs = Directory.GetDirectories(path);
 
-                // The listed-root check only applies when the folder has no subfolders at the time
-                // of the call. A root whose subfolders were all removed below still reaches
-                // Directory.Delete.
+                // The listed-root check is made here when the folder has no subfolders, and again
+                // after its subfolders are handled, so a listed root never reaches Directory.Delete.
                 if (dirs.Length == 0)
                 {
                     foreach(string item in ltDirs)
@@ -190,6 +190,9 @@ namespace MenuRole.Config
                 {
                     DeleteEmptyDir(dirs[i], ltDirs);
                 }
+
+                if (ltDirs.Contains(path))
+                    return;
 
                 // Directory.Delete without the recursive flag only removes an empty folder. One
                 // still holding files throws, and the exception is logged.
