@@ -946,7 +946,8 @@ namespace MenuRole.DAL
                         menu.Name.ToLower() != "level-1" &&
                         menu.Name.ToLower() != "level-2" &&
                         menu.Name.ToLower() != "level-3" &&
-                        menu.Name.ToLower() != "default")
+                        menu.Name.ToLower() != "default" &&
+                        object.ReferenceEquals(MenuAuth.First(w => w.Name.ToLower() == menu.Name.ToLower()), menu))
                     {
                         stb.AppendFormat(@"
                          if (select count(*) from t_SYS_UserGroup where UserGroupNo = '{0}') < 1
