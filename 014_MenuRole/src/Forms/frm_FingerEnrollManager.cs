@@ -228,15 +228,15 @@ namespace MenuRole.Forms
                         if (fingerFPID == -1)
                         {
                             UserFingerModel m = new UserFingerModel();
-                            m.UserNo = txtUserNo.Tag.ToString();
+                            m.UserNo = Convert.ToString(txtUserNo.Tag);
                             m.FingerTemplate = fingerTemp;
                             m.Notes = txtNotes.Text.Trim();
                             int fingerFPID10 = 0;
                             // The store assigns the new FingerFPID; the same ID keys the template
                             // in the cache so a repeat of this finger during the session is
                             // refused without a reload.
-                            bool r1 = b_Login.AddUserFinger(m, ref fingerFPID10);
-                            bool r2 = AddRegTemplateStrToFPCacheDB(fpcHandle, fingerFPID10, fingerTemp);
+                            bool r1 = m.UserNo != "" && b_Login.AddUserFinger(m, ref fingerFPID10);
+                            bool r2 = r1 && AddRegTemplateStrToFPCacheDB(fpcHandle, fingerFPID10, fingerTemp);
                             // Success needs both the stored row and the cache entry; only then are
                             // the notes cleared and EAddUserFinger raised.
                             if (r1 && r2)
@@ -423,9 +423,10 @@ namespace MenuRole.Forms
 
             try
             {
-                // The cache is freed before refilling so it holds exactly the templates in the
-                // dictionary.
+                // The cache is freed and recreated before refilling so it holds exactly the
+                // templates in the dictionary.
                 axZKFPEngX1.FreeFPCacheDB(fpcHandle);
+                fpcHandle = axZKFPEngX1.CreateFPCacheDB();
 
                 foreach (int key in dicFingerTemp.Keys)
                 {
