@@ -163,6 +163,8 @@ namespace MenuRole.Forms
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex);
+                if (loginUserName.ToLower() != "devadmin")
+                    menuList = new List<MenuParamModel>();
             }
         }
         /// <summary>
