@@ -505,8 +505,8 @@ namespace MenuRole.Forms
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.MessageBox.Show(ex.Message);
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.DataMaintenance);
+                throw;
             }
         }
         /// <summary>
@@ -569,8 +569,8 @@ namespace MenuRole.Forms
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message);
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.DataMaintenance);
+                throw;
             }
         }
         private void UpdateChildXml(MenuParamModel menuModel, string menuNo)
