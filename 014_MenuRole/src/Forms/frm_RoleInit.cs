@@ -112,6 +112,7 @@ namespace MenuRole.Forms
                     if (!result)
                     {
                         MessageBox.Show("恢复出厂设置失败");
+                        return;
                     }
 
                     MenuCommon menucommon = new MenuCommon();
