@@ -370,7 +370,7 @@ namespace SystemSettings
         {
             try
             {
-                // For messages 112 and 5 the current Size and WindowState are saved under the
+                // For messages 112 and 5 the normal Size and a non-minimized WindowState are saved under the
                 // form's Name before the message is passed to the base handler.
                 if (m.Msg == 112 || m.Msg == 5)
                 {
@@ -380,9 +380,13 @@ namespace SystemSettings
                     {
                         int heigth = this.Size.Height;
                         int weigth = this.Size.Width;
-                        INIHelper.Write(programName, "Heigth", heigth.ToString(), path);
-                        INIHelper.Write(programName, "Width", weigth.ToString(), path);
-                        INIHelper.Write(programName, "WindowState", ((int)this.WindowState).ToString(), path);
+                        if (this.WindowState == FormWindowState.Normal)
+                        {
+                            INIHelper.Write(programName, "Heigth", heigth.ToString(), path);
+                            INIHelper.Write(programName, "Width", weigth.ToString(), path);
+                        }
+                        if (this.WindowState != FormWindowState.Minimized)
+                            INIHelper.Write(programName, "WindowState", ((int)this.WindowState).ToString(), path);
 
                     }
                     #endregion

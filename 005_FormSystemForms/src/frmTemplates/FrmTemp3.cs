@@ -206,7 +206,7 @@ namespace FormSystem.Forms.frmTemplates
             msg = GetWordTextByFormControlName(Name, ControlName);
             // Sets the text of the control passed in, including the form itself on the first call,
             // so a form can translate its own title.
-            ctl.Text = string.IsNullOrEmpty(msg) ? ctl.Text : msg;
+            ctl.Text = string.IsNullOrEmpty(msg) ? ctl.Text : msg.Replace("\\r\\n", "\r\n");
             foreach (Control c in ctl.Controls)
             {
                 // The type checks compare exact types, so a class derived from Label, Button,

@@ -770,7 +770,7 @@ namespace FormSystem.Forms.frmTemplates
             string langTemp = string.Empty;
             objName = ctl.Name;
             langTemp = GetWordTextByFormControlName(this.Name, objName);
-            ctl.Text = string.IsNullOrEmpty(langTemp) ? ctl.Text : langTemp;
+            ctl.Text = string.IsNullOrEmpty(langTemp) ? ctl.Text : langTemp.Replace(@"\r\n", "\r\n");
             foreach (Control childctl in ctl.Controls)
             {
                 if (childctl.GetType() == typeof(Label))

@@ -184,7 +184,7 @@ namespace MenuRole.Forms
             // The control's own Name is the key and this.Name is always the form, so on the first
             // call the form title is translated; with no translation the text is kept.
             msg = GetWordTextByFormControlName(this.Name, wordCode);
-            ctl.Text = string.IsNullOrEmpty(msg) ? ctl.Text : msg;
+            ctl.Text = string.IsNullOrEmpty(msg) ? ctl.Text : msg.Replace(@"\r\n", "\r\n");
 
             // 各个控件
             foreach (Control childCtl in ctl.Controls)
@@ -683,8 +683,8 @@ namespace MenuRole.Forms
         {
             try
             {
-                // On either message code tested, the current size and state are saved under the
-                // form's name, which SetFormSize reads at the next construction.
+                // On either message code tested, the normal size and a non-minimized state are
+                // saved under the form's name, which SetFormSize reads at the next construction.
                 if (m.Msg == 0x70 || m.Msg == 0x5)
                 {
                     string fromName = this.Name;
@@ -694,9 +694,13 @@ namespace MenuRole.Forms
                         int heigth = this.Size.Height;
                         int width = this.Size.Width;
                         
-                        INIHelper.Write(fromName, "Heigth", heigth.ToString(), path);
-                        INIHelper.Write(fromName, "Width", width.ToString(), path);
-                        INIHelper.Write(fromName, "WindowState", ((int)this.WindowState).ToString(), path);
+                        if (this.WindowState == FormWindowState.Normal)
+                        {
+                            INIHelper.Write(fromName, "Heigth", heigth.ToString(), path);
+                            INIHelper.Write(fromName, "Width", width.ToString(), path);
+                        }
+                        if (this.WindowState != FormWindowState.Minimized)
+                            INIHelper.Write(fromName, "WindowState", ((int)this.WindowState).ToString(), path);
                     }
                 }
             }
