@@ -264,7 +264,8 @@ namespace MenuRole.Menu
                         if (int.TryParse(xe.Attribute("Sort").Value, out sort))
                             temp.Sort = sort;
                     }
-                    temp.IsValid = xe.Attribute("IsValid").Value;
+                    if (xe.Attribute("IsValid") != null)
+                        temp.IsValid = xe.Attribute("IsValid").Value;
                     if (xe.Attribute("Type") != null)
                     {
                         int type;
