@@ -50,8 +50,8 @@ namespace Opc.Ua.Reference.Client.Handshake
         /// </summary>
         Dountdown dountdownRequest;
         /// <summary>
-        /// Raised only after the Start OFF write succeeds, with 0 and the handle that write
-        /// completion delivers.
+        /// Raised only after the Start OFF write succeeds, with 0 and the handle stored by the
+        /// last DeviceAction call.
         /// </summary>
         public event Event.ReceiveEvent.DeviceActionEventArgs DeviceActionComplete;
 
@@ -344,7 +344,7 @@ namespace Opc.Ua.Reference.Client.Handshake
                     ArrayList resultList = new ArrayList();
                     resultList.Add(GroupName + string.Format("=>Start 写入OFF 成功"));
                     Log.Log.GetIns().WriteReadmeLog(resultList, Log.Log.LogType.Handshake, GroupName);
-                    DeviceActionComplete?.Invoke(0, requestHandle);
+                    DeviceActionComplete?.Invoke(0, this.requestHandle);
                 }
                 else
                 {
