@@ -97,7 +97,7 @@ namespace Tests.Opc
         {
             var handshake = new ZJPCRequestHandshake(session, Enumerable.Range(1, 4).Select(n => Node(n, n)).ToList(), "Run");
             var complete = new ManualResetEventSlim();
-            handshake.DeviceActionComplete += (args, handle) => complete.Set();
+            handshake.DeviceActionComplete += (args, handle) => { if (Equals(handle, "run-1")) complete.Set(); };
             IOpcuaGroup plc = session.CreateGroup();
             new ZJSubscription(session, Enumerable.Range(1, 4).Select(n => Node(n, n)).ToList(), "Handshake", (values, handle) =>
             {
@@ -113,7 +113,7 @@ namespace Tests.Opc
                 if (hv.Start && hv.Request != hv.Receive)
                     plc.AsyncWrite(new[] { Node(3, 3, hv.Request), Node(4, 4, hv.Request) }, 0);
             });
-            handshake.DeviceAction(0);
+            handshake.DeviceAction("run-1");
             Assert.True(complete.Wait(10000));
             handshake.Dispose();
         }

@@ -459,10 +459,9 @@ namespace Opc.Ua.Reference.Client.Handshake
                     ArrayList log1 = new ArrayList();
                     log1.Add(GroupName + string.Format("=>Start 写入OFF 成功"));
                     Log.Log.GetIns().WriteReadmeLog(log1, Log.Log.LogType.Handshake, GroupName);
-                    // requestHandle here is this handler's parameter, which hides the stored
-                    // property of the same name, so listeners receive the handle that the write
-                    // completion passes in.
-                    DeviceActionComplete?.Invoke(0, requestHandle);
+                    // this.requestHandle is the stored property, not this handler's parameter of
+                    // the same name, so listeners receive the handle passed to DeviceAction.
+                    DeviceActionComplete?.Invoke(0, this.requestHandle);
                 }
                 else
                 {
