@@ -62,6 +62,7 @@ namespace Common
                                 sw.Write(content);
                             }
                         }
+                        result = true;
                     }
                     catch
                     {
@@ -116,7 +117,7 @@ namespace Common
                 // Does nothing when the file already exists, so any existing content is kept.
                 if (!File.Exists(FileName))
                 {
-                    File.Create(FileName);
+                    File.Create(FileName).Dispose();
                 }
             }
             catch (Exception)
