@@ -56,8 +56,7 @@ namespace Opc.Ua.Reference.Client
         /// </summary>
         private bool IsAsyncRead = false;
         /// <summary>
-        /// Same guard for AsyncWrite; SyncWrite never checks or sets it, but does clear it when it
-        /// fails.
+        /// Same guard for AsyncWrite; SyncWrite never checks, sets or clears it.
         /// </summary>
         private bool IsAsyncWrite = false;
 
@@ -210,24 +209,23 @@ namespace Opc.Ua.Reference.Client
                                     {
                                         item.ResultID = true;
                                         item.StatusCode = "GOOD";
-                                        // Boolean returns the value captured by the wait loop,
-                                        // while the numeric cases cast the node's current Value
-                                        // again at this point; a DataType outside these six cases
-                                        // keeps GOOD but leaves Item.Value unset.
+                                        // Every case returns the value captured by the wait loop;
+                                        // a DataType outside these six cases keeps GOOD but
+                                        // leaves Item.Value unset.
                                         switch (rn.Key.DataType)
                                         {
                                             case TypeCode.Boolean:
                                                 item.Value = (bool)rn.Value.Value; break;
                                             case TypeCode.Int16:
-                                                item.Value = (short)rn.Key.Value; break;
+                                                item.Value = (short)rn.Value.Value; break;
                                             case TypeCode.UInt16:
-                                                item.Value = (ushort)rn.Key.Value; break;
+                                                item.Value = (ushort)rn.Value.Value; break;
                                             case TypeCode.Int32:
-                                                item.Value = (int)rn.Key.Value; break;
+                                                item.Value = (int)rn.Value.Value; break;
                                             case TypeCode.UInt32:
-                                                item.Value = (uint)rn.Key.Value; break;
+                                                item.Value = (uint)rn.Value.Value; break;
                                             case TypeCode.Single:
-                                                item.Value = (float)rn.Key.Value; break;
+                                                item.Value = (float)rn.Value.Value; break;
                                         }
                                     }
                                     else
@@ -720,7 +718,6 @@ namespace Opc.Ua.Reference.Client
             }
             catch (Exception ex)
             {
-                IsAsyncWrite = false;
                 Log.Log.GetIns().WriteErrorLog(ex, Opc.Ua.Reference.Client.Log.Log.LogType.Error);
                 return null;
             }
