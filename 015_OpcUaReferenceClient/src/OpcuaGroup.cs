@@ -169,6 +169,7 @@ namespace Opc.Ua.Reference.Client
                         item[i].DecimalDigit = ItemValues[i].DecimalDigit;
                         item[i].LanguageCode = ItemValues[i].LanguageCode;
                         item[i].Name = ItemValues[i].Name;
+                        item[i].Type = ItemValues[i].Type;
                         item[i].DisplayName = ItemValues[i].DisplayName;
                         item[i].Byte = ItemValues[i].Byte;
                         item[i].ResultID = results[i].StatusCode.ToString().ToUpper() == "GOOD" ? true : false;
