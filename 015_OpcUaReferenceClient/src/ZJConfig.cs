@@ -52,12 +52,18 @@ namespace Opc.Ua.Reference.Client
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.IgnoreComments = true;
                 XmlReader reader = XmlReader.Create(MIMETIA.Interface.Log.FilesOperation.AssemblyDirectory + "\\SubView.xml", settings);
-                sDoc.Load(reader);
+                try
+                {
+                    sDoc.Load(reader);
+                }
+                finally
+                {
+                    // The document is fully loaded into sDoc at this point, so closing the reader
+                    // leaves nodeList usable.
+                    reader.Close();
+                }
                 XmlElement rootElem = sDoc.DocumentElement;
                 XmlNodeList nodeList = rootElem.GetElementsByTagName("Device");
-                // The document is fully loaded into sDoc at this point, so closing the reader
-                // leaves nodeList usable.
-                reader.Close();
 
                 foreach (XmlNode nodeM in nodeList)
                 {
