@@ -113,6 +113,19 @@ namespace Opc.Ua.Reference.Client
                         break;
                     }
                     Thread.Sleep(50);
+                    if (i + 50 >= ZJDecice.Timeout)
+                    {
+                        // One more pass after the final sleep, so a node that finished during it
+                        // is still marked done.
+                        foreach (var node in Nodes)
+                        {
+                            if (!node.Key.Read)
+                            {
+                                node.Value.IsOperation = true;
+                                node.Value.Value = node.Key.Value;
+                            }
+                        }
+                    }
                 }
                 ZJCallBackResult result = new ZJCallBackResult();
                 result.requestHandle= requestHandle;
@@ -284,25 +297,24 @@ namespace Opc.Ua.Reference.Client
                                     switch (node.Key.DataType)
                                     {
                                         case TypeCode.Boolean:
-                                            // The Boolean case takes the snapshot copied into the
-                                            // entry by Read, while the other cases read the shared
-                                            // node's current Value again.
+                                            // Every case takes the snapshot copied into the
+                                            // entry by Read.
                                             item.Value = (bool)node.Value.Value;
                                             break;
                                         case TypeCode.Int16:
-                                            item.Value = (short)node.Key.Value;
+                                            item.Value = (short)node.Value.Value;
                                             break;
                                         case TypeCode.UInt16:
-                                            item.Value = (ushort)node.Key.Value;
+                                            item.Value = (ushort)node.Value.Value;
                                             break;
                                         case TypeCode.Int32:
-                                            item.Value = (int)node.Key.Value;
+                                            item.Value = (int)node.Value.Value;
                                             break;
                                         case TypeCode.UInt32:
-                                            item.Value = (uint)node.Key.Value;
+                                            item.Value = (uint)node.Value.Value;
                                             break;
                                         case TypeCode.Single:
-                                            item.Value = (float)node.Key.Value;
+                                            item.Value = (float)node.Value.Value;
                                             break;
                                     }
                                 }
@@ -394,9 +406,9 @@ namespace Opc.Ua.Reference.Client
                                 // The value's runtime type name is parsed into a TypeCode, for
                                 // example a boxed float gives "Single" and TypeCode.Single. A name
                                 // with no TypeCode counterpart makes TryParse return false. A null
-                                // item.Value throws here, and the catch below then drops the whole
-                                // request without an event.
-                                bool result = Enum.TryParse(item.Value.GetType().Name, out dataType);
+                                // item.Value also makes TryParse return false, so the item is
+                                // reported as DataTypeError.
+                                bool result = Enum.TryParse(item.Value?.GetType().Name, out dataType);
                                 if (result && dataType == node.DataType)
                                 {
                                     node.WriteTimeSpan = times;
@@ -480,8 +492,8 @@ namespace Opc.Ua.Reference.Client
             }
             catch (Exception ex)
             {
-                // Clears the busy flag so a failing request, such as one with a null value, does
-                // not block later asynchronous writes.
+                // Clears the busy flag so a failing request does not block later asynchronous
+                // writes.
                 IsAsyncWrite = false;
                 Log.Log.GetIns().WriteErrorLog(ex, Log.Log.LogType.Error);
             }
@@ -662,7 +674,7 @@ namespace Opc.Ua.Reference.Client
                             if (node.NodeId.ToString() == item.NodeId)
                             {
                                 TypeCode dataType;
-                                bool result = Enum.TryParse(item.Value.GetType().Name, out dataType);
+                                bool result = Enum.TryParse(item.Value?.GetType().Name, out dataType);
                                 // As in AsyncWrite, only a value whose runtime type matches the
                                 // node's DataType is flagged for writing. Unlike AsyncWrite, no
                                 // WritePriority is passed to the node.
@@ -804,9 +816,8 @@ namespace Opc.Ua.Reference.Client
             }
             catch (Exception ex)
             {
-                // Returns null when no sub device matches (reading SubDevice.Timeout throws) or
-                // when an item value is null (GetType throws); no partial results are returned.
-                IsAsyncWrite = false;
+                // Returns null when no sub device matches (reading SubDevice.Timeout throws); no
+                // partial results are returned.
                 Log.Log.GetIns().WriteErrorLog(ex, Log.Log.LogType.Error);
                 return null;
             }
