@@ -42,6 +42,10 @@ namespace Opc.Ua.Reference.Client
         /// </summary>
         private bool IsAsyncWrite = false;
         /// <summary>
+        /// Callback state of the outstanding AsyncWrite; Write stores its node list here.
+        /// </summary>
+        private ZJCallBackResult AsyncWriteResult;
+        /// <summary>
         /// Matches ReadRun and WriteRun, so ReadRun can be started with BeginInvoke on the thread
         /// pool.
         /// </summary>
@@ -275,11 +279,11 @@ namespace Opc.Ua.Reference.Client
                                 switch (AsyncReadNodes.Key.DataType)
                                 {
                                     case TypeCode.Boolean: addItem.Value = (bool)(AsyncReadNodes.Value.Value); break;
-                                    case TypeCode.Int16: addItem.Value = (short)(AsyncReadNodes.Key.Value); break;
-                                    case TypeCode.UInt16: addItem.Value = (ushort)(AsyncReadNodes.Key.Value); break;
-                                    case TypeCode.Int32: addItem.Value = (int)(AsyncReadNodes.Key.Value); break;
-                                    case TypeCode.UInt32: addItem.Value = (uint)(AsyncReadNodes.Key.Value); break;
-                                    case TypeCode.Single: addItem.Value = (float)(AsyncReadNodes.Key.Value); break;
+                                    case TypeCode.Int16: addItem.Value = (short)(AsyncReadNodes.Value.Value); break;
+                                    case TypeCode.UInt16: addItem.Value = (ushort)(AsyncReadNodes.Value.Value); break;
+                                    case TypeCode.Int32: addItem.Value = (int)(AsyncReadNodes.Value.Value); break;
+                                    case TypeCode.UInt32: addItem.Value = (uint)(AsyncReadNodes.Value.Value); break;
+                                    case TypeCode.Single: addItem.Value = (float)(AsyncReadNodes.Value.Value); break;
                                 }
                             }
                             else
@@ -315,6 +319,7 @@ namespace Opc.Ua.Reference.Client
             }
             catch (Exception ex)
             {
+                IsAsyncRead = false;
                 Log.Log.GetIns().WriteErrorLog(ex, Log.Log.LogType.Error);
             }
         }
@@ -366,6 +371,7 @@ namespace Opc.Ua.Reference.Client
             try
             {
                 List<KeyValuePair<ISubNode, NodeValue>> WriteNodes = new List<KeyValuePair<ISubNode, NodeValue>>();
+                AsyncWriteResult.Nodes = WriteNodes;
                 TimeSpan ts = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
                 var timestamp = (long)ts.TotalMilliseconds;
                 if (ZJDecice != null && ZJDecice.Items != null)
@@ -461,6 +467,7 @@ namespace Opc.Ua.Reference.Client
                         }
                     }
                 }
+                WriteRun(WriteNodes);
             }
             catch (Exception ex)
             {
@@ -485,7 +492,11 @@ namespace Opc.Ua.Reference.Client
                 }
                 IsAsyncWrite = true;
                 OperationItemValues Operation = new OperationItemValues(Write);
-                var Result = Operation.BeginInvoke(ItemValues, requestHandle, new AsyncCallback(WriteFinishedCallback), null);
+                ZJCallBackResult ZJcallBackResult = new ZJCallBackResult();
+                ZJcallBackResult.requestHandle = requestHandle;
+                ZJcallBackResult.ZJDecice = ZJDecice;
+                AsyncWriteResult = ZJcallBackResult;
+                var Result = Operation.BeginInvoke(ItemValues, requestHandle, new AsyncCallback(WriteFinishedCallback), ZJcallBackResult);
             }
             catch (Exception ex)
             {
@@ -680,7 +691,7 @@ namespace Opc.Ua.Reference.Client
                 int TimeCount = 0;
                 // Polls every 50 ms instead of 100, so with Timeout 1000 there are up to 20
                 // checks, at 0, 50 … 950 ms.
-                while (TimeCount < ZJDecice.Timeout)
+                while (ZJDecice != null && TimeCount < ZJDecice.Timeout)
                 {
                     foreach (var ReadNode in WriteNodes)
                     {
@@ -743,7 +754,6 @@ namespace Opc.Ua.Reference.Client
             }
             catch (Exception ex)
             {
-                IsAsyncWrite = false;
                 Log.Log.GetIns().WriteErrorLog(ex, Log.Log.LogType.Error);
                 return null;
             }
