@@ -472,6 +472,7 @@ namespace Opc.Ua.Reference.Client
                         resultitems[i].LanguageCode = netCallback.ItemValues[i].LanguageCode;
                         resultitems[i].Name = netCallback.ItemValues[i].Name;
                         resultitems[i].Type = netCallback.ItemValues[i].Type;
+                        resultitems[i].Byte = netCallback.ItemValues[i].Byte;
                         resultitems[i].DisplayName = netCallback.ItemValues[i].DisplayName;
                         if (netCallback.ItemValues[i].ResultID)
                         {
