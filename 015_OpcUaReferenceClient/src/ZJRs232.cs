@@ -25,6 +25,10 @@ namespace Opc.Ua.Reference.Client
         /// Set true while the receive handler runs and reset to false in its finally block.
         /// </summary>
         bool m_IsReceiving = false;//数据接收状态
+        /// <summary>
+        /// Held by the receive handler while it reads, so Close waits for a running burst.
+        /// </summary>
+        private readonly object m_ReceiveLock = new object();
         public  SerialPort ComDevice;
 
         /// <summary>
@@ -154,9 +158,11 @@ namespace Opc.Ua.Reference.Client
         {
 
             if (m_IsTryToClosePort) return;
+            System.Threading.Monitor.Enter(m_ReceiveLock);
             m_IsReceiving = true;
             try
             {
+                if (m_IsTryToClosePort) return;
                 SerialPort sp = ((SerialPort)sender);
 
                 List<byte> lstBuffer = new List<byte>();
@@ -214,6 +220,7 @@ namespace Opc.Ua.Reference.Client
             finally
             {
                 m_IsReceiving = false;
+                System.Threading.Monitor.Exit(m_ReceiveLock);
             }
         }
 
@@ -246,6 +253,7 @@ namespace Opc.Ua.Reference.Client
                 // Raised before Close so that a receive event firing during shutdown returns early
                 // instead of reading a closing port.
                 m_IsTryToClosePort = true;
+                lock (m_ReceiveLock)
                 if (ComDevice.IsOpen)
                 {
                     ComDevice.Close();
