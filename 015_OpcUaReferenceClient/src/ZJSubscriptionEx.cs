@@ -707,6 +707,27 @@ namespace Opc.Ua.Reference.Client
             catch (Exception ex)
             {
                 Log.Log.GetIns().WriteErrorLog(ex, Log.Log.LogType.Error);
+                // The receive loop is kept running: the next read is posted on a live socket,
+                // otherwise a new connection is set up.
+                if (IsSubscription && tcpClient != null && tcpClient.TcpClient != null)
+                {
+                    try
+                    {
+                        if (tcpClient.TcpClient.Connected)
+                        {
+                            tcpClient.TcpClient.GetStream().BeginRead(tcpClient.buffer, 0, tcpClient.buffer.Length, new AsyncCallback(ReceiveCallBack), null);
+                        }
+                        else
+                        {
+                            tcpClient.Dispose();
+                            ConnectServer();
+                        }
+                    }
+                    catch (Exception ex2)
+                    {
+                        Log.Log.GetIns().WriteErrorLog(ex2, Log.Log.LogType.Error);
+                    }
+                }
             }
         }
         /// <summary>
@@ -748,9 +769,16 @@ namespace Opc.Ua.Reference.Client
                     {
                         tcpClient.TcpClient.GetStream().BeginWrite(User1Request, 0, User1Request.Length, new AsyncCallback(ar =>
                         {
-                            if (tcpClient != null && tcpClient.TcpClient != null)
+                            try
                             {
-                                tcpClient.TcpClient.GetStream().EndWrite(ar);
+                                if (tcpClient != null && tcpClient.TcpClient != null)
+                                {
+                                    tcpClient.TcpClient.GetStream().EndWrite(ar);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                Log.Log.GetIns().WriteErrorLog(ex, Log.Log.LogType.Error);
                             }
                         }), null);
                     }
