@@ -98,6 +98,7 @@ namespace Opc.Ua.Reference.Client
                 // ConnectServer runs before the thread starts, so the first poll already sees
                 // every node; its scan rate is boxed into the thread's start argument.
                 thread = new Thread(ReSubscription);
+                thread.IsBackground = true;
                 thread.Start(scription);
             }
             catch(Exception ex)
@@ -237,6 +238,10 @@ namespace Opc.Ua.Reference.Client
             {
                 // The scan rate arrives as the boxed int passed in by the constructor.
                 var ScanRate = (int)obj;
+                if (ZJDecice == null)
+                {
+                    return;
+                }
                 while (this.IsSubscription)
                 {
                     try
@@ -321,6 +326,9 @@ namespace Opc.Ua.Reference.Client
                                                         // IsOperation stays true on a mismatch, so the node
                                                         // is reported again with DataTypeError on every pass
                                                         // until its value has the declared type.
+                                                        dataValue.NodeId = cv.Key.NodeId.ToString();
+                                                        dataValue.ClientHandle = cv.Value.ClientHandle;
+                                                        dataValue.ServerHandle = cv.Value.ServerHandle;
                                                         dataValue.ResultID = false;
                                                         dataValue.StatusCode = "DataTypeError";
                                                     }
