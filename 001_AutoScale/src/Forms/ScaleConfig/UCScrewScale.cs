@@ -15,7 +15,6 @@ using System.Windows.Forms;
 using System.Data;
 
 using Common;
-using System.Data;
 using ControllerDAL;
 using ControllerModel;
 namespace AutoScale.Forms.ScaleConfig
