@@ -143,16 +143,16 @@ namespace ControllerLib.Business
             {
                 if (this.AreaOpcServer != null)
                 {
-                    Opc.Ua.Reference.Client.Device.Group hss = this.AreaOpcServer.Groups.Where(n => n.Name == "RealTime").FirstOrDefault();
-                    if (hss != null)
+                    Opc.Ua.Reference.Client.Device.Group realTimeGroup = this.AreaOpcServer.Groups.Where(n => n.Name == "RealTime").FirstOrDefault();
+                    if (realTimeGroup != null)
                     {
-                        if (hss.Items != null)
+                        if (realTimeGroup.Items != null)
                         {
                             if (this.AreaOpcServer.CommType == EnumOPCCommType.ZJOpc)
                             {
                                 this.OpcuaHandshakeAreaSubscription = new ZJSubscription(
                                     OpcuaAreaSession,
-                                    hss.Items,
+                                    realTimeGroup.Items,
                                     "Area",
                                     this.DataChangeAreaSubscription);
                             }
@@ -160,7 +160,7 @@ namespace ControllerLib.Business
                             {
                                 this.OpcuaHandshakeAreaSubscription = new OpcuaSubscription(
                                     OpcuaAreaSession,
-                                    hss.Items,
+                                    realTimeGroup.Items,
                                     "Area",
                                     this.DataChangeAreaSubscription);
                             }

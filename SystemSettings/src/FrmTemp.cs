@@ -338,10 +338,10 @@ namespace SystemSettings
                 if (programName != "FrmTemp")
                 {
                     string heigth = INIHelper.Read(programName, "Heigth", path);
-                    string weigth = INIHelper.Read(programName, "Width", path);
+                    string width = INIHelper.Read(programName, "Width", path);
                     string winState = INIHelper.Read(programName, "WindowState", path);
                     int h, w;
-                    if (int.TryParse(heigth, out h) && int.TryParse(weigth, out w))
+                    if (int.TryParse(heigth, out h) && int.TryParse(width, out w))
                     {
                         this.Size = new Size(w, h);
                     }
@@ -379,11 +379,11 @@ namespace SystemSettings
                     if (programName != "FrmTemp")
                     {
                         int heigth = this.Size.Height;
-                        int weigth = this.Size.Width;
+                        int width = this.Size.Width;
                         if (this.WindowState == FormWindowState.Normal)
                         {
                             INIHelper.Write(programName, "Heigth", heigth.ToString(), path);
-                            INIHelper.Write(programName, "Width", weigth.ToString(), path);
+                            INIHelper.Write(programName, "Width", width.ToString(), path);
                         }
                         if (this.WindowState != FormWindowState.Minimized)
                             INIHelper.Write(programName, "WindowState", ((int)this.WindowState).ToString(), path);

@@ -225,10 +225,10 @@ namespace ControllerLib.Business.Scales
                     bool value1 = RedisServer.IsConnect();
                     if (value1)
                     {
-                        string oo = RedisServer.GetStringValue(Component.MachineAttribute.MachineID, RedisOKItem.Key);
-                        if (!string.IsNullOrWhiteSpace(oo))
+                        string okValue = RedisServer.GetStringValue(Component.MachineAttribute.MachineID, RedisOKItem.Key);
+                        if (!string.IsNullOrWhiteSpace(okValue))
                         {
-                            switch (oo)
+                            switch (okValue)
                             {
                                 case "1":
                                     AreaErrorNum = 0;

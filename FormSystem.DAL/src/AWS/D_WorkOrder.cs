@@ -296,7 +296,7 @@ namespace FormSystem.DAL.AWS
                     _db.ExecuteSqlTran(sqlList);
 
                     OperationLog ol;
-                    List<OperationLog> lol = new List<OperationLog>();
+                    List<OperationLog> operationLogs = new List<OperationLog>();
 
                     OperationLog NewOperationLog = new OperationLog();
                     NewOperationLog.Operator = Common.Veltevex.UserName;
@@ -307,18 +307,18 @@ namespace FormSystem.DAL.AWS
                     ol = new OperationLog();
                     ol.Field = "W0084"; //工单编号
                     ol.NewValue = dr[0].ToString();
-                    lol.Add(ol);
+                    operationLogs.Add(ol);
                     ol = new OperationLog();
                     ol.Field = "W0030"; //制棒品名
                     ol.NewValue = dr[3].ToString();
-                    lol.Add(ol);
+                    operationLogs.Add(ol);
                     ol = new OperationLog();
                     ol.Field = "W0119"; //样品批量（KG)
                     ol.NewValue = dr[4].ToString();
-                    lol.Add(ol);
+                    operationLogs.Add(ol);
 
 
-                    d_OperationLog.AddOperationLogs(lol, NewOperationLog);
+                    d_OperationLog.AddOperationLogs(operationLogs, NewOperationLog);
 
                     result++;
                 }

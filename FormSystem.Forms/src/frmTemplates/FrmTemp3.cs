@@ -940,13 +940,13 @@ namespace FormSystem.Forms.frmTemplates
                 if (formName != "FrmTemp")
                 {
                     string height = Common.INIHelper.Read(formName, "Heigth", path);
-                    string weight = Common.INIHelper.Read(formName, "Width", path);
+                    string width = Common.INIHelper.Read(formName, "Width", path);
                     string formState = Common.INIHelper.Read(formName, "WindowState", path);
                     // Size is applied only when both height and width parse, so a half-written
                     // entry is ignored.
-                    if (int.TryParse(height, out int hei) && int.TryParse(weight, out int wei))
+                    if (int.TryParse(height, out int h) && int.TryParse(width, out int w))
                     {
-                        Size = new Size(wei, hei);
+                        Size = new Size(w, h);
                     }
                     if (int.TryParse(formState, out int state))
                     {

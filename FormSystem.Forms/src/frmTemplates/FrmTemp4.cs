@@ -270,7 +270,7 @@ namespace FormSystem.Forms.frmTemplates
                                                 // "5.0" counts as a change and is logged.
                                                 if (!string.Equals(dr[i].ToString(), row[i].ToString()))
                                                 {
-                                                    FormSystem.Model.OperationLog byol = new FormSystem.Model.OperationLog();
+                                                    FormSystem.Model.OperationLog oplog = new FormSystem.Model.OperationLog();
 
                                                     // Header entries are added once per row, just before
                                                     // its first changed field. First comes the optional
@@ -282,21 +282,21 @@ namespace FormSystem.Forms.frmTemplates
                                                     {
                                                         if (Value != null)
                                                         {
-                                                            byol.Field = ValueCode;
-                                                            byol.NewValue = Value;
-                                                            OperLog.Add(byol);
+                                                            oplog.Field = ValueCode;
+                                                            oplog.NewValue = Value;
+                                                            OperLog.Add(oplog);
                                                         }
 
                                                         // The key entry's Field is set only when the form's
                                                         // language map has the key column. Otherwise Field
                                                         // keeps the model's default.
-                                                        byol = new FormSystem.Model.OperationLog();
+                                                        oplog = new FormSystem.Model.OperationLog();
                                                         if (dicFormLanguages.ContainsKey(this.Name) && dicFormLanguages[this.Name].ContainsKey(dt.Columns[OpObjiect].ColumnName))
                                                         {
-                                                            byol.Field = dicFormLanguages[this.Name][dt.Columns[OpObjiect].ColumnName].ToString();
+                                                            oplog.Field = dicFormLanguages[this.Name][dt.Columns[OpObjiect].ColumnName].ToString();
                                                         }
-                                                        byol.NewValue = dr[OpObjiect].ToString();
-                                                        OperLog.Add(byol);
+                                                        oplog.NewValue = dr[OpObjiect].ToString();
+                                                        OperLog.Add(oplog);
 
                                                         isAddHeadLog = false;
                                                     }
@@ -306,16 +306,16 @@ namespace FormSystem.Forms.frmTemplates
                                                     // used when no entry exists. The mapped entry is
                                                     // stored as it is, without the GetWordByCode lookup
                                                     // that control texts go through.
-                                                    byol = new FormSystem.Model.OperationLog();
+                                                    oplog = new FormSystem.Model.OperationLog();
                                                     //用多语言替换
 
                                                     if (dicFormLanguages.ContainsKey(this.Name) && dicFormLanguages[this.Name].ContainsKey(dt.Columns[i].ColumnName) && dicFormLanguages[this.Name][dt.Columns[i].ColumnName] != null)
                                                     {
-                                                        byol.Field = dicFormLanguages[this.Name][dt.Columns[i].ColumnName].ToString();
+                                                        oplog.Field = dicFormLanguages[this.Name][dt.Columns[i].ColumnName].ToString();
                                                     }
                                                     else
                                                     {
-                                                        byol.Field = dgv.Columns[dt.Columns[i].ColumnName].HeaderText;
+                                                        oplog.Field = dgv.Columns[dt.Columns[i].ColumnName].HeaderText;
                                                     }
 
                                                     // Values that Common.Veltevex.isFloat accepts are
@@ -323,10 +323,10 @@ namespace FormSystem.Forms.frmTemplates
                                                     // decimal: "12.50" becomes "12.5", "3.00" becomes
                                                     // "3" and "2.46" becomes "2.5". An empty value is
                                                     // logged as "0".
-                                                    byol.OldValve = new Common.Veltevex().isFloat(dr[i].ToString()) ? Convert.ToDecimal(dr[i].ToString()).ToString("0.#") : (dr[i].ToString() != "" ? dr[i].ToString() : "0");
-                                                    byol.NewValue = new Common.Veltevex().isFloat(row[i].ToString()) ? Convert.ToDecimal(row[i].ToString()).ToString("0.#") : (row[i].ToString() != "" ? row[i].ToString() : "0");
+                                                    oplog.OldValve = new Common.Veltevex().isFloat(dr[i].ToString()) ? Convert.ToDecimal(dr[i].ToString()).ToString("0.#") : (dr[i].ToString() != "" ? dr[i].ToString() : "0");
+                                                    oplog.NewValue = new Common.Veltevex().isFloat(row[i].ToString()) ? Convert.ToDecimal(row[i].ToString()).ToString("0.#") : (row[i].ToString() != "" ? row[i].ToString() : "0");
 
-                                                    OperLog.Add(byol);
+                                                    OperLog.Add(oplog);
                                                 }
                                             }
                                         }
@@ -343,13 +343,13 @@ namespace FormSystem.Forms.frmTemplates
                                 {
                                     // For a row missing from dt, only its key column and value are
                                     // recorded, with no field details.
-                                    FormSystem.Model.OperationLog byol = new FormSystem.Model.OperationLog();
+                                    FormSystem.Model.OperationLog oplog = new FormSystem.Model.OperationLog();
                                     if (dicFormLanguages.ContainsKey(this.Name) && dicFormLanguages[this.Name].ContainsKey(dt.Columns[OpObjiect].ColumnName))
                                     {
-                                        byol.Field = dicFormLanguages[this.Name][dt.Columns[OpObjiect].ColumnName].ToString();
+                                        oplog.Field = dicFormLanguages[this.Name][dt.Columns[OpObjiect].ColumnName].ToString();
                                     }
-                                    byol.NewValue = dr[OpObjiect].ToString();
-                                    OperLog.Add(byol);
+                                    oplog.NewValue = dr[OpObjiect].ToString();
+                                    OperLog.Add(oplog);
 
                                     ol.OperatingType = "W1230";
                                     ol.OperatingTime = DateTime.Now;
