@@ -48,7 +48,7 @@ namespace CommonControl
             msgRollingProperty = DependencyProperty.Register("msgRolling", typeof(Visibility), typeof(ccAlarmMsg), new UIPropertyMetadata(Visibility.Collapsed));
             msgFixedProperty = DependencyProperty.Register("msgFixed", typeof(Visibility), typeof(ccAlarmMsg), new UIPropertyMetadata(Visibility.Visible));
             FromStationProperty = DependencyProperty.Register("FromStation", typeof(double), typeof(ccAlarmMsg), new UIPropertyMetadata((double)1920));  //维持正常速度的情况下,X轴滚动站位的初始位置
-            WidthSpeedProperty = DependencyProperty.Register("WidthSpeed", typeof(int), typeof(ccAlarmMsg), new UIPropertyMetadata((int)96)); //文本滚动速度除数
+            WidthSpeedProperty = DependencyProperty.Register("WidthSpeed", typeof(int), typeof(ccAlarmMsg), new UIPropertyMetadata(96)); //文本滚动速度除数
 
             DefaultStyleKeyProperty.OverrideMetadata(typeof(ccAlarmMsg), new FrameworkPropertyMetadata(typeof(ccAlarmMsg)));
 

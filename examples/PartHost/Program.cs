@@ -36,7 +36,7 @@ namespace PartHost
             List<MenuParamModel> menu = (List<MenuParamModel>)new MenuData(dicConfig).Action("");
             MenuParamModel item = Flatten(menu).FirstOrDefault(m => args.Length > 0 && m.MenuNo == args[0]);
             Type shellForm = args.Length > 0 ? typeof(AddInFormParts).Assembly.GetType(args[0]) : null;
-            if (shellForm == null && (item == null || ((int)item.Type != 1 && (int)item.Type != 2)))
+            if (shellForm == null && (item == null || (item.Type != MenuType.FormsPart && item.Type != MenuType.ClassPart)))
             {
                 Console.Error.WriteLine("usage: PartHost.exe <menu number of type 1 or 2 in Xml\\menu.xml | form class of AutoScale.exe>");
                 return 2;
@@ -53,7 +53,7 @@ namespace PartHost
             {
                 ((Form)Activator.CreateInstance(shellForm, dicConfig)).ShowDialog();
             }
-            else if ((int)item.Type == 1)
+            else if (item.Type == MenuType.FormsPart)
             {
                 AddInFormParts parts = new AddInFormParts(partPathList, dicConfig, dicLanguages, dicFormLanguages, dicLoginUser, authList, new ActionParamsEventArgs(Complete), dicGlobalEvent, GetExpiryDateDog);
                 ((Form)parts.ext_FormPartLists.First(p => IsPart(p.Metadata, item.MenuNo)).Value).ShowDialog();

@@ -454,7 +454,7 @@ namespace ControllerLib.Business.Component
                     int RubberCode = 0;
                     foreach (ScaleFormulaModel scaleModel in model.ScaleFormulaModels)
                     {
-                        if ((int)scaleModel.ScaleType != 0 && scaleModel.SectionFormulaModels != null)
+                        if (scaleModel.ScaleType != ScaleTypeEnum.RubberScale && scaleModel.SectionFormulaModels != null)
                         {
                             foreach (SectionFormulaModel sectionformulaMolde in scaleModel.SectionFormulaModels)
                             {

@@ -828,7 +828,7 @@ namespace ControllerLib.Business.Scales
                                     }
                                     else
                                     {
-                                        item.Value = formulaDetailModel.SharedPipeline ? (int)1 : (int)0;
+                                        item.Value = formulaDetailModel.SharedPipeline ? 1 : 0;
                                     }
                                     break;
                                 }

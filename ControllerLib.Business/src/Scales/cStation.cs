@@ -42,7 +42,7 @@ namespace ControllerLib.Business.Scales
 
         public object CommandParameter
         {
-            get { return (object)GetValue(CommandParameterProperty); }
+            get { return GetValue(CommandParameterProperty); }
             set { SetValue(CommandParameterProperty, value); }
         }
         public System.Windows.IInputElement CommandTarget { get; set; }

@@ -150,7 +150,7 @@ namespace ScreenMonitor.MModule.cControl
             icmqttRealTime.MessageReceived -= icmqttSystem_MessageReceived;
             icmqttRealTime.Disconnected -= icmqttSystem_Disconnected;
             icmqttRealTime.Connected -= icmqttSystem_Connected;
-            IDisposable disposable = (object)icmqttRealTime as IDisposable;
+            IDisposable disposable = icmqttRealTime as IDisposable;
             if (disposable != null)
                 disposable.Dispose();
             icmqttRealTime = null;

@@ -38,7 +38,7 @@ namespace ScreenMonitor.MModule.cControl
         public static readonly DependencyProperty LineNoProperty = DependencyProperty.Register("LineNo",
                                                                                                typeof(int),
                                                                                                typeof(ccScale),
-                                                                                               new UIPropertyMetadata((int)0));
+                                                                                               new UIPropertyMetadata(0));
 
         /// <summary>
         /// IP, port, pwd and uid are copied into ICMQTT.ClientOptions once, in OnApplyTemplate, so

@@ -34,7 +34,7 @@ namespace ScreenMonitor.MModule.cControl
         public static readonly DependencyProperty LineNoProperty = DependencyProperty.Register("LineNo",
                                                                                                typeof(int),
                                                                                                typeof(ucAlarmList),
-                                                                                               new UIPropertyMetadata((int)0));
+                                                                                               new UIPropertyMetadata(0));
         /// <summary>
         /// IP, port, pwd and uid are copied into the client options only in OnApplyTemplate, so
         /// later changes do not reach an existing client.

@@ -34,7 +34,7 @@ namespace ScreenMonitor.MModule.cControl
         public static readonly DependencyProperty LineNoProperty = DependencyProperty.Register("LineNo",
                                                                                                typeof(int),
                                                                                                typeof(ucBucketStockList),
-                                                                                               new UIPropertyMetadata((int)0));
+                                                                                               new UIPropertyMetadata(0));
         /// <summary>
         /// IP, port, pwd and uid reach the client only through the ClientOptions built in
         /// OnApplyTemplate, so they must be set before the template is applied.
