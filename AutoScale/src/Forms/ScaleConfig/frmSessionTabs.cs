@@ -1,6 +1,5 @@
 /*
- * Shared frame of the parameter dialogs that the first commit names but does not hold (MI0503,
- * MI0514, MI0515): on load it opens one ZJ or OPC UA session on the Name "1", Num 100 server entry
+ * Shared frame of the parameter dialogs MI0503, MI0514 and MI0515: on load it opens one ZJ or OPC UA session on the Name "1", Num 100 server entry
  * (as frm_FeedingParameterSetting does), lets the dialog add its tab pages, and refreshes the
  * selected page when the session connects and when the page changes. Closing disposes the session.
  */
