@@ -995,6 +995,8 @@ namespace ControllerLib.Business.Scales
         {
             try
             {
+                //读取已完成或已超时重读时，迟到的回调不再处理
+                if (isWeighingRead) return;
                 isWeighingRead = true;
                 DountdownWeighing.Stop();
                 if (ItemValues != null && ItemValues.Where(b => !b.ResultID).Count() == 0)
