@@ -197,6 +197,32 @@ namespace Tests.Db
         }
 
         [Fact]
+        public void ConstantTemperatureStepStartsItsSettingTimeBeforeItsEnd()
+        {
+            db.ExecuteNonQuery(@"insert into t_MFG_ProcessTypeRecord(WorkOrderNo,Batch,ProcessSN,ProcessType,AttributeGroup,AttributeID,AttributeValue) values
+                ('WO3',1,1,1,'ProcessTime','Start','2026-01-01 10:00:00'),('WO3',1,5,12,'ProcessTime','End','2026-01-01 10:10:00'),('WO3',1,5,12,'Time','Setting','120')");
+            DataRow r = Assert.Single(new FormSystem.DAL.Forms.D_Rpt_DataCollection(cs).GetConstantTemperatureTime("WO3", "1").Rows.Cast<DataRow>());
+            Assert.Equal(new DateTime(2026, 1, 1, 10, 8, 0), Convert.ToDateTime(r["StepStartTime"]));
+            Assert.Equal("480 600", r["StepStartSecTime"] + " " + r["StepEndSecTime"]);
+        }
+
+        [Fact]
+        public void IntegratedModeShowsABucketWithoutStockAsZero()
+        {
+            db.ExecuteNonQuery("insert into LineInventory.dbo.t_BAS_Buckets(AreaNo,BucketNo,MaterialNo) values(2,'B9','M1')");
+            Common.Veltevex.IntegratedDbMode = true;
+            try
+            {
+                DataRow r = Assert.Single(new FormSystem.BLL.AWS.B_BucketStockAdjust(cs).GetBucketStock().Rows.Cast<DataRow>());
+                Assert.Equal("B9 0 0", r["BucketNo"] + " " + Convert.ToDecimal(r["Qty"]) + " " + Convert.ToDecimal(r["Qty2"]));
+            }
+            finally
+            {
+                Common.Veltevex.IntegratedDbMode = false;
+            }
+        }
+
+        [Fact]
         public void ExecuteSqlTran_1LeavesNothingBehindWhenOneStatementFails()
         {
             var sqls = new ArrayList { "insert into t_SYS_AlarmLog(AlarmCode) values('A')", "insert into t_NoSuchTable(x) values(1)" };

@@ -46,7 +46,7 @@ namespace FormSystem.DAL.AWS
                 }
                 else
                 {
-                    strSql.AppendLine("select t1.AreaNo,t1.BucketNo,t1.MaterialNo,t3.PartName,t2.Qty,t2.Qty Qty2 from [LineInventory].[dbo].t_BAS_Buckets t1 ");
+                    strSql.AppendLine("select t1.AreaNo,t1.BucketNo,t1.MaterialNo,t3.PartName,ISNULL(t2.Qty,0) as Qty,ISNULL(t2.Qty,0) Qty2 from [LineInventory].[dbo].t_BAS_Buckets t1 ");
                     strSql.AppendLine(" left join (select AreaNo,BucketNo,SUM(SignedQty) Qty from LineInventory.dbo.t_BAS_BucketStock where MachineID=0 and Validflag=1 group by AreaNo,BucketNo) t2 ");
                     strSql.AppendLine(" on t1.AreaNo=t2.AreaNo and t1.BucketNo=t2.BucketNo left join t_BAS_Parts t3 on t1.MaterialNo=t3.PartNo where t1.MaterialNo is not null and t1.MaterialNo<>'' order by AreaNo,BucketNo");
                 }

@@ -378,7 +378,7 @@ namespace FormSystem.DAL.Forms
                     sbSql.AppendLine(" end ");
                     sbSql.AppendLine(" else ");
                     sbSql.AppendLine(" begin ");
-                    sbSql.AppendLine("   set @StepStartTime=DATEADD(ss,@SetSecTime,@StepEndTime) ");
+                    sbSql.AppendLine("   set @StepStartTime=DATEADD(ss,-@SetSecTime,@StepEndTime) ");
                     sbSql.AppendLine("   set @StepStartSecTime=DATEDIFF(ss,@StartTime,@StepStartTime) ");
                     sbSql.AppendLine("   set @StepEndSecTime=@StepStartSecTime+@SetSecTime ");
                     sbSql.AppendLine("   select @StartTime as StartTime,@StepStartTime as StepStartTime,@StepEndTime as StepEndTime,@SetSecTime as SetSecTime,@StepStartSecTime as StepStartSecTime,@StepEndSecTime as StepEndSecTime ");
@@ -400,7 +400,7 @@ namespace FormSystem.DAL.Forms
                     sbSql.AppendLine(" end ");
                     sbSql.AppendLine(" else ");
                     sbSql.AppendLine(" begin ");
-                    sbSql.AppendLine("   set @StepStartTime=DATEADD(ss,@SetSecTime,@StepEndTime) ");
+                    sbSql.AppendLine("   set @StepStartTime=DATEADD(ss,-@SetSecTime,@StepEndTime) ");
                     sbSql.AppendLine("   set @StepStartSecTime=DATEDIFF(ss,@StartTime,@StepStartTime) ");
                     sbSql.AppendLine("   set @StepEndSecTime=@StepStartSecTime+@SetSecTime ");
                     sbSql.AppendLine("   select @StartTime as StartTime,@StepStartTime as StepStartTime,@StepEndTime as StepEndTime,@SetSecTime as SetSecTime,@StepStartSecTime as StepStartSecTime,@StepEndSecTime as StepEndSecTime ");
