@@ -210,8 +210,7 @@ namespace Opc.Ua.Reference.Client
                                         item.ResultID = true;
                                         item.StatusCode = "GOOD";
                                         // Every case returns the value captured by the wait loop;
-                                        // a DataType outside these six cases keeps GOOD but
-                                        // leaves Item.Value unset.
+                                        // other types are returned as the boxed object.
                                         switch (rn.Key.DataType)
                                         {
                                             case TypeCode.Boolean:
@@ -226,6 +225,8 @@ namespace Opc.Ua.Reference.Client
                                                 item.Value = (uint)rn.Value.Value; break;
                                             case TypeCode.Single:
                                                 item.Value = (float)rn.Value.Value; break;
+                                            default:
+                                                item.Value = rn.Value.Value; break;
                                         }
                                     }
                                     else

@@ -309,10 +309,6 @@ namespace Opc.Ua.Reference.Client
                                                 // node fails and goes to the else branch.
                                                 if (ddvs.Key.Value.GetType().Name == ddvs.Key.DataType.ToString())
                                                 {
-                                                    // IsOperation is cleared only here, on a type match.
-                                                    // A node whose value never matches its DataType
-                                                    // keeps IsOperation true and is reported again on
-                                                    // every scan.
                                                     ddvs.Value.IsOperation = false;
                                                     temp.NodeId = ddvs.Key.NodeId.ToString();
                                                     temp.ClientHandle = ddvs.Value.ClientHandle;
@@ -376,13 +372,24 @@ namespace Opc.Ua.Reference.Client
                                                                 temp.Value = ddvs.Key.Value;
                                                                 break;
                                                             }
+                                                        default:
+                                                            {
+                                                                // Other types, such as Double, Int64 or Byte, are
+                                                                // passed on as the boxed object too.
+                                                                temp.Value = ddvs.Key.Value;
+                                                                break;
+                                                            }
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    // On a mismatch only ResultID and StatusCode are
-                                                    // set; NodeId, the handles and Value keep their
-                                                    // defaults in the reported item.
+                                                    // On a mismatch the item names the node and its
+                                                    // handles, and Value keeps its default. It is
+                                                    // reported once, not again on every scan.
+                                                    ddvs.Value.IsOperation = false;
+                                                    temp.NodeId = ddvs.Key.NodeId.ToString();
+                                                    temp.ClientHandle = ddvs.Value.ClientHandle;
+                                                    temp.ServerHandle = ddvs.Value.ServerHandle;
                                                     temp.ResultID = false;
                                                     temp.StatusCode = "DataTypeError";
                                                 }
