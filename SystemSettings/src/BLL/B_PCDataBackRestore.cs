@@ -266,6 +266,12 @@ namespace SystemSettings.BLL
                 Log.GetIns().WriteErrorLog(exp, Log.LogType.管理);
                 checkResult = exp.Message;
             }
+            finally
+            {
+                //检测完毕关闭xp_cmdshell服务
+                try { new SystemSettings.dbHelper.DB().ExecuteNonQuery(" sp_configure 'xp_cmdshell', 0 \r\n RECONFIGURE "); }
+                catch (Exception exp) { Log.GetIns().WriteErrorLog(exp, Log.LogType.管理); }
+            }
             return checkResult;
         }
 
