@@ -443,7 +443,8 @@ namespace Common
         public string GenerateKey()
         {
             DESCryptoServiceProvider desCrypto = (DESCryptoServiceProvider)DES.Create();
-            return ASCIIEncoding.ASCII.GetString(desCrypto.Key);
+            //每字节取低7位，使密钥字符串经ASCII编码后得回同一密钥
+            return new string(Array.ConvertAll(desCrypto.Key, b => (char)(b & 0x7F)));
         }
         #endregion
 

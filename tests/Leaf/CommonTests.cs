@@ -21,6 +21,21 @@ namespace Tests.Leaf
         }
 
         [Fact]
+        public void GeneratedKeysEncryptAndDecryptWithTheirFullBytes()
+        {
+            var f = new Function();
+            string text = "level-1 \u79f0\u91cf";
+            int lost = 0;
+            for (int i = 0; i < 50; i++)
+            {
+                string key = f.GenerateKey();
+                lost += key.Split('?').Length - 1;
+                Assert.Equal(text, f.DESDecrypt(f.DESEncrypt(text, key), key));
+            }
+            Assert.True(lost < 40, lost + " of 400 key bytes were lost");   // ~3 by chance; without the full bytes about 200
+        }
+
+        [Fact]
         public void ManualScaleConfigReadsItsXmlSection()
         {
             string old = XMLHelper.ConfigFile;
