@@ -302,6 +302,13 @@ namespace Opc.Ua.Reference.Client
                                                 // The new value has already been stored above,
                                                 // before the type check.
                                                 Device.Item temp = new Device.Item();
+                                                // Matched or not, the item names the node and its
+                                                // handles, and it is reported once, not again on
+                                                // every scan.
+                                                ddvs.Value.IsOperation = false;
+                                                temp.NodeId = ddvs.Key.NodeId.ToString();
+                                                temp.ClientHandle = ddvs.Value.ClientHandle;
+                                                temp.ServerHandle = ddvs.Value.ServerHandle;
                                                 // Compares the runtime type name of the value with
                                                 // the name of the node's TypeCode. For example, a
                                                 // boxed short gives "Int16", which equals
@@ -309,10 +316,6 @@ namespace Opc.Ua.Reference.Client
                                                 // node fails and goes to the else branch.
                                                 if (ddvs.Key.Value.GetType().Name == ddvs.Key.DataType.ToString())
                                                 {
-                                                    ddvs.Value.IsOperation = false;
-                                                    temp.NodeId = ddvs.Key.NodeId.ToString();
-                                                    temp.ClientHandle = ddvs.Value.ClientHandle;
-                                                    temp.ServerHandle = ddvs.Value.ServerHandle;
                                                     temp.DecimalDigit = ddvs.Value.DecimalDigit;
                                                     temp.LanguageCode = ddvs.Value.LanguageCode;
                                                     temp.Name = ddvs.Value.Name;
@@ -383,13 +386,7 @@ namespace Opc.Ua.Reference.Client
                                                 }
                                                 else
                                                 {
-                                                    // On a mismatch the item names the node and its
-                                                    // handles, and Value keeps its default. It is
-                                                    // reported once, not again on every scan.
-                                                    ddvs.Value.IsOperation = false;
-                                                    temp.NodeId = ddvs.Key.NodeId.ToString();
-                                                    temp.ClientHandle = ddvs.Value.ClientHandle;
-                                                    temp.ServerHandle = ddvs.Value.ServerHandle;
+                                                    // On a mismatch Value keeps its default.
                                                     temp.ResultID = false;
                                                     temp.StatusCode = "DataTypeError";
                                                 }
