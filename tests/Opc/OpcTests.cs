@@ -117,6 +117,17 @@ namespace Tests.Opc
             Assert.True(complete.Wait(10000));
             handshake.Dispose();
         }
+
+        [Fact]
+        public void EachFlagReportsItsChangeUnderItsOwnIndex()
+        {
+            var hv = new HandshakeValue();
+            var indices = new List<int>();
+            hv.ValueChange += (index, value) => indices.Add(index);
+            hv.Start = true;
+            hv.SinglePoint = true;
+            Assert.Equal(new[] { 1, 5 }, indices);
+        }
     }
 
     /// <summary>

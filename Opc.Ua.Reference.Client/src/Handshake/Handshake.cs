@@ -159,9 +159,7 @@ namespace Opc.Ua.Reference.Client.Handshake
                 if (this._SinglePoint != value)
                 {
                     this._SinglePoint = value;
-                    // SinglePoint reports its change under HandshakeEnum.System, index 0, not
-                    // under SinglePoint, index 5.
-                    this.ValueChange((int)HandshakeEnum.System, value);
+                    this.ValueChange((int)HandshakeEnum.SinglePoint, value);
                 }
             }
         }
